@@ -1,0 +1,7 @@
+namespace SRDebugger.Services
+{
+    /// <summary>
+    /// Reports report upload progress.
+    /// </summary>
+    public delegate void BugReportProgressCallback(float progress);
+}

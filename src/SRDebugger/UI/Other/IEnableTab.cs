@@ -1,0 +1,10 @@
+namespace SRDebugger.UI.Other
+{
+    /// <summary>
+    /// Lets a tab report whether it is enabled.
+    /// </summary>
+    public interface IEnableTab
+    {
+        bool IsEnabled { get; }
+    }
+}

@@ -1,0 +1,21 @@
+/// <summary>
+/// Max is one past the last stage type and serves as a bound.
+/// </summary>
+public enum eStageType
+{
+    None = 0,
+    Adventure = 1,
+    Dungeon = 2,
+    Arena = 3,
+    HeroStory = 4,
+    tutorial = 5,
+    Abyss = 6,
+    GoldenIslands = 7,
+    HuntingIsland = 8,
+    BossRaid = 9,
+	VolcanoIsland = 10,
+	TreasureHunting = 11,
+	PointExchange = 12,
+	EventBossRaid = 13,
+	Max = 14,
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Marks a debuff; CheckDispel reports whether it can be dispelled.
+/// </summary>
+public interface iDebuff
+{
+    bool CheckDispel();
+}
