@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using Locus.NetMessage;
 
-using HeroesTables = table.Heroes;
 
 class DaehoDeportaionDebuff : DeportationAttr
 {

@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using Locus.NetMessage;
 
-using HeroesTables = table.Heroes;
 
 /// <summary>
 /// Boss unit. On Start it casts its party buff and raises its own effect resistance, but only when

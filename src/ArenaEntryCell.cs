@@ -1,5 +1,4 @@
 using System;
-using SharedBenchmark;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using Shared;
-using SharedBenchmark;
 using UnityEngine;
 using UnityEngine.UI;
 

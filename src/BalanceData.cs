@@ -2,9 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using _sw;
-using EventCommand;
-using CommonUtils;
 
 #region User
 

@@ -2,8 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.UI;
-using ProtoGame;
-using ProtoNet;
 using System;
 
 public partial class BattleMgr : MonoBehaviour

@@ -1,4 +1,3 @@
-using BattleSimul;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

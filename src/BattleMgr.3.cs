@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Locus.NetMessage.Field;
 using UnityEngine.UI;
 
 public partial class BattleMgr : MonoBehaviour

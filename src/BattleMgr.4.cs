@@ -1,20 +1,14 @@
 using System.Collections.Generic;
 
 using ArenaSystem;
-using BestHTTP.JSON;
 
-using DragonSortClient;
-using DragonSortClient.Game.Stage;
 
-using EnumDefine;
 
-using NetMessage;
 
 using UnityEngine;
 using UnityEngine.UI;
 
 using Locus.NetMessage;
-using Locus.NetMessage.Shared;
 
 public partial class BattleMgr : MonoBehaviour
 {

@@ -2,10 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Locus.Util;
-using ff;
-using Extensions_Common;
-using Locus.Data;
 using Locus.NetMessage;
 
 

@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Common.Utility;
-using solvifen;
 
 public class BayantemurObj : CharObj
 {

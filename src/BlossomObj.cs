@@ -2,8 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Common.Utility;
-using solvifen;
 
 public class BlossomObj : TransformCharObj
 {

@@ -1,8 +1,3 @@
-using ActionSchema;
-using Anima2D;
-using IOutil;
-using Locus.NetMessage.BattleSchema;
-using Locus.NetMessage.BSchema;
 using System;
 using System.Collections;
 using System.Collections.Generic;

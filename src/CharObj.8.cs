@@ -4,7 +4,6 @@ using System;
 using System.Runtime;
 using Locus.NetMessage;
 
-using HeroesTables = table.Heroes;
 
 public partial class CharObj : MonoBehaviour
 {

@@ -2,21 +2,10 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using PacketProperty;
 using UnityEngine;
 
 public partial class CharObj : MonoBehaviour
 {
-	public delegate void ActionNotifyEvent();
-
-	public delegate void ActionNotifyEvent2(CharObj source, bool hit);
-
-	public delegate void ActionNotifyEventSetBuff(CharObj source, ProtoSkill skill);
-
-	public delegate void ActionNotifyEventBasic();
-
-	public delegate void ActionNotifyEventSteal(CharObj source, float stealedAmount);
-
 	protected const string FindEffectPlayer = "FindEffectPlayer";
 
 	public int mulPoint = 1;

@@ -1,4 +1,3 @@
-using Locus.Types.Server;
 using UnityEngine;
 using System.Collections.Generic;
 

@@ -263,19 +263,6 @@ public enum HeroPositionFilter_E
     Max
 }
 
-public enum HeroSelectSort_E
-{
-    Pow,
-    Att,
-    Def,
-    Hp,
-    Level,
-    Rare,
-    Star,
-    Pos,
-    Type
-}
-
 public enum HeroSelectTabKind_e
 {
     Position,

@@ -3,7 +3,6 @@ using System.Collections;
 using Locus.NetMessage;
 using System;
 using System.Collections.Generic;
-using Locus.NetMessage.Dictionary;
 
 public partial class EpicTales : MonoBehaviour
 {

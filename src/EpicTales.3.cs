@@ -5,8 +5,6 @@ using System.Collections.Generic;
 using ArenaSystem;
 using SimpleJson;
 using UnityEngine;
-using E.Json;
-using GameDB;
 using Random = UnityEngine.Random;
 
 public partial class EpicTales : MonoBehaviour

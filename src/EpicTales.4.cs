@@ -3,10 +3,8 @@ using System.Collections.Generic;
 
 using UnityEngine;
 using UnityEngine.UI;
-using ICSharpCode.SharpZipLib.Zip;
 
 
-using Locus.GuildNetMessage;
 using Locus;
 
 

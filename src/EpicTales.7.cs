@@ -3,8 +3,6 @@ using System;
 using System.Security.Cryptography;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
-using Lidgren.Network;
-using NetMessages;
 using UnityEngine.UI;
 
 public partial class EpicTales : MonoBehaviour

@@ -4,8 +4,6 @@ using System.Collections.Generic;
 
 using LeagueSystem;
 using Locus.NetMessage;
-using ICSharpCode.SharpZipLib.GZip;
-using CharSystems;
 using UnityEngine.UI;
 
 /// <summary>

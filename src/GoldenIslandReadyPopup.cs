@@ -3,10 +3,8 @@ using System.Collections;
 using System.Collections.Generic;
 
 using LeagueSystem;
-using CharSystems;
 
 using Locus.NetMessage;
-using ICSharpCode.SharpZipLib.GZip;
 
 public class GoldenIslandReadyPopup : UIPopup
 {

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
-using EpicTalesProtocol;
 
 /// <summary>
 /// Heads-up display for currencies, ticket refill countdowns, notification badges and the

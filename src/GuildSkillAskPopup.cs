@@ -1,9 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using Locus.NetMessage;
-using ICSharpCode.SharpZipLib.GZip;
 using GuildSystem;
-using ShopSystems;
 
 public class GuildSkillAskPopup : UIPopup
 {

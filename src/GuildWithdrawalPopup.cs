@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameDB;
 
 using Guild = GuildSystem.Guild;
 

@@ -2,8 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using UnityEngine.UI;
-using GameDB;
-using ClientCommon;
 
 /// <summary>
 /// One row of the hero board, drawn from a BoardWrittenCellInfo by the reusing scroller.

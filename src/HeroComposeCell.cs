@@ -1,7 +1,5 @@
 using UnityEngine;
 
-using GameDB;
-using Protocol;
 
 /// <summary>
 /// One selectable hero in the compose list; clicking applies the rules below before the hero is

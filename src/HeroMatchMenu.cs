@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using Locus.NetMessage;
-using Assets.Scripts.NetMessageEx;
 
 /// <summary>
 /// Menu with no behaviour beyond UIMenu.

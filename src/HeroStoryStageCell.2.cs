@@ -3,12 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.UI;
 using Locus.NetMessage;
-using Response = Locus.NetMessage.Response;
-using Locus.NetMessage.ExceptionHandling;
-using Locus.NetMessage.MiniJSON;
-using Locus.NetMessage.Diagnostics;
-using Locus.NetMessage.Net;
-using Locus.NetMessage.Security;
 
 /// <summary>
 /// One stage row of the hero story list. It shows the stage name, enemy line-up and battle power,

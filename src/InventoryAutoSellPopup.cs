@@ -4,12 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.UI;
 using Locus.NetMessage;
-using Response = Locus.NetMessage.Response;
-using Locus.NetMessage.ExceptionHandling;
-using Locus.NetMessage.MiniJSON;
-using Locus.NetMessage.Diagnostics;
-using Locus.NetMessage.Net;
-using Locus.NetMessage.Security;
 
 /// <summary>
 /// Popup that sells every BuyItem in the inventory for gold in one request.

@@ -2,12 +2,6 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 using Locus.NetMessage;
-using Response = Locus.NetMessage.Response;
-using Locus.NetMessage.ExceptionHandling;
-using Locus.NetMessage.MiniJSON;
-using Locus.NetMessage.Diagnostics;
-using Locus.NetMessage.Net;
-using Locus.NetMessage.Security;
 
 /// <summary>
 /// One equipment row in the inventory, showing its icon, the hero that can use it, its name, count,

@@ -2,12 +2,6 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 using Locus.NetMessage;
-using Response = Locus.NetMessage.Response;
-using Locus.NetMessage.ExceptionHandling;
-using Locus.NetMessage.MiniJSON;
-using Locus.NetMessage.Diagnostics;
-using Locus.NetMessage.Net;
-using Locus.NetMessage.Security;
 
 /// <summary>
 /// A food item cell. Holding it feeds the item repeatedly to the selected hero, speeding up over

@@ -1,10 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-using Toast;
 
-using Protocol.INGAME;
-using Protocol.COMMON;
 using Locus.NetMessage;
 
 /// <summary>

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using GuildSystem;
-using SharedBenchmark;
 using UnityEngine;
 using UnityEngine.UI;
 

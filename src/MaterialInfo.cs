@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using Locus.NetMessage;
-using Assets.Scripts.NetMessageEx;
 
 /// <summary>
 /// Panel for one crafting material: its name and owned count, the stages it drops in, its recipe

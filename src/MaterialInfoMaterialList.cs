@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 using Locus.NetMessage;
-using Assets.Scripts.NetMessageEx;
 
 public class MaterialInfoMaterialList : MonoBehaviour
 {

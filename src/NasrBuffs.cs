@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using NetMessage;
 
 /// <summary>
 /// Tornado debuff that deals Value2 plus ability power, spread over Value3 seconds, once per

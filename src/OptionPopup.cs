@@ -7,7 +7,6 @@ using UnityEngine.EventSystems;
 using math = System.Math;
 using Debug = UnityEngine.Debug;
 using SimpleJSON;
-using ICSharpCode.SharpZipLib.Zip;
 using Locus.NetMessage;
 
 public class OptionPopup : UIPopup

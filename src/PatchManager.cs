@@ -5,7 +5,6 @@ using System.IO;
 using System.Text;
 using System.Security.Cryptography;
 using System.Runtime.InteropServices;
-using ICSharpCode.SharpZipLib.Zip;
 using SimpleJson;
 
 public class PatchManager : MonoBehaviour {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using ProtoBuf;
 using System.Collections.Generic;
 
 /// <summary>

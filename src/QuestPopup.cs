@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.UI;
 
-using ICSharpCode.SharpZipLib.Zip;
 
 /// <summary>
 /// Popup for the current guided quest: an info tab, a reward tab, a button that jumps to the

@@ -1,5 +1,4 @@
 using GuildSystem;
-using SharedBenchmark;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.UI;
 using SimpleJson;
-using ICSharpCode.SharpZipLib.Zip;
 using Locus.NetMessage;
 
 /// <summary>

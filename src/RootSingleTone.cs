@@ -1,15 +1,11 @@
 using UnityEngine;
 using System.Collections;
-using Locus.NetMessage.CS.GS;
 using System.Collections.Generic;
 using System;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using UnityEngine.UI;
 using System.Net.Sockets;
-using ICSharpCode.SharpZipLib;
-using ICSharpCode.SharpZipLib.Zip;
-using Lidgren.Network;
 using SimpleJson;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using EpicTalesProtocol;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 

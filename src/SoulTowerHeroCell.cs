@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
-using EpicTale.ProtoData;
 
 /// <summary>
 /// One cell of the hero list, filled from a SoulTowerCellInfo when the scroller makes it visible.

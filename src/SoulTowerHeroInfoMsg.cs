@@ -1,5 +1,4 @@
 using UnityEngine;
-using EpicTale.ProtoData;
 using UnityEngine.UI;
 
 /// <summary>

@@ -1,4 +1,3 @@
-using EpicTale.ProtoData;
 using System.Collections;
 using System.Collections.Generic;
 using Locus.NetMessage;

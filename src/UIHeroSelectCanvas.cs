@@ -1,10 +1,5 @@
 using UnityEngine;
 
-public enum HeroPlaceHeroSelectCell_E
-{
-    Have, Avatar, NotHave
-}
-
 /// <summary>
 /// Row data for one hero cell; mi_MaxIndex is filled in after the whole list is built.
 /// </summary>

@@ -2,12 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Locus.NetMessage;
 using SimpleJson;
-using Lidgren.Network;
-using ICSharpCode.SharpZipLib.GZip;
-using ICSharpCode.SharpZipLib.Tar;
-using ICSharpCode.SharpZipLib.Zip;
-using ICSharpCode.SharpZipLib.BZip2;
-using ICSharpCode.SharpZipLib.Checksums;
 
 public partial class UIManager : MonoBehaviour {
 

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using Locus.NetMessage;
 using UnityEngine;
 using UnityEngine.UI;
-using OPZone;
 using System.Linq;
 
 public partial class UIManager : MonoBehaviour

@@ -1,12 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Simple;
-using CodeStage.AntiCheat.ObscuredTypes;
-using Defines;
-using AbilityData;
 using SimpleJson;
-using DG.Tweening;
 using Locus.NetMessage;
 
 public partial class UIManager : MonoBehaviour

@@ -1,5 +1,4 @@
 using UnityEngine;
-using chaos;
 
 [System.Serializable]
 public class YuiFinalEvadeBuff : iBuffAttribute, iBuff, iDispelCrowdControl

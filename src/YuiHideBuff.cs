@@ -1,4 +1,3 @@
-using chaos;
 using UnityEngine;
 
 [System.Serializable]

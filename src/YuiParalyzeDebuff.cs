@@ -1,4 +1,3 @@
-using chaos;
 [System.Serializable]
 class YuiParalyzeDebuff : ParalyzeAttr
 {

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using chaos;
 using System;
 
 public class ZerunadiaObj : CharObj
