@@ -1,0 +1,8 @@
+/// <summary>
+/// Direction of a held +/- button in the item count popup.
+/// </summary>
+public enum DirValue_E
+{
+    Plus = 0,
+    Minus = 1,
+}

@@ -1,0 +1,35 @@
+using System;
+
+/// <summary>
+/// Dragon breath paralysis: it lasts 3 seconds and its level is the dragon's hero level.
+/// </summary>
+[Serializable]
+internal class DragonParalyzeDebuff : ParalyzeAttr
+{
+	public const float Duration = 3f;
+
+	public DragonParalyzeDebuff(ProtoSkill skill, CharObj caster, CharObj effectTarget)
+		: base(skill, caster, effectTarget)
+	{
+		SetBuffLv(skill, (caster != null && caster.baseObj != null) ? caster.baseObj.m_iHeroLevel : 1f);
+		isPermanent = false;
+		lifeTime = Duration;
+		vfxLifeTime = Duration;
+	}
+
+	public static DragonParalyzeDebuff CastBuffTo(ProtoSkill skill, CharObj caster, CharObj effectedChar)
+	{
+		if (effectedChar == null || effectedChar.IsDead() || effectedChar.bDummyMon)
+		{
+			return null;
+		}
+		DragonParalyzeDebuff newDebuff = new DragonParalyzeDebuff(skill, caster, effectedChar);
+		if (newDebuff.CheckCrowdControlApply() && newDebuff.CheckDispel())
+		{
+			newDebuff.OnDrawBuff();
+			effectedChar.AddBuffAttr(newDebuff);
+			return newDebuff;
+		}
+		return null;
+	}
+}

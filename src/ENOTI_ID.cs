@@ -1,0 +1,7 @@
+/// <summary>
+/// Ids of local notifications.
+/// </summary>
+public enum ENOTI_ID
+{
+    MineCanStart = 1,
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Mika.
+/// </summary>
+public class MikaObj : CharObj
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Rok Tau.
+/// </summary>
+public class RokTauObj : CharObj
+{
+}

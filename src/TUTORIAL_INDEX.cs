@@ -1,0 +1,7 @@
+/// <summary>
+/// Tutorial bits (EpicTales.IsTutorial) of the production menu.
+/// </summary>
+public enum TUTORIAL_INDEX
+{
+    FACILITY = 40,
+}

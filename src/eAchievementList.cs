@@ -1,0 +1,7 @@
+/// <summary>
+/// Achievements by vnum (key of ProtoDataMgr.achievementElementDic).
+/// </summary>
+public enum eAchievementList
+{
+    StartDungeon = 33,
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Marks a buff that changes its carrier's attack speed.
+/// </summary>
+public interface iAttackSpeed
+{
+}

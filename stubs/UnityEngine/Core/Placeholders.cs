@@ -1,0 +1,100 @@
+// Part of the Unity stand-in: blank placeholders for serialized references that a scene or prefab would have wired.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    /// <summary>
+    /// Fills a game script's null serialized reference fields (public or [SerializeField], of UnityEngine.Object
+    /// types) with blank placeholders, as a loaded scene would hand them: a GameObject/Transform/component field
+    /// gets a blank object hanging under the script's object (it follows that object's active state and life
+    /// but is not counted among its children); a field of a game script type that already lives exactly once
+    /// in the scene gets that one; an asset field (Sprite, AudioClip, Material...) gets a blank asset named
+    /// after the field. Arrays and lists are left alone.
+    /// </summary>
+    internal static class Placeholders
+    {
+        const BindingFlags FieldFlags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+        const int MaxDepth = 2;
+        static readonly Assembly s_Engine = typeof(Object).Assembly;
+        /// <summary>Fills the component's null reference fields; depth counts placeholders made for placeholders.</summary>
+        internal static void Fill(Component c, int depth)
+        {
+            Type type = c.GetType();
+            if (type.Assembly == s_Engine || c.m_GameObject == null || depth >= MaxDepth) return;
+            try
+            {
+                for (Type t = type; t != null && t.Assembly != s_Engine; t = t.BaseType)
+                {
+                    foreach (FieldInfo f in t.GetFields(FieldFlags))
+                    {
+                        if (f.IsStatic || f.IsLiteral || f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false)) continue;
+                        if (!f.IsPublic && !f.IsDefined(typeof(SerializeField), false)) continue;
+                        Type ft = f.FieldType;
+                        if (!typeof(Object).IsAssignableFrom(ft) || ft == typeof(Object)) continue;
+                        if (!ReferenceEquals(f.GetValue(c), null)) continue;
+                        Object ph = Make(ft, f.Name, c, depth);
+                        if (!ReferenceEquals(ph, null)) f.SetValue(c, ph);
+                    }
+                }
+            }
+            catch (Exception e)
+            {
+                Debug.LogException(e);
+            }
+        }
+
+        static Object Make(Type ft, string fieldName, Component owner, int depth)
+        {
+            if (ft.IsAbstract || ft.IsInterface || ft.ContainsGenericParameters) return null;
+            if (ft == typeof(GameObject)) return NewObject(fieldName, owner);
+            if (typeof(Component).IsAssignableFrom(ft))
+            {
+                if (ft.Assembly != s_Engine)
+                {
+                    Object existing = SingleLiveInstance(ft);
+                    if (existing != null) return existing;
+                }
+                GameObject go = NewObject(fieldName, owner);
+                return Engine.AddComponent(go, ft, false, depth + 1);
+            }
+            return Assets.CreateBlank(ft, fieldName);
+        }
+
+        /// <summary>A blank active object hanging under the owner's object.</summary>
+        static GameObject NewObject(string name, Component owner)
+        {
+            GameObject ownerGo = owner.m_GameObject;
+            GameObject go;
+            if (ownerGo.m_IsAsset)
+            {
+                Engine.BeginAssets();
+                try { go = new GameObject(name); }
+                finally { Engine.EndAssets(); }
+            }
+            else go = new GameObject(name);
+            go.m_AutoAddComponents = true;
+            go.m_Layer = ownerGo.m_Layer;
+            if (ownerGo.m_Transform is RectTransform) Engine.AddComponent(go, typeof(RectTransform), false);
+            Engine.Attach(ownerGo.m_Transform, go.m_Transform);
+            return go;
+        }
+
+        static Object SingleLiveInstance(Type t)
+        {
+            Component found = null;
+            foreach (GameObject go in Engine.LiveSceneObjects())
+            {
+                if (go.m_AutoAddComponents) continue;
+                foreach (Component c in go.m_Components)
+                {
+                    if (c.m_Destroyed || c.GetType() != t) continue;
+                    if (found != null) return null;
+                    found = c;
+                }
+            }
+            return found;
+        }
+    }
+}

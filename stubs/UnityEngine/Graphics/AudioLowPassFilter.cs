@@ -1,0 +1,13 @@
+// Stand-in for UnityEngine.AudioLowPassFilter: a filter component whose settings are kept as values.
+namespace UnityEngine
+{
+    /// <summary>Low-pass filter on an audio source; headless it only keeps its settings.</summary>
+    public sealed class AudioLowPassFilter : Behaviour
+    {
+        float m_CutoffFrequency = 5000f;
+
+        public float cutoffFrequency { get { return m_CutoffFrequency; } set { m_CutoffFrequency = value; } }
+
+        public float lowpassResonanceQ { get; set; } = 1f;
+    }
+}
