@@ -13,7 +13,7 @@ public static class EnumNames
     }
 
     /// <summary>The member name of value (its number when it names no member).</summary>
-    public static string GetName<T>(T value) where T : struct, Enum
+    public static string GetName<T>(this T value) where T : struct, Enum
     {
         string name;
         if (!Cache<T>.Names.TryGetValue(value, out name))

@@ -38,7 +38,7 @@ public class MainUserInfo : MonoBehaviour
         SetSeedMachine();
 
         // The dialogue test popup is only created and its button only shown on builds below Live.
-        if (NetworkMgr.GetBuildType() < NetworkMgr.BuildType.Live)
+        if (NetworkMgr.GetBuildType() < eBuildType.Live)
         {
             if (dialogueTestPopup == null)
             {

@@ -426,7 +426,7 @@ public partial class NetworkMgr : MonoBehaviour, INetListener {
         
         
         Debug.LogWarning(string.Format("User DELETED : {0}", responseDel.Result));
-        userInfoState = (int)UserInfoState.Not_Created;
+        userInfoState = (int)UserInfoState.unregistered;
         LanberexService.SignOut();
 
         PlayerPrefsMgr.DeleteAll(true);
@@ -513,7 +513,7 @@ public partial class NetworkMgr : MonoBehaviour, INetListener {
 
         string tempPlayerName = userName;
 
-        if (userInfoState == (int)UserInfoState.Registered) // 이미 정보가 있다는 뜻!
+        if (userInfoState == (int)UserInfoState.registered) // 이미 정보가 있다는 뜻!
         {
             Debug.Log("registered User, You can't add your info");
 
@@ -571,7 +571,7 @@ public partial class NetworkMgr : MonoBehaviour, INetListener {
         }        
 
         userId = userInfo.Id.ToString();
-        userInfoState = (int)UserInfoState.Registered;
+        userInfoState = (int)UserInfoState.registered;
     }
 
     public void SetUserInfoParam(UserInfo userInfo)

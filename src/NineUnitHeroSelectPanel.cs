@@ -141,7 +141,8 @@ public class NineUnitHeroSelectPanel : MonoBehaviour
             return;
 
         party[slot] = 0;
-        tabs.userTabs[slot].SettingUserEmptyImage();
+        if (tabs.userTabs != null && slot < tabs.userTabs.Length)
+            tabs.userTabs[slot].SettingUserEmptyImage();
         tabs.SettingBattlePowerText();
         tabs.AllCheckCharAlarmImage();
         Popup.SetPartySkillBtn();

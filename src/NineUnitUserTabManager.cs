@@ -27,6 +27,9 @@ public class NineUnitUserTabManager : MonoBehaviour
 
     public void SettingUserTabs()
     {
+        if (userTabs == null)
+            return;
+
         int[] party = EpicTales.s_Instance.m_heroVnum;
         for (int i = 0; i < userTabs.Length; i++)
         {
@@ -56,7 +59,7 @@ public class NineUnitUserTabManager : MonoBehaviour
     /// </summary>
     public void SettingSelectTab(NineUnitPanelCellInfo cell)
     {
-        if (currentClickUserTabIdx < 0 || currentClickUserTabIdx >= userTabs.Length)
+        if (userTabs == null || currentClickUserTabIdx < 0 || currentClickUserTabIdx >= userTabs.Length)
             return;
 
         int[] party = EpicTales.s_Instance.m_heroVnum;
@@ -107,6 +110,8 @@ public class NineUnitUserTabManager : MonoBehaviour
         }
 
         bool bRoom = Popup == null || count < Popup.settingCharNum;
+        if (userTabs == null)
+            return;
         for (int i = 0; i < userTabs.Length; i++)
         {
             bool bEmpty = i >= party.Length || party[i] == 0;
@@ -158,6 +163,8 @@ public class NineUnitUserTabManager : MonoBehaviour
 
     public void SwitchSelectFrame(bool flag)
     {
+        if (userTabs == null)
+            return;
         for (int i = 0; i < userTabs.Length; i++)
             userTabs[i].SetSelect(flag && i == currentClickUserTabIdx);
     }

@@ -124,7 +124,7 @@ public class RootSingleTone : MonoBehaviour
 		{
 			DBG.Log("Don't Have LanguageKey");
 
-			if( NetworkMgr.GetBuildType() < NetworkMgr.Ebuildtype.KR )
+			if( NetworkMgr.GetBuildType() < eBuildType.Publish )
 			{
                 switch (Application.systemLanguage)
                 {
@@ -153,7 +153,7 @@ public class RootSingleTone : MonoBehaviour
 		}
 		else
 		{
-            if (NetworkMgr.GetBuildType() < NetworkMgr.Ebuildtype.KR)
+            if (NetworkMgr.GetBuildType() < eBuildType.Publish)
             {
                 // The saved int is cast back unchecked, so it must match an eLocalizationType
                 // value.
@@ -185,6 +185,67 @@ public class RootSingleTone : MonoBehaviour
     public void GetServerList()
     {
         StartCoroutine("coGetServerList");
+    }
+
+    /// <summary>
+    /// Downloads the server list from ReceiveServerList (the URL the version file gives): a JSON
+    /// array of objects with the ProtoServerList field names as keys (MaintenanceType and
+    /// MaintenanceText may be left out). It fills m_serverList in ServerOrder and then sets
+    /// mb_GetServerListSuccess, which LoginManager waits for. A failed download or an empty or
+    /// unreadable list shows the connect warning and tries again once the player picks retry.
+    /// </summary>
+    IEnumerator coGetServerList()
+    {
+        mb_GetServerListSuccess = false;
+
+        WWW www = new WWW(ReceiveServerList + "?t=" + UnityEngine.Random.value);
+        yield return www;
+
+        List<ProtoServerList> servers = new List<ProtoServerList>();
+        try
+        {
+            SimpleJSON.JSONNode list = string.IsNullOrEmpty(www.error) ? SimpleJSON.JSON.Parse(www.text) : null;
+            for (int i = 0; list != null && i < list.Count; ++i)
+            {
+                SimpleJSON.JSONNode node = list[i];
+                ProtoServerList server = new ProtoServerList();
+                server.ServerName = node["ServerName"];
+                server.ServerOrder = int.Parse(node["ServerOrder"]);
+                server.ServerAddr = node["ServerAddr"];
+                server.GamePort = int.Parse(node["GamePort"]);
+                server.ChatPort = int.Parse(node["ChatPort"]);
+                server.AreaCode = node["AreaCode"];
+                server.MaintenanceType = node["MaintenanceType"] == null ? 0 : int.Parse(node["MaintenanceType"]);
+                server.MaintenanceText = node["MaintenanceText"] == null ? string.Empty : (string)node["MaintenanceText"];
+                servers.Add(server);
+            }
+        }
+        catch (Exception e)
+        {
+            DBG.LogError("SERVERLIST parse error : " + e.Message);
+            servers.Clear();
+        }
+
+        if (servers.Count == 0)
+        {
+            DBG.LogError("SERVERLIST Error : " + www.error + " URL : " + ReceiveServerList);
+            EpicTales.s_Instance.mg_NetWorkCircleLoading.SetActive(false);
+            EpicTales.s_Instance.warningPopup.gameObject.SetActive(true);
+            EpicTales.s_Instance.warningPopup.Setting(ConnectWarningState_E.ConnectFail);
+            // ReTry clears bConnectTry; the other button restarts the game, which ends this loop.
+            bConnectTry = true;
+            while (bConnectTry)
+            {
+                yield return null;
+            }
+            EpicTales.s_Instance.mg_NetWorkCircleLoading.SetActive(true);
+            StartCoroutine(coGetServerList());
+            yield break;
+        }
+
+        servers.Sort(new SortServerOrder());
+        m_serverList = servers;
+        mb_GetServerListSuccess = true;
     }
 
     /// <summary>

@@ -24,6 +24,12 @@ public class UIImageFont : MonoBehaviour
         get { return ms_Text; }
     }
 
+    /// <summary>Shows a value against its limit, as "value/max".</summary>
+    public void SetText(string value, string max)
+    {
+        SetText(value + "/" + max);
+    }
+
     public void SetText(string str)
     {
         ms_Text = str ?? string.Empty;

@@ -16,7 +16,7 @@ namespace Common.Util
         /// a second is dropped as well, so a date read back from the database compares equal to
         /// the one written.
         /// </summary>
-        public static DateTime CheckDate(DateTime date, bool bCutMillisecond = true)
+        public static DateTime CheckDate(this DateTime date, bool bCutMillisecond = true)
         {
             if (date < MinDate)
                 return DateTime.SpecifyKind(MinDate, date.Kind);

@@ -187,19 +187,6 @@ namespace UnityEngine
                 if (co.m_Owner == (object)owner && co.m_MethodName == methodName) Finish(co);
         }
 
-        internal static void StopByPrefix(MonoBehaviour owner, string prefix)
-        {
-            foreach (Coroutine co in s_Running.ToArray())
-                if (co.m_Owner == (object)owner && co.m_MethodName != null && co.m_MethodName.StartsWith(prefix, StringComparison.Ordinal)) Finish(co);
-        }
-
-        internal static bool IsRunningByName(MonoBehaviour owner, string methodName)
-        {
-            foreach (Coroutine co in s_Running)
-                if (co.m_Owner == (object)owner && co.m_MethodName == methodName) return true;
-            return false;
-        }
-
         internal static void StopByRoutine(MonoBehaviour owner, IEnumerator routine)
         {
             foreach (Coroutine co in s_Running.ToArray())
@@ -215,19 +202,5 @@ namespace UnityEngine
 
         /// <summary>Number of coroutines still running (for the driver).</summary>
         internal static int Count { get { return s_Running.Count; } }
-
-        /// <summary>The routine behind MonoBehaviour.Invoke/InvokeRepeating.</summary>
-        internal static IEnumerator InvokeLater(MonoBehaviour owner, string methodName, float delay, float repeatRate)
-        {
-            if (delay > 0f) yield return new WaitForSeconds(delay);
-            else yield return null;
-            while (true)
-            {
-                Messages.Send(owner, methodName, null, false);
-                if (repeatRate < 0f) yield break;
-                if (repeatRate > 0f) yield return new WaitForSeconds(repeatRate);
-                else yield return null;
-            }
-        }
     }
 }

@@ -14,7 +14,7 @@ namespace UnityEngine
     /// new objects get Awake/OnEnable as in a loaded scene.</item>
     /// <item><see cref="LoadScene"/> loads a scene at once (the first one: call it before running frames).</item>
     /// <item><see cref="RunFrame()"/> runs one frame on the real clock (or <see cref="RunFrame(float)"/> with a given
-    /// unscaled delta); <see cref="RunFor"/> runs frames at a frame rate for some seconds of real time.</item>
+    /// unscaled delta); <see cref="RunFor(float)"/> runs frames at the frame rate for some seconds of real time.</item>
     /// <item><see cref="ActiveObjects"/>, <see cref="Roots"/>, <see cref="FindScript{T}"/>, <see cref="PathOf"/> find live objects.</item>
     /// <item><see cref="PressKey"/>/<see cref="Click"/> feed input for the next frame.</item>
     /// </list>
@@ -169,13 +169,19 @@ namespace UnityEngine
         /// <summary>Runs one frame whose unscaled time step is deltaSeconds.</summary>
         public static void RunFrame(float deltaSeconds) { Engine.RunFrame(deltaSeconds); }
 
-        /// <summary>Runs frames at framesPerSecond for the given seconds of real time (sleeping between frames).</summary>
+        /// <summary>Runs frames for the given seconds of real time at Application.targetFrameRate (30 when unset).</summary>
+        public static void RunFor(float seconds)
+        {
+            RunFor(seconds, Application.targetFrameRate > 0 ? Application.targetFrameRate : 30);
+        }
+
+        /// <summary>Runs frames at framesPerSecond for the given seconds of real time (sleeping between frames); stops early on Application.Quit.</summary>
         public static void RunFor(float seconds, int framesPerSecond)
         {
             double frame = 1.0 / Math.Max(1, framesPerSecond);
             System.Diagnostics.Stopwatch sw = System.Diagnostics.Stopwatch.StartNew();
             double next = 0.0;
-            while (sw.Elapsed.TotalSeconds < seconds)
+            while (sw.Elapsed.TotalSeconds < seconds && !QuitRequested)
             {
                 Engine.RunFrame(null);
                 next += frame;

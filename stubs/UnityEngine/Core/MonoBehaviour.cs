@@ -48,17 +48,7 @@ namespace UnityEngine
 
         public void StopAllCoroutines() { Coroutines.StopAll(this); }
 
-        /// <summary>Calls the method of this script by name after a delay (scaled time).</summary>
-        public void Invoke(string methodName, float time) { Coroutines.Start(this, Coroutines.InvokeLater(this, methodName, time, -1f), "$Invoke:" + methodName); }
-
-        public void InvokeRepeating(string methodName, float time, float repeatRate) { Coroutines.Start(this, Coroutines.InvokeLater(this, methodName, time, repeatRate), "$Invoke:" + methodName); }
-
-        public void CancelInvoke() { Coroutines.StopByPrefix(this, "$Invoke:"); }
-
-        public void CancelInvoke(string methodName) { Coroutines.StopByName(this, "$Invoke:" + methodName); }
-
-        public bool IsInvoking(string methodName) { return Coroutines.IsRunningByName(this, "$Invoke:" + methodName); }
-
+        /// <summary>Logs to the console (Debug.Log).</summary>
         public static void print(object message) { Debug.Log(message); }
     }
 }

@@ -25,6 +25,12 @@ namespace UnityEngine
             m_InstanceID = Interlocked.Increment(ref s_NextInstanceID);
         }
 
+        /// <summary>Gives an object made without its constructor an identity.</summary>
+        internal void EnsureInstanceID()
+        {
+            if (m_InstanceID == 0) m_InstanceID = Interlocked.Increment(ref s_NextInstanceID);
+        }
+
         /// <summary>The object's name (for components: the name of their GameObject).</summary>
         public string name
         {

@@ -157,7 +157,10 @@ namespace UnityEngine
             }
             catch (MissingMethodException)
             {
-                return RuntimeHelpers.GetUninitializedObject(type);
+                object o = RuntimeHelpers.GetUninitializedObject(type);
+                Object uo = o as Object;
+                if (uo != null) uo.EnsureInstanceID();
+                return o;
             }
         }
 

@@ -10,7 +10,7 @@ namespace UnityEngine
     /// types) with blank placeholders, as a loaded scene would hand them: a GameObject/Transform/component field
     /// gets a blank object hanging under the script's object (it follows that object's active state and life
     /// but is not counted among its children); a field of a game script type that already lives exactly once
-    /// in the scene gets that one; an asset field (Sprite, AudioClip, Material...) gets a blank asset named
+    /// in the scene (and is not the script itself) gets that one; an asset field (Sprite, AudioClip, Material...) gets a blank asset named
     /// after the field. Arrays and lists are left alone.
     /// </summary>
     internal static class Placeholders
@@ -54,7 +54,7 @@ namespace UnityEngine
                 if (ft.Assembly != s_Engine)
                 {
                     Object existing = SingleLiveInstance(ft);
-                    if (existing != null) return existing;
+                    if (existing != null && !ReferenceEquals(existing, owner)) return existing;
                 }
                 GameObject go = NewObject(fieldName, owner);
                 return Engine.AddComponent(go, ft, false, depth + 1);

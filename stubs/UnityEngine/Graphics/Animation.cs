@@ -14,8 +14,6 @@ namespace UnityEngine
         /// <summary>The default clip, played by Play().</summary>
         AnimationClip m_Animation;
         readonly List<AnimationState> m_States = new List<AnimationState>();
-        WrapMode m_WrapMode = WrapMode.Default;
-        bool m_PlayAutomatically = true;
 
         /// <summary>The default clip.</summary>
         public AnimationClip clip
@@ -25,13 +23,9 @@ namespace UnityEngine
             {
                 m_Animation = value;
                 if (value != null && Find(value.name) == null)
-                    AddClip(value, value.name);
+                    AddState(value, value.name);
             }
         }
-
-        public WrapMode wrapMode { get { return m_WrapMode; } set { m_WrapMode = value; } }
-
-        public bool playAutomatically { get { return m_PlayAutomatically; } set { m_PlayAutomatically = value; } }
 
         /// <summary>True while any state plays.</summary>
         public bool isPlaying
@@ -71,27 +65,9 @@ namespace UnityEngine
         AnimationState AddState(AnimationClip clip, string name)
         {
             AnimationState s = new AnimationState(name, clip);
-            if (m_WrapMode != WrapMode.Default && clip.wrapMode == WrapMode.Default)
-                s.wrapMode = m_WrapMode;
             m_States.Add(s);
             return s;
         }
-
-        /// <summary>Adds a clip under a name (replacing a state of the same name).</summary>
-        public void AddClip(AnimationClip clip, string newName)
-        {
-            if (clip == null || newName == null) return;
-            RemoveClip(newName);
-            AddState(clip, newName);
-        }
-
-        /// <summary>Removes the state of that name.</summary>
-        public void RemoveClip(string clipName)
-        {
-            m_States.RemoveAll(s => s.name == clipName);
-        }
-
-        public int GetClipCount() { return m_States.Count; }
 
         /// <summary>The clip of that name (made blank if the component lacks it).</summary>
         public AnimationClip GetClip(string name)
@@ -109,11 +85,6 @@ namespace UnityEngine
         /// <summary>Plays the named clip from its start, stopping the others.</summary>
         public bool Play(string animation)
         {
-            return Play(animation, PlayMode.StopSameLayer);
-        }
-
-        public bool Play(string animation, PlayMode mode)
-        {
             if (animation == null) return false;
             AnimationState target = State(animation);
             foreach (AnimationState s in m_States)
@@ -122,41 +93,10 @@ namespace UnityEngine
             return true;
         }
 
-        public bool Play(PlayMode mode) { return Play(); }
-
-        /// <summary>Switches to the named clip (headless the fade is immediate).</summary>
-        public void CrossFade(string animation)
-        {
-            Play(animation);
-        }
-
-        public void CrossFade(string animation, float fadeLength)
-        {
-            Play(animation);
-        }
-
-        public bool IsPlaying(string name)
-        {
-            AnimationState s = Find(name);
-            return s != null && s.enabled;
-        }
-
         /// <summary>Stops and rewinds every state.</summary>
         public void Stop()
         {
             foreach (AnimationState s in m_States) s.Stop();
-        }
-
-        public void Stop(string name)
-        {
-            AnimationState s = Find(name);
-            if (s != null) s.Stop();
-        }
-
-        /// <summary>Rewinds every state to time 0.</summary>
-        public void Rewind()
-        {
-            foreach (AnimationState s in m_States) s.time = 0f;
         }
 
         /// <summary>Applies the current pose; headless there is none to apply.</summary>

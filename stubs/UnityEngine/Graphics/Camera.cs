@@ -14,7 +14,6 @@ namespace UnityEngine
         float m_FarClipPlane = 1000f;
         float m_Depth;
         int m_CullingMask = -1;
-        Color m_BackgroundColor = new Color(0.192156866f, 0.3019608f, 0.4745098f, 0f);
         Rect m_Rect = new Rect(0f, 0f, 1f, 1f);
 
         /// <summary>
@@ -62,8 +61,6 @@ namespace UnityEngine
         /// <summary>Bit mask of the layers the camera draws.</summary>
         public int cullingMask { get { return m_CullingMask; } set { m_CullingMask = value; } }
 
-        public Color backgroundColor { get { return m_BackgroundColor; } set { m_BackgroundColor = value; } }
-
         /// <summary>The part of the screen the camera draws to, in viewport units.</summary>
         public Rect rect { get { return m_Rect; } set { m_Rect = value; } }
 
@@ -101,19 +98,6 @@ namespace UnityEngine
             HalfExtents(position.z, out halfW, out halfH);
             Vector3 local = new Vector3((position.x - 0.5f) * 2f * halfW, (position.y - 0.5f) * 2f * halfH, position.z);
             return t.position + t.rotation * local;
-        }
-
-        /// <summary>Screen point (pixels, z = distance) of a world position.</summary>
-        public Vector3 WorldToScreenPoint(Vector3 position)
-        {
-            Vector3 v = WorldToViewportPoint(position);
-            return new Vector3((v.x * m_Rect.width + m_Rect.x) * Screen.width, (v.y * m_Rect.height + m_Rect.y) * Screen.height, v.z);
-        }
-
-        /// <summary>World position of a screen point (pixels) whose z is the distance in front of the camera.</summary>
-        public Vector3 ScreenToWorldPoint(Vector3 position)
-        {
-            return ViewportToWorldPoint(ScreenToViewport(position));
         }
 
         Vector3 ScreenToViewport(Vector3 p)

@@ -5,6 +5,8 @@ namespace UnityEngine
     public class Material : Object
     {
         Shader m_Shader;
+        /// <summary>The renderer this material was copied for by Renderer.materials/material (not cloned).</summary>
+        [System.NonSerialized] internal Renderer m_InstanceOwner;
         ValueTable<float> m_Floats = new ValueTable<float>();
         ValueTable<Color> m_Colors = new ValueTable<Color>();
         ValueTable<Texture> m_Textures = new ValueTable<Texture>();
@@ -62,8 +64,6 @@ namespace UnityEngine
 
         public void SetInt(string propertyName, int value) { m_Floats.Set(propertyName, value); }
 
-        public int GetInt(string propertyName) { return (int)GetFloat(propertyName); }
-
         public void SetColor(string propertyName, Color value) { m_Colors.Set(propertyName, value); }
 
         /// <summary>The colour set under the name, or white.</summary>
@@ -80,12 +80,6 @@ namespace UnityEngine
         {
             Texture t;
             return m_Textures.TryGet(propertyName, out t) ? t : null;
-        }
-
-        /// <summary>True once any value has been set under the name.</summary>
-        public bool HasProperty(string propertyName)
-        {
-            return m_Floats.Contains(propertyName) || m_Colors.Contains(propertyName) || m_Textures.Contains(propertyName);
         }
     }
 }

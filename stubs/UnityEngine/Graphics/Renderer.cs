@@ -9,20 +9,10 @@ namespace UnityEngine
     public class Renderer : Component
     {
         Material[] m_Materials;
-        /// <summary>True once m_Materials holds this renderer's own instances.</summary>
-        bool m_Instanced;
         bool m_Enabled = true;
-        int m_SortingOrder;
-        string m_SortingLayerName = "Default";
 
         /// <summary>Whether the renderer draws.</summary>
         public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
-
-        public bool isVisible { get { return m_Enabled && gameObject != null && gameObject.activeInHierarchy; } }
-
-        public int sortingOrder { get { return m_SortingOrder; } set { m_SortingOrder = value; } }
-
-        public string sortingLayerName { get { return m_SortingLayerName; } set { m_SortingLayerName = value; } }
 
         Material[] Shared()
         {
@@ -35,18 +25,18 @@ namespace UnityEngine
             return m_Materials;
         }
 
+        /// <summary>Replaces each material that is not yet this renderer's own copy by such a copy.</summary>
         void Instance()
         {
             Material[] shared = Shared();
-            if (m_Instanced) return;
             for (int i = 0; i < shared.Length; i++)
             {
-                if (shared[i] == null) continue;
+                if (shared[i] == null || ReferenceEquals(shared[i].m_InstanceOwner, this)) continue;
                 Material copy = new Material(shared[i]);
                 copy.name = shared[i].name + " (Instance)";
+                copy.m_InstanceOwner = this;
                 shared[i] = copy;
             }
-            m_Instanced = true;
         }
 
         /// <summary>This renderer's own copies of its materials (made on first use).</summary>
@@ -57,11 +47,7 @@ namespace UnityEngine
                 Instance();
                 return (Material[])m_Materials.Clone();
             }
-            set
-            {
-                m_Materials = value == null ? new Material[0] : (Material[])value.Clone();
-                m_Instanced = true;
-            }
+            set { m_Materials = value == null ? new Material[0] : (Material[])value.Clone(); }
         }
 
         /// <summary>This renderer's own copy of its first material.</summary>
@@ -72,37 +58,12 @@ namespace UnityEngine
                 Instance();
                 return m_Materials.Length > 0 ? m_Materials[0] : null;
             }
-            set { SetFirst(value, true); }
-        }
-
-        /// <summary>The materials as assigned, shared with other renderers.</summary>
-        public Material[] sharedMaterials
-        {
-            get { return (Material[])Shared().Clone(); }
             set
             {
-                m_Materials = value == null ? new Material[0] : (Material[])value.Clone();
-                m_Instanced = false;
-            }
-        }
-
-        /// <summary>The first material as assigned, shared with other renderers.</summary>
-        public Material sharedMaterial
-        {
-            get
-            {
                 Material[] shared = Shared();
-                return shared.Length > 0 ? shared[0] : null;
+                if (shared.Length == 0) m_Materials = new Material[] { value };
+                else shared[0] = value;
             }
-            set { SetFirst(value, false); }
-        }
-
-        void SetFirst(Material value, bool owned)
-        {
-            Material[] shared = Shared();
-            if (shared.Length == 0) m_Materials = new Material[] { value };
-            else shared[0] = value;
-            m_Instanced = owned && m_Materials.Length == 1;
         }
     }
 }

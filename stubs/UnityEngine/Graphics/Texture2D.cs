@@ -1,14 +1,9 @@
 // Stand-in for UnityEngine.Texture2D: a 2D image whose size is known; LoadImage reads PNG/JPEG headers.
-using System;
-
 namespace UnityEngine
 {
     /// <summary>A 2D texture. Pixels are not kept; the size follows the constructor or the loaded image.</summary>
     public class Texture2D : Texture
     {
-        TextureFormat m_Format = TextureFormat.RGBA32;
-        bool m_MipChain = true;
-
         /// <summary>Blank texture (a placeholder asset).</summary>
         public Texture2D() { }
 
@@ -18,13 +13,7 @@ namespace UnityEngine
         {
             m_Width = width;
             m_Height = height;
-            m_Format = format;
-            m_MipChain = mipChain;
         }
-
-        public TextureFormat format { get { return m_Format; } }
-
-        public int mipmapCount { get { return m_MipChain ? 1 + (int)Math.Floor(Math.Log(Math.Max(1, Math.Max(m_Width, m_Height)), 2)) : 1; } }
 
         /// <summary>Takes the size of a PNG or JPEG image; false (size unchanged) when the data is neither.</summary>
         public bool LoadImage(byte[] data)
@@ -36,8 +25,5 @@ namespace UnityEngine
             m_Height = h;
             return true;
         }
-
-        /// <summary>Pixels are not kept headless; nothing to upload.</summary>
-        public void Apply() { }
     }
 }

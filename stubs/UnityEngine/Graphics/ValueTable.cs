@@ -27,17 +27,6 @@ namespace UnityEngine
             return i >= 0;
         }
 
-        internal bool Contains(string key) { return m_Keys.IndexOf(key) >= 0; }
-
-        internal bool Remove(string key)
-        {
-            int i = m_Keys.IndexOf(key);
-            if (i < 0) return false;
-            m_Keys.RemoveAt(i);
-            m_Values.RemoveAt(i);
-            return true;
-        }
-
         internal void Clear()
         {
             m_Keys.Clear();
