@@ -333,7 +333,7 @@ public partial class BattleMgr : MonoBehaviour
 		{
 			return;
 		}
-		if (EpicTales.s_Instance != null && this.IsDragonBattle())
+		if (EpicTales.s_Instance != null && IsDragonBattle())
 		{
 			return;
 		}

@@ -344,7 +344,7 @@ public partial class CharObj : MonoBehaviour
 	{
 		if (this.baseObj.attackSlot != null)
 		{
-			base.gameObject.BroadcastMessage(this.FindEffectPlayer, this.baseObj.attackSlot, SendMessageOptions.DontRequireReceiver);
+			base.gameObject.BroadcastMessage(FindEffectPlayer, this.baseObj.attackSlot, SendMessageOptions.DontRequireReceiver);
 		}
 		for (int i = 0; i < this.baseObj.skillSlot.Length; i++)
 		{
@@ -354,7 +354,7 @@ public partial class CharObj : MonoBehaviour
 				{
 					continue;
 				}
-				base.gameObject.BroadcastMessage(this.FindEffectPlayer, this.baseObj.skillSlot[i], SendMessageOptions.DontRequireReceiver);
+				base.gameObject.BroadcastMessage(FindEffectPlayer, this.baseObj.skillSlot[i], SendMessageOptions.DontRequireReceiver);
 			}
 		}
 	}

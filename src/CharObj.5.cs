@@ -25,7 +25,7 @@ public partial class CharObj : MonoBehaviour
 			if(buffAttrList.Count <= 0)
 				continue;
 
-			bool endBuff = buffAttrList[i].UpdateTimeDelta(Time.deltaTime);
+			buffAttrList[i].UpdateTimeDelta(Time.deltaTime);
 		}
 	}
 

@@ -102,7 +102,7 @@ public class YawmanuObj : CharObj
 
         if (!canInvoke)
         {
-            if (skill == null || !EffectSkillProcess(skill, iEffectIdx)) return;
+            if (skill != null) EffectSkillProcess(skill, iEffectIdx);
         }
 
     }

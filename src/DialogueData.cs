@@ -21,7 +21,7 @@ public class DialogueData
     /// <summary>Background picture number under Texture/DialogueBg; 0 keeps none.</summary>
     public int dialogueBg;
     public int dialogueDescID;
-    /// <summary>Text used when dialogueDescID is 0.</summary>
+    /// <summary>Text used when dialogueDescID gives no text.</summary>
     public string dialogueDesc = string.Empty;
     /// <summary>Voice clip under Sound/DialogueSound; empty for none.</summary>
     public string charSound = string.Empty;

@@ -109,7 +109,44 @@ public enum ErrorCode : sbyte
     SwitchAccountAlreadyExist = 112,
     Blocked = 113,
     CantCreate = 114,
-    NoEnoughEvolStone = 115
+    NoEnoughEvolStone = 115,
+    /// <summary>
+    /// Codes the client checks that had no number here; they take the free numbers (73 to 88,
+    /// 90 to 93, 106 to 108, then from 116), since sbyte ends at 127.
+    /// </summary>
+    Unregistered = 73,
+    InvalideUserInfo = 74,
+    NotEnoughMoney = 75,
+    MaxSoulStone = 76,
+    AdenturaRankHighSoulSsoneInven = 77,
+    EliteCountNot = 78,
+    NotMatchRepeatDungeonRule = 79,
+    Delay = 80,
+    FatigueEdge = 81,
+    NoEvent = 82,
+    TreasureHuntShoesCountZero = 83,
+    CannotArenaBattle = 84,
+    IsDifferentStageType = 85,
+    RequestPackage = 86,
+    IslandBossBattleTimeout = 87,
+    InvincibleDenied = 88,
+    CairnPointChallengeCount = 90,
+    CairnPointKiller = 91,
+    NoChairBattleResult = 92,
+    NoAreaBattle = 93,
+    EnemyCamp = 106,
+    AlreadyOccupied = 107,
+    AlreadyCompleteBossRaidStage = 108,
+    AlreadyTimeoutBoss = 116,
+    AlreadyFinishedBossRaid = 117,
+    EventBossRaidNotStarted = 118,
+    NoEventBossRaidTerm = 119,
+    EventBossRaidTimeOver = 120,
+    EventBossRaidDie = 121,
+    EventBossRaidEnd = 122,
+    STORAGE_DISABLEDITEM_CANT_GEN = 123,
+    FRIEND_ALREADY_REQUEST = 124,
+    FRIEND_ALREADY_FRIEND = 125
 }
 
 public enum EventGachaType

@@ -101,7 +101,7 @@ public class FriendShopMenu : MonoBehaviour
 				UIManager.s_Instance.ShowShopSummonEff00(response.Result1, idx);
 			}
 		}
-		else if (response.ReturnCode == (int) ErrorCode.FRIENDSHIP_NOTENOUGH)
+		else if (response.ReturnCode == (int) ErrorCode.NotEnoughFriendShip)
 		{
 			DBG.Log(((ErrorCode) response.ReturnCode).ToString());
 

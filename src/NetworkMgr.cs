@@ -1087,6 +1087,32 @@ public partial class NetworkMgr : MonoBehaviour, INetListener {
     }
 
     /// <summary>
+    /// Purchases the store still holds (paid but never consumed, e.g. when the game stopped before
+    /// the server answered) are applied on the game server again; CoIAPApplyPurchase consumes each
+    /// one the server accepts, and the gem count it returns for a gem purchase is taken over.
+    /// </summary>
+    IEnumerator CoConsumeOldPurchaseList()
+    {
+        if (purchases == null)
+            yield break;
+
+        foreach (IAPService.PurchaseRequest old in new List<IAPService.PurchaseRequest>(purchases))
+        {
+            bool bPackage = IsPackage(old.SKU);
+            yield return StartCoroutine(CoIAPApplyPurchase(old, bPackage, (sbyte returnCode, object retObj, object retObj2, object trophyObj) =>
+            {
+                Debug.Log("Old purchase " + old.SKU + " : " + ((ErrorCode)returnCode).ToString());
+                if (returnCode == 0 && bPackage == false && retObj != null)
+                {
+                    EpicTales.s_Instance.m_iGem = (int)retObj;
+                    if (trophyObj != null)
+                        EpicTales.s_Instance.AddCoin(eItemKind.Coin1, (int)trophyObj);
+                }
+            }));
+        }
+    }
+
+    /// <summary>
     /// True for every SKU returned by ConvertIdxToSpecialProductId and
     /// ConvertIdxToPackageProductId. A new package SKU must be added here as well.
     /// </summary>

@@ -3,8 +3,8 @@ using System.Collections.Generic;
 
 /// <summary>
 /// One round (wave) of a stage. The enemy lists are parallel: entry i of each describes the
-/// enemy in slot i (vnum 0 leaves the slot empty). StageInfo hands the lists on to RoundInfo by
-/// reference.
+/// enemy in formation slot i of nine (vnum 0 leaves the slot empty). StageInfo hands the lists
+/// on to RoundInfo by reference.
 /// </summary>
 [Serializable]
 public class RoundElement
@@ -15,8 +15,8 @@ public class RoundElement
     public string FrontName = string.Empty;
     /// <summary>Seconds the round may last.</summary>
     public float RoundTime;
-    /// <summary>Slot of the boss, or -1 when the round has none.</summary>
-    public int BossSlot = -1;
+    /// <summary>1-based slot whose enemy BossData replaces (ranking event boss rounds); 0 for none.</summary>
+    public int BossSlot;
     public BossData BossData = new BossData();
 
     public List<int> EnemyIDList = new List<int>();
@@ -26,6 +26,6 @@ public class RoundElement
     public List<float> EnemyBigList = new List<float>();
     /// <summary>Hit point multiplier of each enemy.</summary>
     public List<float> EnemyHpList = new List<float>();
-    /// <summary>Slots already dead when the round starts (1) or alive (0).</summary>
+    /// <summary>Kill counts at which the next enemy waves come in (entries 0 and 1); 0 for none.</summary>
     public List<int> DeadList = new List<int>();
 }

@@ -146,7 +146,7 @@ public class YuiObj : BreakIntoCharObj
 
         if (!canInvoke)
         {
-            if (skill == null || !EffectSkillProcess(skill, iEffectIdx)) return;
+            if (skill != null) EffectSkillProcess(skill, iEffectIdx);
         }
     }
 

@@ -73,12 +73,6 @@ namespace UnityEngine
             return i;
         }
 
-        /// <summary>Removes the key at index.</summary>
-        public void RemoveKey(int index)
-        {
-            m_Keys.RemoveAt(index);
-        }
-
         /// <summary>Sets the tangents of the key at index to the weighted average of its neighbour slopes.</summary>
         public void SmoothTangents(int index, float weight)
         {

@@ -7,7 +7,5 @@ namespace UnityEngine
         float m_CutoffFrequency = 5000f;
 
         public float cutoffFrequency { get { return m_CutoffFrequency; } set { m_CutoffFrequency = value; } }
-
-        public float lowpassResonanceQ { get; set; } = 1f;
     }
 }

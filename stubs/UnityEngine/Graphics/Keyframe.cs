@@ -19,12 +19,6 @@ namespace UnityEngine
             m_Time = time; m_Value = value; m_InTangent = 0f; m_OutTangent = 0f; m_TangentMode = 0;
         }
 
-        /// <summary>Key at time with value and the given tangents.</summary>
-        public Keyframe(float time, float value, float inTangent, float outTangent)
-        {
-            m_Time = time; m_Value = value; m_InTangent = inTangent; m_OutTangent = outTangent; m_TangentMode = 0;
-        }
-
         public float time { get { return m_Time; } set { m_Time = value; } }
         public float value { get { return m_Value; } set { m_Value = value; } }
         public float inTangent { get { return m_InTangent; } set { m_InTangent = value; } }

@@ -13,15 +13,12 @@ namespace UnityEngine
     {
         NavMeshObstacleShape m_Shape = NavMeshObstacleShape.Box;
         float m_Radius = 0.5f;
-        float m_Height = 2f;
         bool m_Carving;
         bool m_CarveOnlyStationary = true;
 
         public NavMeshObstacleShape shape { get { return m_Shape; } set { m_Shape = value; } }
 
         public float radius { get { return m_Radius; } set { m_Radius = value; } }
-
-        public float height { get { return m_Height; } set { m_Height = value; } }
 
         public bool carving { get { return m_Carving; } set { m_Carving = value; } }
 

@@ -18,7 +18,6 @@ namespace UnityEngine
         bool m_PlayOnAwake = true;
         float m_StartLifetime = 1f;
         float m_StartSize = 1f;
-        float m_StartSpeed = 5f;
         Color m_StartColor = Color.white;
         bool m_EmissionEnabled = true;
         MinMaxCurve m_Rate = new MinMaxCurve(10f);
@@ -40,8 +39,6 @@ namespace UnityEngine
         public float startLifetime { get { return m_StartLifetime; } set { m_StartLifetime = value; } }
 
         public float startSize { get { return m_StartSize; } set { m_StartSize = value; } }
-
-        public float startSpeed { get { return m_StartSpeed; } set { m_StartSpeed = value; } }
 
         public Color startColor { get { return m_StartColor; } set { m_StartColor = value; } }
 
@@ -91,13 +88,6 @@ namespace UnityEngine
 
         public bool isPaused { get { Advance(); return m_State == State.Paused; } }
 
-        public bool isStopped { get { Advance(); return m_State == State.Stopped; } }
-
-        /// <summary>True while the system plays or is paused.</summary>
-        public bool IsAlive() { Advance(); return m_State != State.Stopped; }
-
-        public bool IsAlive(bool withChildren) { return IsAlive(); }
-
         public void Play() { Play(true); }
 
         /// <summary>Starts from the beginning, or resumes when paused.</summary>
@@ -138,15 +128,6 @@ namespace UnityEngine
                 ps.m_Elapsed = 0f;
             });
         }
-
-        /// <summary>Removes the live particles (headless there are none).</summary>
-        public void Clear() { }
-
-        public void Clear(bool withChildren) { }
-
-        public void Simulate(float t) { Simulate(t, true, true); }
-
-        public void Simulate(float t, bool withChildren) { Simulate(t, withChildren, true); }
 
         public void Simulate(float t, bool withChildren, bool restart) { Simulate(t, withChildren, restart, true); }
 

@@ -4,11 +4,7 @@ namespace UnityEngine
     /// <summary>A 3D texture; headless it keeps only its size.</summary>
     public sealed class Texture3D : Texture
     {
-        int m_Depth = 1;
-
         /// <summary>Blank texture (a placeholder asset).</summary>
         public Texture3D() { }
-
-        public int depth { get { return m_Depth; } }
     }
 }

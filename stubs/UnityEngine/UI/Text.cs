@@ -16,7 +16,6 @@ namespace UnityEngine.UI
         [SerializeField] TextAnchor m_Alignment = TextAnchor.UpperLeft;
         [SerializeField] float m_LineSpacing = 1f;
         [SerializeField] bool m_RichText = true;
-        [SerializeField] bool m_BestFit;
 
         protected Text() { }
 
@@ -55,12 +54,6 @@ namespace UnityEngine.UI
         {
             get { return m_RichText; }
             set { m_RichText = value; }
-        }
-
-        public bool resizeTextForBestFit
-        {
-            get { return m_BestFit; }
-            set { m_BestFit = value; }
         }
 
         /// <summary>Width of the widest line of the text at the current font size.</summary>
