@@ -1402,7 +1402,7 @@ public partial class BulletShooter : MonoBehaviour
 
         private void InjectVFX(BulletBase bullet)
         {
-            ReUseVFX effectInstance = BattleMgr.s_Instance.pool.Get(vfxPath);
+            ReUseVFX effectInstance = BattleMgr.s_Instance.pool.Get(vfxPath, null, false);
             effectInstance.transform.SetParent(bullet.transform);
             effectInstance.transform.localPosition = Vector3.zero;
             effectInstance.transform.localScale = Vector3.one;

@@ -798,7 +798,7 @@ public partial class CharObj : MonoBehaviour
 		// so an action keeps its facing.
 		if (this.m_MainTarget && !this.m_MainTarget.IsDead() && !this.m_bUsingUserSkill && !this.m_bUsingAttack && !this.m_bUsingSkill && !this.m_bAttackCancel)
 		{
-			CharObj.RotateToTarget(this, this.m_MainTarget, 0f);
+			RotateToTarget(this, this.m_MainTarget, 0f);
 		}
 	}
 

@@ -965,7 +965,7 @@ public partial class CharObj : MonoBehaviour
                                                 continue;
 
                                             attrRem.RemoveBuff();
-                                            enemyTarget.myBuff.ClearAttr();
+                                            enemyTarget.myBuff.ClearAttr(false);
                                             break;
                                         }
                                     }

@@ -660,7 +660,7 @@ public partial class CharObj : MonoBehaviour
 		}
 	}
 
-	public void RotateToTarget(CharObj sourceChar, CharObj TargetChar, float fTime)
+	public void RotateToTarget(CharObj sourceChar, CharObj TargetChar, float fTime = 0f)
 	{
         if(bAbyssBoss)
             return;

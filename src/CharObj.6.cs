@@ -731,7 +731,7 @@ myHud.SetPoint(0f);
 }
 if (attacker != null)
 {
-CreateVFX("Common/Fx_Ghost", attacker);
+CreateVFX("Common/Fx_Ghost", attacker, 0f);
 }
 base.gameObject.tag = "Died";
 DisablePathFinding();
@@ -925,7 +925,7 @@ else
 EpicTales.s_Instance.CheckRewardItemDrop(myTransform.position);
 BattleMgr.s_Instance.SetBattleGold(false);
 }
-BattleMgr.s_Instance.SetRewardMoneyDrop(myTransform.position);
+BattleMgr.s_Instance.SetRewardMoneyDrop(myTransform.position, BattleMgr.s_Instance.iMonGold);
 }
 }
 if (charRing)

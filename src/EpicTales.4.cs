@@ -315,6 +315,43 @@ public partial class EpicTales : MonoBehaviour
         m_EventShop.BoxItemCountList = eventShop.BoxItemCount;
     }
 
+    /// <summary>
+    /// m_iTrophyShopFirstBuy holds one bit per trophy shop entry, set once that entry has been
+    /// bought: true while the next purchase of entry idx is its first.
+    /// </summary>
+    public bool IsTrophyShopFirstBuy(int idx)
+    {
+        return (m_iTrophyShopFirstBuy & (1 << idx)) == 0;
+    }
+
+    /// <summary>
+    /// Records that trophy shop entry idx has had its first purchase.
+    /// </summary>
+    public void SetTrophyShopFirstBuy(int idx)
+    {
+        m_iTrophyShopFirstBuy |= 1 << idx;
+    }
+
+    /// <summary>
+    /// Records the first purchase of gem product idx in m_iGemFirstBuy, one bit per product.
+    /// </summary>
+    public void SetGemFirstBuy(int idx)
+    {
+        m_iGemFirstBuy |= 1 << idx;
+    }
+
+    /// <summary>
+    /// Opens the shop on its package page and asks to confirm buying package idx: Special
+    /// packages are shop box 0, the others box 1 (ShopMenu.BuyShop).
+    /// </summary>
+    public void BuyPackage(PackageType packageType, byte idx)
+    {
+        UIManager.s_Instance.ShowMenu(MENUNAME_E.ShopMenu);
+        UIManager.s_Instance.m_ShopMenu.shopType = ShopType.Package;
+        UIManager.s_Instance.m_ShopMenu.SettingMenu();
+        UIManager.s_Instance.m_ShopMenu.BuyConfirm(ShopType.Package, packageType == PackageType.Special ? 0 : 1, idx);
+    }
+
     public void InitAchievement()
     {
         List<int> achKeyList = new List<int>(m_protoDataMgr.achievementElementDic.Keys);

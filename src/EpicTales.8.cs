@@ -98,6 +98,15 @@ public partial class EpicTales : MonoBehaviour {
         return 0;
     }
     
+    /// <summary>
+    /// Evolution costs (seeds, evolution stones, gold) for heroes of the given rank, keyed by
+    /// the grade reached; the data table holds one such dictionary per rank.
+    /// </summary>
+    public IntRankEvolutionElementDic GetRankEvolutionDic(eRankType rank)
+    {
+        return m_protoDataMgr.rankEvolutionList[(int)rank];
+    }
+
     public int getHaveRankStoneVnum(eRankType type)
     {
         // Matches on ItemUseRank, not on ItemGrade as in the count lookup above. The item id
@@ -314,6 +323,19 @@ public partial class EpicTales : MonoBehaviour {
 		SceneManager.s_Instance.ChangeSceneAndGoToShop();
 	}
 	
+	/// <summary>
+	/// Opens the support form (CustomerCenterPopup), whose ticket the board service takes as
+	/// mail to the operators. With bFromOption the options popup is closed first; closing the
+	/// form brings it back.
+	/// </summary>
+	public void OpenMail(bool bFromOption)
+	{
+		if (bFromOption)
+			UIManager.s_Instance.HidePopup(POPUPNAME_E.OptionPopup);
+		UIManager.s_Instance.ShowPopup(POPUPNAME_E.CustomerCenterPopup);
+		UIManager.s_Instance.m_CustomerCenterPopup.SettingPopup();
+	}
+
 	public void GoToPackage(){
 
 		SceneManager.s_Instance.ChangeSceneAndGoToPackage();
@@ -467,6 +489,23 @@ public partial class EpicTales : MonoBehaviour {
 	{
 		m_iDungeonWeek = DungeonCnt;
 		m_fDungeonWeekTimeStamp = TimeManager.realtimeSinceStartup - fTimePassed;
+	}
+
+	/// <summary>
+	/// Tries left for a dungeon map: 2001 is the gold dungeon, 2002 the giant dungeon, any other
+	/// map the weekly dungeon.
+	/// </summary>
+	public int GetDungeonCnt(int mapNum)
+	{
+		return mapNum == 2001 ? m_iDungeonGold : mapNum == 2002 ? m_iDungeonGiant : m_iDungeonWeek;
+	}
+
+	/// <summary>
+	/// Full number of tries of a dungeon map, split as in GetDungeonCnt.
+	/// </summary>
+	public int GetBasicDungeonCnt(int mapNum)
+	{
+		return mapNum == 2001 ? m_iBasicDungeonGold : mapNum == 2002 ? m_iBasicDungeonGiant : m_iBasicDungeonWeek;
 	}
 	
 	

@@ -702,6 +702,16 @@ public partial class EpicTales : MonoBehaviour
             return EventBossMenu.eventType.None;
         }
     }
+
+    /// <summary>
+    /// m_iEventType (the lord's EventType from the server) holds one bit per running event:
+    /// 0 arena, 1 volcano island, 2 and 3 the individual and ranking event boss, 4 treasure
+    /// hunt, 5 point exchange.
+    /// </summary>
+    public bool IsEventPlaying(int iEvent)
+    {
+        return iEvent >= 0 && iEvent < 32 && (m_iEventType & (1 << iEvent)) != 0;
+    }
     #endregion
     #region Sprite
 
@@ -782,7 +792,7 @@ public partial class EpicTales : MonoBehaviour
     /// <summary>
     /// Only positive gains change progress. An unknown achievement type is ignored.
     /// </summary>
-    public void AchievementUpdate( int achievementType, int iValue )
+    public void AchievementUpdate( int achievementType, int iValue = 1 )
     {
 		if (iValue > 0)
 		{
@@ -817,7 +827,7 @@ public partial class EpicTales : MonoBehaviour
 		}
     }
 
-    public void QuestUpdate(int questType,int iValue)
+    public void QuestUpdate(int questType,int iValue = 1)
     {
         // Quest progress made during the hero-story tutorial is discarded, not deferred.
         if (IsTutorial(TutoType.heroStory))
@@ -833,5 +843,43 @@ public partial class EpicTales : MonoBehaviour
                     m_protoDataMgr.questElementDic[questType].iValue = m_protoDataMgr.questElementDic[questType].MaxValue;
             }
         }
+    }
+
+    /// <summary>
+    /// Analytics hook: the caller names a tracked event by its token. No analytics service is
+    /// wired into this build, so the event is only logged.
+    /// </summary>
+    public void SetTrackEvent(string token)
+    {
+        DBG.Log("[TrackEvent] " + token);
+    }
+
+    /// <summary>
+    /// Hero vnums lie between 10000 and 16000 (their seeds are the same numbers negated);
+    /// monsters, summons and items use other ranges.
+    /// </summary>
+    public bool IsHero(int vnum)
+    {
+        return vnum > 10000 && vnum < 16000;
+    }
+
+    /// <summary>
+    /// True when the skill in skillSlot[iSlot] of baseObj is learned; heroes whose summon comes
+    /// from that skill load the summon prefab only then. Slot 1 holds the AUTO1 skill.
+    /// </summary>
+    public bool IsSkillSummon(BaseObj baseObj, int iSlot = 1)
+    {
+        if (baseObj == null || iSlot < 0 || iSlot >= baseObj.skillSlot.Length || baseObj.skillSlot[iSlot] == null)
+            return false;
+        return baseObj.skillSlot[iSlot].learnSkill;
+    }
+
+    /// <summary>
+    /// Frees what a closed screen left behind: unloads unused assets, then collects.
+    /// </summary>
+    public System.Collections.IEnumerator CleanUp()
+    {
+        yield return Resources.UnloadUnusedAssets();
+        System.GC.Collect();
     }
 }

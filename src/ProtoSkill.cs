@@ -958,7 +958,7 @@ public class ProtoSkill : object
 			else if(m_iTargetType == 13){
 				
 				if(helpList.Count > 0){
-					CharObj target = null;
+					CharObj hitTarget = null;
 					float maxDist = 0;
 
 					for (int i = 0; i < helpList.Count; i++) {
@@ -971,19 +971,19 @@ public class ProtoSkill : object
 
 						if (distance > maxDist) {
 							maxDist = distance;
-							target = helpList [i];
+							hitTarget = helpList [i];
 						}
 					}
 					
-					if(target != null){
-						objList.Add(target);
+					if(hitTarget != null){
+						objList.Add(hitTarget);
 						
-						SetTargetPos(target);
+						SetTargetPos(hitTarget);
 						
 						if(m_fSplashRange > 0){
-							List<CharObj> otherTargetInRange = RangeUtility.GetRangeContains <CharObj>(m_fSplashRange, target, helpList);
+							List<CharObj> otherTargetInRange = RangeUtility.GetRangeContains <CharObj>(m_fSplashRange, hitTarget, helpList);
 							for (int v = 0; v < otherTargetInRange.Count; v++) {
-								if(target == otherTargetInRange[v])
+								if(hitTarget == otherTargetInRange[v])
 									continue;
 								objList.Add(otherTargetInRange[v]);
 							}
@@ -994,28 +994,28 @@ public class ProtoSkill : object
 			// 랜덤으로 8번 타격
 			else if(m_iTargetType == 14){
 				if(helpList.Count > 0){
-					CharObj target = null;
+					CharObj hitTarget = null;
 					int countCount= 0;
 					// Draws with replacement until eight in-range hits are collected, so one enemy
 					// can take several of the eight.
 					while(countCount < 8){
 						int randomNum= Random.Range(0, helpList.Count);
-						target = helpList[randomNum];
+						hitTarget = helpList[randomNum];
 						
-						float distance = Vector3.Distance (m_charObj.transform.position, target.transform.position);
+						float distance = Vector3.Distance (m_charObj.transform.position, hitTarget.transform.position);
 						
 						if (distance > m_fTargetRange) {
 							continue;
 						}
 						
 						countCount++;
-						objList.Add(target);
+						objList.Add(hitTarget);
 					}
 				}
 			}
 			else if(m_iTargetType == 15){
 				if(helpList.Count > 0){
-					CharObj target = null;
+					CharObj hitTarget = null;
 					float searchValue = 1;
 					// Three lowest-health picks with no range check. Each pick is removed unless
 					// it is the last enemy. With two enemies the second is picked twice; with one
@@ -1028,14 +1028,14 @@ public class ProtoSkill : object
 							
 							if (thisValue <= searchValue) {
 								searchValue = thisValue;
-								target = helpList [i];
+								hitTarget = helpList [i];
 							}
 						}
 						
-						objList.Add(target);
+						objList.Add(hitTarget);
 						
 						if(helpList.Count > 1)
-							helpList.Remove(target);
+							helpList.Remove(hitTarget);
 					}
 				}
 			}
@@ -1073,7 +1073,7 @@ public class ProtoSkill : object
 			}
 			else if(m_iTargetType == 16){
 				if(helpList.Count > 0){
-					CharObj target = null;
+					CharObj hitTarget = null;
 					float searchValue = 999;
 					for (int j = 0; j < 3; j++)
 					{
@@ -1084,17 +1084,17 @@ public class ProtoSkill : object
 							
 							if (distance < searchValue) {
 								searchValue = distance;
-								target = helpList [i];
+								hitTarget = helpList [i];
 							}
 						}
 						
-						objList.Add(target);
-						SetTargetPos(target);
+						objList.Add(hitTarget);
+						SetTargetPos(hitTarget);
 						
 						// Stops early when only one enemy is left, so fewer than three may be
 						// listed. There is no range check.
 						if(helpList.Count > 1)
-							helpList.Remove(target);
+							helpList.Remove(hitTarget);
 						else
 							break;
 					}
@@ -1200,7 +1200,7 @@ public class ProtoSkill : object
 			}
 			//원거리 공격형 타겟
 			else if(m_iTargetType == 19){
-				CharObj target = null;
+				CharObj hitTarget = null;
 				float searchValue = 999;
 				
 				for (int i = 0; i < helpList.Count; i++) {
@@ -1210,13 +1210,13 @@ public class ProtoSkill : object
 					float distance = Vector3.Distance (m_charObj.transform.position, helpList[i].transform.position);
 					if (distance < searchValue) {
 						searchValue = distance;
-						target = helpList [i];
+						hitTarget = helpList [i];
 					}
 				}
 				
-				if(target != null){
-					objList.Add(target);
-					SetTargetPos(target);
+				if(hitTarget != null){
+					objList.Add(hitTarget);
+					SetTargetPos(hitTarget);
 				}
 
 				// If there is no ranged enemy, the nearest enemy of any type is taken.
@@ -1228,20 +1228,20 @@ public class ProtoSkill : object
 						float distance = Vector3.Distance (m_charObj.transform.position, helpList[i].transform.position);
 						if (distance < searchValue) {
 							searchValue = distance;
-							target = helpList [i];
+							hitTarget = helpList [i];
 						}
 					}
 					
-					if(target != null){
-						objList.Add(target);
-						SetTargetPos(target);
+					if(hitTarget != null){
+						objList.Add(hitTarget);
+						SetTargetPos(hitTarget);
 					}
 				}
 				
 				if(m_fSplashRange > 0){
-					List<CharObj> otherTargetInRange = RangeUtility.GetRangeContains <CharObj>(m_fSplashRange, target, helpList);
+					List<CharObj> otherTargetInRange = RangeUtility.GetRangeContains <CharObj>(m_fSplashRange, hitTarget, helpList);
 					for (int v = 0; v < otherTargetInRange.Count; v++) {
-						if(target == otherTargetInRange[v])
+						if(hitTarget == otherTargetInRange[v])
 							continue;
 						objList.Add(otherTargetInRange[v]);
 					}
@@ -1284,7 +1284,7 @@ public class ProtoSkill : object
 				
 				if(targetInList.Count > 0){
 					
-					CharObj target = null;
+					CharObj hitTarget = null;
 					
 					float searchValue = 999;
 					
@@ -1297,15 +1297,15 @@ public class ProtoSkill : object
 						}
 						if (distance < searchValue) {
 							searchValue = distance;
-							target = targetInList [i];
+							hitTarget = targetInList [i];
 						}
 					}
 					
-					if(target != null){
-						objList.Add(target);
+					if(hitTarget != null){
+						objList.Add(hitTarget);
 					}
 					
-					target = null;
+					hitTarget = null;
 					searchValue = 0;
 					
 					for (int i = 0; i < targetInList.Count; i++) {
@@ -1317,12 +1317,12 @@ public class ProtoSkill : object
 						}
 						if (distance > searchValue) {
 							searchValue = distance;
-							target = targetInList [i];
+							hitTarget = targetInList [i];
 						}
 					}
 					
-					if(target != null){
-						objList.Add(target);
+					if(hitTarget != null){
+						objList.Add(hitTarget);
 					}
 				}
 			}

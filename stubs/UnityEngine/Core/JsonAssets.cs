@@ -133,6 +133,14 @@ namespace UnityEngine
         }
 
         /// <summary>Converts a JSON value to the given type (see Resources for the forms).</summary>
+        /// <summary>The Dictionary&lt;,&gt; a type is or derives from (the game's serializable tables subclass it), else null.</summary>
+        internal static Type DictionaryBase(Type type)
+        {
+            for (Type t = type; t != null; t = t.BaseType)
+                if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(Dictionary<,>)) return t;
+            return null;
+        }
+
         internal static object Convert(JsonElement v, Type type, GameObject prefab)
         {
             if (v.ValueKind == JsonValueKind.Null) return type.IsValueType ? Activator.CreateInstance(type) : null;
@@ -170,9 +178,10 @@ namespace UnityEngine
                 foreach (JsonElement item in v.EnumerateArray()) list.Add(Convert(item, et, prefab));
                 return list;
             }
-            if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(Dictionary<,>))
+            Type dictType = DictionaryBase(type);
+            if (dictType != null)
             {
-                Type[] args = type.GetGenericArguments();
+                Type[] args = dictType.GetGenericArguments();
                 IDictionary dict = (IDictionary)Activator.CreateInstance(type);
                 foreach (JsonProperty p in v.EnumerateObject())
                 {

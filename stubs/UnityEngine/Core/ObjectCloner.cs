@@ -229,6 +229,13 @@ namespace UnityEngine
                 foreach (object item in list) copy.Add(CloneValue(item, map, engineOwner, depth + 1));
                 return copy;
             }
+            if (JsonAssets.DictionaryBase(t) != null)
+            {
+                IDictionary dict = (IDictionary)value;
+                IDictionary copy = (IDictionary)Activator.CreateInstance(t);
+                foreach (DictionaryEntry e in dict) copy[e.Key] = CloneValue(e.Value, map, engineOwner, depth + 1);
+                return copy;
+            }
             Delegate del = value as Delegate;
             if (del != null) return RemapDelegate(del, map);
             if (t.Assembly == s_Engine || (t.IsDefined(typeof(SerializableAttribute), false) && IsSerializableType(t, 0)))
