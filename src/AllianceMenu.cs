@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using System;
 
 using GuildSystem;
-using ErrorCode = GuildSystem.GuildErrorCode;
 
 /// <summary>
 /// Guild screen host: keeps one child tab active at a time, loads each tab and popup prefab on
@@ -691,7 +690,7 @@ public class AllianceMenu : UIMenu
         }
         else
         {
-            DBG.Log("[updateNotice] response FAIL. returnCode : " + (ErrorCode)returnCode);
+            DBG.Log("[updateNotice] response FAIL. returnCode : " + (GuildErrorCode)returnCode);
         }
     }
 

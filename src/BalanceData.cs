@@ -25,7 +25,7 @@ public class SoulStoneOption
     /// Full acts as the "empty slot" marker: SetUpdateSoulStoneStat skips any sub option still set
     /// to Full.
     /// </summary>
-    public eAbilityType abilityType = eAbilityType.Full;
+    public eAbilityType abilityType = eAbilityType.None;
     public int Value = 0;
 }
 
@@ -158,7 +158,7 @@ public class ProtoSoulStone
         {
             var sub = subOption[i];
             // Slots left at Full, and slots with zero or negative values, are left out.
-            if (sub.abilityType != eAbilityType.Full && sub.Value > 0)
+            if (sub.abilityType != eAbilityType.None && sub.Value > 0)
             {
                 SetSubSoulStoneStat(sub);
             }

@@ -63,7 +63,7 @@ public class BannerPopupMgr : MonoBehaviour
 		switch( Translation.s_Instance.m_LocalizationType )
 		{
 
-			case eLocalizationType.Korean:
+			case eLocalizationType.KOREAN_0:
 				fileType = "_kr.jpg";
 				break;
 		}

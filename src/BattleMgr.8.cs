@@ -77,7 +77,7 @@ public partial class BattleMgr : MonoBehaviour {
                     SceneManager.s_Instance.ChangeScene(EpicTales.s_Instance.stageInfo.stageType);
                 }
                 else {
-                    rewardUIMgr.RewardInit(eRewardType.Lose);
+                    rewardUIMgr.RewardInit(eRewardType.Lose, 0);
                 }
             }
             else {
@@ -87,12 +87,12 @@ public partial class BattleMgr : MonoBehaviour {
         else if (response.ReturnCode == (int)ErrorCode.NotEnoughBlackStone) {
             DBG.LogError(((ErrorCode)ErrorCode.NotEnoughBlackStone).ToString() + " : " + response.ReturnCode);
 
-            rewardUIMgr.RewardInit(eRewardType.Lose);
+            rewardUIMgr.RewardInit(eRewardType.Lose, 0);
         }
         else if (response.ReturnCode == (int)ErrorCode.NoStageInfo) {
             DBG.LogError(((ErrorCode)ErrorCode.NoStageInfo).ToString() + " : " + response.ReturnCode);
 
-            rewardUIMgr.RewardInit(eRewardType.Lose);
+            rewardUIMgr.RewardInit(eRewardType.Lose, 0);
         }
         else {
             NetworkMgr.Instance.ProcessError(response);
@@ -183,7 +183,7 @@ public partial class BattleMgr : MonoBehaviour {
                         }
                     }
                     else {
-                        rewardUIMgr.RewardInit(eRewardType.Lose);
+                        rewardUIMgr.RewardInit(eRewardType.Lose, 0);
                     }
                 }
                 else {
@@ -215,16 +215,16 @@ public partial class BattleMgr : MonoBehaviour {
             }
             else if (response.ReturnCode == (int)ErrorCode.NotEnoughBlackStone) {
                 DBG.LogError(((ErrorCode)ErrorCode.NotEnoughBlackStone).ToString() + " : " + response.ReturnCode);
-                rewardUIMgr.RewardInit(eRewardType.Lose);
+                rewardUIMgr.RewardInit(eRewardType.Lose, 0);
             }
             else if (response.ReturnCode == (int)ErrorCode.NotEnoughCount) {
                 DBG.LogError(((ErrorCode)ErrorCode.NotEnoughCount).ToString() + " : " + response.ReturnCode);
-                rewardUIMgr.RewardInit(eRewardType.Lose);
+                rewardUIMgr.RewardInit(eRewardType.Lose, 0);
             }
             else if (response.ReturnCode == (int)ErrorCode.NoStageInfo) {
                 DBG.LogError(((ErrorCode)ErrorCode.NoStageInfo).ToString() + " : " + response.ReturnCode);
 
-                rewardUIMgr.RewardInit(eRewardType.Lose);
+                rewardUIMgr.RewardInit(eRewardType.Lose, 0);
             }
             else {
                 NetworkMgr.Instance.ProcessError(response);
@@ -280,7 +280,7 @@ public partial class BattleMgr : MonoBehaviour {
                     SceneManager.s_Instance.ChangeSceneAndGoToArena();
                 }
                 else {
-                    rewardUIMgr.RewardInit(eRewardType.Lose);
+                    rewardUIMgr.RewardInit(eRewardType.Lose, 0);
                 }
             }
             else {
@@ -313,7 +313,7 @@ public partial class BattleMgr : MonoBehaviour {
             }
         }
         else {
-            rewardUIMgr.RewardInit(eRewardType.Lose);
+            rewardUIMgr.RewardInit(eRewardType.Lose, 0);
         }
     }
 
@@ -509,7 +509,7 @@ public partial class BattleMgr : MonoBehaviour {
                         se.HeroStoryMonsterHpList[i] = monHpList[i];
                     }
 
-                    rewardUIMgr.RewardInit(eRewardType.Lose);
+                    rewardUIMgr.RewardInit(eRewardType.Lose, 0);
                 }
             }
             else {
@@ -556,7 +556,7 @@ public partial class BattleMgr : MonoBehaviour {
         else if (response.ReturnCode == (int)ErrorCode.NoStageInfo) {
             DBG.Log(((ErrorCode)ErrorCode.NoStageInfo).ToString() + " : " + response.ReturnCode);
 
-            rewardUIMgr.RewardInit(eRewardType.Lose);
+            rewardUIMgr.RewardInit(eRewardType.Lose, 0);
         }
         else {
             NetworkMgr.Instance.ProcessError(response);
@@ -614,7 +614,7 @@ public partial class BattleMgr : MonoBehaviour {
                     SceneManager.s_Instance.ChangeScene(EpicTales.s_Instance.stageInfo.stageType);
                 }
                 else {
-                    rewardUIMgr.RewardInit(eRewardType.Lose);
+                    rewardUIMgr.RewardInit(eRewardType.Lose, 0);
                 }
             }
             else {
@@ -630,12 +630,12 @@ public partial class BattleMgr : MonoBehaviour {
         }
         else if (response.ReturnCode == (int)ErrorCode.NotEnoughCount) {
             DBG.Log(((ErrorCode)ErrorCode.NotEnoughCount).ToString() + " : " + response.ReturnCode);
-            rewardUIMgr.RewardInit(eRewardType.Lose);
+            rewardUIMgr.RewardInit(eRewardType.Lose, 0);
         }
         else if (response.ReturnCode == (int)ErrorCode.NoStageInfo) {
             DBG.Log(((ErrorCode)ErrorCode.NoStageInfo).ToString() + " : " + response.ReturnCode);
 
-            rewardUIMgr.RewardInit(eRewardType.Lose);
+            rewardUIMgr.RewardInit(eRewardType.Lose, 0);
         }
         else {
             NetworkMgr.Instance.ProcessError(response);

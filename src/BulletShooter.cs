@@ -1298,6 +1298,74 @@ public partial class BulletShooter : MonoBehaviour
     }
 
     /// <summary>
+    /// Takes a bullet of type T from this shooter's pool (with the shooter's effect attached), puts
+    /// it at from and hands it the shot: aim point, targets, attacker, skill, speed, hit and splash
+    /// sizes, hit callbacks and effects. With lookAtAim it faces the aim point (the bullets move
+    /// along their forward axis); without it, it keeps the shooter's rotation, as falling strikes
+    /// do. removeAction then ends this bullet. A bullet reused from the pool does not get Start
+    /// again, so it is set up anew at the end of the frame, after the caller has set its fields.
+    /// </summary>
+    private T InstanceBulletAndVFX<T>(Vector3 from, Vector3 to, List<CharObj> targetArray = null, bool lookAtAim = true) where T : BulletBase
+    {
+        T bullet = poolInstance.GetBullet<T>();
+        bool reused = !bullet.isRunning;
+
+        Transform bulletTransform = bullet.gameObject.transform;
+        bulletTransform.position = from;
+        if (lookAtAim && to != from)
+            bulletTransform.rotation = Quaternion.LookRotation(to - from);
+        else
+            bulletTransform.rotation = myTransform != null ? myTransform.rotation : Quaternion.identity;
+        bulletTransform.localScale = bulletScale;
+
+        bullet.shootStartPos = from;
+        bullet.aimPosition = to;
+        bullet.hitTargetList = targetArray;
+        bullet.attacker = attacker;
+        bullet.skillArg = skill;
+        // A random speed varies by up to a fifth either way.
+        bullet.bulletSpeed = randomBulletSpeed ? Random.Range(bulletSpeed * 0.8f, bulletSpeed * 1.2f) : bulletSpeed;
+        bullet.boundDistance = hitBoundSize;
+        if (skill != null)
+        {
+            bullet.boundWidth = skill.m_fLineWidth;
+            bullet.boundHeight = skill.m_fLineRange;
+        }
+        bullet.explosionAmount = explosionAmount;
+        bullet.hitEventAction = hitAction;
+        bullet.hitArrayEventAction = hitTheyAction;
+        bullet.isHitActive = IsHitAction;
+        bullet.HitVFXPath = strHitVFXPath;
+        bullet.hitVFXRemoveTime = hitVFXRemoveTime;
+        bullet.onlyShowHitVFXOnTarget = onlyShowHitVFXOnTarget;
+        bullet.removeDelay = removeDelayTime;
+        bullet.OnDestroy = OnDestroy;
+        bullet.inViwerScene = inViewScene;
+        bullet.injectAvailable = InjectAvailable;
+
+        if (reused)
+        {
+            bullet.isRunning = true;
+            StartCoroutine(InitReusedBullet(bullet));
+        }
+        bullet.gameObject.SetActive(true);
+
+        removeAction = bullet.DestroyBullet;
+        return bullet;
+    }
+
+    /// <summary>
+    /// Runs InitBullet at the end of the frame for a pooled bullet that is shot again (Start, which
+    /// does it for a new one, runs only once per bullet).
+    /// </summary>
+    internal static System.Collections.IEnumerator InitReusedBullet(BulletBase bullet)
+    {
+        yield return new WaitForEndOfFrame();
+        if (bullet != null && bullet.gameObject.activeInHierarchy)
+            bullet.InitBullet();
+    }
+
+    /// <summary>
     /// Returns the first living, non-null entry from the start of the list, not the next one after
     /// the current target. Remove drops only the first copy of the current target, but any repeated
     /// copies are dead too and are skipped.

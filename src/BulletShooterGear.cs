@@ -64,6 +64,60 @@ public partial class BulletShooterGear
 
     public static BulletShooter.BulletPool poolInstance;
 
+    /// <summary>
+    /// Same as BulletShooter's: takes a bullet of type T from the shared gear pool (made for
+    /// bulletDefaultVFXPath on first use), puts it at from, facing the aim point when lookAtAim is
+    /// set, and hands it this gear's shot settings. With reviseYAxis the aim keeps the start height.
+    /// </summary>
+    private T InstanceBulletAndVFX<T>(Vector3 from, Vector3 to, List<CharObj> targetArray, bool lookAtAim) where T : BulletBase
+    {
+        if (poolInstance == null)
+            poolInstance = new BulletShooter.BulletPool(bulletDefaultVFXPath);
+
+        T bullet = poolInstance.GetBullet<T>();
+        bool reused = !bullet.isRunning;
+
+        if (reviseYAxis)
+            to.y = from.y;
+
+        Transform bulletTransform = bullet.gameObject.transform;
+        bulletTransform.position = from;
+        if (lookAtAim && to != from)
+            bulletTransform.rotation = Quaternion.LookRotation(to - from);
+
+        bullet.shootStartPos = from;
+        bullet.aimPosition = to;
+        bullet.hitTargetList = targetArray;
+        bullet.attacker = attacker;
+        bullet.skillArg = skill;
+        bullet.bulletSpeed = randomBulletSpeed ? Random.Range(bulletSpeed * 0.8f, bulletSpeed * 1.2f) : bulletSpeed;
+        bullet.boundDistance = hitBoundSize;
+        bullet.maxMoveDistance = maximumMoveDist;
+        bullet.explosionAmount = explosionAmount;
+        bullet.hitEventAction = hitAction;
+        bullet.hitArrayEventAction = hitTheyAction;
+        bullet.isHitActive = IsHitAction;
+        bullet.HitVFX = hitVFX;
+        bullet.hitVFXRemoveTime = hitVFXRemoveTime;
+        bullet.onlyShowHitVFXOnTarget = onlyShowHitVFXOnTarget;
+        bullet.removeDelay = removeDelayTime;
+        bullet.OnDestroy = OnDestroy;
+        bullet.inViwerScene = inViewScene;
+        bullet.injectAvailable = injectAvailable;
+
+        if (reused)
+        {
+            bullet.isRunning = true;
+            BattleMgr.s_Instance.StartCoroutine(BulletShooter.InitReusedBullet(bullet));
+        }
+        bullet.gameObject.SetActive(true);
+        // The duration is set once the bullet holds its effect, since it also sets the effect's time.
+        bullet.TimeDuration = totTimeDuration;
+
+        removeAction = bullet.DestroyBullet;
+        return bullet;
+    }
+
     #region 360 parabola
 
     /// <summary>

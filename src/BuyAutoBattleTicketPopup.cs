@@ -20,7 +20,7 @@ public class BuyAutoBattleTicketPopup : UIPopup
         gameObject.SetActive(false);
         UIManager.s_Instance.HidePopup(POPUPNAME_E.NineUnitSelectPopup);
         UIManager.s_Instance.ShowMenu(MENUNAME_E.ShopMenu);
-        UIManager.s_Instance.m_ShopMenu.shopType = ShopType.Normal;
+        UIManager.s_Instance.m_ShopMenu.shopType = ShopType.Summon;
         UIManager.s_Instance.m_ShopMenu.SettingMenu();
     }
 

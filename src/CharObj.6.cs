@@ -404,6 +404,15 @@ marioObj.finalEmily.SetActive(false);
 }
 }
 
+/// <summary>
+/// Short form: speed 0 stops and highlights the character (a unit the aimed final skill will hit),
+/// any other speed lets it play on without highlight (the caster once its final skill is over).
+/// </summary>
+public void FinalAnimation(float _speed)
+{
+FinalAnimation(_speed, _speed == 0f, _speed == 0f);
+}
+
 public void SpecialAnimation()
 {
 if (myRenderer == null || myRenderer.Length == 0)

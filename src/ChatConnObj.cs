@@ -238,7 +238,7 @@ public class ChatConnObj : MonoBehaviour
 		// the server's own address.
 		if (RootSingleTone.s_Instance.m_NowConnectServer.ServerName.Equals("DEV SERVER") || UnityEngine.Application.isEditor)
 		{
-			StartCoroutine(chatMgr.ConnectServer(target, "203.0.113.10", RootSingleTone.s_Instance.m_NowConnectServer.ChatPort, 111, initialChatRoom, guildChatRoom, userInfo));
+			StartCoroutine(chatMgr.ConnectServer(target, string.IsNullOrEmpty(System.Environment.GetEnvironmentVariable("HERO_SERVER_HOST")) ? "203.0.113.10" : System.Environment.GetEnvironmentVariable("HERO_SERVER_HOST").Split(':')[0], RootSingleTone.s_Instance.m_NowConnectServer.ChatPort, 111, initialChatRoom, guildChatRoom, userInfo));
 		}
 		else
 		{
@@ -291,7 +291,8 @@ public class ChatConnObj : MonoBehaviour
 		string nickName = EpicTales.s_Instance.m_playerName;
 		ChatUserInfo userInfo = new ChatUserInfo(UnityEngine.Random.Range(10000, 20000), "TestUser", "102", "TestUser");
 
-		string chatIpAddr = "203.0.113.10";
+		// The setting HERO_SERVER_HOST ("host" or "host:port"), when set, replaces the fixed chat host.
+		string chatIpAddr = string.IsNullOrEmpty(System.Environment.GetEnvironmentVariable("HERO_SERVER_HOST")) ? "203.0.113.10" : System.Environment.GetEnvironmentVariable("HERO_SERVER_HOST").Split(':')[0];
 		int networkAreaCode = 102;
 		int initialChatRoom = 1;
 		int guildChatRoom = 1;

@@ -1,7 +1,7 @@
 using System;
 
 /// <summary>
-/// Backed by sbyte, so every value must stay within -128 to 127; the codes run 0 to 115 with gaps,
+/// Backed by sbyte, so every value must stay within -128 to 127; the codes run 0 to 125 with gaps,
 /// and values are matched by number, not by position.
 /// </summary>
 public enum ErrorCode : sbyte
@@ -284,7 +284,9 @@ public enum HeroPlaceRightMenu_E
     Skill,
     Solidarity,
     HeroUpgrade,
-    Reincarnation
+    Reincarnation,
+    /// <summary>The right-menu slot ClickEquipMenu shows (index 2, shared with Solidarity).</summary>
+    Equip = 2
 }
 
 public enum HeroPositionFilter_E
@@ -363,7 +365,9 @@ public enum IAPErrorCode : sbyte
     /// </summary>
     ServiceBusy = 100,
     CantInitStore = 101,
-    CantRefresh = 102
+    CantRefresh = 102,
+    /// <summary>No step has set a code yet.</summary>
+    Unknown
 }
 
 public enum ImageFontKind_E
@@ -582,7 +586,11 @@ public enum NotifyType_e
     EquipGradeUp,
     GetMaterialUpgrade,
     SkillLevelUp,
-    Max
+    Max,
+    /// <summary>Kinds the badge loops skip; they lie past Max, so the loops never reach them.</summary>
+    EquipClac,
+    SkillLv_0,
+    SkillLvUpRest
 }
 
 public enum OptionChooseKind_E
@@ -606,7 +614,11 @@ public enum OtpErrorCode : sbyte
     OtpNotExist = 4,
     OtpFailed = 5,
     TargetNotExist = 101,
-    DBError = 102
+    DBError = 102,
+    PasswordWrong,
+    InvalidOTP,
+    /// <summary>The request did not reach the board service (set by the client).</summary>
+    NetworkError
 }
 
 /// <summary>
@@ -714,7 +726,9 @@ public enum POPUPNAME_E
     EventBossGotoMailPopup,
     EventBossHelpReqPopup,
     SetUpBuyAgePopup,
-    MAX
+    MAX,
+    /// <summary>The notice popup of builds other than Android (ChatCanvas).</summary>
+    NoticePopup_ios
 }
 
 public enum PackageType
@@ -817,7 +831,8 @@ public enum ShopType
     Package,
     Trophy,
     Event,
-    Friend
+    Friend,
+    NONE
 }
 
 public enum SoulStonePopup_E

@@ -43,7 +43,8 @@ public enum eBattleType
 {
     None,
     Short,
-    Long
+    Long,
+    FRIEND
 }
 
 public enum eBuffKindType
@@ -193,7 +194,8 @@ public enum eBulletInitPositionType
 {
     ChracterBase,
     WorldBase,
-    NOT
+    NOT,
+    ShootBone
 }
 
 public enum eBulletType
@@ -237,7 +239,15 @@ public enum eChatType : byte
     GuildTagged,
     GM,
     Notice,
-    Maintenance
+    Maintenance,
+    /// <summary>Local lines: Etc a connection log line, System a system notice, Universal and
+    /// GuildUniversal the broadcast logs of the normal and guild channel, Notify a maintenance notice.
+    /// </summary>
+    Etc,
+    System,
+    Universal,
+    GuildUniversal,
+    Notify
 }
 
 public enum eDespawnKind
@@ -308,7 +318,8 @@ public enum eGameState
     eGAMEOVER,
     eSTAGECLEAR,
     eGIVEUP,
-    eROUNDCLEAR
+    eROUNDCLEAR,
+    eNONE
 }
 
 public enum eGaugeType
@@ -429,7 +440,8 @@ public enum eItemKind
     Coin3,
     Coin4,
     Coin5,
-    Cash = 255
+    Cash = 255,
+    InvenExpand
 }
 
 /// <summary>

@@ -163,7 +163,7 @@ public partial class EpicTales : MonoBehaviour {
 
         m_contentOpenMgr = (BundleResources.Load("PlanData/ContentOpenMgr") as GameObject).GetComponent<ContentOpenMgr>();
 
-        // Builds ranked below Dev force the abyss opening value to 100.
+        // Test builds (below Publish) open all abyss floors: the opening value is forced to 100.
         if (NetworkMgr.GetBuildType() < eBuildType.Publish)
         {
             m_contentOpenMgr.iOpenAbyss = 100;

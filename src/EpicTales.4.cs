@@ -484,9 +484,9 @@ public partial class EpicTales : MonoBehaviour
             {
                 // During tutorial 0 the server parties are ignored and the local partyDic is kept.
                 partyDic = lordInfo.partyInven;
-                if (lordInfo.partyInven.ContainsKey((byte)eStageType.NONE) && lordInfo.partyInven[(byte)eStageType.NONE].partyInfo.Count > 0)
+                if (lordInfo.partyInven.ContainsKey((byte)eStageType.None) && lordInfo.partyInven[(byte)eStageType.None].partyInfo.Count > 0)
                 {
-                    for (int i = 0; i < lordInfo.partyInven[(byte)eStageType.NONE].partyInfo[(byte)0].HeroId.Count; i++)
+                    for (int i = 0; i < lordInfo.partyInven[(byte)eStageType.None].partyInfo[(byte)0].HeroId.Count; i++)
                     {
                         // Only the first six heroes of the main party fill m_mainCharVnum.
                         if (i >= 6)
@@ -494,7 +494,7 @@ public partial class EpicTales : MonoBehaviour
                             continue;
                         }
 
-                        m_mainCharVnum[i] = lordInfo.partyInven[(byte)eStageType.NONE].partyInfo[(byte)0].HeroId[i];
+                        m_mainCharVnum[i] = lordInfo.partyInven[(byte)eStageType.None].partyInfo[(byte)0].HeroId[i];
                     }
                 }
             }
@@ -673,7 +673,7 @@ public partial class EpicTales : MonoBehaviour
 
                 // tempList is declared outside the loops, so if more than one NONE slot changes,
                 // their heroes pile up in one list.
-                if (isChange && stageKeyList[i] == (byte)eStageType.NONE)
+                if (isChange && stageKeyList[i] == (byte)eStageType.None)
                 {
                     for (int k = 0; k < party.HeroId.Count; k++)
                     {
@@ -732,7 +732,7 @@ public partial class EpicTales : MonoBehaviour
         List<byte> stageKeyList = new List<byte>(partyDic.Keys);
         for (int i = 0; i < stageKeyList.Count; i++)
         {
-            if (stageKeyList[i] == (byte)eStageType.NONE)
+            if (stageKeyList[i] == (byte)eStageType.None)
             {
                 continue;
             }

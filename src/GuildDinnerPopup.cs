@@ -87,7 +87,7 @@ public class GuildDinnerPopup : UIPopup
             UIManager.s_Instance.m_AllianceMenu.myGuildRecv.MeetingTime = endMeetingTime;
             UIManager.s_Instance.m_AllianceMenu.myGuildRecv.GPoint = resultGPoint;
 
-            EpicTales.s_Instance.chatCanvas.SendTagMsg(eChatType.Guild, eNoticeType.GuildMeeting, eSummonType.Special, true);
+            EpicTales.s_Instance.chatCanvas.SendTagMsg(eChatType.Guild, eNoticeType.GuildMeeting, eSummonType.Special, true, 0, 0);
 
             UIManager.s_Instance.m_AllianceMenu.diningPopup.SetJoinBtnText();
             HidePopup();

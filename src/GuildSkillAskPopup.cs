@@ -51,7 +51,7 @@ public class GuildSkillAskPopup : UIPopup
         {
             // Only the not-enough-points failure is reported to the player; other failures just
             // close the popup.
-            if (response.ReturnCode == (int)GuildErrorCode.NOT_ENOUGH_POINT)
+            if (response.ReturnCode == (int)GuildErrorCode.NotEnoughGuildPoint)
             {
                 EpicTales.s_Instance.GuildErrorCheck(response.ReturnCode);
             }

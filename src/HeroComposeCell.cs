@@ -74,7 +74,7 @@ public class HeroComposeCell : MonoBehaviour
 		
 		eStageType result = EpicTales.s_Instance.FindStageParty(m_BaseObj.m_iVnum);
 		// A hero in a stage party is used only once the player confirms; cancelling does nothing.
-		if(result != eStageType.NONE)
+		if(result != eStageType.None)
 		{
 			UIManager.s_Instance.m_HeroComposePopup.ShowChoosePopup();
 			UIManager.s_Instance.m_HeroComposePopup.choosePopup.SettingPopup(true, Translation.GetStr(573), Translation.GetStr(4393), Translation.GetStr(10125), (bool bOk) => 

@@ -216,7 +216,7 @@ public class HeroEquipMenu : UIMenu
 		}
 		
 		mt_SubStat.text = string.Empty;
-		if ( m_SelectProtoEquip.equipElement.equipSubOption.abilityType != eAbilityType.Empty )
+		if ( m_SelectProtoEquip.equipElement.equipSubOption.abilityType != eAbilityType.None )
 		{
 			mt_SubStat.text = string.Format( "{0} <color=#FFC600>+{1}</color>", EpicTales.s_Instance.getAbility( m_SelectProtoEquip.equipElement.equipSubOption.abilityType ), Mathf.RoundToInt( m_SelectProtoEquip.equipElement.equipSubOption.abilityInitValue ) );
 		}

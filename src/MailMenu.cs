@@ -61,7 +61,7 @@ public class MailMenu : UIMenu
     /// </summary>
     public void getPostListOPRDelegate(sbyte returnCode, List<PostSystem.Post> postList, int updateCnt, int deleteCnt)
     {
-        if (returnCode == (sbyte)PostSystem.PostErrorCode.Success)
+        if (returnCode == (sbyte)PostSystem.PostErrorCode.Ok)
         {
             DBG.Log("[getPostListOPR] Success ");
             // postList is dereferenced here, before the null check further down, so a null list on
@@ -233,7 +233,7 @@ public class MailMenu : UIMenu
     /// </summary>
     public void takePostOPRDelegate(sbyte returnCode, PostSystem.Post postTaken, List<PostSystem.Post> postList , List<SvrRewardItem> itemList)
     {
-        if (returnCode == (sbyte)PostSystem.PostErrorCode.Success)
+        if (returnCode == (sbyte)PostSystem.PostErrorCode.Ok)
         {
             DBG.Log("[takePostOPR] Success! ");
             DBG.Log("[takePostListOPR] PostResult Total Count : " + postList.Count);
@@ -392,7 +392,7 @@ public class MailMenu : UIMenu
     /// </summary>
     public void deletePostOPRDelegate(sbyte returnCode, PostSystem.Post post, List<PostSystem.Post> postList)
     {
-        if (returnCode == (sbyte)PostSystem.PostErrorCode.Success)
+        if (returnCode == (sbyte)PostSystem.PostErrorCode.Ok)
         {
             DBG.Log("[deletePostOPR] Success! ");
             DBG.Log("[deletePostListOPR] PostResult Total Count : " + postList.Count);

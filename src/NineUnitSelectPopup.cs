@@ -763,7 +763,7 @@ public class NineUnitSelectPopup : UIPopup
 
     public void RefreshAutoBattleTicketText()
     {
-        autoBattleTicketText.text = EpicTales.s_Instance.GetInvenItemCount((uint)eITEM_ID.GOLD_KEY).ToString("n0");
+        autoBattleTicketText.text = EpicTales.s_Instance.GetInvenItemCount((int)eITEM_ID.GOLD_KEY).ToString("n0");
     }
 
     /// <summary>
@@ -1720,7 +1720,7 @@ public class NineUnitSelectPopup : UIPopup
                     eAdventureClear ec = EpicTales.s_Instance.GetAdventureClear(EpicTales.s_Instance.stageInfo.iMapIdx, EpicTales.s_Instance.stageInfo.iStageNum - 1);
                     // An arrow is shown only if the neighbouring stage is NotChallenge or
                     // AlreadyClear; any other clear state hides it.
-                    if(ec == eAdventureClear.NotChallenge || ec == eAdventureClear.AlreadyClear)
+                    if(ec == eAdventureClear.None || ec == eAdventureClear.AlreadyClear)
                     {
                         prevBtn.gameObject.SetActive(true);
                     }
@@ -1738,7 +1738,7 @@ public class NineUnitSelectPopup : UIPopup
                 else
                 {
                     eAdventureClear ec = EpicTales.s_Instance.GetAdventureClear(EpicTales.s_Instance.stageInfo.iMapIdx, EpicTales.s_Instance.stageInfo.iStageNum + 1);
-                    if (ec == eAdventureClear.NotChallenge || ec == eAdventureClear.AlreadyClear)
+                    if (ec == eAdventureClear.None || ec == eAdventureClear.AlreadyClear)
                     {
                         nextBtn.gameObject.SetActive(true);
                     }
@@ -1836,7 +1836,7 @@ public class NineUnitSelectPopup : UIPopup
             UIManager.s_Instance.m_TermsNotSatisfyPopup.SettingPopup(TermsNotSatisfyKind_E.Shoes);
             return;
         }
-        if (EpicTales.s_Instance.GetInvenItemCount((uint)eITEM_ID.GOLD_KEY) < 1)
+        if (EpicTales.s_Instance.GetInvenItemCount((int)eITEM_ID.GOLD_KEY) < 1)
         {
             UIManager.s_Instance.ShowPopup(POPUPNAME_E.NoticePopup, false);
             UIManager.s_Instance.m_NoticePopup.Setting(Translation.GetStr(4047));

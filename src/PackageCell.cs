@@ -37,7 +37,7 @@ public class PackageCell : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        if (packageType == PackageType.RemainTimePackage)
+        if (packageType == PackageType.Special)
         {
             if (iIdx == 0)
             {
@@ -89,7 +89,7 @@ public class PackageCell : MonoBehaviour
 
     public void RefreshCell()
     {
-        if (packageType == PackageType.RemainTimePackage)
+        if (packageType == PackageType.Special)
         {
             if (iIdx == 0)
             {
@@ -384,7 +384,7 @@ public class PackageCell : MonoBehaviour
     /// </summary>
     public void Click(int idx)
     {
-        if(packageType == PackageType.RemainTimePackage)
+        if(packageType == PackageType.Special)
         {
             if (iIdx == 0)
             {

@@ -65,7 +65,7 @@ public class PackageMenu : MonoBehaviour
         // keeps the counter in step when this runs repeatedly.
         for (int i = 0; i < packageCellList.Count; i++)
         {
-            if (packageCellList[i].packageType == PackageType.RemainTimePackage)
+            if (packageCellList[i].packageType == PackageType.Special)
             {
                 if (packageCellList[i].iIdx == 0)
                 {

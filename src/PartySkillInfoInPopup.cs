@@ -106,15 +106,15 @@ public class PartySkillInfoInPopup : MonoBehaviour {
                     }
                     //아레나 정보를 사용합니다.
                     if(groupIdx > -1) {
-                        List<ArenaSystem.ArenaStoryHeroDTO> heroList = EpicTales.s_Instance.m_ArenaStoryPartner[groupIdx].heroList;
-                        for (int i = 0; i < heroList.Count; i++) {
-                            if(heroList[i].HeroId != 0) {
+                        List<ArenaSystem.ArenaStoryHeroDTO> storyHeroList = EpicTales.s_Instance.m_ArenaStoryPartner[groupIdx].heroList;
+                        for (int i = 0; i < storyHeroList.Count; i++) {
+                            if(storyHeroList[i].HeroId != 0) {
                                 PartySkillinfo info = new PartySkillinfo ();
-                                info.vNum = heroList[i].HeroId;
-                                info.heroLevel = heroList[i].HeroLevel;
-                                for(int j = 0 ; j < heroList[i].HeroSkill.Count ; ++j)
+                                info.vNum = storyHeroList[i].HeroId;
+                                info.heroLevel = storyHeroList[i].HeroLevel;
+                                for(int j = 0 ; j < storyHeroList[i].HeroSkill.Count ; ++j)
                                 {
-                                    info.skillLevelList.Add ((int)heroList [i].HeroSkill [j]);
+                                    info.skillLevelList.Add ((int)storyHeroList [i].HeroSkill [j]);
                                 }
                                 List<string> partyInfoDescList = UIManager.s_Instance.GetCharPartySkillInfo (info);
                                 if (partyInfoDescList != null && partyInfoDescList.Count > 0) {

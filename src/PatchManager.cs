@@ -81,7 +81,21 @@ public class PatchManager : MonoBehaviour {
 					url = "http://qa.herogame.example:27777/version/WeAreHeros_{0}_{1}.ver";
 				}
 			}
-			return string.Format(url, scriptMarket, scriptCLanguage);
+			url = string.Format(url, scriptMarket, scriptCLanguage);
+			// The setting HERO_SERVER_HOST ("host" or "host:port"), when set, replaces the fixed host
+			// (and port); the path stays.
+			string host = System.Environment.GetEnvironmentVariable("HERO_SERVER_HOST");
+			if(!string.IsNullOrEmpty(host)) {
+				System.UriBuilder uri = new System.UriBuilder(url);
+				int colon = host.LastIndexOf(':');
+				if(colon > 0) {
+					uri.Port = int.Parse(host.Substring(colon + 1));
+					host = host.Substring(0, colon);
+				}
+				uri.Host = host;
+				url = uri.Uri.AbsoluteUri;
+			}
+			return url;
 		}
 	}
 

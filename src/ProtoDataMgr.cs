@@ -32,6 +32,8 @@ public class ProtoDataMgr : MonoBehaviour
     /// <summary>Training steps in blocks of five; Level is the stat points of a step, Time its length.</summary>
     public List<ProductionTrainingData> trainingList = new List<ProductionTrainingData>();
     public IntRankUpgradeGoldElementDic rankUpgradeGoldElementDic = new IntRankUpgradeGoldElementDic();
+    /// <summary>Awakening and evolution costs per hero rank (index eRankType), keyed by the grade reached.</summary>
+    public List<IntRankEvolutionElementDic> rankEvolutionList = new List<IntRankEvolutionElementDic>();
 
     // Items and equipment.
     public IntItemElementDic itemElementDic = new IntItemElementDic();

@@ -33,7 +33,7 @@ public class RewardEndBtn : MonoBehaviour
     {
         switch (rewardEndType)
         {
-            case eRewardEndType.Main:
+            case eRewardEndType.Home:
                 EpicTales.s_Instance.m_SaveMenuInfo.Init();
                 EpicTales.s_Instance.GoToMain();
                 break;

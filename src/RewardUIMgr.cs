@@ -942,7 +942,7 @@ public class RewardUIMgr : MonoBehaviour
         // next-stage button. Apart from the dialogue case, the method returns false.
         eAdventureClear ClearRate = EpicTales.s_Instance.GetAdventureClear(iMapIdx, iStageIdx);
 
-        if (ClearRate == eAdventureClear.Current)
+        if (ClearRate == eAdventureClear.None)
         {
             nextStageBtn.SetActive(true);
         }

@@ -114,8 +114,8 @@ public class RootSingleTone : MonoBehaviour
     }
 
 	/// <summary>
-	/// Builds ordered below KR pick the language from the device once and then keep the saved
-	/// choice. KR and later builds always force Japanese or Korean from isJpMode, ignoring any
+	/// Test builds (below Publish) pick the language from the device once and then keep the saved
+	/// choice. Publish and Live builds always force Japanese or Korean from isJpMode, ignoring any
 	/// saved value.
 	/// </summary>
 	public void InitLanguage()

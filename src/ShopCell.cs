@@ -45,7 +45,7 @@ public class ShopCell : MonoBehaviour
 		{
 			return;
 		}
-		if (this.shopType == ShopType.Normal)
+		if (this.shopType == ShopType.Summon)
 		{
 			if (this.iIdx != 4)
 			{
@@ -284,7 +284,7 @@ public class ShopCell : MonoBehaviour
 	/// </summary>
 	private void OnEnable()
 	{
-		if (this.shopType == ShopType.Normal)
+		if (this.shopType == ShopType.Summon)
 		{
 			switch (this.iIdx)
 			{

@@ -72,7 +72,7 @@ public class ShopSummonEffect : MonoBehaviour
     {
         DBG.Log("Skip");
         EpicTales.s_Instance.m_audioBoxMgr.StopUISound();
-        if (shopSummonType == eShopItemSummonType.SingleSummon)
+        if (shopSummonType == eShopItemSummonType.ItemSummon1)
         {
             AnimationClip item = anim.GetClip("Gacha_Item_single");
             anim[item.name].time = 10f;

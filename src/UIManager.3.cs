@@ -19,11 +19,12 @@ public partial class UIManager : MonoBehaviour {
         if( PopupKind== POPUPNAME_E.NONE)
             return;
 
-        // The kinds excluded here are the same eight excluded from the background step below. Keep
+        // The kinds excluded here are the same nine excluded from the background step below. Keep
         // the two lists in step: a kind listed in one but not the other would be recorded in
         // history without dimming the screen, or the reverse.
         if( BeforeMode==false && 
             PopupKind!= POPUPNAME_E.NoticePopup && 
+            PopupKind!= POPUPNAME_E.NoticePopup_ios && 
             PopupKind!= POPUPNAME_E.TermsNotSatisfyPopup && 
             PopupKind!= POPUPNAME_E.LordLevelUpPopup && 
             PopupKind!= POPUPNAME_E.HeroViewPopup &&
@@ -57,6 +58,7 @@ public partial class UIManager : MonoBehaviour {
         // m_isShowPopup. The excluded kinds open over whatever popup is already current and leave
         // it marked as current.
         if( PopupKind != POPUPNAME_E.NoticePopup && 
+            PopupKind != POPUPNAME_E.NoticePopup_ios && 
             PopupKind != POPUPNAME_E.TermsNotSatisfyPopup &&
             PopupKind != POPUPNAME_E.LordLevelUpPopup && 
             PopupKind != POPUPNAME_E.HeroViewPopup &&
@@ -106,6 +108,21 @@ public partial class UIManager : MonoBehaviour {
             
             m_NoticePopup.Show();
             
+            break;
+
+        case POPUPNAME_E.NoticePopup_ios:
+            // Built like NoticePopup, under the persistent Canvas, from its own prefab.
+            if( m_NoticePopup_ios==null )
+            {
+                GameObject am_NoticePopup_ios = BundleResources.Load( ms_PopupRoot+ PopupKind.ToString() ) as GameObject;
+                GameObject g_NoticePopup_ios = ( Instantiate(am_NoticePopup_ios,mv3_UICreatePos,Quaternion.identity) as GameObject );
+                g_NoticePopup_ios.transform.SetParent( EpicTales.s_Instance.transform.FindChild("Canvas") );
+                m_NoticePopup_ios = g_NoticePopup_ios.GetComponent<NoticePopup>();
+                m_NoticePopup_ios.Init();
+            }
+
+            m_NoticePopup_ios.Show();
+
             break;
             
             

@@ -48,6 +48,53 @@ public partial class UIManager : MonoBehaviour
     }
 
     /// <summary>
+    /// Closes the popup on top of the history (a tap on the dim background does this) and makes
+    /// the one below it current again, showing it if it was hidden meanwhile.
+    /// </summary>
+    public void IsShowPopupHide()
+    {
+        if (mlst_BeforePopupInfo.Count == 0)
+        {
+            mg_PopupBackGround.SetActive(false);
+            return;
+        }
+        m_isShowPopup = mlst_BeforePopupInfo[mlst_BeforePopupInfo.Count - 1].m_PopupName;
+        HidePopup(m_isShowPopup);
+        if (mlst_BeforePopupInfo.Count == 0)
+            return;
+
+        POPUPNAME_E before = mlst_BeforePopupInfo[mlst_BeforePopupInfo.Count - 1].m_PopupName;
+        GameObject beforeObj = BeforePopupGameObject(before);
+        if (beforeObj != null && beforeObj.activeSelf)
+        {
+            m_isShowPopup = before;
+            mg_PopupBackGround.SetActive(true);
+        }
+        else
+            ShowPopup(before, true);
+    }
+
+    /// <summary>
+    /// The device back key closes the top popup as a tap on the dim background does.
+    /// </summary>
+    public void IsShowPopupHideForEscape()
+    {
+        IsShowPopupHide();
+    }
+
+    /// <summary>
+    /// True when the popup on top of the history is on screen; the history can still name a
+    /// popup that closed itself.
+    /// </summary>
+    public bool GetActivePopup()
+    {
+        if (mlst_BeforePopupInfo.Count == 0)
+            return false;
+        GameObject popupObj = BeforePopupGameObject(mlst_BeforePopupInfo[mlst_BeforePopupInfo.Count - 1].m_PopupName);
+        return popupObj != null && popupObj.activeSelf;
+    }
+
+    /// <summary>
     /// poup창을 Destroy하지않고 숨긴다
     /// </summary>
     public void HidePopup(POPUPNAME_E PopupKind)

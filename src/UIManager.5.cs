@@ -709,4 +709,186 @@ public partial class UIManager : MonoBehaviour
 		// Whatever menu was chosen, the main menu canvas is recorded as the current canvas.
 		currentShowingCanvas = mg_MainMenuCanvas;
     }
+	/// <summary>
+	/// The menu object of a kind, or null while it has not been created.
+	/// </summary>
+	UIMenu GetMenu(MENUNAME_E MenuKind)
+	{
+		switch(MenuKind)
+		{
+		case MENUNAME_E.SoulTowerMenu: return m_SoulTowerMenu;
+		case MENUNAME_E.InventoryMenu: return m_InventoryMenu;
+		case MENUNAME_E.HeroPlaceMenu: return m_HeroPlaceMenu;
+		case MENUNAME_E.HeroSelectCanvas: return m_HeroSelectCanvas;
+		case MENUNAME_E.HeroStoryMenu: return m_HeroStoryMenu;
+		case MENUNAME_E.SummonerHouseMenu: return m_SummonerHouseMenu;
+		case MENUNAME_E.DungeonMenu: return m_DungeonMenu;
+		case MENUNAME_E.ProductionRequestMenu: return m_ProductionRequestMenu;
+		case MENUNAME_E.ArenaMenu: return m_ArenaMenu;
+		case MENUNAME_E.ForgeMenu: return m_ForgeMenu;
+		case MENUNAME_E.WizardTowerMenu: return m_WizardTowerMenu;
+		case MENUNAME_E.AllianceMenu: return m_AllianceMenu;
+		case MENUNAME_E.CooperativeMenu: return m_CooperativeMenu;
+		case MENUNAME_E.HeroEquipMenu: return m_HeroEquipMenu;
+		case MENUNAME_E.AdventureMenu: return m_AdventureMenu;
+		case MENUNAME_E.ShopMenu: return m_ShopMenu;
+		case MENUNAME_E.AchievementMenu: return m_AchievementMenu;
+		case MENUNAME_E.MailMenu: return m_MailMenu;
+		case MENUNAME_E.CoinExchangeMenu: return m_CoinExchangeMenu;
+		case MENUNAME_E.ProductionMenu: return m_ProductionMenuManager;
+		case MENUNAME_E.AbyssMenu: return m_AbyssMenu;
+		case MENUNAME_E.AbyssReadyMenu: return m_AbyssReadyMenu;
+		case MENUNAME_E.WorldMapMenu: return m_WorldMapMenu;
+		case MENUNAME_E.DungeonLobbyMenu: return m_DungeonLobbyMenu;
+		case MENUNAME_E.FusionMenu: return m_FusionMenuManager;
+		case MENUNAME_E.BlueIslandMenu: return m_BlueIslandMenu;
+		case MENUNAME_E.RedIslandMenu: return m_RedIslandMenu;
+		case MENUNAME_E.LegendEquipMakeMenu: return m_LegendEquipMakeMenu;
+		case MENUNAME_E.LegendEquipKeepMenu: return m_LegendEquipKeepMenu;
+		case MENUNAME_E.AdmissionAdventureMenu: return m_AdmissionAdventureMenu;
+		case MENUNAME_E.ChallengeMenu: return m_ChallengeMenu;
+		case MENUNAME_E.VolcanoIslandMenu: return m_VolcanoIslandMenu;
+		case MENUNAME_E.TreasureEventMenu: return m_TreasureEventMenu;
+		case MENUNAME_E.EventBossMenu: return m_EventBossMenu;
+		case MENUNAME_E.EventBossDetailMenu: return m_EventBossDetailMenu;
+		}
+		return null;
+	}
+
+	/// <summary>
+	/// Hides the menu of a kind that another screen replaces, leaving the history alone; hero
+	/// placement takes its background with it.
+	/// </summary>
+	void BeforeMenuHide(MENUNAME_E MenuKind)
+	{
+		UIMenu menu = GetMenu(MenuKind);
+		if(menu != null && menu.gameObject.activeSelf)
+			menu.Hide();
+		if(MenuKind == MENUNAME_E.HeroPlaceMenu && mg_HeroPlaceBg != null)
+			mg_HeroPlaceBg.SetActive(false);
+	}
+
+	/// <summary>
+	/// ShowMenu's counterpart: hides the menu and takes it out of the history. The menu before it
+	/// in the history is shown again (bAll, used while closing every menu, skips that); when no
+	/// menu is left the lobby comes back.
+	/// </summary>
+	public void HideMenu(MENUNAME_E MenuKind, bool bAll = false)
+	{
+		BeforeMenuHide(MenuKind);
+		// The equip screen lies over hero placement and has no history entry of its own.
+		if(MenuKind == MENUNAME_E.HeroPlaceMenu && m_HeroEquipMenu != null)
+			m_HeroEquipMenu.gameObject.SetActive(false);
+		mlst_BeforeMenu.Remove(MenuKind);
+		m_isShowMenu = MENUNAME_E.NONE;
+
+		if(mlst_BeforeMenu.Count > 0)
+		{
+			if(!bAll)
+				ShowMenu(mlst_BeforeMenu[mlst_BeforeMenu.Count-1]);
+			return;
+		}
+
+		mg_MainMenuBtnCanvas.SetActive(true);
+		mg_MainMenuLowBtnCanvas.SetActive(true);
+		MainMenuCharManager.sInstance.ShowCharList(true);
+		MenuBackBtnCanvas.s_Instance.Show(false);
+		GoodsCanvas.s_Instance.SwitchTopBtn(true);
+	}
+
+	/// <summary>
+	/// The back button: closes the equip screen when it lies over hero placement, otherwise the
+	/// menu on top of the history.
+	/// </summary>
+	public void NowMenuHide()
+	{
+		if(m_HeroEquipMenu != null && m_HeroEquipMenu.gameObject.activeSelf)
+			m_HeroEquipMenu.HideMenu();
+		else if(mlst_BeforeMenu.Count > 0)
+			HideMenu(mlst_BeforeMenu[mlst_BeforeMenu.Count-1]);
+	}
+
+	/// <summary>
+	/// Drops the achievement menu after a mission button led elsewhere: it leaves the history,
+	/// and while it is still the menu on top it closes as the back button would close it.
+	/// </summary>
+	public void DelAchievementMenu()
+	{
+		if(mlst_BeforeMenu.Count > 0 && mlst_BeforeMenu[mlst_BeforeMenu.Count-1] == MENUNAME_E.AchievementMenu)
+		{
+			HideMenu(MENUNAME_E.AchievementMenu);
+			return;
+		}
+		mlst_BeforeMenu.Remove(MENUNAME_E.AchievementMenu);
+		BeforeMenuHide(MENUNAME_E.AchievementMenu);
+	}
+
+	/// <summary>
+	/// True while a menu or a recorded popup covers the lobby.
+	/// </summary>
+	public bool GetIsShowMenuORPopup()
+	{
+		return mlst_BeforeMenu.Count > 0 || getPopupState() != POPUPNAME_E.NONE;
+	}
+
+	/// <summary>
+	/// The menu back button is refused in the same cases as the device back key: while an effect
+	/// blocks it, a request is pending, a tutorial runs or the splash is up.
+	/// </summary>
+	public bool DontClickMenuBack()
+	{
+		EpicTales tales = EpicTales.s_Instance;
+		return (GoodsCanvas.s_Instance != null && GoodsCanvas.s_Instance.bNotClickEscape)
+			|| tales.mg_NetWorkCircleLoading.activeSelf || tales.isTutorial || tales.splashScreen.gameObject.activeSelf;
+	}
+
+	/// <summary>
+	/// Opens the party selection for adventure stage stageNum of map mapNum, as a stage cell would.
+	/// False, with nothing opened, when the stage is unknown or not playable yet; bForce (the
+	/// tutorial) skips those checks.
+	/// </summary>
+	public bool CallStageByNumber(int mapNum, int stageNum, bool bForce = false)
+	{
+		if(!bForce)
+		{
+			if(!EpicTales.s_Instance.m_protoDataMgr.adventureElementDic.ContainsKey(mapNum)
+				|| EpicTales.s_Instance.m_protoDataMgr.adventureElementDic[mapNum].GetStageElement(stageNum) == null)
+				return false;
+			eAdventureClear clear = EpicTales.s_Instance.GetAdventureClear(mapNum, stageNum);
+			if(clear != eAdventureClear.None && clear != eAdventureClear.AlreadyClear)
+				return false;
+		}
+
+		EpicTales.s_Instance.stageInfo.SetStageInfo(mapNum, stageNum);
+		ShowPopup(POPUPNAME_E.NineUnitSelectPopup, false);
+		m_NineUnitSelectPopup.SettingPopup();
+		return true;
+	}
+
+	/// <summary>
+	/// Opens the party selection for dungeon stage stageNum of map mapNum. False, with nothing
+	/// opened, when the dungeon is closed today, the lord level is too low or no tries are left;
+	/// bForce skips those checks.
+	/// </summary>
+	public bool DoPlayDungeonCheck(int mapNum, int stageNum, bool bForce = false)
+	{
+		if(!EpicTales.s_Instance.m_protoDataMgr.dungeonElementDic.ContainsKey(mapNum))
+			return false;
+		DungeonElement dungeon = EpicTales.s_Instance.m_protoDataMgr.dungeonElementDic[mapNum];
+		StageElement stage = dungeon.GetStageElement(stageNum);
+		if(stage == null)
+			return false;
+		if(!bForce)
+		{
+			int day = EpicTales.s_Instance.m_IntervalWeek;
+			bool bOpenToday = dungeon.OpenDay == null || dungeon.OpenDay.Count <= day || dungeon.OpenDay[day];
+			if(!bOpenToday || stage.RequireLv > EpicTales.s_Instance.m_iLordLevel || EpicTales.s_Instance.GetDungeonCnt(mapNum) <= 0)
+				return false;
+		}
+
+		EpicTales.s_Instance.stageInfo.SetStageInfo(mapNum, stageNum);
+		ShowPopup(POPUPNAME_E.NineUnitSelectPopup, false);
+		m_NineUnitSelectPopup.SettingPopup();
+		return true;
+	}
 }

@@ -10,6 +10,28 @@ public partial class UIManager : MonoBehaviour
 {
     GameObject mg_MonsterCombinEffPrefab = null;
 
+    /// <summary>
+    /// Result effect of a single-item draw (friendship shop, making one legend equipment): the
+    /// summon_item00 effect lists rewardList.
+    /// </summary>
+    public void ShowShopSummonEff00(List<SvrRewardItem> rewardList, byte idx)
+    {
+        EpicTales.s_Instance.m_audioBoxMgr.PlayUISound(UISND_Cfg.TOUCH_002);
+        EpicTales.s_Instance.bAchievementNotice = false;
+        EpicTales.s_Instance.bShopSummon = true;
+
+        if (GoodsCanvas.s_Instance != null)
+            GoodsCanvas.s_Instance.bNotClickEscape = true;
+
+        if (mg_ShopSummonEffPrefab00 == null)
+            mg_ShopSummonEffPrefab00 = BundleResources.Load<GameObject>("prefabs/UI/UIEff/summon_item00");
+
+        GameObject mg_ShopSummonEffObject = Instantiate(mg_ShopSummonEffPrefab00, Vector3.zero, Quaternion.identity) as GameObject;
+
+        SummonResultItemMgr m_SummonResultItemMgr = mg_ShopSummonEffObject.transform.FindChild("Canvas").FindChild("Items").GetComponent<SummonResultItemMgr>();
+        m_SummonResultItemMgr.ResultSetting(rewardList);
+    }
+
     public void ShowShopSummonEff01(List<SvrRewardItem> rewardList, byte idx)
     {
         EpicTales.s_Instance.m_audioBoxMgr.PlayUISound(UISND_Cfg.TOUCH_002);
@@ -62,7 +84,7 @@ public partial class UIManager : MonoBehaviour
     }
 
 
-    public void ShowShopHeroSummonEff01(List<ShopReward> rewardList, bool bGold)
+    public void ShowShopHeroSummonEff01(List<ShopReward> rewardList, bool bGold = false)
     {
         EpicTales.s_Instance.m_audioBoxMgr.PlayUISound(UISND_Cfg.TOUCH_002);
         EpicTales.s_Instance.bAchievementNotice = false;
@@ -152,6 +174,24 @@ public partial class UIManager : MonoBehaviour
 
         ShopSummonEffect m_ShopSummonEffect = mg_ShopItemSummonEffObject.GetComponent<ShopSummonEffect>();
         m_ShopSummonEffect.SetRareEff();
+    }
+
+    /// <summary>
+    /// Card compose result: idList holds the hero made, then the two heroes used. bBigSuccess
+    /// shows the big-success banner instead of the plain one.
+    /// </summary>
+    public void ShowCardComposeSuccessEff(List<int> idList, int iGrade, bool bBigSuccess)
+    {
+        EpicTales.s_Instance.bAchievementNotice = false;
+
+        if (mg_CardCompose == null)
+            mg_CardCompose = BundleResources.Load<GameObject>("prefabs/UI/UIEff/CardCompose");
+
+        GameObject composeObj = Instantiate(mg_CardCompose, Vector3.zero, Quaternion.identity) as GameObject;
+        AnimationCardComposeEffect composeEff = composeObj.GetComponent<AnimationCardComposeEffect>();
+        composeEff.SetFinishTarget(idList[0], iGrade, bBigSuccess);
+        composeEff.SetLeftTarget(idList[1]);
+        composeEff.SetRightTarget(idList[2]);
     }
 
     #region 뽑히츠

@@ -124,6 +124,9 @@ public partial class UIManager : MonoBehaviour
     public NoticePopup                  m_NoticePopup;                  // 공지 팝업
 
     [HideInInspector]
+    public NoticePopup                  m_NoticePopup_ios;              // 공지 팝업 (Android 외)
+
+    [HideInInspector]
     public UserInfoPopup                m_UserInfoPopup;                // 유저 정보 팝업
 
     [HideInInspector]
@@ -729,7 +732,7 @@ public partial class UIManager : MonoBehaviour
             MainMenuLowBtnManager.sInstance.RefreshBoostIcon();
             // The boss raid flag counts only while one of the two boss raid events is playing.
             // This code only ever turns the object on, never off.
-            if (EpicTales.s_Instance.IsEventPlaying((int)eServerEventType.BossRaid_1) || EpicTales.s_Instance.IsEventPlaying((int)eServerEventType.BossRaid_2))
+            if (EpicTales.s_Instance.IsEventPlaying(PointEventType.EVENT_TYPE_BOSS_INDIVIDUAL) || EpicTales.s_Instance.IsEventPlaying(PointEventType.EVENT_TYPE_BOSS_RANKING))
             {
                 if (response.Result5) { MainMenuLowBtnManager.sInstance.SetEventBossRaidObj(true); }
             }
@@ -776,6 +779,142 @@ public partial class UIManager : MonoBehaviour
         {
             EpicTales.s_Instance.m_eSystemOpen = eSystemOpenType.Act7Stage12;
         }
+    }
+
+    #region Notify
+    /// <summary>Dungeon tries are left today (gold, giant or weekly dungeon).</summary>
+    public bool getDungeonNotify()
+    {
+        EpicTales tales = EpicTales.s_Instance;
+        return tales.m_iDungeonGold > 0 || tales.m_iDungeonGiant > 0 || tales.m_iDungeonWeek > 0;
+    }
+
+    /// <summary>Abyss tickets are left.</summary>
+    public bool getAbyssNotify()
+    {
+        return EpicTales.s_Instance.m_iAbyssTicket > 0;
+    }
+
+    /// <summary>The arena season runs and arena challenges are left today.</summary>
+    public bool getAreanNotify()
+    {
+        return EpicTales.s_Instance.IsEventPlaying((int)RPGEnum.eEvent.ARENA) && EpicTales.s_Instance.m_ArenaChallengeCount > 0;
+    }
+
+    /// <summary>The golden island league is open (its act 6 stage cleared) and challenges are left today.</summary>
+    public bool getGoldenIslandsNotify()
+    {
+        return EpicTales.s_Instance.GetNormalAdventureClear(1006, 100606) && EpicTales.s_Instance.m_GoldenIslandChallengeCount > 0;
+    }
+
+    /// <summary>A town dispatch has ended and its reward waits.</summary>
+    public bool getTownNotify()
+    {
+        foreach (ProductionTown town in EpicTales.s_Instance.townProductionDic.Values)
+        {
+            if (town.HeroID > 0 && town.Reward && town.RemainTime <= TimeManager.realtimeSinceStartup)
+                return true;
+        }
+        return false;
+    }
+
+    /// <summary>Rocks are left to open in the mine and its wait is over.</summary>
+    public bool getMineNotify()
+    {
+        ProductionMine mine = EpicTales.s_Instance.m_ProductionMine;
+        return mine.mi_OpenCount > 0 && mine.mf_DelayTime <= TimeManager.realtimeSinceStartup;
+    }
+
+    /// <summary>The magic society has finished making its item.</summary>
+    public bool getMagicSocietyNotify()
+    {
+        ProductionMagicSociety society = EpicTales.s_Instance.m_ProductionMagicSociety;
+        return society.mi_Vnum != 0 && society.mf_ProductionTime <= TimeManager.realtimeSinceStartup;
+    }
+
+    /// <summary>A training slot holds a hero whose training has ended (status 2 is an empty slot).</summary>
+    public bool getTrainingNotify()
+    {
+        foreach (ProductionTraining training in EpicTales.s_Instance.trainingProductionDic.Values)
+        {
+            if (training.HeroID > 0 && training.Status != 2 && training.RemainTime <= TimeManager.realtimeSinceStartup)
+                return true;
+        }
+        return false;
+    }
+    #endregion
+
+    /// <summary>
+    /// Seconds left to buy a package of the package list (its endtime, local time as the list
+    /// gives it, e.g. "2018-03-31 23:59:59"); 0 or less once over, or when the time can't be read.
+    /// </summary>
+    public float IsPackageBuyPeriod(ProtoPackageList package)
+    {
+        System.DateTime endTime;
+        if (package == null || !System.DateTime.TryParse(package.EndTime, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out endTime))
+            return 0f;
+        return (float)(endTime - System.DateTime.Now).TotalSeconds;
+    }
+
+    /// <summary>
+    /// Seconds left to buy an event summon: 0 before its start date, and 0 or less after its end
+    /// date (local time, as the tokko and banner dates are read).
+    /// </summary>
+    public float IsEventBuyPeriod(SvrEventGacha eventGacha)
+    {
+        System.DateTime now = System.DateTime.Now;
+        if (eventGacha == null || now < eventGacha.startDate)
+            return 0f;
+        return (float)(eventGacha.endDate - now).TotalSeconds;
+    }
+
+    /// <summary>
+    /// A colour from 0-255 channel values (x red, y green, z blue), fully opaque.
+    /// </summary>
+    public Color getRGB255ValueChange(Vector3 rgb)
+    {
+        return new Color(rgb.x / 255f, rgb.y / 255f, rgb.z / 255f, 1f);
+    }
+
+    /// <summary>
+    /// How a hero of heroRace fares against the race of a stage or island: Superiority when the
+    /// hero beats it, Inferiority when it beats the hero (RaceRelations).
+    /// </summary>
+    public eSuperiorityType GetSuperiorityType(eHeroRace stageRace, eHeroRace heroRace)
+    {
+        return RaceRelations.GetSuperiority(heroRace, stageRace);
+    }
+
+    /// <summary>
+    /// Descriptions of a hero's party skills (PARTY and PARTY2) whose slot is open at its level:
+    /// the skill name and its value text, the values grown to the slot's level.
+    /// </summary>
+    public List<string> GetCharPartySkillInfo(PartySkillinfo info)
+    {
+        List<string> descList = new List<string>();
+        ProtoDataMgr data = EpicTales.s_Instance.m_protoDataMgr;
+        if (!data.skillTableElementDic.ContainsKey(info.vNum))
+            return descList;
+
+        List<SkillElement> skills = data.skillTableElementDic[info.vNum].skillElement;
+        for (int slot = 0; slot < skills.Count; slot++)
+        {
+            SkillElement skill = skills[slot];
+            if (skill.skillType != (int)eSkillType.PARTY && skill.skillType != (int)eSkillType.PARTY2)
+                continue;
+            if (slot < data.skillOpenLevel.Count && data.skillOpenLevel[slot] > info.heroLevel)
+                continue;
+
+            int level = Mathf.Max(1, slot < info.skillLevelList.Count ? info.skillLevelList[slot] : 1);
+            object[] values = new object[5];
+            for (int i = 0; i < values.Length; i++)
+            {
+                float value = i < skill.skillData.Count ? skill.skillData[i].initData + skill.skillData[i].growData * (level - 1) : 0f;
+                values[i] = value.ToString("0.#");
+            }
+            descList.Add(Translation.GetStr(skill.skillNameID) + " : " + string.Format(Translation.GetStr(skill.skillValueDescID), values));
+        }
+        return descList;
     }
 
     /// <summary>

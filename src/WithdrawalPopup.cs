@@ -20,7 +20,7 @@ public class WithdrawalPopup : MonoBehaviour
     {
         switch (Translation.s_Instance.m_LocalizationType)
         {
-            case eLocalizationType.KOREAN:
+            case eLocalizationType.KOREAN_0:
                 // 한국어 : '탈퇴'를 보여주고 색상을 바꾸어 주어야 한다.
                 if (inputField.text == Translation.GetStr(461))
                 {

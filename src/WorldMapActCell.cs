@@ -45,7 +45,7 @@ public class WorldMapActCell : MonoBehaviour
 
         // Locked when the act's first stage is not cleared or the act lies beyond the number of
         // opened adventures, e.g. idx 3 with iOpenAdventure 3 is locked.
-        if (EpicTales.s_Instance.GetAdventureClear(adventureKey[myIdx], currentStage.StageNum) != eAdventureClear.Clear || (myIdx + 1) > EpicTales.s_Instance.m_contentOpenMgr.iOpenAdventure)
+        if (EpicTales.s_Instance.GetAdventureClear(adventureKey[myIdx], currentStage.StageNum) != eAdventureClear.None || (myIdx + 1) > EpicTales.s_Instance.m_contentOpenMgr.iOpenAdventure)
         {
             lockImage.gameObject.SetActive(true);
         }

@@ -75,7 +75,7 @@ public class WorldMapBtnManager : MonoBehaviour
             int index = 0;
             for (int j = 0; j < stageList.Count; j++)
             {
-                if (EpicTales.s_Instance.GetAdventureClear(adventureKey[i], stageList[j].StageNum) == eAdventureClear.Clear && stageList[j].ClearCount == 0)
+                if (EpicTales.s_Instance.GetAdventureClear(adventureKey[i], stageList[j].StageNum) == eAdventureClear.None && stageList[j].ClearCount == 0)
                 {
                     bIn = true;
                     index = j;

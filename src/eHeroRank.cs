@@ -4,5 +4,5 @@
 public static class eHeroRank
 {
     /// <summary>The first rank above normal; from it on a hero uses its fourth skill.</summary>
-    public const eRankType heroic = eRankType.Rank_C;
+    public const eRankType heroic = eRankType.NORMAL_PLUS;
 }

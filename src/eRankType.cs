@@ -10,4 +10,6 @@ public enum eRankType
     Rank_A = 4,
     Rank_S = 5,
     Rank_SS = 6,
+    /// <summary>The first rank above normal.</summary>
+    NORMAL_PLUS = Rank_C,
 }

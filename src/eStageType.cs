@@ -18,4 +18,22 @@ public enum eStageType
 	PointExchange = 12,
 	EventBossRaid = 13,
 	Max = 14,
+    /// <summary>
+    /// Party keys of stage types that are no longer played; they lie past Max.
+    /// </summary>
+    PvP,
+    MULTI,
+    MULTIDEFENDPVP,
+    MULTIATTACKPVP,
+    MULTIDEFENDREVENGE,
+    MULTIATTACKREVENGE,
+    RaidDelta,
+    WeeklyDungeon,
+    InfinityK,
+    WeeklyWind,
+    WeeklyFire,
+    WeeklyWater,
+    /// <summary>No stage chosen yet: the battle scenes fall back to their own stage (same as None).</summary>
+    INVALID = None,
+    invalid = None,
 }

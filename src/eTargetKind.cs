@@ -9,4 +9,5 @@ public enum eTargetKind
     RECT = 3,
     ANGLE = 4,
     WIDTH = 5,
+    PARTY = 6,
 }

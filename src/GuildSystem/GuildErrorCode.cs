@@ -42,5 +42,6 @@ namespace GuildSystem
         ServerError = 103,
         InitRestart = 104,
         None = 125,
+        ReqGuildIdNotFound = 126,
     }
 }

@@ -27,5 +27,6 @@ namespace LeagueSystem
         ServerError = 103,
         InitRestart = 104,
         None = 125,
+        NoStageInfo = 126,
     }
 }
