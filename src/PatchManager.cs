@@ -157,7 +157,7 @@ public class PatchManager : MonoBehaviour {
 				bool bError = false;
 				try {
 					string encrypted = www.text;
-					DBG.Log("str : " + AES.Decrypt(encrypted,""));
+					DBG.Log("str : " + AES.Decrypt(encrypted,"VERSION_FILE_KEY"));
 					versionJsonObj = SimpleJson.SimpleJson.DeserializeObject(AES.Decrypt(www.text, "VERSION_FILE_KEY")) as JsonObject;
 				}
 				catch {

@@ -1,0 +1,128 @@
+// Game-server stand-in (stubs/GameServer): the stand-in's own data file (NewLord.json): what a new
+// lord starts with, and the made-up players and guilds that populate the world (arena opponents,
+// friend suggestions, guilds to join). Values are made up; hero and item vnums are the game's.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text.Json;
+
+namespace GameServer
+{
+    public class StartData
+    {
+        public StartLord lord = new StartLord();
+        /// <summary>LordInfo.Tuto for a lord created with the tutorial skipped.</summary>
+        public long tutorialDoneFlags = -1;
+        public List<StartHero> heroes = new List<StartHero>();
+        public Dictionary<string, int> items = new Dictionary<string, int>();
+        public List<StartSoulStone> soulStones = new List<StartSoulStone>();
+        public List<int> mainParty = new List<int>();
+        /// <summary>Server events running (eServerEventType numbers); they set LordInfo.EventType's bits.</summary>
+        public List<int> events = new List<int>();
+        public List<StartPost> posts = new List<StartPost>();
+        public List<StartPlayer> others = new List<StartPlayer>();
+        public List<StartGuild> guilds = new List<StartGuild>();
+        /// <summary>Gems the shop prices a gold/stamina/summon buy at when the caller names no price.</summary>
+        public int summonGem = 300;
+        public int summonFriendShip = 100;
+
+        public static StartData Load(string path)
+        {
+            if (string.IsNullOrEmpty(path) || !File.Exists(path))
+                return new StartData();
+            JsonSerializerOptions options = new JsonSerializerOptions { IncludeFields = true, ReadCommentHandling = JsonCommentHandling.Skip, AllowTrailingCommas = true };
+            return JsonSerializer.Deserialize<StartData>(File.ReadAllText(path), options) ?? new StartData();
+        }
+    }
+
+    public class StartLord
+    {
+        public int LordLevel = 1;
+        public int LordIcon;
+        public int Gold;
+        public int Gem;
+        public int BlackStone;
+        public int MaxBlackStone;
+        public int SkillGem;
+        public int MaxSkillGem = 10;
+        public int FriendShip;
+        public int AbyssTicket = 6;
+        public int DungeonTicket = 3;
+        public int HeroStoryTicket = 1;
+        public int AutoBattleTicket;
+        public int IslandTicket = 1;
+        public int CoinExchangeCnt = 10;
+        public int BlackStoneExchangeCnt = 10;
+
+        public void ApplyTo(Lord lord)
+        {
+            lord.LordLevel = Math.Max(1, LordLevel);
+            lord.LordIcon = LordIcon;
+            lord.Gold = Gold;
+            lord.Gem = Gem;
+            lord.BlackStone = BlackStone;
+            lord.MaxBlackStone = MaxBlackStone;
+            lord.SkillGem = SkillGem;
+            lord.MaxSkillGem = MaxSkillGem;
+            lord.FriendShip = FriendShip;
+            lord.AbyssTicket = (byte)AbyssTicket;
+            lord.MaxAbyssTicket = (byte)AbyssTicket;
+            lord.DungeonGold = lord.MaxDungeonGold = (byte)DungeonTicket;
+            lord.DungeonGiant = lord.MaxDungeonGiant = (byte)DungeonTicket;
+            lord.DungeonWeek = lord.MaxDungeonWeek = (byte)DungeonTicket;
+            lord.HeroStoryTicket = HeroStoryTicket;
+            lord.AutoBattleTicket = AutoBattleTicket;
+            lord.BlueIslandTicket = IslandTicket;
+            lord.RedIslandTicket = IslandTicket;
+            lord.CoinExchangeCnt = CoinExchangeCnt;
+            lord.BlackStoneExchangeCnt = BlackStoneExchangeCnt;
+        }
+    }
+
+    public class StartHero
+    {
+        public int HeroId;
+        public int HeroGrade;
+        public int HeroLevel = 1;
+        public int SoulStone;
+    }
+
+    public class StartSoulStone
+    {
+        public int Vnum;
+        public int Grade;
+    }
+
+    public class StartPost
+    {
+        public string sender = string.Empty;
+        public string title = string.Empty;
+        public string body = string.Empty;
+        /// <summary>Attachments as [vnum, count] pairs.</summary>
+        public List<List<int>> attach = new List<List<int>>();
+    }
+
+    public class StartPlayer
+    {
+        public string PlayerName = string.Empty;
+        public int LordLevel = 1;
+        public int LordIcon;
+        public int hoursAway;
+        public long leagueScore;
+        public bool friendRequest;
+        public List<StartHero> heroes = new List<StartHero>();
+    }
+
+    public class StartGuild
+    {
+        public string GName = string.Empty;
+        public int GMark = 1;
+        public int GLevel = 1;
+        public bool AutoJoin = true;
+        public int JoinLevel = 1;
+        public string Notice = string.Empty;
+        public string Introduction = string.Empty;
+        public string master = string.Empty;
+        public List<string> members = new List<string>();
+    }
+}
