@@ -141,7 +141,7 @@ namespace UnityEngine
         internal static Component AutoAdd(GameObject go, Type type)
         {
             if (go.m_Destroyed || !typeof(Component).IsAssignableFrom(type) || type.IsAbstract || type.IsInterface) return null;
-            return AddComponent(go, type, false);
+            return AddComponent(go, type, false, go.m_PlaceholderDepth);
         }
 
         /// <summary>Replaces a GameObject's plain Transform by a RectTransform with the same values and place.</summary>

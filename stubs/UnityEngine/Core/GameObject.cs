@@ -18,6 +18,8 @@ namespace UnityEngine
         [NonSerialized] internal bool m_IsAsset;
         /// <summary>A blank placeholder: GetComponent of a missing component adds it (as the real prefab would hold it).</summary>
         [NonSerialized] internal bool m_AutoAddComponents;
+        /// <summary>How many placeholders deep this blank object is (components it auto-adds fill no deeper).</summary>
+        [NonSerialized] internal int m_PlaceholderDepth;
         /// <summary>Name of the scene the object belongs to.</summary>
         [NonSerialized] internal string m_SceneName;
 

@@ -32,8 +32,17 @@ namespace UnityEngine
                         if (f.IsStatic || f.IsLiteral || f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false)) continue;
                         if (!f.IsPublic && !f.IsDefined(typeof(SerializeField), false)) continue;
                         Type ft = f.FieldType;
+                        if (IsSerializableClass(ft))
+                        {
+                            // Unity's serializer never leaves a serializable class field null.
+                            if (ReferenceEquals(f.GetValue(c), null)) f.SetValue(c, Activator.CreateInstance(ft));
+                            continue;
+                        }
                         if (!typeof(Object).IsAssignableFrom(ft) || ft == typeof(Object)) continue;
                         if (!ReferenceEquals(f.GetValue(c), null)) continue;
+                        // A game script's reference is left as wired (a scene or prefab leaves it null when the game sets it
+                        // itself); only a blank placeholder prefab, which stands for a prefab not here, gets them filled.
+                        if (typeof(Component).IsAssignableFrom(ft) && ft.Assembly != s_Engine && !c.m_GameObject.m_AutoAddComponents) continue;
                         Object ph = Make(ft, f.Name, c, depth);
                         if (!ReferenceEquals(ph, null)) f.SetValue(c, ph);
                     }
@@ -43,6 +52,12 @@ namespace UnityEngine
             {
                 Debug.LogException(e);
             }
+        }
+
+        static bool IsSerializableClass(Type t)
+        {
+            return t.IsClass && !t.IsAbstract && !t.IsArray && !t.IsGenericType && t != typeof(string) && !typeof(Object).IsAssignableFrom(t)
+                && t.IsDefined(typeof(SerializableAttribute), false) && t.GetConstructor(Type.EmptyTypes) != null;
         }
 
         static Object Make(Type ft, string fieldName, Component owner, int depth)
@@ -57,6 +72,7 @@ namespace UnityEngine
                     if (existing != null && !ReferenceEquals(existing, owner)) return existing;
                 }
                 GameObject go = NewObject(fieldName, owner);
+                go.m_PlaceholderDepth = depth + 1;
                 return Engine.AddComponent(go, ft, false, depth + 1);
             }
             return Assets.CreateBlank(ft, fieldName);

@@ -58,6 +58,8 @@ namespace UnityEngine
                 if (asm.IsDynamic) continue;
                 string an = asm.GetName().Name;
                 if (an.StartsWith("System", StringComparison.Ordinal) || an.StartsWith("Microsoft", StringComparison.Ordinal) || an == "mscorlib" || an == "netstandard") continue;
+                // Only the engine and the assemblies built on it hold scripts (a test host loads others with like names).
+                if (asm != engine && !Array.Exists(asm.GetReferencedAssemblies(), r => r.Name == engine.GetName().Name)) continue;
                 Type[] types;
                 try
                 {
