@@ -175,6 +175,7 @@ public partial class CharObj : MonoBehaviour
             {
                 switch(skill.m_eSkillType)
                 {
+                    case eSkillType.ATTACK:// basic attack: its damage comes from SetAttackHit (skillinfo.damage is set for skills only)
                     case eSkillType.ACTIVE://즉시 발동되는 액티브
                         // This hero's active skill aims freely instead of at a target.
                         if(m_iVnum == (int)eHeroVnum.Hero1204)//카사노바
@@ -195,7 +196,7 @@ public partial class CharObj : MonoBehaviour
             }
             else//총알을 사용하지 않는다.
             {
-                if(skill.m_eSkillType == eSkillType.ACTIVE)//즉시 발동되는 액티브
+                if(skill.m_eSkillType == eSkillType.ACTIVE || skill.m_eSkillType == eSkillType.ATTACK)//즉시 발동되는 액티브
                 {
                     SetAttackHit(enemyList, skill);
                 }

@@ -30,6 +30,11 @@ public class EventEffectPlayer : MonoBehaviour
 	public EffectAndPos[] BuffEffGroup0 = new EffectAndPos[0];
 
 	/// <summary>
+	/// The skill that claimed this player (named in the battle log when it starts).
+	/// </summary>
+	private ProtoSkill claimedSkill;
+
+	/// <summary>
 	/// Broadcast by CharObj.InitSkillEffectPlayer: claims the skill when it is of this player's
 	/// type.
 	/// </summary>
@@ -38,14 +43,20 @@ public class EventEffectPlayer : MonoBehaviour
 		if (skill != null && skill.m_eSkillType == skillType)
 		{
 			skill.effectPlayer = this;
+			claimedSkill = skill;
 		}
 	}
 
 	/// <summary>
-	/// Effects that start with the skill, on the caster.
+	/// Effects that start with the skill, on the caster; a skill other than the basic attack is
+	/// also written to the battle log.
 	/// </summary>
 	public void PlayStartEffect(CharObj caster)
 	{
+		if (skillType != eSkillType.ATTACK && caster != null && claimedSkill != null)
+		{
+			DBG.Log(string.Format("[Battle] {0} uses {1} ({2})", caster.name, claimedSkill.m_sSkillName, skillType));
+		}
 		Play(startEffGroup, caster);
 	}
 

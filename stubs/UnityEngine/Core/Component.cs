@@ -10,6 +10,9 @@ namespace UnityEngine
         /// <summary>The GameObject this component is attached to.</summary>
         [NonSerialized] internal GameObject m_GameObject;
 
+        /// <summary>Serialized reference fields left empty on purpose (no placeholder); shared with clones.</summary>
+        [NonSerialized] internal System.Collections.Generic.HashSet<string> m_KeepNull;
+
         public GameObject gameObject { get { return m_GameObject; } }
 
         public Transform transform { get { return m_GameObject != null ? m_GameObject.transform : null; } }

@@ -92,6 +92,13 @@ namespace UnityEngine
             set { s_ResourcesPath = value; }
         }
 
+        /// <summary>Leaves a serialized reference field of a component empty: no blank placeholder is put there.</summary>
+        public static void KeepNull(Component component, string field)
+        {
+            if (component.m_KeepNull == null) component.m_KeepNull = new HashSet<string>();
+            component.m_KeepNull.Add(field);
+        }
+
         /// <summary>Whether a scene of this name is registered.</summary>
         public static bool HasScene(string name) { return s_Scenes.ContainsKey(name); }
 

@@ -119,6 +119,12 @@ namespace UnityEngine
                 FieldInfo f = t.GetField(member, MemberFlags | BindingFlags.DeclaredOnly);
                 if (f != null && !f.IsLiteral)
                 {
+                    Component owner = target as Component;
+                    if (owner != null && value.ValueKind == JsonValueKind.Null && typeof(Object).IsAssignableFrom(f.FieldType))
+                    {
+                        if (owner.m_KeepNull == null) owner.m_KeepNull = new HashSet<string>();
+                        owner.m_KeepNull.Add(member);
+                    }
                     f.SetValue(target, Convert(value, f.FieldType, prefab));
                     return;
                 }

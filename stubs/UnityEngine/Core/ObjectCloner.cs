@@ -115,6 +115,7 @@ namespace UnityEngine
                 Component cc = (Component)Activator.CreateInstance(sc.GetType(), true);
                 cc.m_GameObject = go;
                 cc.hideFlags = sc.hideFlags;
+                cc.m_KeepNull = sc.m_KeepNull;
                 Behaviour sb = sc as Behaviour;
                 if (sb != null) ((Behaviour)cc).m_Enabled = sb.m_Enabled;
                 go.m_Components.Add(cc);

@@ -40,6 +40,7 @@ namespace UnityEngine
                         }
                         if (!typeof(Object).IsAssignableFrom(ft) || ft == typeof(Object)) continue;
                         if (!ReferenceEquals(f.GetValue(c), null)) continue;
+                        if (c.m_KeepNull != null && c.m_KeepNull.Contains(f.Name)) continue;
                         // A game script's reference is left as wired (a scene or prefab leaves it null when the game sets it
                         // itself); only a blank placeholder prefab, which stands for a prefab not here, gets them filled.
                         if (typeof(Component).IsAssignableFrom(ft) && ft.Assembly != s_Engine && !c.m_GameObject.m_AutoAddComponents) continue;
