@@ -145,26 +145,17 @@ public static class SceneBuilder
         return s_Types.TryGetValue(name, out found) ? found : null;
     }
 
-    /// <summary>Fields to empty and roots to switch on once the engine has filled placeholders (see OnSceneLoaded).</summary>
+    /// <summary>Fields that are empty in the saved scene (handed to EngineLoop.KeepNull).</summary>
     static readonly List<KeyValuePair<Component, FieldInfo>> s_PendingEmpty = new List<KeyValuePair<Component, FieldInfo>>();
-    static readonly List<GameObject> s_PendingActivate = new List<GameObject>();
 
     /// <summary>
     /// Builds the roots of a scene (call inside the scene's builder). Reference fields that are empty in the saved
-    /// scene are handed to EngineLoop.KeepNull when the engine stand-in has it. Otherwise the roots are built
-    /// switched off: the engine fills every null reference field with a blank placeholder when the builder returns,
-    /// so <see cref="OnSceneLoaded"/> (SceneManager.sceneLoaded) empties those fields again and then switches the
-    /// roots on, in table order, so that their scripts wake with the fields as the scene has them and no
-    /// placeholder made for an empty field ever wakes.
+    /// scene are handed to EngineLoop.KeepNull, so the engine puts no blank placeholder there.
     /// </summary>
     public static void Build(string scene, SceneObject[] roots)
     {
         s_Incomplete.Clear();
         s_PendingEmpty.Clear();
-        s_PendingActivate.Clear();
-        bool deferActivation = false;
-        if (s_KeepNull == null)
-            foreach (SceneObject root in roots) deferActivation |= HasEmptyFields(root);
 
         Dictionary<string, GameObject> rootObjects = new Dictionary<string, GameObject>();
         List<KeyValuePair<SceneObject, GameObject>> built = new List<KeyValuePair<SceneObject, GameObject>>();
@@ -172,11 +163,6 @@ public static class SceneBuilder
         {
             GameObject go = Create(scene, root, null, built);
             if (!rootObjects.ContainsKey(root.Name)) rootObjects[root.Name] = go;
-            if (deferActivation && root.Active)
-            {
-                go.SetActive(false);
-                s_PendingActivate.Add(go);
-            }
         }
         foreach (KeyValuePair<SceneObject, GameObject> kv in built)
         {
@@ -184,23 +170,8 @@ public static class SceneBuilder
                 Wire(scene, kv.Value, field.Key, field.Value, rootObjects);
             CollectEmptyFields(scene, kv.Key, kv.Value);
         }
-        if (s_KeepNull != null)
-        {
-            // The engine can be told to leave these fields empty: no placeholders, no deferred activation.
-            foreach (KeyValuePair<Component, FieldInfo> kv in s_PendingEmpty) s_KeepNull.Invoke(null, new object[] { kv.Key, kv.Value.Name });
-            s_PendingEmpty.Clear();
-        }
-    }
-
-    /// <summary>EngineLoop.KeepNull(Component, string) when the engine stand-in has it.</summary>
-    static readonly MethodInfo s_KeepNull = typeof(EngineLoop).GetMethod("KeepNull", new[] { typeof(Component), typeof(string) });
-
-    static bool HasEmptyFields(SceneObject node)
-    {
-        if (node.EmptyFields.Count > 0 || node.NonEmptyFields != null) return true;
-        foreach (SceneObject child in node.Children)
-            if (HasEmptyFields(child)) return true;
-        return false;
+        foreach (KeyValuePair<Component, FieldInfo> kv in s_PendingEmpty) EngineLoop.KeepNull(kv.Key, kv.Value.Name);
+        s_PendingEmpty.Clear();
     }
 
     /// <summary>The serialized reference fields of a script that the engine would fill with placeholders.</summary>
@@ -239,37 +210,6 @@ public static class SceneBuilder
         foreach (string name in node.EmptyFields)
             if (!found.Contains(name) && !s_Incomplete.Contains(go))
                 Warn(scene + "/" + EngineLoop.PathOf(go) + ": no script there has a reference field " + name + " to leave empty");
-    }
-
-    /// <summary>
-    /// SceneManager.sceneLoaded: empties the fields that are None in the saved scene (destroying the blank
-    /// placeholders the engine hung under their owners for them) and switches the scene's roots on.
-    /// </summary>
-    public static void OnSceneLoaded(UnityEngine.SceneManagement.Scene scene, UnityEngine.SceneManagement.LoadSceneMode mode)
-    {
-        foreach (KeyValuePair<Component, FieldInfo> kv in s_PendingEmpty)
-        {
-            Component owner = kv.Key;
-            if (owner == null) continue;
-            UnityEngine.Object value = kv.Value.GetValue(owner) as UnityEngine.Object;
-            GameObject placeholder = value is Component ? ((Component)value).gameObject : value as GameObject;
-            if (placeholder != null && placeholder != owner.gameObject && placeholder.name == kv.Value.Name
-                && placeholder.transform.parent == owner.transform && !IsCountedChild(owner.transform, placeholder.transform))
-                UnityEngine.Object.DestroyImmediate(placeholder);
-            kv.Value.SetValue(owner, null);
-        }
-        s_PendingEmpty.Clear();
-        GameObject[] roots = s_PendingActivate.ToArray();
-        s_PendingActivate.Clear();
-        foreach (GameObject root in roots)
-            if (root != null) root.SetActive(true);
-    }
-
-    static bool IsCountedChild(Transform parent, Transform t)
-    {
-        for (int i = 0; i < parent.childCount; i++)
-            if (parent.GetChild(i) == t) return true;
-        return false;
     }
 
     static GameObject Create(string scene, SceneObject node, Transform parent, List<KeyValuePair<SceneObject, GameObject>> built)

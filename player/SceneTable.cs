@@ -13,7 +13,6 @@ public static class SceneTable
     /// <summary>Registers every scene with the engine stand-in.</summary>
     public static void Register()
     {
-        UnityEngine.SceneManagement.SceneManager.sceneLoaded += SceneBuilder.OnSceneLoaded;
         Scene("LogoScene", LogoScene());
         Scene("MainScene", MainScene());
         Scene("TestScene", BattleScene("TestMode"));

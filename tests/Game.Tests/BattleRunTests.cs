@@ -1,0 +1,147 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// A whole battle as the test scene runs it: BattleMgr spawns two small parties from the hero and
+/// monster prefabs and tables, and the frames run until it reports a result.
+/// </summary>
+public class BattleRunTests : GameTest
+{
+    const string Scene = "BattleRunScene";
+    const int Elin = 14001;     // ranged; her basic hits may stun
+    const int Valka = 14011;    // melee front; her basic hits may make the target bleed
+    const int Goblin = 3001;    // melee; its basic hits may make the target bleed
+    const int Imp = 3002;       // ranged
+    const int MaxFrames = 3000; // 100 s at 30 frames a second
+
+    [Fact]
+    public void TwoPartiesFightToAResultWithSkillsControlAndBleeding()
+    {
+        EpicTales tales = GameWorld.Tales;
+        int[] heroes = tales.m_heroVnum, monsters = tales.m_monsterVnum;
+        Dictionary<int, (int level, int grade)> saved = new[] { Elin, Valka }.ToDictionary(v => v, v => (tales.baseObjDic[v].m_iHeroLevel, tales.baseObjDic[v].m_iGrade));
+        try
+        {
+            // The lineup as the formation screen leaves it (nine slots), the heroes as the server hands them.
+            tales.stageInfo.stageType = eStageType.None;
+            tales.m_heroVnum = new[] { Elin, 0, Valka, 0, 0, 0, 0, 0, 0 };
+            tales.m_monsterVnum = new[] { Goblin, 0, Imp, 0, 0, 0, 0, 0, 0 };
+            foreach (int v in new[] { Elin, Valka })
+            {
+                tales.baseObjDic[v].m_iHeroLevel = 1;
+                tales.baseObjDic[v].m_iGrade = 1;
+            }
+            tales.SetBattleHeroInfo();
+            EngineLoop.RegisterScene(Scene, BuildScene);
+            EngineLoop.LoadScene(Scene);
+
+            BattleMgr battle = BattleMgr.s_Instance;
+            Assert.NotNull(battle);
+            Assert.True(battle.bTest);
+            Assert.Equal(2, battle.arrPlayerList.Count);
+            Assert.Equal(2, battle.arrMonsterList.Count);
+            // The basic-hit riders of the prefabs (Elin stuns, Valka and the goblin make bleed) always fire here;
+            // the stun is kept short so that the goblin still gets to swing.
+            foreach (OnAttackController rider in battle.arrPlayerList.Concat(battle.arrMonsterList).Select(c => c.GetComponent<OnAttackController>()).Where(r => r != null))
+            {
+                rider.percent = 100f;
+                if (rider.ccType != BasicCCType.Bleeding)
+                    rider.durationTime = 0.5f;
+            }
+            List<CharObj> fighters = battle.arrPlayerList.Concat(battle.arrMonsterList).ToList();
+
+            bool skill = false, control = false, bleeding = false;
+            int frames = 0;
+            while (!battle.IsFinish() && frames < MaxFrames)
+            {
+                EngineLoop.RunFrame(1f / 30f);
+                frames++;
+                foreach (CharObj fighter in fighters.Where(f => f != null))
+                {
+                    skill |= fighter.IsPlayer() && fighter.GetComponent<RuntimeAnimAdder>().currentAnimation.StartsWith("skill_");
+                    control |= fighter.buffAttrList.Any(b => b is CrowdControlAttr && b.IsEffected);
+                    bleeding |= fighter.buffAttrList.Any(b => b is DoTAttr && b.IsEffected);
+                }
+            }
+
+            Assert.True(battle.IsFinish(), "no result after " + frames + " frames");
+            Assert.True(battle.IsClear() || battle.IsAllHeroDead());
+            Assert.True(skill, "no hero used a skill");
+            Assert.True(control, "no crowd control landed");
+            Assert.True(bleeding, "no damage over time landed");
+        }
+        finally
+        {
+            Time.timeScale = 1f;
+            tales.m_heroVnum = heroes;
+            tales.m_monsterVnum = monsters;
+            foreach (KeyValuePair<int, (int level, int grade)> kv in saved)
+            {
+                tales.baseObjDic[kv.Key].m_iHeroLevel = kv.Value.level;
+                tales.baseObjDic[kv.Key].m_iGrade = kv.Value.grade;
+            }
+        }
+    }
+
+    /// <summary>
+    /// The test scene's objects that BattleMgr reads: the mode object, the main camera under CameraParent, the
+    /// stage map (camera anchors, background planes with renderers), the spawn points and the panels it switches.
+    /// </summary>
+    static void BuildScene()
+    {
+        Make("TestMode");
+        GameObject camera = Make("Main Camera", Make("CameraParent"));
+        camera.AddComponent<Camera>();
+        camera.tag = "MainCamera";
+        Make("Test_Background_Effect", camera).SetActive(false);
+        GameObject map = Make("TestStageMap");
+        GameObject anchors = Make("BattleMap", map);
+        foreach (string name in new[] { "position1_origin", "position1_zoomout", "position1_zoomin", "position1_Victory" })
+            Make(name, anchors);
+        foreach (string name in new[] { "arena_Plane", "BG_Plane", "dungeon_Plane" })
+            Make(name, map).AddComponent<MeshRenderer>();
+
+        GameObject ui = Make("BattleUI");
+        BattleMgr battle = Make("BattleMgr").AddComponent<BattleMgr>();
+        GameObject points = Make("Points");
+        battle.testAllyPoints = Points("Ally", points, -6f);
+        battle.testEnemyPoints = Points("Enemy", points, 6f);
+        battle.dungeonEnemyPoints = Points("DungeonEnemy", points, 6f);
+        battle.abyssEnemyPoints = Points("AbyssEnemy", points, 6f);
+        battle.abyssHeroPoints = Points("AbyssHero", points, -6f);
+        battle.victoryPoints = Points("Victory", points, 0f);
+        battle.m_HeroCharList = new CharObj[9];
+        battle.m_EnemyCharList = new CharObj[9];
+        battle.skillUIMgrList = new List<SkillUIMgr>();
+        battle.autoSkillUIMgrList = new List<SkillUIMgr>();
+        battle.hudText = ((GameObject)Resources.Load("Prefabs/Battle/HudMgr")).GetComponent<HudMgr>();
+        battle.buffMgr = ((GameObject)Resources.Load("Prefabs/Battle/BuffMgr")).GetComponent<BuffMgr>();
+        battle.skipBtn = Make("SkipBtn", ui).AddComponent<OpeningSkipBtn>();
+        battle.abyssGage = Make("AbyssGage", ui).AddComponent<AbyssGageMgr>();
+        battle.arenaGage = Make("ArenaGage", ui).AddComponent<ArenaBattleInfo>();
+        battle.friendInfo = Make("FriendInfo", ui).AddComponent<FriendInfo>();
+    }
+
+    static GameObject Make(string name, GameObject parent = null)
+    {
+        GameObject go = new GameObject(name);
+        if (parent != null)
+            go.transform.SetParent(parent.transform, false);
+        return go;
+    }
+
+    /// <summary>Nine spawn points in three rows of three, x growing away from the middle.</summary>
+    static List<GameObject> Points(string name, GameObject parent, float x)
+    {
+        List<GameObject> list = new List<GameObject>();
+        for (int i = 0; i < 9; i++)
+        {
+            GameObject point = Make(name + i, parent);
+            point.transform.position = new Vector3(x + Mathf.Sign(x) * 2f * (i / 3), 0f, (i % 3 - 1) * 2.5f);
+            list.Add(point);
+        }
+        return list;
+    }
+}
