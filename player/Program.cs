@@ -39,10 +39,7 @@ public static class Program
             Environment.SetEnvironmentVariable("HERO_SERVER_HOST", "127.0.0.1");
         Out("server host " + Environment.GetEnvironmentVariable("HERO_SERVER_HOST"));
 
-        SceneTable.Register();
-        string first = args.Length > 0 ? args[0] : "LogoScene";
-        Out("loading " + first);
-        EngineLoop.LoadScene(first);
+        Start(args.Length > 0 ? args[0] : "LogoScene");
 
         Thread reader = new Thread(ReadInput) { IsBackground = true, Name = "stdin" };
         reader.Start();
@@ -79,6 +76,32 @@ public static class Program
         return 0;
     }
 
+    /// <summary>Registers the scene table with the engine stand-in and loads the first scene (no frames run).</summary>
+    public static void Start(string first)
+    {
+        SceneTable.Register();
+        Out("loading " + first);
+        EngineLoop.LoadScene(first);
+    }
+
+    /// <summary>Handles one input line as the frame loop does and returns what it printed (without the prefix).</summary>
+    public static string Execute(string line)
+    {
+        StringBuilder outer = s_Capture;
+        s_Capture = new StringBuilder();
+        try
+        {
+            Handle(line);
+            return s_Capture.ToString();
+        }
+        finally
+        {
+            s_Capture = outer;
+        }
+    }
+
+    static StringBuilder s_Capture;
+
     static double Now { get { return s_Clock.Elapsed.TotalSeconds; } }
 
     static void ReadInput()
@@ -94,7 +117,8 @@ public static class Program
 
     static void Out(string text)
     {
-        Console.WriteLine("[player] " + text);
+        if (s_Capture != null) s_Capture.Append(text).Append('\n');
+        else Console.WriteLine("[player] " + text);
     }
 
     static void Handle(string line)

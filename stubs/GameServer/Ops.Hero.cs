@@ -57,7 +57,8 @@ namespace GameServer
                 hero.HeroSkill.Add(1);
             int level = hero.HeroSkill[slot];
             List<int> golds = PlanTables.IntList(c.Tables.Row("skillLevelElementDic", slot), "skillGold");
-            int gold = level < golds.Count ? golds[level] : 200 * level;
+            // The client shows and checks skillGold[level + 1], the price of the next level.
+            int gold = level + 1 < golds.Count ? golds[level + 1] : 200 * (level + 1);
             if (c.Lord.SkillGem <= 0)
             {
                 c.Fail(ErrorCode.NotEnoughSkillGem);

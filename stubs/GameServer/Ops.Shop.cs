@@ -20,9 +20,14 @@ namespace GameServer
         [Op("sendShopBuyGold")]
         static void BuyGold(Call c)
         {
-            int idx = c.Arg<int>(0);
+            // The price tier is the row of today's buy count, as the client shows it (goldShopLimit[m_iGoldBuyCount5]).
             List<JsonElement> rows = ListTable(c, "goldShopLimit");
-            JsonElement? row = idx >= 0 && idx < rows.Count ? rows[idx] : (JsonElement?)null;
+            if (rows.Count > 0 && c.Lord.GoldBuyCount5 >= rows.Count)
+            {
+                c.Fail(ErrorCode.NotEnoughCount);
+                return;
+            }
+            JsonElement? row = c.Lord.GoldBuyCount5 < rows.Count ? rows[c.Lord.GoldBuyCount5] : (JsonElement?)null;
             if (!c.Account.PayGem(PlanTables.Int(row, "count", 20)))
             {
                 c.Fail(ErrorCode.NotEnoughGem);
@@ -37,9 +42,14 @@ namespace GameServer
         [Op("sendShopBuyShoes")]
         static void BuyShoes(Call c)
         {
-            int idx = c.Arg<int>(0);
+            // The price tier is the row of today's buy count, as the client shows it (shoesShopLimit[m_iShoesBuyCount5]).
             List<JsonElement> rows = ListTable(c, "shoesShopLimit");
-            JsonElement? row = idx >= 0 && idx < rows.Count ? rows[idx] : (JsonElement?)null;
+            if (rows.Count > 0 && c.Lord.ShoesBuyCount5 >= rows.Count)
+            {
+                c.Fail(ErrorCode.NotEnoughCount);
+                return;
+            }
+            JsonElement? row = c.Lord.ShoesBuyCount5 < rows.Count ? rows[c.Lord.ShoesBuyCount5] : (JsonElement?)null;
             if (!c.Account.PayGem(PlanTables.Int(row, "count", 30)))
             {
                 c.Fail(ErrorCode.NotEnoughGem);
@@ -117,8 +127,13 @@ namespace GameServer
                 int grade = PlanTables.Int(c.Tables.Row("heroElementDic", heroId), "startGrade", 1);
                 if (hero != null && hero.HeroGrade > 0)
                 {
-                    hero.SoulStone += 10 * grade;
-                    rewards.Add(new SvrRewardItem(-heroId, 10 * grade));
+                    // A duplicate comes as the hero with its grade, as a new one does; the client pays it out as
+                    // the seeds of that grade (rankEvolutionList[rank][grade].Seed), and so does the stand-in.
+                    int rank = Account.RankIndex(PlanTables.Str(c.Tables.Row("heroElementDic", heroId), "heroRank", "Rank_C"));
+                    List<JsonElement> ranks = ListTable(c, "rankEvolutionList");
+                    JsonElement? evolution = rank < ranks.Count ? PlanTables.Child(ranks[rank], grade.ToString()) : null;
+                    hero.SoulStone += PlanTables.Int(evolution, "Seed", 10 * grade);
+                    rewards.Add(new SvrRewardItem(heroId, grade));
                 }
                 else
                 {
@@ -130,9 +145,10 @@ namespace GameServer
         }
 
         /// <summary>
-        /// sendShopBuySummon(box, idx) → heroes drawn, main heroes, [gems, friendship], cool time, the event
-        /// shop. Even idx draws 1, odd idx 10; idx 6 and 7 are paid with 50 friendship a draw, the others
-        /// with the start data's summonGem gems a draw. (The friend shop reads the first four results.)
+        /// sendShopBuySummon(box, idx) → what was drawn, main heroes, [gems, gold] (the friend shop: [gems, friendship]),
+        /// cool time, the event shop. Prices as the shop checks them before sending: idx 0 one hero for 150 gems, 1 ten
+        /// for 1500; 2 one soul stone for 75 gems, 3 ten for 750; 4 one soul stone for 2000 gold, 5 ten for 20000 gold;
+        /// 6 and 7 are the friend shop's draws, 50 friendship a hero (6 one, 7 ten).
         /// </summary>
         [Op("sendShopBuySummon")]
         static void BuySummon(Call c)
@@ -149,13 +165,31 @@ namespace GameServer
                 }
                 c.Lord.FriendShip -= 50 * count;
             }
-            else if (!c.Account.PayGem(c.World.Start.summonGem * count))
+            else if (idx == 4 || idx == 5)
+            {
+                if (!c.Account.PayGold(2000 * count))
+                {
+                    c.Fail(ErrorCode.NotEnoughGold);
+                    return;
+                }
+            }
+            else if (!c.Account.PayGem((idx <= 1 ? 150 : 75) * count))
             {
                 c.Fail(ErrorCode.NotEnoughGem);
                 return;
             }
-            List<SvrRewardItem> rewards = Summon(c, count);
-            c.Ok(rewards, c.Lord.ShopMainHero, new List<int> { c.Lord.Gem, c.Lord.FriendShip }, 0f, c.Lord.EventShop);
+            List<SvrRewardItem> rewards = idx >= 2 && idx <= 5 ? SummonSoulStones(c, count) : Summon(c, count);
+            c.Ok(rewards, c.Lord.ShopMainHero, new List<int> { c.Lord.Gem, friendship ? c.Lord.FriendShip : c.Lord.Gold }, 0f, c.Lord.EventShop);
+        }
+
+        /// <summary>Draws count soul stones from the soul stone table (gold when it is empty).</summary>
+        static List<SvrRewardItem> SummonSoulStones(Call c, int count)
+        {
+            List<int> stones = c.Tables.Keys("soulStoneElementDic");
+            List<SvrRewardItem> rewards = new List<SvrRewardItem>();
+            for (int i = 0; i < count; i++)
+                rewards.Add(stones.Count > 0 ? c.Grant(stones[c.World.Rng.Next(stones.Count)], 1) : c.Grant(9999, 1000));
+            return rewards;
         }
 
         /// <summary>Refills the event shop's box from boxGachaDataList (items left in the box and their counts).</summary>

@@ -384,6 +384,13 @@ namespace GameServer
                 c.Fail((sbyte)GuildErrorCode.DuplicateGuildName);
                 return;
             }
+            // The price the creation tab shows (CreateAllianceMenu: 20,000 gold).
+            if (c.Lord.Gold < 20000)
+            {
+                c.Fail((sbyte)GuildErrorCode.NotEnoughGold);
+                return;
+            }
+            c.Lord.Gold -= 20000;
             Guild guild = new Guild(name, c.Arg<short>(1), c.Arg<bool>(2), c.Arg<int>(3), c.Lord.Id);
             guild.GId = c.World.NextGuildId();
             guild.Notice = string.Empty;
@@ -762,8 +769,8 @@ namespace GameServer
         static List<SvrRewardItem> TakeAttachments(Call c, Post post)
         {
             List<SvrRewardItem> items = post.postAttachList.Select(a => c.Grant(a.vnum, a.data0)).ToList();
+            // The mail stays in the box, taken, until the player deletes it (MailMenu.GetMailBtn deletes a taken mail).
             post.bTakeAttach = true;
-            c.Account.Posts.Remove(post);
             return items;
         }
 

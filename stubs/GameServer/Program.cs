@@ -54,6 +54,60 @@ namespace GameServer
                 }
             }
 
+            Running server = Start(httpPort, gamePort, chatPort, dataPath, tablesPath, build);
+
+            Console.WriteLine("GameServer: http 127.0.0.1:" + server.HttpPort + ", game 127.0.0.1:" + server.GamePort + ", chat 127.0.0.1:" + server.ChatPort);
+            Console.WriteLine("GameServer: version file http://127.0.0.1:" + server.HttpPort + "/version/WeAreHeros_{market}_{build}.ver (build " + build + ")");
+            Console.Out.Flush();
+
+            ManualResetEvent quit = new ManualResetEvent(false);
+            Console.CancelKeyPress += (sender, e) => { e.Cancel = true; quit.Set(); };
+            AppDomain.CurrentDomain.ProcessExit += (sender, e) => quit.Set();
+            quit.WaitOne();
+
+            server.Stop();
+            return 0;
+        }
+
+        /// <summary>A started stand-in: the ports it listens on, its in-memory world, and Stop().</summary>
+        public sealed class Running
+        {
+            readonly HttpService m_http;
+            readonly ChatService m_chat;
+            readonly GameService m_game;
+
+            internal Running(World world, HttpService http, ChatService chat, GameService game)
+            {
+                World = world;
+                m_http = http;
+                m_chat = chat;
+                m_game = game;
+            }
+
+            public World World { get; private set; }
+            public int HttpPort { get { return m_http.Port; } }
+            public int GamePort { get { return m_game.Port; } }
+            public int ChatPort { get { return m_chat.Port; } }
+
+            public void Stop()
+            {
+                m_http.Stop();
+                m_chat.Stop();
+                m_game.Stop();
+            }
+        }
+
+        /// <summary>
+        /// Starts the stand-in's services on 127.0.0.1 (port 0 takes a free one) and returns at once.
+        /// dataPath/tablesPath default to NewLord.json beside the program and the game's table file.
+        /// </summary>
+        public static Running Start(int httpPort, int gamePort, int chatPort, string dataPath = null, string tablesPath = null, string build = "1.0.0")
+        {
+            if (dataPath == null)
+                dataPath = Path.Combine(AppContext.BaseDirectory, "NewLord.json");
+            if (tablesPath == null)
+                tablesPath = FindTables();
+
             Serializers.ApplyCommonSerializers();
             SerializersChat.ApplyCommonSerializers();
 
@@ -68,20 +122,7 @@ namespace GameServer
             chat.Start();
             HttpService http = new HttpService(world, httpPort, game.Port, chat.Port, build);
             http.Start();
-
-            Console.WriteLine("GameServer: http 127.0.0.1:" + http.Port + ", game 127.0.0.1:" + game.Port + ", chat 127.0.0.1:" + chat.Port);
-            Console.WriteLine("GameServer: version file http://127.0.0.1:" + http.Port + "/version/WeAreHeros_{market}_{build}.ver (build " + build + ")");
-            Console.Out.Flush();
-
-            ManualResetEvent quit = new ManualResetEvent(false);
-            Console.CancelKeyPress += (sender, e) => { e.Cancel = true; quit.Set(); };
-            AppDomain.CurrentDomain.ProcessExit += (sender, e) => quit.Set();
-            quit.WaitOne();
-
-            http.Stop();
-            chat.Stop();
-            game.Stop();
-            return 0;
+            return new Running(world, http, chat, game);
         }
 
         static int EnvPort(string name, int fallback)

@@ -14,20 +14,24 @@ public class BattleRunTests : GameTest
     const int Valka = 14011;    // melee front; her basic hits may make the target bleed
     const int Goblin = 3001;    // melee; its basic hits may make the target bleed
     const int Imp = 3002;       // ranged
+    const int Wisp = 3003;      // ranged
+    const int Bandit = 3004;    // melee front
     const int MaxFrames = 3000; // 100 s at 30 frames a second
 
     [Fact]
     public void TwoPartiesFightToAResultWithSkillsControlAndBleeding()
     {
         EpicTales tales = GameWorld.Tales;
-        int[] heroes = tales.m_heroVnum, monsters = tales.m_monsterVnum;
+        int[] heroes = tales.m_heroVnum, monsters = tales.m_monsterVnum, mercenaries = tales.m_mercernaryHeroVnum;
+        eStageType stageType = tales.stageInfo.stageType;
         Dictionary<int, (int level, int grade)> saved = new[] { Elin, Valka }.ToDictionary(v => v, v => (tales.baseObjDic[v].m_iHeroLevel, tales.baseObjDic[v].m_iGrade));
         try
         {
             // The lineup as the formation screen leaves it (nine slots), the heroes as the server hands them.
             tales.stageInfo.stageType = eStageType.None;
             tales.m_heroVnum = new[] { Elin, 0, Valka, 0, 0, 0, 0, 0, 0 };
-            tales.m_monsterVnum = new[] { Goblin, 0, Imp, 0, 0, 0, 0, 0, 0 };
+            tales.m_monsterVnum = new[] { Goblin, 0, Imp, Bandit, Wisp, 0, 0, 0, 0 };
+            tales.m_mercernaryHeroVnum = mercenaries ?? new int[0];   // no supporters (a serialized array of the prefab)
             foreach (int v in new[] { Elin, Valka })
             {
                 tales.baseObjDic[v].m_iHeroLevel = 1;
@@ -41,9 +45,9 @@ public class BattleRunTests : GameTest
             Assert.NotNull(battle);
             Assert.True(battle.bTest);
             Assert.Equal(2, battle.arrPlayerList.Count);
-            Assert.Equal(2, battle.arrMonsterList.Count);
+            Assert.Equal(4, battle.arrMonsterList.Count);
             // The basic-hit riders of the prefabs (Elin stuns, Valka and the goblin make bleed) always fire here;
-            // the stun is kept short so that the goblin still gets to swing.
+            // the stun is kept short so that the stunned still get to swing.
             foreach (OnAttackController rider in battle.arrPlayerList.Concat(battle.arrMonsterList).Select(c => c.GetComponent<OnAttackController>()).Where(r => r != null))
             {
                 rider.percent = 100f;
@@ -75,8 +79,10 @@ public class BattleRunTests : GameTest
         finally
         {
             Time.timeScale = 1f;
+            tales.stageInfo.stageType = stageType;
             tales.m_heroVnum = heroes;
             tales.m_monsterVnum = monsters;
+            tales.m_mercernaryHeroVnum = mercenaries;
             foreach (KeyValuePair<int, (int level, int grade)> kv in saved)
             {
                 tales.baseObjDic[kv.Key].m_iHeroLevel = kv.Value.level;

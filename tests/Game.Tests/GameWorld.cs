@@ -20,7 +20,7 @@ public static class GameWorld
 
     public static void Boot()
     {
-        if (s_Booted)
+        if (s_Booted && EpicTales.s_Instance != null)
             return;
         s_Booted = true;
         string dir = Path.Combine(Path.GetTempPath(), "game_tests_" + Environment.ProcessId);

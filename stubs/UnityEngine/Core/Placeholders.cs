@@ -11,7 +11,7 @@ namespace UnityEngine
     /// gets a blank object hanging under the script's object (it follows that object's active state and life
     /// but is not counted among its children); a field of a game script type that already lives exactly once
     /// in the scene (and is not the script itself) gets that one; an asset field (Sprite, AudioClip, Material...) gets a blank asset named
-    /// after the field. Arrays and lists are left alone.
+    /// after the field. Unset serialized arrays and lists are empty, and serializable class fields are created, as Unity's serializer leaves them.
     /// </summary>
     internal static class Placeholders
     {
@@ -32,6 +32,12 @@ namespace UnityEngine
                         if (f.IsStatic || f.IsLiteral || f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false)) continue;
                         if (!f.IsPublic && !f.IsDefined(typeof(SerializeField), false)) continue;
                         Type ft = f.FieldType;
+                        if ((ft.IsArray && ft.GetArrayRank() == 1) || (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)))
+                        {
+                            // Nor a serialized array or list: unset, it is empty.
+                            if (ReferenceEquals(f.GetValue(c), null)) f.SetValue(c, ft.IsArray ? Array.CreateInstance(ft.GetElementType(), 0) : Activator.CreateInstance(ft));
+                            continue;
+                        }
                         if (IsSerializableClass(ft))
                         {
                             // Unity's serializer never leaves a serializable class field null.

@@ -1,0 +1,565 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Text;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+using Xunit.Sdk;
+
+/// <summary>
+/// The job harness: the whole program as a player runs it, inside the test process.
+/// <para>
+/// Once per test run (xunit collection fixture, collection <see cref="Collection"/>) it starts the server stand-in
+/// in-process on free ports (HERO_SERVER_HOST points at it), gives the game a fresh device (temporary
+/// persistent-data folder and PlayerPrefs), loads LogoScene through the player's scene table and plays the start as
+/// a player does: agrees to the terms, taps Start on the server list, types the lord's name <see cref="LordName"/>
+/// into lord creation and taps OK. A new lord goes on to the opening story and the tutorial
+/// (<see cref="NewLordScene"/> records where the game went). The tutorial battle does not end yet, so the player quits
+/// and starts the program again (<see cref="Relaunch"/>): the same device comes back as a known lord: LogoScene, Start,
+/// lord loading, data steps, chat, MainScene. Job tests start there.
+/// </para>
+/// <para>Use:</para>
+/// <code>
+/// [Collection(JobWorld.Collection)]
+/// public class JobsShopTests
+/// {
+///     readonly JobWorld w;
+///     public JobsShopTests(JobWorld world) { w = world; w.Home(); }
+///
+///     [Fact]
+///     public void BuyingAnItem()
+///     {
+///         int gold = w.OnServer(a => a.Lord.Gold);         // the server's account of this device
+///         w.Call("UIManager.OnClickShop");                 // (made-up names) a tap: the button's handler, then frames
+///         w.Call("ShopPopup.ClickBuy 3");                  // until the answers are in
+///         Assert.Contains(w.Show(), t => t.Path.EndsWith("Goods/Gold") &amp;&amp; ...);
+///     }
+/// }
+/// </code>
+/// <para>API (stable):</para>
+/// <list type="bullet">
+/// <item><see cref="Call"/>("Type.Method args"): the player's <c>call</c> line (Type[i].Method for the i-th live one;
+/// a coroutine is started on the object), then <see cref="Settle"/>. Fails the test when the object/method is not
+/// there or the method throws. Returns what the player printed (e.g. "X.Y returned 3").</item>
+/// <item><see cref="Execute"/>(line): any player line as typed (<c>type CreateUserPopup Name</c>, <c>key Escape</c>,
+/// <c>objects</c>, ...), returns its output; no frames run. <see cref="Type"/>(owner, text) types into an input field.</item>
+/// <item><see cref="Show"/>(): the texts <c>show</c> prints, as (Path, Text) pairs; <see cref="Text"/>(pathEnd) the text
+/// of the first shown object whose path ends with pathEnd (null when none); <see cref="Shows"/>(part) whether any
+/// shown text contains part.</item>
+/// <item><see cref="Scene"/>(): the active scene's name; <see cref="SceneLoading"/>: the game's SceneManager is changing
+/// scenes (through EmptyScene). <see cref="Active{T}"/>(): the first live active script of type T (null when none).</item>
+/// <item><see cref="RunUntil"/>(predicate, timeoutSeconds): runs frames until the predicate holds (false at the
+/// real-time timeout); <see cref="Until"/> does the same and fails the test with the log tail on timeout.
+/// <see cref="Run"/>(gameSeconds) runs frames for that much game time; <see cref="Settle"/>() runs frames until the
+/// network spinner is off and the answers are in.</item>
+/// <item><see cref="Home"/>(): back to the main screen (menus and popups hidden; a relaunch when not in MainScene);
+/// <see cref="Restart"/>(): the game's own restart from MainScene, back to MainScene as the known lord;
+/// <see cref="Relaunch"/>(host): the program quits and starts again on the same device.</item>
+/// <item><see cref="Server"/> (ports, World, Stop), <see cref="World"/>, <see cref="Account"/> (this device's account
+/// on the server), <see cref="OnServer{T}"/>(read) reads the account under the server's lock.</item>
+/// <item><see cref="LogPath"/>: everything the game and the server wrote to the console during the run;
+/// <see cref="LogTail"/>(n) its last lines.</item>
+/// </list>
+/// <para>
+/// Frames: each frame advances game time by 1/30 s (the game's frame rate) and then yields 1 ms of real time to the
+/// network threads, so game time runs about 25 times faster than the clock while server answers (real time) still
+/// arrive within a few frames. Operation timeouts of the network library count real time.
+/// </para>
+/// <para>
+/// The engine stand-in is global: the collection fixture first clears what other tests left (GameWorld's objects),
+/// and on disposal destroys every game object, stops the server and registers the scene names as empty again, so
+/// GameWorld (which boots its own EpicTales on an empty LogoScene) finds the engine as before.
+/// </para>
+/// </summary>
+public sealed class JobWorld : IDisposable
+{
+    public const string Collection = "Jobs";
+
+    /// <summary>The lord name typed into lord creation.</summary>
+    public const string LordName = "Hero";
+
+    /// <summary>Game time of one frame (the game's 30 frames a second).</summary>
+    public const float FrameTime = 1f / 30f;
+
+    /// <summary>The scene names of the player's scene table (registered empty again on disposal).</summary>
+    static readonly string[] s_SceneNames = { "LogoScene", "MainScene", "TestScene", "AbyssScene", "BattleScene", "TutorialScene", "SimulationScene", "EmptyScene" };
+
+    readonly TextWriter m_console;
+    readonly LogWriter m_log;
+    readonly string m_dir;
+
+    public JobWorld()
+    {
+        m_dir = Path.Combine(Path.GetTempPath(), "jobworld_" + Environment.ProcessId);
+        if (Directory.Exists(m_dir))
+            Directory.Delete(m_dir, true);
+        Directory.CreateDirectory(m_dir);
+        LogPath = Path.Combine(m_dir, "game.log");
+        m_console = Console.Out;
+        m_log = new LogWriter(LogPath);
+        Console.SetOut(m_log);
+
+        try
+        {
+            TearDownGame();
+
+            Server = GameServer.Program.Start(0, 0, 0);
+            Host = "127.0.0.1:" + Server.HttpPort;
+            Environment.SetEnvironmentVariable("HERO_SERVER_HOST", Host);
+
+            // A new device: its own persistent data and PlayerPrefs (the device id is made there).
+            string device = Path.Combine(m_dir, "device");
+            Directory.CreateDirectory(device);
+            EngineLoop.PersistentDataPath = device;
+            EngineLoop.PlayerPrefsPath = Path.Combine(device, "PlayerPrefs.json");
+
+            Program.Start("LogoScene");
+            Launch(() => Scene() != "LogoScene" && Scene() != "EmptyScene" && !SceneLoading, LordName);
+            NewLordScene = Scene();
+            Settle();
+
+            Relaunch();
+        }
+        catch (Exception)
+        {
+            Dispose();
+            throw;
+        }
+    }
+
+    /// <summary>The running server stand-in (ports, World, Stop).</summary>
+    public GameServer.Program.Running Server { get; private set; }
+
+    /// <summary>HERO_SERVER_HOST of the run: "127.0.0.1:httpPort".</summary>
+    public string Host { get; private set; }
+
+    /// <summary>The server's in-memory state.</summary>
+    public GameServer.World World { get { return Server.World; } }
+
+    /// <summary>This device's account on the server (null before sign-in).</summary>
+    public GameServer.Account Account { get { return World.Find(LanberexService.CurrentPlayerUniqueId); } }
+
+    /// <summary>The scene the game went to right after the new lord was created (the tutorial's).</summary>
+    public string NewLordScene { get; private set; }
+
+    /// <summary>The file with everything written to the console during the run.</summary>
+    public string LogPath { get; private set; }
+
+    /// <summary>Reads this device's account under the server's lock.</summary>
+    public T OnServer<T>(Func<GameServer.Account, T> read)
+    {
+        lock (World.Lock)
+            return read(Account);
+    }
+
+    // ---- input -------------------------------------------------------------------------------------
+
+    /// <summary>One player line as typed; returns what the player printed. Runs no frames.</summary>
+    public string Execute(string line)
+    {
+        // The player echoes the line first ("> line"): only the answer is returned.
+        string output = Program.Execute(line);
+        return output.StartsWith("> ", StringComparison.Ordinal) ? output.Substring(output.IndexOf('\n') + 1) : output;
+    }
+
+    /// <summary>
+    /// A tap: "Type.Method args" as the player's call line, then frames until the answers are in. Fails when the
+    /// object or method is not there or the method throws.
+    /// </summary>
+    public string Call(string target)
+    {
+        int mark = m_log.LineCount;
+        string output = Execute("call " + target);
+        string error = FirstLine(output, "no active ", "no type ", "no method ", "cannot read ", "usage:", "error:");
+        if (error == null)
+            error = m_log.FirstSince(mark, "Exception: ");
+        if (error != null)
+            throw new XunitException("call " + target + ": " + error + "\n" + LogTail(30));
+        Settle();
+        return output;
+    }
+
+    /// <summary>Types text into the input field under the live script Owner (or the last active field when owner is null).</summary>
+    public void Type(string owner, string text)
+    {
+        string output = Execute("type " + (owner != null ? owner + " " : "") + text);
+        if (!output.StartsWith("typed into", StringComparison.Ordinal))
+            throw new XunitException("type " + owner + ": " + output.Trim());
+        Settle();
+    }
+
+    // ---- what the screen shows ----------------------------------------------------------------------
+
+    /// <summary>Every active, enabled text that shows something, with its object's path (what <c>show</c> prints).</summary>
+    public List<(string Path, string Text)> Show()
+    {
+        List<(string Path, string Text)> texts = new List<(string Path, string Text)>();
+        foreach (string raw in Execute("show").Split('\n'))
+        {
+            if (!raw.StartsWith("  ", StringComparison.Ordinal))
+                continue;
+            string line = raw.Substring(2);
+            int sep = line.IndexOf(": ", StringComparison.Ordinal);
+            if (sep > 0)
+                texts.Add((line.Substring(0, sep), line.Substring(sep + 2)));
+        }
+        return texts;
+    }
+
+    /// <summary>The text of the first shown object whose path ends with pathEnd, or null.</summary>
+    public string Text(string pathEnd)
+    {
+        foreach ((string Path, string Text) t in Show())
+        {
+            if (t.Path.EndsWith(pathEnd, StringComparison.Ordinal))
+                return t.Text;
+        }
+        return null;
+    }
+
+    /// <summary>Whether any shown text contains part.</summary>
+    public bool Shows(string part)
+    {
+        return Show().Exists(t => t.Text.Contains(part));
+    }
+
+    /// <summary>The active scene's name.</summary>
+    public string Scene()
+    {
+        return UnityEngine.SceneManagement.SceneManager.GetActiveScene().name;
+    }
+
+    /// <summary>Whether the game's SceneManager is changing scenes (it passes through EmptyScene).</summary>
+    public bool SceneLoading
+    {
+        get { return global::SceneManager.s_Instance != null && global::SceneManager.s_Instance.bLoading; }
+    }
+
+    /// <summary>The first live script of type T on an active object, or null.</summary>
+    public T Active<T>() where T : class
+    {
+        return EngineLoop.FindScript<T>();
+    }
+
+    // ---- frames -------------------------------------------------------------------------------------
+
+    /// <summary>One frame of 1/30 s game time, then 1 ms for the network threads.</summary>
+    public void Frame()
+    {
+        try
+        {
+            EngineLoop.RunFrame(FrameTime);
+        }
+        catch (Exception e)
+        {
+            // As in the player: a frame's error goes to the log and the game runs on.
+            UnityEngine.Debug.LogException(e);
+        }
+        Thread.Sleep(1);
+    }
+
+    /// <summary>Runs frames for the given game seconds.</summary>
+    public void Run(float gameSeconds)
+    {
+        for (float t = 0f; t < gameSeconds; t += FrameTime)
+            Frame();
+    }
+
+    /// <summary>Runs frames until done holds (checked before each frame; an exception counts as not yet); false at the real-time timeout.</summary>
+    public bool RunUntil(Func<bool> done, float timeoutSeconds = 30f)
+    {
+        Stopwatch clock = Stopwatch.StartNew();
+        while (true)
+        {
+            if (Holds(done))
+                return true;
+            if (clock.Elapsed.TotalSeconds > timeoutSeconds)
+                return false;
+            Frame();
+        }
+    }
+
+    /// <summary>RunUntil, failing the test (with what is on screen and the log's tail) at the timeout.</summary>
+    public void Until(Func<bool> done, string what, float timeoutSeconds = 30f)
+    {
+        if (!RunUntil(done, timeoutSeconds))
+            throw new XunitException("timed out waiting for " + what + " (scene " + Scene() + ")\nshown:\n" + Execute("show") + "\nlog:\n" + LogTail(40));
+    }
+
+    /// <summary>
+    /// Runs frames until the game is quiet: at least 0.2 s of real time (local answers take milliseconds) and until
+    /// the network spinner is off (at most 20 s).
+    /// </summary>
+    public void Settle()
+    {
+        Stopwatch clock = Stopwatch.StartNew();
+        while (clock.Elapsed.TotalSeconds < 0.2 || (Spinning() && clock.Elapsed.TotalSeconds < 20))
+            Frame();
+    }
+
+    static bool Spinning()
+    {
+        EpicTales tales = EpicTales.s_Instance;
+        return tales != null && tales.mg_NetWorkCircleLoading != null && tales.mg_NetWorkCircleLoading.activeInHierarchy;
+    }
+
+    // ---- start-up -----------------------------------------------------------------------------------
+
+    /// <summary>
+    /// The game's own restart (RootSingleTone.Restart, as the option popup's restart button does it), then the start
+    /// as a known device up to MainScene. Use it from MainScene (the tutorial battle leaves the game paused, which a
+    /// restart keeps); <see cref="Relaunch"/> starts the program anew from anywhere.
+    /// </summary>
+    public void Restart()
+    {
+        Call("RootSingleTone.Restart");
+        Until(() => Scene() == "LogoScene" && !SceneLoading && Active<LogoSceneManager>() != null, "LogoScene after the restart");
+        Launch(() => InMainScene(), null);
+        Settle();
+    }
+
+    /// <summary>
+    /// The program quits and is started again on the same device (its PlayerPrefs and data folder kept), as a
+    /// player does: every object is destroyed (their connections close), time runs at normal speed, and LogoScene
+    /// is loaded through the scene table with HERO_SERVER_HOST set to host (default: this run's server). With this
+    /// run's server it plays the start as a known device up to MainScene; with another host it returns once
+    /// LogoScene is loaded (the caller waits for what it expects).
+    /// </summary>
+    public void Relaunch(string host = null)
+    {
+        Environment.SetEnvironmentVariable("HERO_SERVER_HOST", host ?? Host);
+        TearDownGame();
+        Program.Start("LogoScene");
+        if (host != null && host != Host)
+            return;
+        Launch(() => InMainScene(), null);
+        Settle();
+    }
+
+    bool InMainScene()
+    {
+        return Scene() == "MainScene" && !SceneLoading && Active<UIManager>() != null && !Spinning();
+    }
+
+    /// <summary>Back to the main screen: menus and popups hidden (UIManager's own calls), or a relaunch outside MainScene.</summary>
+    public void Home()
+    {
+        if (!InMainScene())
+        {
+            Relaunch();
+            return;
+        }
+        Call("UIManager.AllPopupHide");
+        Call("UIManager.AllMenuHide");
+    }
+
+    /// <summary>
+    /// Plays the logo scene's steps as a player: agrees to the terms, taps Start on the server list once, and (with
+    /// a name) types it into lord creation and taps OK; runs until done holds.
+    /// </summary>
+    void Launch(Func<bool> done, string lordName)
+    {
+        bool started = false, created = false;
+        Until(() =>
+        {
+            if (done())
+                return true;
+            if (Active<ConnectWarningPopup>() != null)
+                throw new XunitException("the game shows its connect-warning popup (scene " + Scene() + ")\nshown:\n" + Execute("show") + "\nlog:\n" + LogTail(40));
+            if (Active<TermsManager>() != null)
+                Call("TermsManager.ClickAgree");
+            else if (!started && Active<ServerSelectManager>() != null && Active<ServerSelectManager>().mt_ServerName.text.Length > 0)
+            {
+                started = true;
+                Call("ServerSelectManager.ClickStart");
+            }
+            else if (!created && lordName != null && Active<CreateUserPopup>() != null)
+            {
+                created = true;
+                Type("CreateUserPopup", lordName);
+                Call("CreateUserPopup.Click");
+            }
+            return false;
+        }, lordName != null ? "lord creation and leaving LogoScene" : "MainScene", 90f);
+    }
+
+    // ---- clean-up -----------------------------------------------------------------------------------
+
+    public void Dispose()
+    {
+        try
+        {
+            TearDownGame();
+        }
+        finally
+        {
+            if (Server != null)
+                Server.Stop();
+            Server = null;
+            Environment.SetEnvironmentVariable("HERO_SERVER_HOST", null);
+            foreach (string name in s_SceneNames)
+                EngineLoop.RegisterScene(name, (Action)null);
+            Console.SetOut(m_console);
+            m_log.Dispose();
+        }
+    }
+
+    /// <summary>Destroys every live object (the persistent ones too) and clears the singletons as the game's restart does.</summary>
+    static void TearDownGame()
+    {
+        // The chat connection is dropped first, as the game's restart does (ChatMgr keeps it in a static).
+        if (RootSingleTone.s_Instance != null && RootSingleTone.s_Instance.GetChatConnObj() != null)
+            RootSingleTone.s_Instance.GetChatConnObj().DisconnectServer();
+        foreach (GameObject root in EngineLoop.Roots())
+            UnityEngine.Object.Destroy(root);
+        IAPService.ResetIAPService();
+        EpicTales.m_tutoClear = 0;
+        EpicTales.m_tutoStep = 0;
+        EpicTales.m_abyssTutoClear = 0;
+        EpicTales.m_heroStoryTutoClear = 0;
+        EpicTales.s_Instance = null;
+        TopSingleTone.s_Instance = null;
+        RootSingleTone.s_Instance = null;
+        BattleMgr.s_Instance = null;
+        Time.timeScale = 1f;
+        if (EngineLoop.HasScene("EmptyScene"))
+            EngineLoop.LoadScene("EmptyScene");
+        EngineLoop.RunFrame(FrameTime);
+    }
+
+    // ---- helpers ------------------------------------------------------------------------------------
+
+    static bool Holds(Func<bool> done)
+    {
+        try
+        {
+            return done();
+        }
+        catch (XunitException)
+        {
+            throw;
+        }
+        catch (Exception)
+        {
+            return false;
+        }
+    }
+
+    static string FirstLine(string text, params string[] starts)
+    {
+        foreach (string line in text.Split('\n'))
+        {
+            foreach (string start in starts)
+            {
+                if (line.StartsWith(start, StringComparison.Ordinal))
+                    return line;
+            }
+        }
+        return null;
+    }
+
+    /// <summary>The last lines of the log.</summary>
+    public string LogTail(int lines)
+    {
+        return m_log.Tail(lines);
+    }
+
+    /// <summary>Console writer of the run: every line goes to the log file; the recent ones are kept for messages.</summary>
+    sealed class LogWriter : TextWriter
+    {
+        readonly object m_lock = new object();
+        readonly StreamWriter m_file;
+        readonly List<string> m_recent = new List<string>();
+        readonly StringBuilder m_line = new StringBuilder();
+        int m_count;
+
+        public LogWriter(string path)
+        {
+            m_file = new StreamWriter(path, false, new UTF8Encoding(false)) { AutoFlush = true };
+        }
+
+        public override Encoding Encoding { get { return Encoding.UTF8; } }
+
+        public int LineCount { get { lock (m_lock) return m_count; } }
+
+        public override void Write(char value)
+        {
+            lock (m_lock)
+            {
+                if (value == '\n')
+                {
+                    string line = m_line.ToString().TrimEnd('\r');
+                    m_line.Clear();
+                    m_file.WriteLine(line);
+                    m_recent.Add(line);
+                    m_count++;
+                    if (m_recent.Count > 2000)
+                        m_recent.RemoveRange(0, 1000);
+                }
+                else
+                {
+                    m_line.Append(value);
+                }
+            }
+        }
+
+        public override void Write(string value)
+        {
+            if (value == null)
+                return;
+            lock (m_lock)
+            {
+                foreach (char ch in value)
+                    Write(ch);
+            }
+        }
+
+        public override void WriteLine(string value)
+        {
+            lock (m_lock)
+            {
+                Write(value);
+                Write('\n');
+            }
+        }
+
+        /// <summary>The first line since the given line count that starts with prefix, or null.</summary>
+        public string FirstSince(int mark, string prefix)
+        {
+            lock (m_lock)
+            {
+                int first = m_recent.Count - (m_count - mark);
+                for (int i = Math.Max(0, first); i < m_recent.Count; i++)
+                {
+                    if (m_recent[i].StartsWith(prefix, StringComparison.Ordinal))
+                        return m_recent[i];
+                }
+                return null;
+            }
+        }
+
+        public string Tail(int lines)
+        {
+            lock (m_lock)
+            {
+                int start = Math.Max(0, m_recent.Count - lines);
+                return string.Join("\n", m_recent.GetRange(start, m_recent.Count - start));
+            }
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            lock (m_lock)
+                m_file.Dispose();
+            base.Dispose(disposing);
+        }
+    }
+}
+
+/// <summary>The job tests share one running game (the engine stand-in is global).</summary>
+[CollectionDefinition(JobWorld.Collection)]
+public class JobCollection : ICollectionFixture<JobWorld>
+{
+}

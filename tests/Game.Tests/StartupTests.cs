@@ -1,0 +1,58 @@
+using System.Globalization;
+using System.Net;
+using System.Net.Sockets;
+using Xunit;
+
+/// <summary>The start (issue 12): lord creation on a new device, lord loading on a known one, and a refused connection.</summary>
+[Collection(JobWorld.Collection)]
+public class StartupTests
+{
+    readonly JobWorld w;
+
+    public StartupTests(JobWorld world)
+    {
+        w = world;
+    }
+
+    [Fact]
+    public void NewDeviceCreatesTheLordAndGoesToTheTutorial()
+    {
+        // JobWorld's start played it: terms, Start, lord creation with the typed name, then the story and the tutorial.
+        Assert.Equal(JobWorld.LordName, w.OnServer(a => a.Lord.PlayerName));
+        Assert.Equal("TutorialScene", w.NewLordScene);
+    }
+
+    [Fact]
+    public void KnownDeviceLoadsTheLordIntoTheMainScreen()
+    {
+        w.Home();
+        w.Restart();    // the game's own restart: the same device signs in again and the lord is loaded
+
+        Assert.Equal("MainScene", w.Scene());
+        (string name, int level, int gold, int gem, int stamina, int maxStamina) = w.OnServer(a => (a.Lord.PlayerName, a.Lord.LordLevel, a.Lord.Gold, a.Lord.Gem, a.Lord.BlackStone, a.Lord.MaxBlackStone));
+        Assert.Equal(name, w.Text("UserInfo/Name"));
+        Assert.Equal(level.ToString(CultureInfo.InvariantCulture), w.Text("UserInfo/Level"));
+        Assert.Equal(gold.ToString("N0", CultureInfo.InvariantCulture), w.Text("Goods/Gold"));
+        Assert.Equal(gem.ToString("N0", CultureInfo.InvariantCulture), w.Text("Goods/Gem"));
+        Assert.Equal(stamina + "/" + maxStamina, w.Text("Goods/BlackStone/Value"));
+    }
+
+    [Fact]
+    public void RefusedConnectionShowsTheConnectFailurePopup()
+    {
+        TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        int closedPort = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        try
+        {
+            w.Relaunch("127.0.0.1:" + closedPort);
+            w.Until(() => w.Active<ConnectWarningPopup>() != null, "the connect-failure popup");
+            Assert.Contains(w.Show(), t => t.Path.EndsWith("WarningPopup/Btn1/Text"));
+        }
+        finally
+        {
+            w.Relaunch();
+        }
+    }
+}
