@@ -220,14 +220,27 @@ public static class SceneTable
                     .Set("maxBgSpr", new object[] { A("Texture/Battle/MaxBg_0"), A("Texture/Battle/MaxBg_1"), A("Texture/Battle/MaxBg_2") })
                     .With(O("Text0"), O("Text1"), O("Text2")),
                 // The result screens: victory and defeat (the other kinds' screens are not in the scene).
+                // Victory: a party portrait and an experience bar per slot, the reward items, and the end buttons.
                 O("Reward", "RewardUIMgr")
                     .Set("rewardWin", R("./Win"))
                     .Set("rewardLose", R("./Lose"))
                     .Set("hidePanel", new object[0])
+                    .Set("battleAdventureWin", A("Prefabs/UI/Reward/BattleAdventureWin"))
+                    .Set("battleAdventureHeroWin", A("Prefabs/UI/Reward/BattleAdventureWin"))
+                    .Set("homeBtn", R("./Btns/Home")).Set("worldMapBtn", R("./Btns/WorldMap"))
+                    .Set("replayBtn", R("./Btns/Replay")).Set("nextStageBtn", R("./Btns/NextStage"))
                     .With(
                         O("Win", "RewardWin").Off()
-                            .Set("expObj", new object[0]).Set("userTabs", new object[0]).Set("itemInfo", new object[0]),
-                        O("Lose", "RewardLose").Off())),
+                            .Set("expObj", NumberedRefs("./Exp", slots)).Set("userTabs", NumberedRefs("./Hero", slots)).Set("itemInfo", NumberedRefs("./Item", 4))
+                            .With(Numbered("Exp", slots, i => O("Exp" + i, "FilledAnimation").Set("levelPanel", R("./Level")).With(O("Level", "AutoMakeSpriteNumber"))))
+                            .With(Numbered("Hero", slots, i => O("Hero" + i, "NineUnitUserTab").Set("panelIdx", i).Set("levelFont", R("./Level")).With(O("Level", "UIImageFont"))))
+                            .With(Numbered("Item", 4, i => O("Item" + i, "RewardItemInfo"))),
+                        O("Lose", "RewardLose").Off(),
+                        O("Btns").With(
+                            O("Home", "RewardEndBtn").Set("rewardEndType", "Home"),
+                            O("WorldMap", "RewardEndBtn").Set("rewardEndType", "WorldMap"),
+                            O("Replay", "RewardEndBtn").Set("rewardEndType", "Replay"),
+                            O("NextStage", "RewardEndBtn").Set("rewardEndType", "NextStage")))),
             // The special heroes' figures, the final-skill hero and the dragged hero are made in battle.
             O("BattleMgr", "BattleMgr")
                 .Set("victoryPoints", NumberedRefs("Points/Victory/Point", slots))
