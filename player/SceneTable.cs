@@ -49,9 +49,9 @@ public static class SceneTable
             // The real scene's table is the translation prefab (RootSingleTone loads the same one when unset).
             // NetworkMgr (with the managers it adds) lives on the same persistent object: RootSingleTone.Restart
             // destroys it with the root, and a second copy of the scene destroys both in RootSingleTone.Awake.
-            O("RootSingleTone", "RootSingleTone", "NetworkMgr").Set("translationTable", A("PlanData/TranslationPrefab")),
+            // GCMManager too: the native plug-in answers it by object name, and MainScene (OptionPopup push switch) uses it.
+            O("RootSingleTone", "RootSingleTone", "NetworkMgr", "GCMManager").Set("translationTable", A("PlanData/TranslationPrefab")),
             O("SceneManager", "SceneManager"),
-            O("GCMManager", "GCMManager"),
             O("LogoSceneManager", "LogoSceneManager")
                 .Set("mg_ProcessObj", Refs("LogoSceneManager/Logo", "LogoSceneManager/Patch", "LogoSceneManager/ClientData",
                     "LogoSceneManager/Login", "LogoSceneManager/ServerSelect", "LogoSceneManager/ServerData"))
@@ -129,6 +129,7 @@ public static class SceneTable
                 .Set("mg_MainMenuBGCanvas", R("MainMenuBGCanvas"))
                 .Set("mg_Npc3DObject", R("Npc3DObject"))
                 .Set("m_WorldMapMenu", R("./MenuGrid/WorldMapMenu"))
+                .Set("mg_EquipComposeEffPrefab", A("Prefabs/UI/UIEff/EquipComposeEff"))
                 .EmptyAllBut("mg_EquipComposeEffPrefab", "mg_ComposeAndEquipReinforceEffPrefab")
                 .With(O("PopupBackGround").Off(), O("PopupGrid"), O("MenuGrid").With(WorldMapMenu()), O("TutoBg")),
             O("UIPopupEffCamera", "Camera", "OrthoRatioScaler"),

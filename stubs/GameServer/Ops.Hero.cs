@@ -90,7 +90,7 @@ namespace GameServer
             c.Ok(c.Lord.SkillGem, c.Lord.Gem, c.Lord.SkillGemExchangeCnt);
         }
 
-        /// <summary>SendEvolStoneExchange(hero, seeds) → the evolution stones (the hero rank's stone, one per 10 seeds) and the seeds left.</summary>
+        /// <summary>SendEvolStoneExchange(hero, seeds) → the evolution stones (the hero rank's stone, one per seed as the popup shows) and the seeds left.</summary>
         [Op("SendEvolStoneExchange")]
         static void EvolStoneExchange(Call c)
         {
@@ -102,14 +102,31 @@ namespace GameServer
                 return;
             }
             hero.SoulStone -= seeds;
-            SvrRewardItem stones = c.Grant(RankStoneVnum(HeroRank(c, hero.HeroId)), Math.Max(1, seeds / 10));
+            SvrRewardItem stones = c.Grant(RankStoneVnum(c, HeroRank(c, hero.HeroId)), seeds);
             c.Ok(stones, hero.SoulStone);
         }
 
-        /// <summary>The evolution stone item of a hero rank: 63000 + rank (the 6300x items of the item table).</summary>
-        static int RankStoneVnum(int rank)
+        /// <summary>The evolution stone item of a hero rank: the item table's EvolStone whose ItemUseRank is that rank.</summary>
+        static int RankStoneVnum(Call c, int rank)
         {
-            return 63000 + Math.Max(1, rank);
+            foreach (int vnum in c.Tables.Keys("itemElementDic"))
+            {
+                JsonElement? item = c.Tables.Row("itemElementDic", vnum);
+                if (PlanTables.Str(item, "ItemType", string.Empty) == "EvolStone" && Account.RankIndex(PlanTables.Str(item, "ItemUseRank", string.Empty)) == rank)
+                    return vnum;
+            }
+            return 0;
+        }
+
+        /// <summary>The rank evolution row (Seed, EvolStone, Gold) of a hero's rank at a grade.</summary>
+        static JsonElement? Evolution(Call c, int heroId, int grade)
+        {
+            List<JsonElement> ranks = c.Tables.Rows("rankEvolutionList");
+            int rank = HeroRank(c, heroId);
+            JsonElement grades;
+            if (rank < 0 || rank >= ranks.Count || !ranks[rank].TryGetProperty(grade.ToString(), out grades))
+                return null;
+            return grades;
         }
 
         /// <summary>SendHeroGradeUp(hero, useSeeds) → grade, gold left, seeds left (or stones spent), upgrade, level.</summary>
@@ -126,9 +143,15 @@ namespace GameServer
                 return;
             }
             int grade = hero.HeroGrade == 0 ? PlanTables.Int(row, "startGrade", 1) : hero.HeroGrade + 1;
-            List<int> golds = PlanTables.IntList(c.Tables.Row("rankUpgradeGoldElementDic", HeroRank(c, hero.HeroId)), "GoldList");
-            int gold = grade < golds.Count ? golds[grade] : 1000 * grade;
-            int need = 10 * grade;
+            // Priced as the client shows it: the rank evolution row of the new grade.
+            JsonElement? evolution = Evolution(c, hero.HeroId, grade);
+            int gold = PlanTables.Int(evolution, "Gold", 1000 * grade);
+            int need = useSeeds ? PlanTables.Int(evolution, "Seed", 10 * grade) : PlanTables.Int(evolution, "EvolStone", 5 * grade);
+            if (useSeeds ? hero.SoulStone < need : c.Account.ItemCount(RankStoneVnum(c, HeroRank(c, hero.HeroId))) < need)
+            {
+                c.Fail(ErrorCode.NotEnoughSoulStone);
+                return;
+            }
             if (!c.Account.PayGold(gold))
             {
                 c.Fail(ErrorCode.NotEnoughGold);
@@ -137,14 +160,13 @@ namespace GameServer
             int spent;
             if (useSeeds)
             {
-                hero.SoulStone = Math.Max(0, hero.SoulStone - need);
+                hero.SoulStone -= need;
                 spent = hero.SoulStone;
             }
             else
             {
-                int stone = RankStoneVnum(HeroRank(c, hero.HeroId));
-                spent = Math.Min(need, c.Account.ItemCount(stone));
-                c.Account.AddItem(stone, -spent);
+                spent = need;
+                c.Account.AddItem(RankStoneVnum(c, HeroRank(c, hero.HeroId)), -spent);
             }
             bool awaken = hero.HeroGrade == 0;
             hero.HeroGrade = (byte)grade;
@@ -156,40 +178,74 @@ namespace GameServer
             c.Ok(hero.HeroGrade, c.Lord.Gold, spent, hero.HeroUpGrade, hero.HeroLevel);
         }
 
-        /// <summary>sendHeroUpgrade(hero) → upgrade step (+1, up to the heroUpgradeRatio table), gold left (1000 a step).</summary>
+        /// <summary>
+        /// sendHeroUpgrade(hero) → upgrade step (+1, up to 6), gold left (the rank's rankUpgradeGold GoldList[step + 1]);
+        /// the three worn pieces become their EquipParentID at reinforce step 0, as the client shows them.
+        /// </summary>
         [Op("sendHeroUpgrade")]
         static void HeroUpgrade(Call c)
         {
             Hero hero = OwnedHero(c, c.Arg<int>(0));
             if (hero == null)
                 return;
-            int steps = c.Tables.Rows("heroUpgradeRatio").Count;
-            if (steps > 0 && hero.HeroUpGrade + 1 >= steps)
+            if (hero.HeroUpGrade >= 6)
             {
                 c.Fail(ErrorCode.MaxHeroUpgrade);
                 return;
             }
-            if (!c.Account.PayGold(1000 * (hero.HeroUpGrade + 1)))
+            List<int> golds = PlanTables.IntList(c.Tables.Row("rankUpgradeGoldElementDic", HeroRank(c, hero.HeroId)), "GoldList");
+            if (!c.Account.PayGold(hero.HeroUpGrade + 1 < golds.Count ? golds[hero.HeroUpGrade + 1] : 1000 * (hero.HeroUpGrade + 1)))
             {
                 c.Fail(ErrorCode.NotEnoughGold);
                 return;
             }
             hero.HeroUpGrade++;
+            for (int slot = 1; slot <= 3; slot++)
+            {
+                SvrEquipInven equip = EquipOf(c, hero.HeroId, slot, 0);
+                int parent = PlanTables.Int(c.Tables.Row("equipElementDic", equip.Vnum), "EquipParentID", 0);
+                if (parent > 0)
+                    equip.Vnum = parent;
+                equip.TotalGrade = 0;
+            }
             c.Ok((short)hero.HeroUpGrade, c.Lord.Gold);
         }
 
-        /// <summary>SendAvatarReincarnation(hero) → seeds left, gold left, grade: the hero goes back to its start grade and level 1, its grades returned as seeds.</summary>
+        /// <summary>
+        /// SendAvatarReincarnation(hero) → seeds left, gold left, grade: a hero known only by its seeds (grade 0) takes
+        /// its start grade (a grade above 0 the next one); seeds by the rank evolution row of that grade, gold by the
+        /// row of grade + 1, as the client checks them.
+        /// </summary>
         [Op("SendAvatarReincarnation")]
         static void AvatarReincarnation(Call c)
         {
-            Hero hero = OwnedHero(c, c.Arg<int>(0));
-            if (hero == null)
+            Hero hero = c.Account.GetHero(c.Arg<int>(0));
+            JsonElement? row = c.Tables.Row("heroElementDic", hero.HeroId);
+            if (hero.HeroGrade >= PlanTables.Int(row, "endGrade", 6))
+            {
+                c.Fail(ErrorCode.MaxHeroGrade);
                 return;
-            int start = PlanTables.Int(c.Tables.Row("heroElementDic", hero.HeroId), "startGrade", 1);
-            hero.SoulStone += 10 * Math.Max(0, hero.HeroGrade - start);
-            hero.HeroGrade = (byte)start;
-            hero.HeroLevel = 1;
-            hero.HeroExp = 0;
+            }
+            int grade = hero.HeroGrade <= 0 ? PlanTables.Int(row, "startGrade", 1) : hero.HeroGrade + 1;
+            int seeds = PlanTables.Int(Evolution(c, hero.HeroId, grade), "Seed", 10 * grade);
+            if (hero.SoulStone < seeds)
+            {
+                c.Fail(ErrorCode.NotEnoughSoulStone);
+                return;
+            }
+            if (!c.Account.PayGold(PlanTables.Int(Evolution(c, hero.HeroId, hero.HeroGrade + 1), "Gold", 1000)))
+            {
+                c.Fail(ErrorCode.NotEnoughGold);
+                return;
+            }
+            bool awaken = hero.HeroGrade == 0;
+            hero.SoulStone -= seeds;
+            hero.HeroGrade = (byte)grade;
+            if (awaken)
+            {
+                hero.HeroLevel = 1;
+                c.World.GiveStartEquipment(c.Account, hero);
+            }
             c.Ok(hero.SoulStone, c.Lord.Gold, hero.HeroGrade);
         }
 

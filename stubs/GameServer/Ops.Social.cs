@@ -287,7 +287,16 @@ namespace GameServer
                 c.Fail((sbyte)GuildErrorCode.NoMyGuild);
                 return;
             }
-            guild.MemberDic[c.Lord.Id] = c.World.GuildUserOf(c.Account, guild);
+            // The member record is refreshed, keeping what it holds of today's attendance and the dinner.
+            GuildUserInfo fresh = c.World.GuildUserOf(c.Account, guild);
+            GuildUserInfo old;
+            if (guild.MemberDic.TryGetValue(c.Lord.Id, out old))
+            {
+                fresh.AttendTime = old.AttendTime;
+                fresh.MeetingTime = old.MeetingTime;
+                fresh.AttendReward = old.AttendReward;
+            }
+            guild.MemberDic[c.Lord.Id] = fresh;
             c.Ok(GuildView(c, guild), DateTime.UtcNow, guild.ReqMemberDic.Count);
         }
 
@@ -654,6 +663,10 @@ namespace GameServer
                 return;
             }
             guild.MeetingPlayer.Add(c.World.GuildUserDtoOf(who));
+            // Guild.GetStateJoinMeeting: a member whose meeting time is the guild's has joined this dinner.
+            GuildUserInfo joined;
+            if (guild.MemberDic.TryGetValue(who.Id, out joined))
+                joined.MeetingTime = guild.MeetingTime;
             List<JsonElement> dishes = c.Tables.Rows("guildMeetingRewardList");
             GuildReward reward = new GuildReward();
             if (dishes.Count > 0)
@@ -711,6 +724,10 @@ namespace GameServer
             }
             guild.AttendPlayer.Add(c.World.GuildUserDtoOf(who));
             guild.AttendCount++;
+            // Guild.GetStateAttend: a member whose attendance time is the guild's has attended today.
+            GuildUserInfo attended;
+            if (guild.MemberDic.TryGetValue(who.Id, out attended))
+                attended.AttendTime = guild.AttendTime;
             c.Ok(guild.AttendTime, DateTime.UtcNow, guild.AttendPlayer);
         }
 

@@ -17,8 +17,13 @@ namespace GameServer
         public Dictionary<string, int> items = new Dictionary<string, int>();
         public List<StartSoulStone> soulStones = new List<StartSoulStone>();
         public List<int> mainParty = new List<int>();
-        /// <summary>Server events running (eServerEventType numbers); they set LordInfo.EventType's bits.</summary>
+        /// <summary>Server events running (eServerEventType numbers): boosts and the boss-raid flag.</summary>
         public List<int> events = new List<int>();
+        /// <summary>
+        /// Events the lord's EventType shows as running, by EpicTales.IsEventPlaying's bit numbers (0 arena,
+        /// 1 volcano island, 2/3 individual/ranking event boss, 4 treasure hunt, 5 point exchange).
+        /// </summary>
+        public List<int> eventBits = new List<int>();
         public List<StartPost> posts = new List<StartPost>();
         public List<StartPlayer> others = new List<StartPlayer>();
         public List<StartGuild> guilds = new List<StartGuild>();

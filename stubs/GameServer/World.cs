@@ -59,10 +59,10 @@ namespace GameServer
         public int EventBits()
         {
             int bits = 0;
-            foreach (int type in Start.events)
+            foreach (int bit in Start.eventBits)
             {
-                if (type >= 0 && type < 32)
-                    bits |= 1 << type;
+                if (bit >= 0 && bit < 32)
+                    bits |= 1 << bit;
             }
             return bits;
         }

@@ -97,7 +97,7 @@ public class JobsSocialTests
         OpenGuildMenu();
         w.Call("AllianceMenu.ChangeAllianceMenuButton 1");
         w.Type("CreateAllianceMenu", name);
-        w.Type(null, "1");
+        w.Active<CreateAllianceMenu>().joinLevelInputField.text = "1";   // the second field of the tab
         w.Call("CreateAllianceMenu.CreateAlliance");
     }
 
@@ -193,5 +193,151 @@ public class JobsSocialTests
         w.Call("MainUserInfo.ClickUserInfo");
         w.Call("UserInfoPopup.ClickChangePortrait");
         Assert.Equal(chosen, w.Text("ChangePortraitPopup(Clone)/mt_HeroName"));
+    }
+
+    [Fact]
+    public void OptionsSwitchPushOnTheServerAndTheMusicInThePrefs()
+    {
+        w.Call("GoodsCanvas.ClickOptionPopup");
+        OptionPopup option = w.Active<OptionPopup>();
+        byte push = w.OnServer(a => a.Push);
+        w.Call("OptionPopup.ClickPushBtn");
+        Assert.Equal(push == 1 ? 0 : 1, w.OnServer(a => a.Push));
+        Assert.Equal(push == 1 ? option.offBGSprite : option.onBGSprite, option.pushBg.sprite);
+
+        bool bgm = EpicTales.s_Instance.m_bBgmSoundPaly;
+        w.Call("OptionPopup.ClickBgmBtn");
+        Assert.Equal(!bgm, EpicTales.s_Instance.m_bBgmSoundPaly);
+        Assert.Equal(bgm ? option.offBGSprite : option.onBGSprite, option.bgmBg.sprite);
+        w.Call("OptionPopup.ClickBgmBtn");
+        w.Call("OptionPopup.ClickPushBtn");
+        Assert.Equal(push, w.OnServer(a => a.Push));
+    }
+
+    /// <summary>Option popup → change device: the transfer code is issued and a password set for it; returns the code.</summary>
+    string SetTransferPassword(string password)
+    {
+        w.Call("GoodsCanvas.ClickOptionPopup");
+        w.Call("OptionPopup.ClickChangeDevice");
+        string code = w.OnServer(a => a.OtpCode);
+        Assert.Contains(code, w.Text("changeDevicePopup/Setup/handOverCodeText"));
+        w.Type("ChangeDevicePopupSetup", password);
+        w.Active<ChangeDevicePopupSetup>().confilrmInputPW.text = password;   // the second field of the popup
+        w.Call("ChangeDevicePopupSetup.ClickSendBtn");
+        Assert.Contains(code, w.Text("changeDevicePopup/Confirm/handOverCodeText"));
+        Assert.Equal(password, w.OnServer(a => a.OtpPassword));
+        w.Call("ChangeDevicePopupConfilrm.ClickSendBtn");
+        return code;
+    }
+
+    [Fact]
+    public void ChangeDeviceIssuesTheTransferCodeAndSetsItsPassword()
+    {
+        SetTransferPassword("move42");
+    }
+
+    [Fact]
+    public void ImportOnTheLoginScreenTakesTheAccountOfTheTransferCode()
+    {
+        string code = SetTransferPassword("take7");
+        long id = w.OnServer(a => a.Lord.Id);
+
+        w.Call("RootSingleTone.Restart");
+        w.Until(() => w.Active<ServerSelectManager>() != null && w.Active<ServerSelectManager>().mt_ServerName.text.Length > 0, "the server list");
+        w.Call("ServerSelectManager.ClickChangeModel");
+        w.Type("ChangeModelPopup", code);
+        w.Active<ChangeModelPopup>().inputPW.text = "take7";   // the second field of the popup
+        w.Call("ChangeModelPopup.ClickHandOverBtn");
+        Assert.Null(w.OnServer(a => a.OtpCode));   // the code is used up
+        w.Call("ChangeModelPopup.ClickHandOverBtn");
+        w.Call("ServerSelectManager.ClickStart");
+        w.Until(() => w.Scene() == "MainScene" && !w.SceneLoading && w.Active<UIManager>() != null, "MainScene");
+        w.Settle();
+        Assert.Equal(JobWorld.LordName, w.Text("UserInfo/Name"));
+        Assert.Equal(id, w.OnServer(a => a.Lord.Id));
+    }
+
+    [Fact]
+    public void DeletingTheAccountSendsTheDeviceBackToLordCreation()
+    {
+        long id = w.OnServer(a => a.Lord.Id);
+        w.Call("GoodsCanvas.ClickOptionPopup");
+        w.Call("OptionPopup.DeleteUser");
+        Assert.Equal(JobWorld.LordName + "(Lv " + EpicTales.s_Instance.m_iLordLevel + ")", w.Text("withdrawalPopup/idText"));
+        w.Call("WithdrawalPopup.ClickOkBtn");
+        Assert.Null(w.World.Find(LanberexService.CurrentPlayerUniqueId));
+
+        // The device starts over: terms, Start, and lord creation asks for a name again.
+        w.Until(() => w.Active<TermsManager>() != null, "the terms after the restart", 60f);
+        w.Call("TermsManager.ClickAgree");
+        w.Until(() => w.Active<ServerSelectManager>() != null && w.Active<ServerSelectManager>().mt_ServerName.text.Length > 0, "the server list");
+        w.Call("ServerSelectManager.ClickStart");
+        w.Until(() => w.Active<CreateUserPopup>() != null, "lord creation");
+
+        // A new lord of the same name for the tests that follow.
+        w.Type("CreateUserPopup", JobWorld.LordName);
+        w.Call("CreateUserPopup.Click");
+        w.Until(() => w.Scene() != "LogoScene" && !w.SceneLoading, "leaving LogoScene", 60f);
+        w.Restart();
+        Assert.NotEqual(id, w.OnServer(a => a.Lord.Id));
+    }
+
+    [Fact]
+    public void ManaSpringAttendanceAddsTheLordToTheGauge()
+    {
+        if (w.OnServer(a => a.GuildId) == 0)
+        {
+            OpenGuildMenu();
+            w.Call("AllianceMenu.ClickMarkShowAllianceInfoPopup 0");
+            w.Call("AllianceInfoPopup.ClickJoin");
+            w.Home();
+        }
+        OpenGuildMenu();
+        w.Call("AllianceMenu.ShowManaSpringPopup");
+        int attended = w.OnServer(a => w.World.Guilds[a.GuildId].AttendPlayer.Count);
+        Assert.Equal("Mana gauge " + attended + "/25", w.Text("ManaSpringMenu(Clone)/manaGaugeText"));
+
+        w.Call("ManaSpringMenu.ClickGiveManaButton");
+        Assert.Equal("Mana gauge " + (attended + 1) + "/25", w.Text("ManaSpringMenu(Clone)/manaGaugeText"));
+        Assert.Contains(w.Show(), t => t.Path.Contains("ManaSpringMenu(Clone)/Users/") && t.Text == JobWorld.LordName);
+        Assert.Contains(w.OnServer(a => a.Lord.Id), w.OnServer(a => w.World.Guilds[a.GuildId].AttendPlayer.Select(p => p.Id).ToList()));
+    }
+
+    [Fact]
+    public void GuildBoardPostShowsOnTheBoard()
+    {
+        if (w.OnServer(a => a.GuildId) == 0)
+        {
+            OpenGuildMenu();
+            w.Call("AllianceMenu.ClickMarkShowAllianceInfoPopup 0");
+            w.Call("AllianceInfoPopup.ClickJoin");
+            w.Home();
+        }
+        OpenGuildMenu();
+        w.Call("AllianceMenu.ChangeAllianceMenuButton 3");
+        string text = "Raid at nine " + System.DateTime.UtcNow.Ticks % 100000;
+        w.Type("GuildBoardMenu", text);
+        w.Call("GuildBoardMenu.InsertBoard");
+
+        (string Path, string Text) post = w.Show().Find(t => t.Path.Contains("GuildBoardMenu(Clone)/Posts/") && t.Text == text);
+        Assert.NotNull(post.Path);
+        Assert.Equal(JobWorld.LordName, w.Text(post.Path.Substring(0, post.Path.LastIndexOf('/')) + "/userNameText"));
+    }
+
+    [Fact]
+    public void ArenaRankingListsTheRankersInRankOrder()
+    {
+        // What ArenaMenu.ShowBattleRanking does.
+        w.Call("UIManager.ShowPopup RankingListPopup");
+        string[] names = w.Show().Where(t => t.Path.Contains("RankingListPopup(Clone)/Rankers/") && t.Path.EndsWith("/rankerNickname")).Select(t => t.Text).ToArray();
+        string[] ranks = w.Show().Where(t => t.Path.Contains("RankingListPopup(Clone)/Rankers/") && t.Path.EndsWith("/rank")).Select(t => t.Text).ToArray();
+        Assert.NotEmpty(names);
+
+        lock (w.World.Lock)
+        {
+            var top = w.World.ArenaRanking().Take(names.Length).ToList();
+            Assert.Equal(top.Select(a => a.PlayerName), names);
+            Assert.Equal(top.Select(a => a.Rank.ToString(CultureInfo.InvariantCulture)), ranks);
+        }
     }
 }

@@ -84,6 +84,7 @@ namespace UnityEngine
                 }
             }
             string json = Path.Combine(root, path + ".json");
+            if (!File.Exists(json)) json = FindIgnoringCase(root, path + ".json") ?? json;
             if (File.Exists(json))
             {
                 try
@@ -96,6 +97,22 @@ namespace UnityEngine
                 }
             }
             return Assets.CreateBlank(type, name);
+        }
+
+        /// <summary>The file at root/relative matched without regard to letter case (Unity's resource paths ignore it), or null.</summary>
+        static string FindIgnoringCase(string root, string relative)
+        {
+            string current = root;
+            foreach (string part in relative.Split('/'))
+            {
+                if (!Directory.Exists(current)) return null;
+                string match = null;
+                foreach (string entry in Directory.EnumerateFileSystemEntries(current))
+                    if (string.Equals(Path.GetFileName(entry), part, StringComparison.OrdinalIgnoreCase)) { match = entry; break; }
+                if (match == null) return null;
+                current = match;
+            }
+            return File.Exists(current) ? current : null;
         }
 
         public static ResourceRequest LoadAsync(string path) { return LoadAsync(path, typeof(Object)); }
