@@ -230,6 +230,8 @@ public static class SceneTable
                     .Set("battleAdventureHeroWin", A("Prefabs/UI/Reward/BattleAdventureWin"))
                     .Set("homeBtn", R("./Btns/Home")).Set("worldMapBtn", R("./Btns/WorldMap"))
                     .Set("replayBtn", R("./Btns/Replay")).Set("nextStageBtn", R("./Btns/NextStage"))
+                    .Set("rankEventResultPopup", R("./RankEventResult")).Set("treasureRewardPopup", R("./TreasureReward"))
+                    .Set("goldenIslandWin", R("./GoldenIslandWin"))
                     .With(
                         O("Win", "RewardWin").Off()
                             .Set("expObj", NumberedRefs("./Exp", slots)).Set("userTabs", NumberedRefs("./Hero", slots)).Set("itemInfo", NumberedRefs("./Item", 4))
@@ -237,6 +239,22 @@ public static class SceneTable
                             .With(Numbered("Hero", slots, i => O("Hero" + i, "NineUnitUserTab").Set("panelIdx", i).Set("levelFont", R("./Level")).With(O("Level", "UIImageFont"))))
                             .With(Numbered("Item", 4, i => O("Item" + i, "RewardItemInfo"))),
                         O("Lose", "RewardLose").Off(),
+                        // The golden island's points, the volcano island's score popup and the treasure hunt's box popup.
+                        O("GoldenIslandWin", "RewardGoldenIsland").Off()
+                            .Set("totalPointText", R("./Total")).Set("gainPointText", R("./Gain")).Set("basicPointText", R("./Basic"))
+                            .Set("addPointText", R("./Add")).Set("killPointText", R("./Kill")).Set("leftChallengeText", R("./LeftChallenge"))
+                            .Set("gainGoldText", R("./GainGold")).Set("deniedPlay", R("./Denied"))
+                            .With(O("Total", "AutoMakeSpriteNumber"), O("Gain", "AutoMakeSpriteNumber"), O("Basic", "LocalizedText"), O("Add", "LocalizedText"),
+                                O("Kill", "LocalizedText"), O("LeftChallenge", "LocalizedText"), O("GainGold", "LocalizedText"), O("Denied")),
+                        O("RankEventResult", "RankEventResultPopup").Off()
+                            .Set("oldPoint", R("./Old")).Set("currentPoint", R("./Current")).Set("myRank", R("./Rank")).Set("rewardDiscObj", R("./RewardDisc"))
+                            .With(O("Old", "Text"), O("Current", "Text"), O("Rank", "Text"), O("RewardDisc")),
+                        O("TreasureReward", "TreasureRewardOpenPopup").Off()
+                            .Set("rewardItem", NumberedRefs("./Item", 4)).Set("btnText", R("./Btn")).Set("titleText", R("./Title"))
+                            .With(O("Btn", "Text"), O("Title", "Text"))
+                            .With(Numbered("Item", 4, i => O("Item" + i, "AchievementRewardItem")
+                                .Set("itemImage", R("./Icon")).Set("itemFrame", R("./Frame")).Set("starImage", R("./Star")).Set("countText", R("./Count"))
+                                .With(O("Icon", "Image"), O("Frame", "Image"), O("Star", "Image"), O("Count", "Text")))),
                         O("Btns").With(
                             O("Home", "RewardEndBtn").Set("rewardEndType", "Home"),
                             O("WorldMap", "RewardEndBtn").Set("rewardEndType", "WorldMap"),

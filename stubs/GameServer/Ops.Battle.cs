@@ -595,7 +595,7 @@ namespace GameServer
 
         static long GuildScore(Call c, int guildId)
         {
-            return c.World.Accounts.Where(a => a.GuildId == guildId && a.League != null).Sum(a => a.League.TopScore);
+            return guildId == 0 ? 0 : c.World.Accounts.Where(a => a.GuildId == guildId && a.League != null).Sum(a => a.League.TopScore);
         }
 
         /// <summary>
@@ -653,7 +653,20 @@ namespace GameServer
         static void BlueIslandInfo(Call c)
         {
             IslandBoss boss = GuildBoss(c) ?? new IslandBoss();
-            List<int> stars = c.Account.IslandStars.OrderBy(p => p.Key).Select(p => p.Value).ToList();
+            // One entry per island stage in table order: its best star once cleared, 0 for the next one to play, -1 past it.
+            List<int> stars = new List<int>();
+            foreach (int map in c.Tables.Keys("huntingIslandElementDic").OrderBy(k => k))
+            {
+                JsonElement? list = PlanTables.Child(c.Tables.Row("huntingIslandElementDic", map), "stageElement");
+                if (list == null || list.Value.ValueKind != JsonValueKind.Array)
+                    continue;
+                foreach (JsonElement stage in list.Value.EnumerateArray())
+                {
+                    int star;
+                    c.Account.IslandStars.TryGetValue(PlanTables.Int(stage, "StageNum", 0), out star);
+                    stars.Add(star > 0 ? star : stars.Count == 0 || stars[stars.Count - 1] > 0 ? 0 : -1);
+                }
+            }
             int claims = c.World.Bosses.Count(b => b.bossHP <= 0 && c.Account.BossDamage.ContainsKey(b.bossNo) && !c.Account.BossClaimed.Contains(b.bossNo));
             GuildSystem.Guild guild = c.World.GuildOf(c.Account);
             int buff = guild != null && guild.IslandBossSkill ? (int)Math.Max(0, (guild.IslandBossSkillEndDate - DateTime.UtcNow).TotalSeconds) : 0;
@@ -791,7 +804,7 @@ namespace GameServer
             c.Ok(c.Account.GuildPoint);
         }
 
-        /// <summary>sendActivateGuildBuff → the guild's island attack buff runs for 24 hours; answers the guild's points.</summary>
+        /// <summary>sendActivateGuildBuff → for 10 of the caller's guild points the guild's island attack buff runs for 24 hours; answers the points left.</summary>
         [Op("sendActivateGuildBuff")]
         static void GuildBuff(Call c)
         {
@@ -801,9 +814,16 @@ namespace GameServer
                 c.Fail((sbyte)GuildSystem.GuildErrorCode.NoMyGuild);
                 return;
             }
+            // The price GuildSkillAskPopup shows and checks: 10 of the caller's guild points.
+            if (c.Account.GuildPoint < 10)
+            {
+                c.Fail((sbyte)GuildSystem.GuildErrorCode.NotEnoughGuildPoint);
+                return;
+            }
+            c.Account.GuildPoint -= 10;
             guild.IslandBossSkill = true;
             guild.IslandBossSkillEndDate = DateTime.UtcNow.AddHours(24);
-            c.Ok(guild.GPoint);
+            c.Ok(c.Account.GuildPoint);
         }
 
         // ---- Volcano island (ranking event), treasure hunt, point exchange ----

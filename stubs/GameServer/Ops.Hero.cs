@@ -96,7 +96,7 @@ namespace GameServer
         {
             Hero hero = c.Account.GetHero(c.Arg<int>(0));
             int seeds = Math.Max(0, c.Arg<int>(1));
-            if (hero.SoulStone < seeds || seeds == 0)
+            if (hero.SoulStone < seeds || seeds == 0 || RankStoneVnum(c, HeroRank(c, hero.HeroId)) == 0)
             {
                 c.Fail(ErrorCode.NotEnoughSoulStone);
                 return;
@@ -200,7 +200,7 @@ namespace GameServer
                 return;
             }
             hero.HeroUpGrade++;
-            for (int slot = 1; slot <= 3; slot++)
+            for (int slot = 0; slot < 3; slot++)
             {
                 SvrEquipInven equip = EquipOf(c, hero.HeroId, slot, 0);
                 int parent = PlanTables.Int(c.Tables.Row("equipElementDic", equip.Vnum), "EquipParentID", 0);
@@ -392,7 +392,7 @@ namespace GameServer
             return materials;
         }
 
-        /// <summary>sendHeroEquipGradeUp(equip, slot, hero) → the next equipment (EquipParentID), gold left (equipUpgradeElementDic gold).</summary>
+        /// <summary>sendHeroEquipGradeUp(equip, slot, hero) → the next equipment (EquipParentID), gold left (equipUpgradeElementDic gold of the next grade).</summary>
         [Op("sendHeroEquipGradeUp")]
         static void EquipGradeUp(Call c)
         {
@@ -404,7 +404,8 @@ namespace GameServer
                 c.Fail(ErrorCode.NoGradeUp);
                 return;
             }
-            int gold = PlanTables.Int(c.Tables.Row("equipUpgradeElementDic", PlanTables.Int(row, "EquipGrade", 1)), "Gold", 1000);
+            // The client prices a grade-up by the row of the next grade.
+            int gold = PlanTables.Int(c.Tables.Row("equipUpgradeElementDic", PlanTables.Int(row, "EquipGrade", 1) + 1), "Gold", 1000);
             if (!c.Account.PayGold(gold))
             {
                 c.Fail(ErrorCode.NotEnoughGold);
@@ -553,13 +554,13 @@ namespace GameServer
             return PlanTables.Int(c.Tables.Row("equipElementDic", vnum), "EquipSellMoney", 10);
         }
 
-        /// <summary>SendGoldItemAllSell → gold after selling every item whose only use is its sell price (item type "Gold").</summary>
+        /// <summary>SendGoldItemAllSell → gold after selling every bought item (item type "BuyItem", the ones the auto-sell popup lists).</summary>
         [Op("SendGoldItemAllSell")]
         static void SellGoldItems(Call c)
         {
             foreach (int vnum in c.Lord.itemInven.Keys.ToList())
             {
-                if (PlanTables.Str(c.Tables.Row("itemElementDic", vnum), "ItemType", string.Empty) == "Gold")
+                if (PlanTables.Str(c.Tables.Row("itemElementDic", vnum), "ItemType", string.Empty) == "BuyItem")
                 {
                     c.Lord.Gold += SellPrice(c, vnum) * c.Account.ItemCount(vnum);
                     c.Lord.itemInven.Remove(vnum);
@@ -568,12 +569,17 @@ namespace GameServer
             c.Ok(c.Lord.Gold);
         }
 
-        /// <summary>SendTestAllAddMaterialItem (test) → 100, added to every material of the item table.</summary>
+        /// <summary>SendTestAllAddMaterialItem (test) → 100, added to every equipment upgrade and experience material.</summary>
         [Op("SendTestAllAddMaterialItem")]
         static void AllMaterialsTest(Call c)
         {
+            // The materials the client adds them to: equipment upgrade and experience materials.
             foreach (int vnum in c.Tables.Keys("itemElementDic"))
-                c.Account.AddItem(vnum, 100);
+            {
+                string type = PlanTables.Str(c.Tables.Row("itemElementDic", vnum), "ItemType", string.Empty);
+                if (type == "EquipUpgradeMaterial" || type == "ExpMaterial")
+                    c.Account.AddItem(vnum, 100);
+            }
             c.Ok(100);
         }
 

@@ -471,7 +471,7 @@ namespace GameServer
         [Op("SendMagicSocietyTestReset")]
         static void MagicReset(Call c)
         {
-            c.Account.MagicSociety = new SvrProductionMagicSociety(c.Lord.Id);
+            c.Account.MagicSociety = new SvrProductionMagicSociety(c.Lord.Id) { UseMakeItemSlot = 0x3F };
             c.Account.Ends.Remove("magic");
             RefreshTimers(c);
             c.Ok(c.Account.MagicSociety);

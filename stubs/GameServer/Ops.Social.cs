@@ -639,6 +639,13 @@ namespace GameServer
                 c.Fail((sbyte)GuildErrorCode.AlreadyInGuildMeeting);
                 return;
             }
+            // The price GuildDinnerPopup shows and checks: 20,000 guild points.
+            if (guild.GPoint < 20000)
+            {
+                c.Fail((sbyte)GuildErrorCode.NotEnoughGuildPoint);
+                return;
+            }
+            guild.GPoint -= 20000;
             guild.ClearMeetingPlayer();
             guild.MeetingTime = DateTime.UtcNow.AddHours(1);
             c.Ok(guild.MeetingTime, DateTime.UtcNow, guild.GPoint);

@@ -360,7 +360,7 @@ namespace GameServer
 
         /// <summary>
         /// sendCommonDataInfoOPR → tokko bonuses (none), boost multipliers per eServerEventType (1 = no
-        /// boost), event gachas (none), rolling banners (none), boss-raid flag.
+        /// boost), event gachas (none), rolling banners (the start data's), boss-raid flag.
         /// </summary>
         [Op("sendCommonDataInfoOPR")]
         static void CommonDataInfo(Call c)
@@ -368,7 +368,18 @@ namespace GameServer
             List<float> boosts = new List<float>();
             for (int i = 1; i < (int)eServerEventType.End; i++)
                 boosts.Add(1f);
-            c.Ok(new Dictionary<int, SvrTokko>(), boosts, new Dictionary<int, SvrEventGacha>(), new List<SvrRollingBanner>(), c.World.EventOn(eServerEventType.RaidBossEvent));
+            List<SvrRollingBanner> banners = new List<SvrRollingBanner>();
+            foreach (StartBanner start in c.World.Start.banners)
+            {
+                SvrRollingBanner banner = new SvrRollingBanner();
+                banner.imageName = start.imageName;
+                banner.rollingType = start.rollingType;
+                banner.used = true;
+                banner.startDate = DateTime.Now.Date.AddDays(-1);
+                banner.endDate = DateTime.Now.Date.AddDays(30);
+                banners.Add(banner);
+            }
+            c.Ok(new Dictionary<int, SvrTokko>(), boosts, new Dictionary<int, SvrEventGacha>(), banners, c.World.EventOn(eServerEventType.RaidBossEvent));
         }
 
         /// <summary>sendEndTutorial(flag) → gold, rewards (none), package shop, event shop; the tutorial's bit is set in LordInfo.Tuto.</summary>

@@ -25,6 +25,8 @@ namespace GameServer
         /// </summary>
         public List<int> eventBits = new List<int>();
         public List<StartPost> posts = new List<StartPost>();
+        /// <summary>Rolling banners of the main screen (sendCommonDataInfoOPR), shown from yesterday for a month.</summary>
+        public List<StartBanner> banners = new List<StartBanner>();
         public List<StartPlayer> others = new List<StartPlayer>();
         public List<StartGuild> guilds = new List<StartGuild>();
         /// <summary>Gems the shop prices a gold/stamina/summon buy at when the caller names no price.</summary>
@@ -107,6 +109,14 @@ namespace GameServer
         public List<List<int>> attach = new List<List<int>>();
     }
 
+    public class StartBanner
+    {
+        /// <summary>Sprite under Texture/RollingBanner/.</summary>
+        public string imageName = string.Empty;
+        /// <summary>eRollingBannerType: the menu a tap on the banner opens.</summary>
+        public int rollingType;
+    }
+
     public class StartPlayer
     {
         public string PlayerName = string.Empty;
@@ -129,5 +139,7 @@ namespace GameServer
         public string Introduction = string.Empty;
         public string master = string.Empty;
         public List<string> members = new List<string>();
+        /// <summary>Hours left of a guild dinner running when the server starts (0: none).</summary>
+        public int meetingHours;
     }
 }

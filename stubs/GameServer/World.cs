@@ -178,7 +178,8 @@ namespace GameServer
                 account.GetCoinExchange(type);
             account.Town = new SvrProductionTown();
             account.Mine = new SvrProductionMine(lord.Id);
-            account.MagicSociety = new SvrProductionMagicSociety(lord.Id);
+            // The magic society's first row (slots 0-5) is open to make from the start: MakeItemCell lets only open slots be chosen.
+            account.MagicSociety = new SvrProductionMagicSociety(lord.Id) { UseMakeItemSlot = 0x3F };
             account.Port = new SvrProductionPort(lord.Id) { OpenCount = 1 };
             account.Fusion = new SvrProductionFusion(lord.Id);
             account.Training = new List<SvrProductionTraining>();
@@ -278,6 +279,8 @@ namespace GameServer
             guild.Notice = start.Notice ?? string.Empty;
             guild.Introduction = start.Introduction ?? string.Empty;
             guild.GLevel = (short)Math.Max(1, start.GLevel);
+            if (start.meetingHours > 0)
+                guild.MeetingTime = DateTime.UtcNow.AddHours(start.meetingHours);
             Guilds[guild.GId] = guild;
             JoinGuild(master, guild);
             foreach (string name in start.members)

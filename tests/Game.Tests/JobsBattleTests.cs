@@ -31,22 +31,73 @@ public class JobsBattleTests
         w.Call("NineUnitHeroSelectPanel.ClickComplete");
     }
 
-    /// <summary>Waits for the battle scene; when the battle has not ended by itself, ends it as won the game's own way.</summary>
+    /// <summary>
+    /// Waits for the battle scene (tapping Skip on a stage's opening dialogue); when the battle has not ended by
+    /// itself, ends it as won the game's own way; then waits for the result screen's buttons.
+    /// </summary>
     void WinBattle(string end)
     {
         w.Until(() => w.Scene() == "TestScene" && !w.SceneLoading, "the battle scene");
+        w.Run(1f);
+        if (w.Active<TutorialPanelMgr>() != null)
+            w.Call("TutorialPanelMgr.AllSkip");
         if (!w.RunUntil(() => w.Shows("Lord gold"), 20f))
             w.Call(end);
         w.Until(() => w.Active<RewardEndBtn>() != null, "the result screen's buttons", 60f);
     }
 
-    [Fact]
-    public void AdventureStageWinGivesTheStagesGoldAndReturnsToTheLobby()
+    /// <summary>Opens the party popup of an act 1 stage from the lobby.</summary>
+    void OpenStage(int stage)
     {
         w.Call("MainMenuLowBtnManager.ClickAdmissionMenu");
         w.Call("AdmissionAdventureMenu.ClickAdventure");
+        w.Call("AdventureMenu.ClickStage " + stage);
+    }
+
+    /// <summary>Plays an adventure stage to a win and goes home from the result screen.</summary>
+    void PlayStage(int stage)
+    {
+        OpenStage(stage);
+        AutoParty();
+        w.Call("BattleStartButton[0].StartBattle");
+        WinBattle("BattleMgr.CoEndAdventure false");
+        w.Call("RewardEndBtn[0].OnClick");   // home
+        w.Until(() => w.Scene() == "MainScene" && w.Active<UIManager>() != null && !w.SceneLoading, "the lobby");
+        w.Settle();
+        w.Home();
+    }
+
+    /// <summary>When the lord's stamina is below a stage's price, buys the first stamina pack in the shop.</summary>
+    void EnsureStamina()
+    {
+        if (w.OnServer(a => a.Lord.BlackStone) >= 6)
+            return;
+        w.Call("MainMenuLowBtnManager.ClickShopMenu");
+        w.Call("ShopMenu.ChangeShop " + (int)ShopType.Gold);
+        w.Call("ShopCell[1].Click 0");
+        w.Call("ShopBuyResultPopup.BuyClick");
+        w.Home();
+    }
+
+    /// <summary>Clears the adventure stages in order (twelve an act) up to and with the given one.</summary>
+    void ClearUpTo(int last)
+    {
+        for (int stage = 100101; stage <= last; stage = stage % 100 == 12 ? stage + 89 : stage + 1)
+        {
+            int map = stage / 100, number = stage;
+            if (w.OnServer(a => a.GetAdventure(map, number).ClearCount) > 0)
+                continue;
+            EnsureStamina();
+            PlayStage(stage);
+        }
+    }
+
+    [Fact]
+    public void AdventureStageWinGivesTheStagesGoldAndReturnsToTheLobby()
+    {
+        EnsureStamina();
+        OpenStage(100101);
         Assert.Equal("Act 1: The Border Woods", w.Text("AdventureMenu(Clone)/mt_ActName"));
-        w.Call("AdventureMenu.ClickStage 100101");
         Assert.Equal("Forest Edge", w.Text("NineUnitSelectPopup(Clone)/stageTitleText"));
         AutoParty();
         int gold = w.OnServer(a => a.Lord.Gold);
@@ -63,5 +114,63 @@ public class JobsBattleTests
         int now = w.OnServer(a => a.Lord.Gold);
         Assert.True(now >= gold + 100, "gold " + gold + " -> " + now);
         Assert.Equal(now.ToString("n0", CultureInfo.InvariantCulture), w.Text("Goods/Gold"));
+    }
+
+    [Fact]
+    public void ResettingAStagesEntriesCostsTheShownGems()
+    {
+        OpenStage(100101);
+        int gems = w.OnServer(a => a.Lord.Gem);
+        w.Call("NineUnitSelectPopup.ClickEnterCntResetBtn");
+        Assert.StartsWith("Forest Edge", w.Text("ChargeEnterCntPopup(Clone)/stageText"));
+        int price = Number(w.Text("ChargeEnterCntPopup(Clone)/gemNumText"));
+
+        w.Call("ChargeEnterCntPopup.ClickResetBtn");
+        Assert.Equal(gems - price, w.OnServer(a => a.Lord.Gem));
+        Assert.Equal((gems - price).ToString("n0", CultureInfo.InvariantCulture), w.Text("Goods/Gem"));
+    }
+
+    [Fact]
+    public void SweepOfAThreeStarStageUsesAKeyAndStaminaAndGivesTheGold()
+    {
+        if (w.OnServer(a => a.GetAdventure(1001, 100101).Star) < 3)
+            PlayStage(100101);
+        EnsureStamina();
+        OpenStage(100101);
+        int keys = Number(w.Text("NineUnitSelectPopup(Clone)/autoBattleTicketText"));
+        int gold = w.OnServer(a => a.Lord.Gold);
+        int stamina = w.OnServer(a => a.Lord.BlackStone);
+
+        w.Call("NineUnitSelectPopup.ClickAutoBattleBtn");
+        Assert.Equal(keys.ToString(CultureInfo.InvariantCulture), w.Text("AutoBattleRewardPopup(Clone)/ticketNumText"));
+        w.Call("AutoBattleRewardPopup.ClickRetryBtn");
+
+        Assert.Equal((keys - 1).ToString(CultureInfo.InvariantCulture), w.Text("AutoBattleRewardPopup(Clone)/ticketNumText"));
+        Assert.Equal(gold + 100, w.OnServer(a => a.Lord.Gold));
+        Assert.Equal(stamina - 6, w.OnServer(a => a.Lord.BlackStone));
+        Assert.Equal((gold + 100).ToString("n0", CultureInfo.InvariantCulture), w.Text("Goods/Gold"));
+    }
+
+    [Fact]
+    public void DungeonStageWinSpendsATryAndGivesTheStagesGold()
+    {
+        ClearUpTo(100201);   // the dungeons open with stage 2-1
+        EnsureStamina();
+        w.Call("MainMenuLowBtnManager.ClickDungeon");
+        int tries = Number(w.Text("DungeonMenu(Clone)/mt_Count").Split('/')[0]);
+        w.Call("DungeonMenu.ClickStage 0");
+        AutoParty();
+        int gold = w.OnServer(a => a.Lord.Gold);
+
+        w.Call("BattleStartButton[0].StartBattle");
+        WinBattle("BattleMgr.CoEndDungeon false");
+        Assert.Equal("Lord gold: 800", w.Text("Reward/Win/lordGoldText"));   // the dungeon stage's RewardGold
+
+        w.Call("RewardEndBtn[0].OnClick");   // home
+        w.Until(() => w.Scene() == "MainScene" && w.Active<UIManager>() != null && !w.SceneLoading, "the lobby");
+        w.Settle();
+        Assert.True(w.OnServer(a => a.Lord.Gold) >= gold + 800);
+        w.Call("MainMenuLowBtnManager.ClickDungeon");
+        Assert.Equal((tries - 1).ToString(CultureInfo.InvariantCulture), w.Text("DungeonMenu(Clone)/mt_Count").Split('/')[0]);
     }
 }

@@ -1,4 +1,7 @@
+using System;
+using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using Xunit;
 
 /// <summary>Event jobs (issue 13): volcano island, treasure hunt, point exchange, event boss raid, rankings.</summary>
@@ -33,7 +36,7 @@ public class JobsEventTests
     void WinBattle(string end)
     {
         w.Until(() => w.Scene() == "TestScene" && !w.SceneLoading, "the battle scene");
-        if (!w.RunUntil(() => w.Shows("Lord gold"), 20f))
+        if (!w.RunUntil(() => w.Active<RewardWin>() != null, 20f))
             w.Call(end);
         w.Until(() => w.Active<RewardEndBtn>() != null, "the result screen's buttons", 60f);
     }
@@ -94,5 +97,130 @@ public class JobsEventTests
         WinBattle("BattleMgr.CoEndPointEvent false");
         Assert.Equal("Lord gold: 400", w.Text("Reward/Win/lordGoldText"));   // the stage's RewardGold
         Assert.Equal(points + 10, w.OnServer(a => a.Lord.EventCoin));
+    }
+
+    [Fact]
+    public void EventBossMenusShowTheBossAndTheDamageRanking()
+    {
+        w.Call("MainMenuLowBtnManager.ClickAdmissionMenu");
+        w.Call("AdmissionAdventureMenu.ClickEventBoss");
+        Assert.Equal("Ember Wyrm Raid", w.Text("EventBossMenu(Clone)/mt_EventName"));
+        w.Call("EventBossMenu.ClickBoss 0");
+        Assert.Equal("Ember Wyrm", w.Text("EventBossDetailMenu(Clone)/mt_BossName"));
+        Assert.StartsWith("1: ", w.Text("EventBossDetailMenu(Clone)/mt_RewardList"));
+
+        long damage = w.OnServer(a => a.EventBossDamage);
+        w.Call("EventBossDetailMenu.ClickRanking");
+        Assert.Equal("Dmgmy tot dmg: " + damage, w.Text("DamagePanel/MyDamage"));
+        Assert.Contains(w.Show(), t => t.Path.Contains("Scroller/Grid/") && t.Path.EndsWith("/Name") && t.Text == JobWorld.LordName);
+    }
+
+    /// <summary>The furthest cleared adventure stage as (act, stage) positions, (0, 0) for none.</summary>
+    static (int Act, int Stage) FurthestClear()
+    {
+        (int, int) last = (0, 0);
+        List<int> acts = EpicTales.s_Instance.m_protoDataMgr.adventureElementDic.Keys.OrderBy(k => k).ToList();
+        for (int i = 0; i < acts.Count; i++)
+        {
+            List<StageElement> stages = EpicTales.s_Instance.m_protoDataMgr.adventureElementDic[acts[i]].stageElement;
+            for (int j = 0; j < stages.Count; j++)
+            {
+                if (stages[j].ClearCount > 0)
+                    last = (i + 1, j + 1);
+            }
+        }
+        return last;
+    }
+
+    /// <summary>Sets the adventure progress through the GM panel (option popup): cleared up to act/stage, none for (0, 0).</summary>
+    void SetAdventure((int Act, int Stage) clear)
+    {
+        w.Call("GoodsCanvas.ClickOptionPopup");
+        w.Call("OptionPopup.ShowGMMenu");
+        if (clear.Act == 0)
+        {
+            w.Call("GMMenu.GMResetAdventure");
+        }
+        else
+        {
+            w.Type("GMMenu", clear.Act.ToString(CultureInfo.InvariantCulture));
+            w.Type(null, clear.Stage.ToString(CultureInfo.InvariantCulture));
+            w.Call("GMMenu.GMOpenAdventureStage");
+        }
+        for (int i = 0; i < 5 && w.Active<OptionPopup>() != null; i++)
+            w.Call("OptionPopup.HidePopup");
+        w.Home();
+    }
+
+    /// <summary>Runs an island job with the adventure cleared up to act/stage 6 (the islands need it), then sets the progress back (other jobs share the lord).</summary>
+    void OnIslands(Action job)
+    {
+        (int Act, int Stage) before = FurthestClear();
+        SetAdventure((7, 6));
+        try
+        {
+            job();
+        }
+        finally
+        {
+            w.Home();
+            SetAdventure(before);
+        }
+    }
+
+    [Fact]
+    public void GoldenIslandLeagueBattleAddsTheScore()
+    {
+        OnIslands(() =>
+        {
+            w.Call("MainMenuLowBtnManager.ClickChallengeMenu");
+            w.Call("ChallengeMenuBtnManager.ClickRedIslandBtn");
+            Assert.Equal("3/3", w.Text("leagueLayout/todayChallenge"));
+            long top = w.OnServer(a => a.League == null ? 0 : a.League.TopScore);
+
+            w.Call("GoldenIslandLeagueLayout.ReadyToBattle");
+            StartWithAutoParty();
+            w.Until(() => w.Scene() == "TestScene" && !w.SceneLoading, "the battle scene");
+            if (!w.RunUntil(() => w.Active<RewardGoldenIsland>() != null, 30f))
+                w.Call("BattleMgr.CoEndGoldenIsland true");
+            w.Until(() => w.Text("GoldenIslandWin/LeftChallenge") == "2/3", "the league result");
+            int kills = BattleMgr.s_Instance.ResultKillPoint;
+            Assert.Equal(kills.ToString("n0", CultureInfo.InvariantCulture), w.Text("GoldenIslandWin/GainGold"));
+            Assert.Equal(1, w.OnServer(a => a.League.PlayCount));
+            Assert.Equal(top + kills, w.OnServer(a => a.League.TopScore));
+        });
+    }
+
+    [Fact]
+    public void HuntingIslandClearShowsItsStarAndTheGuildBoss()
+    {
+        OnIslands(() =>
+        {
+            if (w.OnServer(a => a.GuildId) == 0)
+            {
+                w.Call("MainMenuLowBtnManager.ClickAllianceMenu");
+                w.Call("AllianceMenu.ClickMarkShowAllianceInfoPopup 0");
+                w.Call("AllianceInfoPopup.ClickJoin");
+                w.Home();
+            }
+            w.Call("MainMenuLowBtnManager.ClickChallengeMenu");
+            w.Call("ChallengeMenuBtnManager.ClickBlueIslandBtn");
+            Assert.Equal("Blue Isle", w.Text("BlueIslandMenu(Clone)/Titles/Title0"));
+            int gold = w.OnServer(a => a.Lord.Gold);
+
+            w.Call("BlueIslandMenu.ClickIsland 0");
+            StartWithAutoParty();
+            WinBattle("BattleMgr.CoEndHuntingIsland false");
+            Assert.Equal("x1", w.Text("Reward/Win/Item0/itemCnt"));   // the stage's drop (60101 x1)
+            Assert.True(w.OnServer(a => a.IslandStars[700101]) > 0);
+            Assert.True(w.OnServer(a => a.Lord.Gold) >= gold + 400);
+
+            w.Call("RewardEndBtn[0].OnClick");
+            w.Until(() => w.Scene() == "MainScene" && w.Active<UIManager>() != null && !w.SceneLoading, "the lobby");
+            w.Call("MainMenuLowBtnManager.ClickChallengeMenu");
+            w.Call("ChallengeMenuBtnManager.ClickBlueIslandBtn");
+            w.Call("BlueIslandMenu.ClickEncounterBoss");
+            Assert.Equal("100000 / 100000", w.Text("BlueIslandMenu(Clone)/Boss/Hp"));
+        });
     }
 }

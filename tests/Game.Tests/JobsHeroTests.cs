@@ -49,6 +49,15 @@ public class JobsHeroTests
         return UIManager.s_Instance.m_HeroPlaceMenu.mi_SelectHeroVnum;
     }
 
+    /// <summary>The equipment menu on a slot of the hero shown (a tap on the open slot would close it).</summary>
+    void OpenEquip(int slot)
+    {
+        HeroEquipMenu menu = w.Active<HeroEquipMenu>();
+        if (menu == null || menu.getSelectEquipSlotIndex() != slot)
+            w.Call("HeroPlaceEquipBtn[" + slot + "].Click");
+        Assert.NotNull(w.Active<HeroEquipMenu>());
+    }
+
     [Fact]
     public void InventorySellGivesTheItemsPriceInGold()
     {
@@ -112,7 +121,7 @@ public class JobsHeroTests
     public void EquipmentReinforceRaisesTheStepForItsGold()
     {
         OpenFirstHero();
-        w.Call("HeroPlaceEquipBtn.Click");
+        OpenEquip(0);
         int gold = Gold;
         int price = Number("HeroEquipMenu(Clone)/ReinforceGold");
         Match step = Regex.Match(w.Text("HeroEquipMenu(Clone)/Name"), @"\+(\d+)");
@@ -125,20 +134,178 @@ public class JobsHeroTests
     }
 
     [Fact]
-    public void SoulStoneEquipMovesItFromTheBagToTheHero()
+    public void SoulStoneEquipReinforceUnequipAndSell()
     {
         int hero = OpenFirstHero();
         w.Call("HeroPlaceSubMenuBtn[2].Click");
         w.Call("HeroPlaceSolidarity.ClickSetBtn 0");
+
+        // Equip the bag's stone (the new lord's one): it leaves the bag and shows in the hero's slot.
         int bag = Number("Solidarity/HaveCount");
         Assert.True(bag > 0, "no soul stone in the bag");
-
         w.Call("SoulStoneCell.Click");
         w.Call("HeroPlaceSolidarity.EquipSoulStone");
-        w.Call("HeroPlaceSolidaritySlotBtn[0].Click");
-
         Assert.Equal(bag - 1, Number("Solidarity/HaveCount"));
-        Assert.NotNull(w.Text("Solidarity/EquipPopup/Name"));
         Assert.Equal(1, w.OnServer(a => a.SoulStones.FindAll(s => s.HeroId == hero).Count));
+
+        // Reinforce the worn stone: its price is paid; a success raises the step shown on the slot.
+        w.Call("HeroPlaceSolidaritySlotBtn[0].Click");
+        w.Call("EquipSoulStonePopup.ClickReinforce");
+        int gold = Gold;
+        int price = Number("SoulStoneReinforcePopup(Clone)/mt_ReincarnationGold");
+        int step = w.OnServer(a => a.SoulStones.Find(s => s.HeroId == hero).Reinforce);
+        w.Call("SoulStoneReinforcePopup.ClickReinforce");
+        w.Run(5f);
+        int newStep = w.OnServer(a => a.SoulStones.Find(s => s.HeroId == hero).Reinforce);
+        Assert.Equal(gold - price, Gold);
+        Assert.Equal(newStep > step ? "Success!" : "Failed.", w.Text("mt_ReinforceResult"));
+        Assert.Equal(newStep.ToString(CultureInfo.InvariantCulture), w.Text("Solidarity/Slot0/Reinforce"));
+        w.Call("SoulStoneReinforcePopup.HidePopup");
+
+        // Unequip it for the clear price: it goes back to the bag.
+        bag = Number("Solidarity/HaveCount");
+        gold = Gold;
+        w.Call("HeroPlaceSolidaritySlotBtn[0].Click");
+        w.Call("EquipSoulStonePopup.ClickEquipOut");
+        w.Call("SoulStoneEquipOutPopup.ClickSoulStoneEquipOut");
+        Assert.Equal(bag + 1, Number("Solidarity/HaveCount"));
+        Assert.True(Gold < gold);
+
+        // Sell one stone from the bag at its table price.
+        gold = Gold;
+        w.Call("HeroPlaceSolidarity.ClickShowSellPopup");
+        int have = Number("SoulStoneSellPopup(Clone)/HaveCount");
+        w.Call("SoulStoneSellPopup.SelectCell 0");
+        w.Call("SoulStoneSellPopup.ClickSell");
+        w.Call("ChoosePopup.ClickOK");
+        Assert.Equal((have - 1).ToString(CultureInfo.InvariantCulture), w.Text("SoulStoneSellPopup(Clone)/HaveCount"));
+        Assert.True(Gold > gold);
+    }
+
+    [Fact]
+    public void MaterialComposeMakesOneFromItsRecipe()
+    {
+        w.Call("GoodsCanvas.ClickInventoryMenu");
+        w.Call("InventoryMenu.ClickKindBtn 1");
+        int cell = w.Show().FindAll(t => t.Path.Contains("/Scroll/Grid/CellTemplate_") && t.Path.EndsWith("/Count")).Count;
+        for (int i = 0; i < cell && w.Text("Left/Material/Name") != "Iron Ingot"; i++)
+            w.Call("ItemCell[" + i + "].Click");
+        Assert.Equal("Iron Ingot", w.Text("Left/Material/Name"));
+        int gold = Gold;
+        int price = Number("MaterialInfo/ComposeGold");
+        int ingots = w.OnServer(a => a.ItemCount(60202));
+        int scraps = w.OnServer(a => a.ItemCount(60201));
+
+        w.Call("MaterialInfo.ClickCompose");
+        w.Run(2f);
+
+        Assert.Equal(gold - price, Gold);
+        Assert.Equal("x" + (ingots + 1), w.Text("Left/Material/Count"));
+        Assert.Equal(scraps - 3, w.OnServer(a => a.ItemCount(60201)));
+    }
+
+    [Fact]
+    public void BuyingSkillPointsCostsGems()
+    {
+        OpenFirstHero();
+        w.Call("HeroPlaceSubMenuBtn[1].Click");
+        int gems = Number("Goods/Gem");
+        int points = w.OnServer(a => a.Lord.SkillGem);
+        int price = EpicTales.s_Instance.m_protoDataMgr.skillGemBuyGem[EpicTales.s_Instance.m_iSkillGemExchangeCnt];
+
+        w.Call("HeroPlaceSkill.ClickBuySkill");
+        w.Call("SkillGemBuyPopup.ClickOk");
+
+        Assert.Equal(gems - price, Number("Goods/Gem"));
+        Assert.Equal(points + 10, w.OnServer(a => a.Lord.SkillGem));
+    }
+
+    [Fact]
+    public void HeroGradeUpWithSeedsRaisesTheGradeAndExchangeMakesEvolutionStones()
+    {
+        int hero = OpenFirstHero();
+        w.Call("HeroPlaceMenuManager.ClickSoulStoneAdd");     // the menu's test button: 100 seeds for every hero
+        int grade = w.OnServer(a => a.FindHero(hero).HeroGrade);
+        int seeds = w.OnServer(a => a.FindHero(hero).SoulStone);
+        int gold = Gold;
+
+        w.Call("HeroPlaceMenuManager.ClickHeroGradeUp true");
+        w.Run(4f);
+
+        Assert.Equal(grade + 1, w.OnServer(a => a.FindHero(hero).HeroGrade));
+        int left = w.OnServer(a => a.FindHero(hero).SoulStone);
+        Assert.True(left < seeds && Gold < gold);
+        Assert.StartsWith(left + "/", w.Text("HeroPlaceMenu(Clone)/mt_SoulStone"));
+
+        w.Call("HeroPlaceMenuManager.EvolStoneExchange 5");
+        Assert.StartsWith((left - 5) + "/", w.Text("HeroPlaceMenu(Clone)/mt_SoulStone"));
+    }
+
+    [Fact]
+    public void ReincarnationAwakensAHeroKnownByItsSeeds()
+    {
+        OpenFirstHero();
+        w.Call("HeroPlaceMenuManager.ClickSoulStoneAdd");
+        w.Relaunch();                                         // the other heroes' seeds come with the next login
+        w.Call("GoodsCanvas.ClickHeroHolyPlace");
+        w.Call("HeroSelectTabBtn[1].Click");
+        string name = w.Text("CellTemplate_0/Name");
+        w.Call("SoulTowerHeroCell.Click");
+        int hero = UIManager.s_Instance.m_HeroPlaceMenu.mi_SelectHeroVnum;
+        Assert.Equal(0, w.OnServer(a => a.FindHero(hero).HeroGrade));
+
+        w.Call("HeroPlaceMenuManager.ShowAskWakeUpReincarnationPopup");
+        w.Call("AskWakeUpReincarnationPopup.ClickOk");
+        w.Run(4f);
+
+        Assert.True(w.OnServer(a => a.FindHero(hero).HeroGrade) > 0);
+        Assert.Equal(name, w.Text("HeroPlaceMenu(Clone)/BaseInfo/Name"));
+        Assert.StartsWith(w.OnServer(a => a.FindHero(hero).SoulStone) + "/", w.Text("HeroPlaceMenu(Clone)/mt_SoulStone"));
+    }
+
+    [Fact]
+    public void HeroUpgradeAfterFullReinforcePromotesTheHeroAndItsEquipment()
+    {
+        int hero = OpenFirstHero();
+        OpenEquip(0);
+        w.Call("HeroEquipMenu.ClickAdd100Item");              // the menu's test button: 100 of every material
+        for (int slot = 0; slot < 3; slot++)
+        {
+            OpenEquip(slot);
+            for (int i = 0; i < 10 && w.OnServer(a => a.Lord.equipedInven[(short)hero].equipInfo[(byte)slot].TotalGrade) < 5; i++)
+            {
+                w.Call("HeroEquipMenu.ClickReinforce");
+                w.Run(3f);
+            }
+        }
+        int upgrade = w.OnServer(a => a.FindHero(hero).HeroUpGrade);
+        int weapon = w.OnServer(a => a.Lord.equipedInven[(short)hero].equipInfo[0].Vnum);
+        int gold = Gold;
+
+        w.Call("HeroPlaceMenuManager.ShowHeroUpGradeAskPopup");
+        w.Call("HeroUpGradeAskPopup.ClickOk");
+
+        Assert.Equal(upgrade + 1, w.OnServer(a => a.FindHero(hero).HeroUpGrade));
+        Assert.Equal(EpicTales.s_Instance.m_protoDataMgr.equipElementDic[weapon].EquipParentID, w.OnServer(a => a.Lord.equipedInven[(short)hero].equipInfo[0].Vnum));
+        Assert.True(Gold < gold);
+        Assert.NotNull(w.Text("HeroUpgradePopup(Clone)/m_NextInfo/mt_HpValue"));
+    }
+
+    [Fact]
+    public void InventoryUseFoodFeedsTheChosenHero()
+    {
+        w.Call("GoodsCanvas.ClickInventoryMenu");
+        w.Call("InventoryMenu.ClickKindBtn 3");
+        w.Call("InventorySubMenuUseItem.ClickUse");
+        w.Call("InventoryHeroCell[0].Click");
+        int hero = UIManager.s_Instance.m_UseFoodHeroPopup.m_SelectHeroBaseObj.m_iVnum;
+        int food = Number("UseFoodHeroPopup(Clone)/Items/Grid/CellTemplate_0/Count");
+        int exp = w.OnServer(a => a.FindHero(hero).HeroExp + a.FindHero(hero).HeroLevel * 100000);
+
+        w.Execute("call InventoryFoodItemCell[0].PressEat");   // a tap: press and release
+        w.Call("InventoryFoodItemCell[0].ClickEat");
+
+        Assert.Equal("x" + (food - 1), w.Text("UseFoodHeroPopup(Clone)/Items/Grid/CellTemplate_0/Count"));
+        Assert.True(w.OnServer(a => a.FindHero(hero).HeroExp + a.FindHero(hero).HeroLevel * 100000) > exp);
     }
 }

@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using Xunit;
@@ -136,5 +138,157 @@ public class JobsShopTests
         Assert.NotNull(w.Active<AchievementRewardPopup>());
         Assert.Null(w.Active<DayRewardPopup>());
         Assert.True(w.OnServer(a => a.Lord.AttendReward));
+    }
+
+    /// <summary>The furthest cleared adventure stage as the GM panel numbers it (act, stage; 1-based), or (0, 0).</summary>
+    static (int Act, int Stage) FurthestClear()
+    {
+        (int, int) last = (0, 0);
+        List<int> acts = EpicTales.s_Instance.m_protoDataMgr.adventureElementDic.Keys.OrderBy(k => k).ToList();
+        for (int i = 0; i < acts.Count; i++)
+        {
+            List<StageElement> stages = EpicTales.s_Instance.m_protoDataMgr.adventureElementDic[acts[i]].stageElement;
+            for (int j = 0; j < stages.Count; j++)
+            {
+                if (stages[j].ClearCount > 0)
+                    last = (i + 1, j + 1);
+            }
+        }
+        return last;
+    }
+
+    /// <summary>Sets the adventure progress through the GM panel (option popup): cleared up to act/stage, none for (0, 0).</summary>
+    void SetAdventure((int Act, int Stage) clear)
+    {
+        w.Call("GoodsCanvas.ClickOptionPopup");
+        w.Call("OptionPopup.ShowGMMenu");
+        if (clear.Act == 0)
+        {
+            w.Call("GMMenu.GMResetAdventure");
+        }
+        else
+        {
+            w.Type("GMMenu", clear.Act.ToString(CultureInfo.InvariantCulture));
+            w.Type(null, clear.Stage.ToString(CultureInfo.InvariantCulture));
+            w.Call("GMMenu.GMOpenAdventureStage");
+        }
+        Close<OptionPopup>();
+        w.Home();
+    }
+
+    /// <summary>Closes a popup with its own close button (HidePopup), layer by layer.</summary>
+    void Close<T>() where T : UnityEngine.MonoBehaviour
+    {
+        for (int i = 0; i < 5 && w.Active<T>() != null; i++)
+            w.Call(typeof(T).Name + ".HidePopup");
+    }
+
+    /// <summary>
+    /// Runs a production job: the adventure is cleared up to act 4 stage 12 through the GM panel (the buildings need
+    /// it), the production menu opened, and afterwards the adventure progress set back as it was (other jobs share
+    /// the lord).
+    /// </summary>
+    void InProduction(Action job)
+    {
+        (int Act, int Stage) before = FurthestClear();
+        SetAdventure((4, 12));
+        try
+        {
+            w.Call("MainMenuLowBtnManager.ClickProduction");
+            w.Run(3);   // the unlock effect of newly opened buildings
+            job();
+        }
+        finally
+        {
+            Close<MinePopup>();
+            Close<TownPopup>();
+            Close<MagicsocietyPopup>();
+            w.Home();
+            SetAdventure(before);
+        }
+    }
+
+    [Fact]
+    public void MineRockOpensOnTheThirdTapAndShowsItsYield()
+    {
+        InProduction(() =>
+        {
+            w.Call("ProductionMenuManager.ClickMine");
+            int opened = w.OnServer(a => a.Mine.OpenCount);
+            Assert.Equal("3/3", w.Text("MinePopup(Clone)/mt_Count"));
+
+            w.Call("RockCell[0].Click");
+            w.Call("RockCell[0].Click");
+            Assert.Equal(opened, w.OnServer(a => a.Mine.OpenCount));
+            w.Call("RockCell[0].Click");
+
+            Assert.Equal(opened + 1, w.OnServer(a => a.Mine.OpenCount));
+            // The rock shows the count the server credited for it (as "x3", or "500" for gold).
+            int count = w.OnServer(a => a.Mine.ItemCount[Enumerable.Range(0, a.Mine.ItemVnum.Count).First(i => a.Mine.SlotOpen[i] == 0 && a.Mine.ItemVnum[i] != 0)]);
+            Assert.Contains(count.ToString("n0", CultureInfo.InvariantCulture), w.Text("Rock0/ItemKindSet(Clone)/mt_ItemCount"));
+        });
+    }
+
+    [Fact]
+    public void TownDispatchSendsTheChosenHeroForAnHourAndCancelCallsItBack()
+    {
+        InProduction(() =>
+        {
+            w.Call("ProductionMenuManager.ClickTown");
+            Assert.Equal(0, w.OnServer(a => a.Town.HeroId1));
+            Assert.Null(w.Text("Item0/HeroIcon/mt_Time"));
+
+            w.Call("TownPopup.SelectItem 0");        // the empty job: hero choice
+            w.Call("ProductionHeroCell[0].Click");
+            w.Call("TownSelectHero.ClickDispatch");
+
+            int hero = w.OnServer(a => a.Town.HeroId1);
+            Assert.NotEqual(0, hero);
+            Assert.True(w.OnServer(a => a.Town.Dispatch1));
+            Assert.StartsWith("59:", w.Text("Item0/HeroIcon/mt_Time"));   // one hour, counting down
+
+            w.Call("TownPopup.SelectItem 0");        // a running job: the call-back question
+            w.Call("HeroDispatchCancelPopup.ClickOk");
+            Assert.Equal(0, w.OnServer(a => a.Town.HeroId1));
+            Assert.Null(w.Text("Item0/HeroIcon/mt_Time"));
+        });
+    }
+
+    [Fact]
+    public void PurchaseHistoryShowsNoStorePurchasesAndTheBalances()
+    {
+        w.Call("GoodsCanvas.ClickOptionPopup");
+        w.Call("OptionPopup.ClickBuyInfoBtn");
+        string gem = Gem.ToString("n0", CultureInfo.InvariantCulture), gold = Gold.ToString("n0", CultureInfo.InvariantCulture);
+        Assert.EndsWith(" : 0\\n" + "Gem info : " + gem, w.Text("buyInfoPopup/gemInfoText"));
+        Assert.EndsWith(" : 0\\n" + "Gold info : " + gold, w.Text("buyInfoPopup/goldInfoText"));
+        w.Call("BuyInfoPopup.HidePopup");
+        Close<OptionPopup>();
+    }
+
+    [Fact]
+    public void MagicSocietyMakesASpellForItsGoldAndMakeNowFinishesIt()
+    {
+        InProduction(() =>
+        {
+            w.Call("ProductionMenuManager.ClickMagicSociety");
+            int left = w.OnServer(a => a.MagicSociety.UseMakeCount);
+            Assert.Equal("Use make count: " + left + " / 5", w.Text("MagicsocietyPopup(Clone)/mt_UseMakeCount"));
+
+            w.Call("MakeItemCell[0].ClickItem 0");   // the first spell of the first row
+            int gold = Gold, price = Number(w.Text("MagicsocietyPopup(Clone)/mt_Gold")), now = Number(w.Text("MagicsocietyPopup(Clone)/mt_Cash"));
+            const int vnum = 60202;   // productionSpellElementDic[1], first spell
+            int items = w.OnServer(a => a.ItemCount(vnum));
+            w.Call("MagicsocietyPopup.ClickMake");
+            Assert.Equal(gold - price, Gold);
+            Assert.Equal("Use make count: " + (left - 1) + " / 5", w.Text("MagicsocietyPopup(Clone)/mt_UseMakeCount"));
+            Assert.StartsWith("Make time: ", w.Text("MagicsocietyPopup(Clone)/mt_MakeTime"));
+
+            w.Call("MagicsocietyPopup.ClickMakeNow");
+            w.Call("MagicSocityMakeNowPopup.ClickOk");
+            Assert.Equal(gold - price - now, Gold);
+            Assert.Equal(items + 1, w.OnServer(a => a.ItemCount(vnum)));
+            Assert.Equal("x1", w.Text("ItemGetPopup(Clone)/Item/mt_ItemCount"));
+        });
     }
 }

@@ -88,17 +88,21 @@ public class JobsSocialTests
         w.Home();
     }
 
-    /// <summary>Creates a guild named name as a lord of level 10 with 25,000 gold (given on the server, loaded by a restart).</summary>
-    void CreateGuild(string name)
+    /// <summary>
+    /// Creates a guild named name as a lord of at least level 10 given the 20,000 gold it costs (on the server, loaded by a
+    /// restart), so that the lord's gold is as before once the guild stands; returns that gold.
+    /// </summary>
+    int CreateGuild(string name)
     {
         LeaveGuild();
-        w.OnServer(a => { a.Lord.LordLevel = 10; a.Lord.Gold = 25000; return 0; });
+        int gold = w.OnServer(a => { a.Lord.LordLevel = System.Math.Max(a.Lord.LordLevel, 10); a.Lord.Gold += 20000; return a.Lord.Gold - 20000; });
         w.Restart();
         OpenGuildMenu();
         w.Call("AllianceMenu.ChangeAllianceMenuButton 1");
         w.Type("CreateAllianceMenu", name);
         w.Active<CreateAllianceMenu>().joinLevelInputField.text = "1";   // the second field of the tab
         w.Call("CreateAllianceMenu.CreateAlliance");
+        return gold;
     }
 
     [Fact]
@@ -124,15 +128,15 @@ public class JobsSocialTests
     }
 
     [Fact]
-    public void CreatingAGuildCostsTwentyThousandGoldAndMakesTheLordItsMaster()
+    public void CreatingAGuildTakesItsTwentyThousandGoldAndMakesTheLordItsMaster()
     {
-        CreateGuild("Stormguard");
+        int gold = CreateGuild("Stormguard");
 
         Assert.Equal("Stormguard", w.Text("AllianceInfoMenu(Clone)/mt_GuildName"));
         Assert.Equal(JobWorld.LordName, w.Text("AllianceInfoMenu(Clone)/mt_MasterName"));
         Assert.Equal("1", w.Text("AllianceInfoMenu(Clone)/mt_MemberCount"));
-        Assert.Equal(5000, w.OnServer(a => a.Lord.Gold));
-        Assert.Equal(5000, EpicTales.s_Instance.m_iGold);
+        Assert.Equal(gold, w.OnServer(a => a.Lord.Gold));
+        Assert.Equal(gold, EpicTales.s_Instance.m_iGold);
     }
 
     [Fact]
@@ -237,49 +241,95 @@ public class JobsSocialTests
     }
 
     [Fact]
-    public void ImportOnTheLoginScreenTakesTheAccountOfTheTransferCode()
+    public void ImportOnANewDeviceTakesTheAccountOfTheTransferCode()
     {
         string code = SetTransferPassword("take7");
-        long id = w.OnServer(a => a.Lord.Id);
+        string key = w.OnServer(a => a.Key);
+        OnNewDevice("social_import_device", null, () =>
+        {
+            w.Until(() => w.Active<TermsManager>() != null, "the terms", 60f);
+            w.Call("TermsManager.ClickAgree");
+            w.Until(() => w.Active<ServerSelectManager>() != null && w.Active<ServerSelectManager>().mt_ServerName.text.Length > 0, "the server list");
+            w.Call("ServerSelectManager.ClickChangeModel");
+            w.Type("ChangeModelPopup", code);
+            w.Active<ChangeModelPopup>().inputPW.text = "take7";   // the second field of the popup
+            w.Call("ChangeModelPopup.ClickHandOverBtn");
+            Assert.Equal(key, LanberexService.CurrentPlayerUniqueId);
+            w.Call("ChangeModelPopup.ClickHandOverBtn");
 
-        w.Call("RootSingleTone.Restart");
+            w.Call("ServerSelectManager.ClickStart");
+            w.Until(() => w.Scene() == "MainScene" && !w.SceneLoading && w.Active<UIManager>() != null, "MainScene", 60f);
+            w.Settle();
+            Assert.Equal(JobWorld.LordName, w.Text("UserInfo/Name"));
+            lock (w.World.Lock)
+                Assert.Null(w.World.Find(key).OtpCode);   // the code is used up
+        });
+    }
+
+    /// <summary>
+    /// Runs body on a second, new device (its own data folder and PlayerPrefs), just started or (with a lord name) with
+    /// that lord created and loaded into MainScene; then back to the shared device.
+    /// </summary>
+    void OnNewDevice(string folder, string lordName, System.Action body)
+    {
+        string device = UnityEngine.EngineLoop.PersistentDataPath;
+        string prefs = UnityEngine.EngineLoop.PlayerPrefsPath;
+        try
+        {
+            string fresh = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(device), folder);
+            if (System.IO.Directory.Exists(fresh))
+                System.IO.Directory.Delete(fresh, true);
+            System.IO.Directory.CreateDirectory(fresh);
+            UnityEngine.EngineLoop.PersistentDataPath = fresh;
+            UnityEngine.EngineLoop.PlayerPrefsPath = System.IO.Path.Combine(fresh, "PlayerPrefs.json");
+            w.Relaunch("127.0.0.1:1");
+            System.Environment.SetEnvironmentVariable("HERO_SERVER_HOST", w.Host);
+            if (lordName != null)
+            {
+                StartToLordCreation();
+                w.Type("CreateUserPopup", lordName);
+                w.Call("CreateUserPopup.Click");
+                w.Until(() => w.Scene() != "LogoScene" && !w.SceneLoading, "leaving LogoScene", 60f);
+                w.Relaunch();
+            }
+            body();
+        }
+        finally
+        {
+            UnityEngine.EngineLoop.PersistentDataPath = device;
+            UnityEngine.EngineLoop.PlayerPrefsPath = prefs;
+            w.Relaunch();
+        }
+    }
+
+    /// <summary>The start of a device without a lord: terms, the server list, Start, lord creation.</summary>
+    void StartToLordCreation()
+    {
+        w.Until(() => w.Active<TermsManager>() != null, "the terms", 60f);
+        w.Call("TermsManager.ClickAgree");
         w.Until(() => w.Active<ServerSelectManager>() != null && w.Active<ServerSelectManager>().mt_ServerName.text.Length > 0, "the server list");
-        w.Call("ServerSelectManager.ClickChangeModel");
-        w.Type("ChangeModelPopup", code);
-        w.Active<ChangeModelPopup>().inputPW.text = "take7";   // the second field of the popup
-        w.Call("ChangeModelPopup.ClickHandOverBtn");
-        Assert.Null(w.OnServer(a => a.OtpCode));   // the code is used up
-        w.Call("ChangeModelPopup.ClickHandOverBtn");
         w.Call("ServerSelectManager.ClickStart");
-        w.Until(() => w.Scene() == "MainScene" && !w.SceneLoading && w.Active<UIManager>() != null, "MainScene");
-        w.Settle();
-        Assert.Equal(JobWorld.LordName, w.Text("UserInfo/Name"));
-        Assert.Equal(id, w.OnServer(a => a.Lord.Id));
+        w.Until(() => w.Active<CreateUserPopup>() != null, "lord creation");
     }
 
     [Fact]
     public void DeletingTheAccountSendsTheDeviceBackToLordCreation()
     {
-        long id = w.OnServer(a => a.Lord.Id);
-        w.Call("GoodsCanvas.ClickOptionPopup");
-        w.Call("OptionPopup.DeleteUser");
-        Assert.Equal(JobWorld.LordName + "(Lv " + EpicTales.s_Instance.m_iLordLevel + ")", w.Text("withdrawalPopup/idText"));
-        w.Call("WithdrawalPopup.ClickOkBtn");
-        Assert.Null(w.World.Find(LanberexService.CurrentPlayerUniqueId));
+        OnNewDevice("social_leaver_device", "Leaver", () =>
+        {
+            Assert.Equal("Leaver", w.Text("UserInfo/Name"));
+            string login = LanberexService.CurrentPlayerUniqueId;
+            Assert.NotNull(w.World.Find(login));
 
-        // The device starts over: terms, Start, and lord creation asks for a name again.
-        w.Until(() => w.Active<TermsManager>() != null, "the terms after the restart", 60f);
-        w.Call("TermsManager.ClickAgree");
-        w.Until(() => w.Active<ServerSelectManager>() != null && w.Active<ServerSelectManager>().mt_ServerName.text.Length > 0, "the server list");
-        w.Call("ServerSelectManager.ClickStart");
-        w.Until(() => w.Active<CreateUserPopup>() != null, "lord creation");
+            w.Call("GoodsCanvas.ClickOptionPopup");
+            w.Call("OptionPopup.DeleteUser");
+            Assert.Equal("Leaver(Lv 1)", w.Text("withdrawalPopup/idText"));
+            w.Call("WithdrawalPopup.ClickOkBtn");
+            Assert.Null(w.World.Find(login));
 
-        // A new lord of the same name for the tests that follow.
-        w.Type("CreateUserPopup", JobWorld.LordName);
-        w.Call("CreateUserPopup.Click");
-        w.Until(() => w.Scene() != "LogoScene" && !w.SceneLoading, "leaving LogoScene", 60f);
-        w.Restart();
-        Assert.NotEqual(id, w.OnServer(a => a.Lord.Id));
+            // The game restarts with its settings wiped: terms again, and Start leads to lord creation.
+            StartToLordCreation();
+        });
     }
 
     [Fact]
@@ -339,5 +389,134 @@ public class JobsSocialTests
             Assert.Equal(top.Select(a => a.PlayerName), names);
             Assert.Equal(top.Select(a => a.Rank.ToString(CultureInfo.InvariantCulture)), ranks);
         }
+    }
+
+    [Fact]
+    public void CustomerCentreTicketReachesTheBoardService()
+    {
+        w.Call("GoodsCanvas.ClickOptionPopup");
+        w.Call("OptionPopup.ClickCustomerBtn");
+        Assert.Equal(JobWorld.LordName, w.Text("CustomerCenterPopup(Clone)/lordIdText"));
+        w.Type("CustomerCenterPopup", "Cannot log in");
+        w.Active<CustomerCenterPopup>().inputBody.text = "My lord is gone";   // the second field of the form
+        w.Call("CustomerCenterPopup.ClickTypeCellBtn 4156");
+        w.Call("CustomerCenterPopup.ClickSendBtn");
+
+        // The form closes and the option popup comes back; the operators' board holds the ticket.
+        Assert.Null(w.Active<CustomerCenterPopup>());
+        Assert.NotNull(w.Active<OptionPopup>());
+        lock (w.World.Lock)
+            Assert.Contains(w.World.Boards["center/1"], p => p.userName == JobWorld.LordName && p.body == "Cannot log in\nMy lord is gone");
+    }
+
+    [Fact]
+    public void EventButtonOpensTheNewsPageInTheWebView()
+    {
+        w.Call("GoodsCanvas.ClickEventPopup");
+        UniWebView view = w.Active<UniWebView>();
+        Assert.NotNull(view);
+        Assert.True(view.IsShowing);
+        Assert.Equal(RootSingleTone.EventURL, view.url);
+        Assert.StartsWith("http://" + w.Host + "/news/", view.url);
+        Assert.True(EpicTales.s_Instance.isBannerOpen);
+
+        view.ReceiveMessage("uniwebview://close");   // the page's close link
+        w.Settle();
+        Assert.False(EpicTales.s_Instance.isBannerOpen);
+        Assert.Null(w.Active<UniWebView>());
+    }
+
+    [Fact]
+    public void RollingBannersOfTheServerShowOnTheMainScreen()
+    {
+        MainBannerManager banners = w.Active<MainBannerManager>();
+        Assert.NotNull(banners);
+        string[] expected = EpicTales.s_Instance.rollingBanner.Where(b => b.used).Select(b => b.imageName).ToArray();
+        Assert.NotEmpty(expected);
+        Assert.Equal(expected, banners.bannerSpriteList.Select(sprite => sprite.name).ToArray());
+        Assert.Contains(banners.currentBanner.sprite, banners.bannerSpriteList);
+    }
+
+    [Fact]
+    public void ShareTextNamesTheLord()
+    {
+        // FriendInviteMenu.ClickPromotionBtn (the menu has no opener in the game) calls this.
+        w.Call("LanberexService.SendGeneralShare");
+        Assert.Contains(JobWorld.LordName, GeneralShare.lastBody);
+        Assert.StartsWith("https://", GeneralShare.lastUrl);
+    }
+
+    /// <summary>Joins the made-up guild Ironwood (which has a dinner running) through the guild list, leaving another guild first.</summary>
+    void JoinIronwood()
+    {
+        if (EpicTales.s_Instance.myGuildName == "Ironwood")
+            return;
+        LeaveGuild();
+        OpenGuildMenu();
+        string[] guilds = w.Show().Where(t => t.Path.Contains("AllianceListMenu(Clone)/Recommended/") && t.Path.EndsWith("/allianceNameText")).Select(t => t.Text).ToArray();
+        w.Call("AllianceMenu.ClickMarkShowAllianceInfoPopup " + System.Array.IndexOf(guilds, "Ironwood"));
+        w.Call("AllianceInfoPopup.ClickJoin");
+        Assert.Equal("Ironwood", w.Text("AllianceInfoMenu(Clone)/mt_GuildName"));
+        w.Home();
+    }
+
+    [Fact]
+    public void GuildDinnerSeatsTheLordAtTheTable()
+    {
+        JoinIronwood();
+        OpenGuildMenu();
+        w.Call("AllianceMenu.ShowDiningPopup");
+        Assert.DoesNotContain(w.Show(), t => t.Path.Contains("DinnerMenu(Clone)/Joiners/") && t.Text == JobWorld.LordName);
+
+        w.Call("DinnerMenu.ClickJoinDiningButton");
+        Assert.Contains(w.Show(), t => t.Path.Contains("DinnerMenu(Clone)/Joiners/") && t.Text == JobWorld.LordName);
+        Assert.Contains(w.OnServer(a => a.Lord.Id), w.OnServer(a => w.World.Guilds[a.GuildId].MeetingPlayer.Select(p => p.Id).ToList()));
+    }
+
+    [Fact]
+    public void HeroBoardPostShowsUnderTheHero()
+    {
+        // What HeroPlaceMenuManager.ClickHeroBoardPopup does for the selected hero (here the lord's portrait hero).
+        int hero = EpicTales.s_Instance.m_iLordIcon;
+        w.Call("UIManager.ShowPopup HeroBoardPopup");
+        w.Call("HeroBoardPopup.SettingPopup " + hero);
+        Assert.Equal(Translation.GetStr(EpicTales.s_Instance.m_protoDataMgr.heroElementDic[hero].heroNameID), w.Text("HeroBoardPopup(Clone)/heroNameText"));
+
+        string text = "Best tank ever " + System.DateTime.UtcNow.Ticks % 100000;
+        w.Type("HeroBoardPopup", text);
+        w.Call("HeroBoardPopup.InsertBoard");
+        (string Path, string Text) post = w.Show().Find(t => t.Path.Contains("HeroBoardPopup(Clone)/Posts/") && t.Text == text);
+        Assert.NotNull(post.Path);
+        Assert.Equal(JobWorld.LordName, w.Text(post.Path.Substring(0, post.Path.LastIndexOf('/')) + "/userNameText"));
+    }
+
+    [Fact]
+    public void GuildSkillTakesTenGuildPointsAndStartsTheIslandBuff()
+    {
+        if (w.OnServer(a => a.GuildId) == 0)
+            JoinIronwood();
+        if (!EpicTales.s_Instance.GetNormalAdventureClear(1007, 100706))
+        {
+            // The blue island needs stage 7-6: the GM panel opens it.
+            w.Call("GoodsCanvas.ClickOptionPopup");
+            w.Call("OptionPopup.ShowGMMenu");
+            w.Type("GMMenu", "7");
+            w.Type(null, "6");
+            w.Call("GMMenu.GMOpenAdventureStage");
+            w.Home();
+        }
+        w.Call("MainMenuLowBtnManager.ClickChallengeMenu");
+        w.Call("ChallengeMenuBtnManager.ClickBlueIslandBtn");
+        w.Call("BlueIslandMenu.ClickGuildPointRefill");
+        int points = w.OnServer(a => a.GuildPoint);
+        Assert.Equal(points.ToString("n0", CultureInfo.InvariantCulture), w.Text("BlueIslandMenu(Clone)/GuildPoint"));
+
+        w.Call("BlueIslandMenu.ClickAskGuildSkill");
+        Assert.Equal(points.ToString("n0", CultureInfo.InvariantCulture), w.Text("GuildSkillAskPopup(Clone)/currentPoint"));
+        w.Call("GuildSkillAskPopup.ClickOk");
+
+        Assert.Equal((points - 10).ToString("n0", CultureInfo.InvariantCulture), w.Text("BlueIslandMenu(Clone)/GuildPoint"));
+        Assert.NotNull(w.Text("BlueIslandMenu(Clone)/GuildSkillIndicator/Text"));
+        Assert.True(w.OnServer(a => w.World.Guilds[a.GuildId].IslandBossSkill));
     }
 }

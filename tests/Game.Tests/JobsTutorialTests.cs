@@ -1,0 +1,62 @@
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Opening story and tutorial (issue 13, issue 12's new-lord path).</summary>
+[Collection(JobWorld.Collection)]
+public class JobsTutorialTests
+{
+    readonly JobWorld w;
+
+    public JobsTutorialTests(JobWorld world)
+    {
+        w = world;
+    }
+
+    [Fact]
+    public void NewLordPlaysTheTutorialBattleThroughToMainScene()
+    {
+        string device = EngineLoop.PersistentDataPath;
+        string prefs = EngineLoop.PlayerPrefsPath;
+        try
+        {
+            // A second new device: its own data folder and PlayerPrefs. The program starts on it and the player plays
+            // the start: Relaunch with another host leaves the start to the caller; the setting points at this run's
+            // server again before the version check reads it.
+            string fresh = Path.Combine(Path.GetDirectoryName(device), "tutorial_device");
+            Directory.CreateDirectory(fresh);
+            EngineLoop.PersistentDataPath = fresh;
+            EngineLoop.PlayerPrefsPath = Path.Combine(fresh, "PlayerPrefs.json");
+            w.Relaunch("127.0.0.1:1");
+            System.Environment.SetEnvironmentVariable("HERO_SERVER_HOST", w.Host);
+            w.Until(() => w.Active<TermsManager>() != null, "the terms");
+            w.Call("TermsManager.ClickAgree");
+            w.Until(() => w.Active<ServerSelectManager>() != null && w.Active<ServerSelectManager>().mt_ServerName.text.Length > 0, "the server list");
+            w.Call("ServerSelectManager.ClickStart");
+            w.Until(() => w.Active<CreateUserPopup>() != null, "lord creation");
+            w.Type("CreateUserPopup", "Tutor");
+            w.Call("CreateUserPopup.Click");
+
+            // Opening story, then the scripted battle; its end plays the prologue, where a tap skips each line.
+            w.Until(() => w.Scene() == "TutorialScene", "the tutorial battle", 60f);
+            w.Until(() => w.Active<DeSpawnTimer>() != null, "the prologue after the tutorial battle", 60f);
+            w.Run(3f);
+            w.Call("DeSpawnTimer.PrologueClick");
+            w.Until(() => w.Scene() == "MainScene" && w.Active<UIManager>() != null && !w.SceneLoading, "MainScene after the tutorial", 60f);
+            w.Settle();
+
+            // The main screen of the new lord, running at normal speed, with the tutorial's first touch target up.
+            Assert.Equal("Tutor", w.Text("UserInfo/Name"));
+            Assert.Equal(1f, Time.timeScale);
+            w.Until(() => w.Active<TutorialTouchInfo>() != null, "the tutorial's touch target in MainScene");
+            Assert.Equal("Tutor", w.OnServer(a => a.Lord.PlayerName));
+        }
+        finally
+        {
+            // Back to the shared device as the known lord, for the other job tests.
+            EngineLoop.PersistentDataPath = device;
+            EngineLoop.PlayerPrefsPath = prefs;
+            w.Relaunch();
+        }
+    }
+}
