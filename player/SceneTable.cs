@@ -232,6 +232,7 @@ public static class SceneTable
                     .Set("replayBtn", R("./Btns/Replay")).Set("nextStageBtn", R("./Btns/NextStage"))
                     .Set("rankEventResultPopup", R("./RankEventResult")).Set("treasureRewardPopup", R("./TreasureReward"))
                     .Set("goldenIslandWin", R("./GoldenIslandWin"))
+                    .Set("abyssWin", R("./AbyssWin"))
                     .With(
                         O("Win", "RewardWin").Off()
                             .Set("expObj", NumberedRefs("./Exp", slots)).Set("userTabs", NumberedRefs("./Hero", slots)).Set("itemInfo", NumberedRefs("./Item", 4))
@@ -239,6 +240,9 @@ public static class SceneTable
                             .With(Numbered("Hero", slots, i => O("Hero" + i, "NineUnitUserTab").Set("panelIdx", i).Set("levelFont", R("./Level")).With(O("Level", "UIImageFont"))))
                             .With(Numbered("Item", 4, i => O("Item" + i, "RewardItemInfo"))),
                         O("Lose", "RewardLose").Off(),
+                        O("AbyssWin", "RewardAbyssWin").Off()
+                            .Set("rewardItems", NumberedRefs("./Item", 4))
+                            .With(Numbered("Item", 4, i => O("Item" + i, "RewardItemInfo"))),
                         // The golden island's points, the volcano island's score popup and the treasure hunt's box popup.
                         O("GoldenIslandWin", "RewardGoldenIsland").Off()
                             .Set("totalPointText", R("./Total")).Set("gainPointText", R("./Gain")).Set("basicPointText", R("./Basic"))

@@ -23,7 +23,7 @@ public class DungeonMenu : UIMenu
     /// <summary>
     /// The selected dungeon; SkillGemBuyPopup reads its MapNum to know which tries to buy.
     /// </summary>
-    [HideInInspector]
+    [System.NonSerialized]
     public DungeonElement dungeonElement;
 
     List<int> mlst_MapKeys = new List<int>();

@@ -549,7 +549,10 @@ namespace GameServer
             if (!c.Arg<bool>(1))
             {
                 abyss.ClearStep = Math.Max(abyss.ClearStep, stage % 10000);
-                items = ClearRewards(c, eStageType.Abyss, map, stage);
+                int gold, heroExp;
+                items = ClearRewards(c, eStageType.Abyss, map, stage, out gold, out heroExp);
+                // The abyss result shows (and the client applies) only the listed rewards: the gold goes in the list.
+                items.Add(new SvrRewardItem(9999, gold));
             }
             c.Ok(items, DailyResetSeconds(), (short)abyss.ClearStep);
         }

@@ -11,7 +11,7 @@ using Xunit.Sdk;
 /// <summary>
 /// The job harness: the whole program as a player runs it, inside the test process.
 /// <para>
-/// Once per test run (xunit collection fixture, collection <see cref="Collection"/>) it starts the server stand-in
+/// Once per job area (an xunit collection fixture per area, collections "Jobs.&lt;Area&gt;") it starts the server stand-in
 /// in-process on free ports (HERO_SERVER_HOST points at it), gives the game a fresh device (temporary
 /// persistent-data folder and PlayerPrefs), loads LogoScene through the player's scene table and plays the start as
 /// a player does: agrees to the terms, taps Start on the server list, types the lord's name <see cref="LordName"/>
@@ -22,7 +22,7 @@ using Xunit.Sdk;
 /// </para>
 /// <para>Use:</para>
 /// <code>
-/// [Collection(JobWorld.Collection)]
+/// [Collection(JobWorld.Collection + ".Shop")]
 /// public class JobsShopTests
 /// {
 ///     readonly JobWorld w;
@@ -558,8 +558,14 @@ public sealed class JobWorld : IDisposable
     }
 }
 
-/// <summary>The job tests share one running game (the engine stand-in is global).</summary>
-[CollectionDefinition(JobWorld.Collection)]
-public class JobCollection : ICollectionFixture<JobWorld>
-{
-}
+/// <summary>
+/// Each job area plays on its own device and server stand-in, so that no area's account changes what another's tests
+/// see; the engine stand-in is global, so the areas run one after another.
+/// </summary>
+[CollectionDefinition(JobWorld.Collection + ".Start")] public class StartJobs : ICollectionFixture<JobWorld> { }
+[CollectionDefinition(JobWorld.Collection + ".Hero")] public class HeroJobs : ICollectionFixture<JobWorld> { }
+[CollectionDefinition(JobWorld.Collection + ".Shop")] public class ShopJobs : ICollectionFixture<JobWorld> { }
+[CollectionDefinition(JobWorld.Collection + ".Social")] public class SocialJobs : ICollectionFixture<JobWorld> { }
+[CollectionDefinition(JobWorld.Collection + ".Event")] public class EventJobs : ICollectionFixture<JobWorld> { }
+[CollectionDefinition(JobWorld.Collection + ".Tutorial")] public class TutorialJobs : ICollectionFixture<JobWorld> { }
+[CollectionDefinition(JobWorld.Collection + ".Battle")] public class BattleJobs : ICollectionFixture<JobWorld> { }

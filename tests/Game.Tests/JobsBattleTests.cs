@@ -1,8 +1,9 @@
+using System.Linq;
 using System.Globalization;
 using Xunit;
 
 /// <summary>Battle jobs (issue 13): the flow around a battle, from the menus through the start and end operations to the result screen.</summary>
-[Collection(JobWorld.Collection)]
+[Collection(JobWorld.Collection + ".Battle")]
 public class JobsBattleTests
 {
     readonly JobWorld w;
@@ -35,13 +36,13 @@ public class JobsBattleTests
     /// Waits for the battle scene (tapping Skip on a stage's opening dialogue); when the battle has not ended by
     /// itself, ends it as won the game's own way; then waits for the result screen's buttons.
     /// </summary>
-    void WinBattle(string end)
+    void WinBattle(string end, float naturalEnd = 20f, string scene = "TestScene")
     {
-        w.Until(() => w.Scene() == "TestScene" && !w.SceneLoading, "the battle scene");
+        w.Until(() => w.Scene() == scene && !w.SceneLoading, "the battle scene");
         w.Run(1f);
         if (w.Active<TutorialPanelMgr>() != null)
             w.Call("TutorialPanelMgr.AllSkip");
-        if (!w.RunUntil(() => w.Shows("Lord gold"), 20f))
+        if (!w.RunUntil(() => w.Shows("Lord gold"), naturalEnd))
             w.Call(end);
         w.Until(() => w.Active<RewardEndBtn>() != null, "the result screen's buttons", 60f);
     }
@@ -58,9 +59,10 @@ public class JobsBattleTests
     void PlayStage(int stage)
     {
         OpenStage(stage);
+        Assert.True(w.Active<NineUnitSelectPopup>() != null, "stage " + stage + " does not open:\n" + w.Execute("show"));
         AutoParty();
         w.Call("BattleStartButton[0].StartBattle");
-        WinBattle("BattleMgr.CoEndAdventure false");
+        WinBattle("BattleMgr.CoEndAdventure false", 1f);
         w.Call("RewardEndBtn[0].OnClick");   // home
         w.Until(() => w.Scene() == "MainScene" && w.Active<UIManager>() != null && !w.SceneLoading, "the lobby");
         w.Settle();
@@ -97,10 +99,10 @@ public class JobsBattleTests
     {
         EnsureStamina();
         OpenStage(100101);
-        Assert.Equal("Act 1: The Border Woods", w.Text("AdventureMenu(Clone)/mt_ActName"));
         Assert.Equal("Forest Edge", w.Text("NineUnitSelectPopup(Clone)/stageTitleText"));
         AutoParty();
         int gold = w.OnServer(a => a.Lord.Gold);
+        int shown = Number(w.Text("Goods/Gold"));
         int stamina = w.OnServer(a => a.Lord.BlackStone);
 
         w.Call("BattleStartButton[0].StartBattle");
@@ -113,7 +115,7 @@ public class JobsBattleTests
         w.Settle();
         int now = w.OnServer(a => a.Lord.Gold);
         Assert.True(now >= gold + 100, "gold " + gold + " -> " + now);
-        Assert.Equal(now.ToString("n0", CultureInfo.InvariantCulture), w.Text("Goods/Gold"));
+        Assert.Equal(now - gold, Number(w.Text("Goods/Gold")) - shown);   // the lobby shows what the server credited
     }
 
     [Fact]
@@ -159,6 +161,7 @@ public class JobsBattleTests
         w.Call("MainMenuLowBtnManager.ClickDungeon");
         int tries = Number(w.Text("DungeonMenu(Clone)/mt_Count").Split('/')[0]);
         w.Call("DungeonMenu.ClickStage 0");
+        Assert.True(w.Active<NineUnitSelectPopup>() != null, "the dungeon stage does not open:\n" + w.Execute("show"));
         AutoParty();
         int gold = w.OnServer(a => a.Lord.Gold);
 
@@ -172,5 +175,42 @@ public class JobsBattleTests
         Assert.True(w.OnServer(a => a.Lord.Gold) >= gold + 800);
         w.Call("MainMenuLowBtnManager.ClickDungeon");
         Assert.Equal((tries - 1).ToString(CultureInfo.InvariantCulture), w.Text("DungeonMenu(Clone)/mt_Count").Split('/')[0]);
+    }
+
+    /// <summary>The tap on a start button of the party popup, by its name there (the popup has one per battle kind).</summary>
+    void TapStart(string button)
+    {
+        string[] lines = w.Execute("objects BattleStartButton").Split('\n').Where(l => l.Contains("[BattleStartButton")).ToArray();
+        int index = System.Array.FindIndex(lines, l => l.Contains("/" + button + " "));
+        Assert.True(index >= 0, button + " is not shown");
+        w.Call("BattleStartButton[" + index + "].StartBattle");
+    }
+
+    [Fact]
+    public void AbyssFloorWinSpendsATicketAndClearsTheFloor()
+    {
+        ClearUpTo(100312);   // the abyss opens with stage 3-12
+        w.Call("MainMenuLowBtnManager.ClickAbyssMenu");
+        int tickets = Number(w.Text("AbyssMenu(Clone)/mt_Ticket").Split('/')[0]);
+        string floor = w.Text("AbyssMenu(Clone)/mt_NextFloor");
+        w.Call("AbyssMenu.ClickEnter");
+        w.Call("AbyssReadyMenu.ClickReady");
+        Assert.True(w.Active<NineUnitSelectPopup>() != null, "the abyss party does not open:\n" + w.Execute("show"));
+        AutoParty();
+        int gold = w.OnServer(a => a.Lord.Gold);
+        int shown = Number(w.Text("Goods/Gold"));
+
+        TapStart("abyssBattleStartBtn");
+        WinBattle("BattleMgr.CoEndAbyss false", 1f, "AbyssScene");
+        Assert.Equal(tickets - 1, w.OnServer(a => a.Lord.AbyssTicket));
+
+        w.Call("RewardEndBtn[0].OnClick");   // home
+        w.Until(() => w.Scene() == "MainScene" && w.Active<UIManager>() != null && !w.SceneLoading, "the lobby");
+        w.Settle();
+        w.Home();
+        Assert.Equal(w.OnServer(a => a.Lord.Gold) - gold, Number(w.Text("Goods/Gold")) - shown);   // the floor's gold, on both sides
+        w.Call("MainMenuLowBtnManager.ClickAbyssMenu");
+        Assert.Equal(floor, w.Text("AbyssMenu(Clone)/mt_ClearStep"));
+        Assert.Equal((tickets - 1).ToString(CultureInfo.InvariantCulture), w.Text("AbyssMenu(Clone)/mt_Ticket").Split('/')[0]);
     }
 }

@@ -5,7 +5,7 @@ using System.Linq;
 using Xunit;
 
 /// <summary>Event jobs (issue 13): volcano island, treasure hunt, point exchange, event boss raid, rankings.</summary>
-[Collection(JobWorld.Collection)]
+[Collection(JobWorld.Collection + ".Event")]
 public class JobsEventTests
 {
     readonly JobWorld w;
@@ -62,6 +62,11 @@ public class JobsEventTests
         w.Call("MainMenuLowBtnManager.ClickAdmissionMenu");
         w.Call("AdmissionAdventureMenu.ClickVolcanoIsland");
         Assert.Equal(now, Number(w.Text("VolcanoIslandMenu(Clone)/mt_MyPoint")));
+
+        w.Call("VolcanoIslandMenu.ClickRanking");   // the top-100 list holds the lord with the new score
+        string row = w.Show().First(t => t.Path.Contains("RankInfo/Scroller/Grid/") && t.Path.EndsWith("/Name") && t.Text == JobWorld.LordName).Path;
+        Assert.Equal(now, Number(w.Text(row.Substring(0, row.Length - "Name".Length) + "Point")));
+        Assert.Equal(now.ToString(CultureInfo.InvariantCulture), w.Text("RankInfo/MyPoint"));
     }
 
     [Fact]

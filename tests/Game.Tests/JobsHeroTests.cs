@@ -4,7 +4,7 @@ using System.Text.RegularExpressions;
 using Xunit;
 
 /// <summary>Hero growth and item jobs (issue 13): inventory, hero level up, skills, equipment, soul stones.</summary>
-[Collection(JobWorld.Collection)]
+[Collection(JobWorld.Collection + ".Hero")]
 public class JobsHeroTests
 {
     readonly JobWorld w;
@@ -17,17 +17,17 @@ public class JobsHeroTests
     }
 
     /// <summary>
-    /// The menus here open after adventure stages are cleared: the tester's GM menu (option popup) opens acts 1-3
-    /// on the server and in the client's tables, as it does in a test build.
+    /// The menus here open after adventure stages of act 1 are cleared (up to 1-11, the last gate they check): the
+    /// tester's GM menu (option popup) opens them on the server and in the client's tables, as in a test build.
     /// </summary>
     void OpenAdventure()
     {
-        if (EpicTales.s_Instance.GetNormalAdventureClear(1003, 100312))
+        if (EpicTales.s_Instance.GetNormalAdventureClear(1001, 100111))
             return;
         w.Call("GoodsCanvas.ClickOptionPopup");
         w.Call("OptionPopup.ShowGMMenu");
-        w.Type("GMMenu", "3");
-        w.Type(null, "12");
+        w.Type("GMMenu", "1");
+        w.Type(null, "11");
         w.Call("GMMenu.GMOpenAdventureStage");
         w.Home();
     }
@@ -159,7 +159,7 @@ public class JobsHeroTests
         int newStep = w.OnServer(a => a.SoulStones.Find(s => s.HeroId == hero).Reinforce);
         Assert.Equal(gold - price, Gold);
         Assert.Equal(newStep > step ? "Success!" : "Failed.", w.Text("mt_ReinforceResult"));
-        Assert.Equal(newStep.ToString(CultureInfo.InvariantCulture), w.Text("Solidarity/Slot0/Reinforce"));
+        Assert.Equal(newStep > 0 ? newStep.ToString(CultureInfo.InvariantCulture) : null, w.Text("Solidarity/Slot0/Reinforce"));
         w.Call("SoulStoneReinforcePopup.HidePopup");
 
         // Unequip it for the clear price: it goes back to the bag.

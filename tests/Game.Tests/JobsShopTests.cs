@@ -5,7 +5,7 @@ using System.Linq;
 using Xunit;
 
 /// <summary>Shop, reward and production jobs (issue 13): mail, shop, summon, in-app purchase, achievements, attendance.</summary>
-[Collection(JobWorld.Collection)]
+[Collection(JobWorld.Collection + ".Shop")]
 public class JobsShopTests
 {
     readonly JobWorld w;
@@ -160,6 +160,8 @@ public class JobsShopTests
     /// <summary>Sets the adventure progress through the GM panel (option popup): cleared up to act/stage, none for (0, 0).</summary>
     void SetAdventure((int Act, int Stage) clear)
     {
+        // The stage number goes into the last input field on screen: no other popup with one may be open.
+        Close<UserInfoPopup>();
         w.Call("GoodsCanvas.ClickOptionPopup");
         w.Call("OptionPopup.ShowGMMenu");
         if (clear.Act == 0)
@@ -184,14 +186,14 @@ public class JobsShopTests
     }
 
     /// <summary>
-    /// Runs a production job: the adventure is cleared up to act 4 stage 12 through the GM panel (the buildings need
+    /// Runs a production job: the adventure is cleared through act 4 (up to act 5) with the GM panel (the buildings need
     /// it), the production menu opened, and afterwards the adventure progress set back as it was (other jobs share
     /// the lord).
     /// </summary>
     void InProduction(Action job)
     {
         (int Act, int Stage) before = FurthestClear();
-        SetAdventure((4, 12));
+        SetAdventure((5, 1));   // act 4 cleared whole, whatever stage number the field holds
         try
         {
             w.Call("MainMenuLowBtnManager.ClickProduction");

@@ -3,7 +3,7 @@ using System.Linq;
 using Xunit;
 
 /// <summary>Social and account jobs (issue 13): friends, guild, chat, profile, options, account.</summary>
-[Collection(JobWorld.Collection)]
+[Collection(JobWorld.Collection + ".Social")]
 public class JobsSocialTests
 {
     readonly JobWorld w;

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>Opening story and tutorial (issue 13, issue 12's new-lord path).</summary>
-[Collection(JobWorld.Collection)]
+[Collection(JobWorld.Collection + ".Tutorial")]
 public class JobsTutorialTests
 {
     readonly JobWorld w;

@@ -4,7 +4,7 @@ using System.Net.Sockets;
 using Xunit;
 
 /// <summary>The start (issue 12): lord creation on a new device, lord loading on a known one, and a refused connection.</summary>
-[Collection(JobWorld.Collection)]
+[Collection(JobWorld.Collection + ".Start")]
 public class StartupTests
 {
     readonly JobWorld w;
