@@ -318,7 +318,10 @@ public partial class NetworkMgr : MonoBehaviour, INetListener {
 			yield break;
 
 		
-		using (WWW www = new WWW("https://api.ipify.org?format=json&t=" + UnityEngine.Random.value)) {
+		// The setting HERO_SERVER_HOST, when set, points the public-IP lookup at that host's /ip as well.
+		string serverHost = System.Environment.GetEnvironmentVariable("HERO_SERVER_HOST");
+		string ipLookup = string.IsNullOrEmpty(serverHost) ? "https://api.ipify.org" : "http://" + serverHost + "/ip";
+		using (WWW www = new WWW(ipLookup + "?format=json&t=" + UnityEngine.Random.value)) {
 			yield return www;
 
 			if (www.error != null) {

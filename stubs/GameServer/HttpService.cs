@@ -161,6 +161,8 @@ namespace GameServer
             }
             if (path == "/server/list")
                 return ServerListJson();
+            if (path == "/ip")
+                return Json(new Dictionary<string, object> { { "ip", "127.0.0.1" } });   // the public-IP lookup: clients are on this machine
             if (path == "/server/maintenanceInfo")
                 return Json(new Dictionary<string, object> { { "maintenanceType", 0 }, { "body", string.Empty } });
             if ((path.StartsWith("/ads/") || path.StartsWith("/package/")) && path.EndsWith(".json"))
