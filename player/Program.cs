@@ -317,19 +317,23 @@ public static class Program
 
     /// <summary>
     /// Types text into an input field and ends editing: "type Type TEXT" into the field under the live object of that
-    /// script type, "type TEXT" into the last active input field.
+    /// script type ("type Type/Child TEXT": under that child of it), "type TEXT" into the last active input field.
     /// </summary>
     static void TypeText(string rest)
     {
         InputField field = null;
         string text = rest;
         int space = rest.IndexOf(' ');
-        Type owner = space > 0 ? SceneBuilder.FindType(rest.Substring(0, space)) : null;
+        string name = space > 0 ? rest.Substring(0, space) : "", child = null;
+        if (name.IndexOf('/') > 0) { child = name.Substring(name.IndexOf('/') + 1); name = name.Substring(0, name.IndexOf('/')); }
+        Type owner = space > 0 ? SceneBuilder.FindType(name) : null;
         if (owner != null && typeof(Component).IsAssignableFrom(owner))
         {
             List<Component> live = EngineLoop.FindScripts(owner);
             if (live.Count == 0) { Out("no active " + owner.Name); return; }
-            foreach (InputField f in live[0].GetComponentsInChildren<InputField>())
+            Transform under = child != null ? live[0].transform.Find(child) : live[0].transform;
+            if (under == null) { Out("no child " + child + " under " + owner.Name); return; }
+            foreach (InputField f in under.GetComponentsInChildren<InputField>())
                 if (f.enabled) { field = f; break; }
             text = rest.Substring(space + 1).Trim();
         }

@@ -220,6 +220,15 @@ public static class SceneTable
                     .Set("maxTextObj", Refs("./Text0", "./Text1", "./Text2"))
                     .Set("maxBgSpr", new object[] { A("Texture/Battle/MaxBg_0"), A("Texture/Battle/MaxBg_1"), A("Texture/Battle/MaxBg_2") })
                     .With(O("Text0"), O("Text1"), O("Text2")),
+                // The dragon's rune: ring layouts of the tap minigame (TouchGageMgr.OnClick taps the open ring).
+                O("TouchGage", "TouchGageMgr")
+                    .Set("skillName", R("./SkillName")).Set("gageDescObj", R("./Desc")).Set("gagePerObj", R("./Per")).Set("gagePerText", R("./Per"))
+                    .Set("skillGageList", NumberedRefs("./Layout", 3))
+                    .With(O("SkillName", "Text"), O("Desc"), O("Per", "Text"))
+                    .With(Numbered("Layout", 3, i => O("Layout" + i, "TouchGageInfo")
+                        .Set("touchGageList", NumberedRefs("./Ring", 4)).Set("bg", R("./Bg"))
+                        .With(O("Bg")).With(Numbered("Ring", 4, j => O("Ring" + j, "TouchGage")
+                            .Set("magicCircle", R("./Circle")).Set("magicImg", R("./Circle")).With(O("Circle", "Image")))))),
                 // The result screens: victory and defeat (the other kinds' screens are not in the scene).
                 // Victory: a party portrait and an experience bar per slot, the reward items, and the end buttons.
                 O("Reward", "RewardUIMgr")
@@ -233,6 +242,9 @@ public static class SceneTable
                     .Set("rankEventResultPopup", R("./RankEventResult")).Set("treasureRewardPopup", R("./TreasureReward"))
                     .Set("goldenIslandWin", R("./GoldenIslandWin"))
                     .Set("abyssWin", R("./AbyssWin"))
+                    .Set("hsWin", R("./HSWin"))
+                    .Set("bossRaidWin", R("./BossRaidWin")).Set("eventBossResult", R("./EventBossResult"))
+                    .Set("arenaWin", R("./ArenaWin"))
                     .With(
                         O("Win", "RewardWin").Off()
                             .Set("expObj", NumberedRefs("./Exp", slots)).Set("userTabs", NumberedRefs("./Hero", slots)).Set("itemInfo", NumberedRefs("./Item", 4))
@@ -240,9 +252,36 @@ public static class SceneTable
                             .With(Numbered("Hero", slots, i => O("Hero" + i, "NineUnitUserTab").Set("panelIdx", i).Set("levelFont", R("./Level")).With(O("Level", "UIImageFont"))))
                             .With(Numbered("Item", 4, i => O("Item" + i, "RewardItemInfo"))),
                         O("Lose", "RewardLose").Off(),
+                        // The arena win: the ranks before and after, the climb and the rank's rewards.
+                        O("ArenaWin", "ArenaTopRankRewardPopup").Off()
+                            .Set("mt_BeforeRank", R("./BeforeRank")).Set("mt_CurrentRank", R("./CurrentRank")).Set("mg_RankUp", R("./RankUp"))
+                            .Set("mt_RankUp", R("./RankUp/Count")).Set("mt_RewardGem", R("./Gem")).Set("mt_RewardGold", R("./Gold")).Set("mt_ArenaCoin", R("./Coin"))
+                            .With(O("BeforeRank", "Text"), O("CurrentRank", "Text"), O("RankUp").With(O("Count", "Text")),
+                                O("Gem", "Text"), O("Gold", "Text"), O("Coin", "Text")),
+                        // The raid results: the island boss' damage and HP left, the event boss' damage and kills.
+                        O("BossRaidWin", "RewardBossRaid").Off()
+                            .Set("clearBossLayout", R("./Clear")).Set("damageResultLayout", R("./Damage"))
+                            .Set("dragonImage", R("./Damage/Dragon")).Set("dragonName", R("./Damage/Name")).Set("hpText", R("./Damage/Hp"))
+                            .Set("hpGuage", R("./Damage/HpGauge")).Set("takenDamage", R("./Damage/Taken"))
+                            .Set("abyssMonsterSpriteList", new object[] { A("Texture/Battle/AbyssMonster_4001") })
+                            .With(O("Clear"), O("Damage").With(O("Dragon", "Image"), O("Name", "LocalizedText"), O("Hp", "LocalizedText"),
+                                O("HpGauge", "Image"), O("Taken", "LocalizedText"))),
+                        O("EventBossResult", "EventBossRaidResult").Off()
+                            .Set("win", R("./Win")).Set("lose", R("./Lose"))
+                            .Set("encounterLabel", R("./EncounterLabel")).Set("encounterPopup", R("./EncounterPopup"))
+                            .Set("winGainDmg", R("./Win/GainDmg")).Set("winTotDmg", R("./Win/TotDmg")).Set("winKillCount", R("./Win/KillCount"))
+                            .Set("loseGainDmg", R("./Lose/GainDmg")).Set("loseTotDmg", R("./Lose/TotDmg")).Set("loseKillCount", R("./Lose/KillCount"))
+                            .Set("ToTKillCOuntLabel", Refs("./Win/KillLabel", "./Lose/KillLabel")).Set("resultBg", Refs("./Win", "./Lose"))
+                            .With(O("Win").With(O("GainDmg", "AutoMakeSpriteNumber"), O("TotDmg", "AutoMakeSpriteNumber"), O("KillCount", "AutoMakeSpriteNumber"), O("KillLabel")),
+                                O("Lose").With(O("GainDmg", "AutoMakeSpriteNumber"), O("TotDmg", "AutoMakeSpriteNumber"), O("KillCount", "AutoMakeSpriteNumber"), O("KillLabel")),
+                                O("EncounterLabel").Off(), O("EncounterPopup").Off()),
                         O("AbyssWin", "RewardAbyssWin").Off()
                             .Set("rewardItems", NumberedRefs("./Item", 4))
                             .With(Numbered("Item", 4, i => O("Item" + i, "RewardItemInfo"))),
+                        // The hero story win: the party's portraits.
+                        O("HSWin", "RewardHeroStoryWin").Off()
+                            .Set("heroList", NumberedRefs("./Hero", slots))
+                            .With(Numbered("Hero", slots, i => O("Hero" + i, "NineUnitUserTab").Set("panelIdx", i).Set("levelFont", R("./Level")).With(O("Level", "UIImageFont")))),
                         // The golden island's points, the volcano island's score popup and the treasure hunt's box popup.
                         O("GoldenIslandWin", "RewardGoldenIsland").Off()
                             .Set("totalPointText", R("./Total")).Set("gainPointText", R("./Gain")).Set("basicPointText", R("./Basic"))

@@ -1,3 +1,4 @@
+using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -43,8 +44,8 @@ public class ArenaResetPopup : UIPopup
     }
 
     /// <summary>
-    /// The gem check runs on the client; the client has no operation that buys a refill, so a
-    /// player with enough gems is told the refill is not available.
+    /// Without enough gems the shortage popup opens; otherwise the server sells the refill and
+    /// the arena menu shows the full challenge count again.
     /// </summary>
     public void ClickOk()
     {
@@ -56,9 +57,32 @@ public class ArenaResetPopup : UIPopup
             return;
         }
 
-        HidePopup();
-        UIManager.s_Instance.ShowPopup(POPUPNAME_E.NoticePopup, false);
-        UIManager.s_Instance.m_NoticePopup.Setting(Translation.GetStr(20004));
+        StartCoroutine(CoResetChallenge());
+    }
+
+    /// <summary>
+    /// Answer: gems left and the refills bought today; the day's plays start again from zero.
+    /// </summary>
+    IEnumerator CoResetChallenge()
+    {
+        var response = NetworkMgr.GameServer.SendOPREncrypted<int, int>("sendArenaChallCntResetOPR");
+        yield return response.WaitUntilDoneWithLoadingBar();
+
+        if (response.IsSucceeded)
+        {
+            EpicTales.s_Instance.m_iGem = response.Result1;
+            EpicTales.s_Instance.m_ArenaResetCnt = response.Result2;
+            if (EpicTales.s_Instance.m_MyArena != null)
+                EpicTales.s_Instance.m_MyArena.PlayCount = 0;
+            EpicTales.s_Instance.m_ArenaChallengeCount = 5;
+            if (UIManager.s_Instance.m_ArenaMenu != null)
+                UIManager.s_Instance.m_ArenaMenu.RefreshChallCnt();
+            HidePopup();
+        }
+        else
+        {
+            NetworkMgr.Instance.ProcessError(response);
+        }
     }
 
     public void HidePopup()

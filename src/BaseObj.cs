@@ -36,7 +36,7 @@ public class BaseObj {
     public int m_iSoulStone = 0;
     public int m_iTranscendenceStone = 0;
     public int m_iTrainingPt = 0;
-    public ProtoEquip[] equipSlot = new ProtoEquip[4];
+    public ProtoEquip[] equipSlot = new ProtoEquip[5];
     public int[] mi_EquipVnum = new int[4];
     public ItemElement[] m_ReincarnationItem = new ItemElement[5];
     public ProtoSkill attackSlot;

@@ -380,7 +380,7 @@ public partial class BattleMgr : MonoBehaviour {
 					if(m_iSpeedBattle == 0)
 						fRoundTime -= dt * 1f;
 					else
-						fRoundTime -= dt * c_STOPTIME_WHEN_READY;
+						fRoundTime -= (dt *= c_STOPTIME_WHEN_READY);   // dt is what the timer lost, for the zero crossing below
 
 					lastRealTime = TimeManager.realtimeSinceStartup;
 				}

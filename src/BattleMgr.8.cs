@@ -307,7 +307,7 @@ public partial class BattleMgr : MonoBehaviour {
             // After any accepted arena result, the stats of every hero in the battle party are
             // refreshed.
             for (int i = 0; i < EpicTales.s_Instance.m_battleHeroInfo.Length; i++) {
-                if (EpicTales.s_Instance.m_battleHeroInfo[i].m_iVnum > 0) {
+                if (EpicTales.s_Instance.m_battleHeroInfo[i] != null && EpicTales.s_Instance.m_battleHeroInfo[i].m_iVnum > 0) {
                     EpicTales.s_Instance.baseObjDic[EpicTales.s_Instance.m_battleHeroInfo[i].m_iVnum].SetUpdateCharStat();
                 }
             }
@@ -548,7 +548,7 @@ public partial class BattleMgr : MonoBehaviour {
             }
 
             for (int i = 0; i < EpicTales.s_Instance.m_battleHeroInfo.Length; i++) {
-                if (EpicTales.s_Instance.m_battleHeroInfo[i].m_iVnum > 0) {
+                if (EpicTales.s_Instance.m_battleHeroInfo[i] != null && EpicTales.s_Instance.m_battleHeroInfo[i].m_iVnum > 0) {
                     EpicTales.s_Instance.baseObjDic[EpicTales.s_Instance.m_battleHeroInfo[i].m_iVnum].SetUpdateCharStat();
                 }
             }

@@ -36,7 +36,7 @@ public class FusionExchangePopup : UIPopup
     int HavePoint()
     {
         var points = EpicTales.s_Instance.m_ProductionFusion.mlst_AttributePoint;
-        return points.Count > 0 ? points[0] : 0;
+        return mi_Index < points.Count ? points[mi_Index] : 0;
     }
 
     /// <summary>

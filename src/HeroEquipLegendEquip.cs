@@ -77,11 +77,12 @@ public class HeroEquipLegendEquip : MonoBehaviour
 
 	public void ClickReinforce()
 	{
-
+		UIManager.s_Instance.ShowPopup(POPUPNAME_E.LegendEquipReinforcePopup, false);
 	}
 
 	public void ClickChangeEquip()
 	{
-
+		UIManager.s_Instance.ShowPopup(POPUPNAME_E.LegendEquipInvenPopup, false);
+		UIManager.s_Instance.m_LegendEquipInvenPopup.SettingPopup(UIManager.s_Instance.m_HeroPlaceMenu.GetSelectBaseObj().m_iVnum, false);
 	}
 }

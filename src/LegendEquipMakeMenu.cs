@@ -20,6 +20,14 @@ public class LegendEquipMakeMenu : UIMenu
         mt_HaveGem.text = EpicTales.s_Instance.m_iGem.ToString("n0");
     }
 
+    /// <summary>The gems held follow a purchase made through the ask popup.</summary>
+    void Update()
+    {
+        string gem = EpicTales.s_Instance.m_iGem.ToString("n0");
+        if (mt_HaveGem.text != gem)
+            mt_HaveGem.text = gem;
+    }
+
     public void ClickMake(int count)
     {
         UIManager.s_Instance.ShowPopup(POPUPNAME_E.LegendEquipCashMakeAskPopup, false);

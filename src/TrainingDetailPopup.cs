@@ -189,7 +189,6 @@ public class TrainingDetailPopup : MonoBehaviour
             bo.m_iTraining = request.Result1;
             bo.m_iTrainingPt = request.Result2;
             EpicTales.s_Instance.SetProductionTrainingInfo(request.Result3);
-            EpicTales.s_Instance.AchievementUpdate(23, step);
             EpicTales.s_Instance.m_InfoNotifyData.setNotify();
 
             gameObject.SetActive(false);

@@ -66,7 +66,7 @@ public class TrainingSchoolPopup : UIPopup
 
     void GoToHero(int heroVnum)
     {
-        HidePopup();
+        UIManager.s_Instance.HidePopup(POPUPNAME_E.TrainingSchoolPopup);
         UIManager.s_Instance.ShowMenu(MENUNAME_E.HeroPlaceMenu);
         UIManager.s_Instance.m_HeroPlaceMenu.mi_SelectHeroVnum = heroVnum;
         UIManager.s_Instance.m_HeroPlaceMenu.SettingMenu(false, 0);

@@ -388,16 +388,38 @@ namespace GameServer
 
         // ---- Hero story ----
 
-        /// <summary>sendHeroStoryRefresh(topPower, subPage) → fresh stages, rivals, tickets left, the sub page, seconds to reset.</summary>
+        /// <summary>
+        /// sendHeroStoryRefresh(topPower, subPage) → stages, rivals, tickets left, the sub page, seconds to reset. From the
+        /// first page (sub page 0) a new run: a ticket is spent (NotEnoughCount without one), the stages start fresh and the
+        /// heroes' HP are restored; from a stage page, the next page (two stages a page; NoStageInfo past the last).
+        /// </summary>
         [Op("sendHeroStoryRefresh")]
         static void HeroStoryRefresh(Call c)
         {
             byte subPage = c.Arg<byte>(1);
-            if (c.Lord.HeroStoryTicket > 0)
+            if (c.Lord.HeroStorySubPage == 0)
+            {
+                if (c.Lord.HeroStoryTicket <= 0)
+                {
+                    c.Fail(ErrorCode.NotEnoughCount);
+                    return;
+                }
                 c.Lord.HeroStoryTicket--;
-            c.Account.HeroStory.Clear();
+                c.Account.HeroStory.Clear();
+                foreach (Hero hero in c.Account.Heroes)
+                {
+                    hero.HeroHp = 100;
+                    hero.HeroMp = 0;
+                }
+            }
+            List<SvrHeroStory> stories = HeroStories(c);
+            if (subPage < 1 || (subPage - 1) * 2 >= stories.Count)
+            {
+                c.Fail(ErrorCode.NoStageInfo);
+                return;
+            }
             c.Lord.HeroStorySubPage = subPage;
-            c.Ok(HeroStories(c), StoryRivals(c), c.Lord.HeroStoryTicket, subPage, DailyResetSeconds());
+            c.Ok(stories, StoryRivals(c), c.Lord.HeroStoryTicket, subPage, DailyResetSeconds());
         }
 
         /// <summary>sendStartHeroStoryOPR(stageType, party, map, stage, index) → stats, stats, the rival team with stats.</summary>
@@ -468,8 +490,7 @@ namespace GameServer
                     story.Reward = true;
                 }
             }
-            if (!gameOver && battle != null)
-                ClearRewards(c, eStageType.HeroStory, battle.Map, battle.Stage);
+            // No gold or experience here: the client shows none; the stage's reward is taken with sendRewardHeroStoryOPR.
             c.Account.Battle = null;
             c.Ok(DailyResetSeconds());
         }
@@ -676,7 +697,7 @@ namespace GameServer
             c.Ok(boss, stars, claims, c.Account.GuildPoint, buff);
         }
 
-        /// <summary>sendForceEncounterOPR → the number of a new boss for the caller's guild (100000 HP, 24 hours).</summary>
+        /// <summary>sendForceEncounterOPR → the number of a new boss for the caller's guild (10000 HP, 24 hours).</summary>
         [Op("sendForceEncounterOPR")]
         static void ForceEncounter(Call c)
         {
@@ -689,7 +710,7 @@ namespace GameServer
             IslandBoss boss = GuildBoss(c);
             if (boss == null)
             {
-                boss = new IslandBoss(1, 1, guild.GId, 100000, 100000, DateTime.UtcNow.AddHours(24));
+                boss = new IslandBoss(1, 1, guild.GId, 10000, 10000, DateTime.UtcNow.AddHours(24));
                 boss.bossNo = c.World.Bosses.Count + 1;
                 boss.timeOutSecound = 24 * 3600;
                 c.World.Bosses.Add(boss);
@@ -729,7 +750,7 @@ namespace GameServer
             c.Ok(items, DailyResetSeconds(), c.Lord.BlueIslandTicket);
         }
 
-        /// <summary>sendStartBossRaidOPR(stageType, party, map, stage) → stats, stats; the guild's boss must be alive.</summary>
+        /// <summary>sendStartBossRaidOPR(stageType, party, map, stage) → stats, stats; the guild's boss must be alive; a raid takes a red-island ticket.</summary>
         [Op("sendStartBossRaidOPR")]
         static void StartBossRaid(Call c)
         {
@@ -738,17 +759,23 @@ namespace GameServer
                 c.Fail((sbyte)IslandErrorCode.NotExistIslandBoss);
                 return;
             }
+            if (c.Lord.RedIslandTicket <= 0)
+            {
+                c.Fail(ErrorCode.NotEnoughCount);
+                return;
+            }
+            c.Lord.RedIslandTicket--;
             BeginBattle(c, eStageType.BossRaid, c.Arg<SvrParty>(1), c.Arg<int>(2), c.Arg<int>(3), false);
             c.Ok(NoHeroStats(), NoMonsterStats());
         }
 
-        /// <summary>sendEndBossRaidOPR(bossNo, damages, log) → red-island tickets, the damage dealt, the boss's HP left.</summary>
+        /// <summary>sendEndBossRaidOPR(bossNo, heroes' HP changes dealt (negative), log) → red-island tickets, the boss's HP left, its full HP.</summary>
         [Op("sendEndBossRaidOPR")]
         static void EndBossRaid(Call c)
         {
             long bossNo = c.Arg<long>(0);
-            List<long> damages = c.Arg<List<long>>(1) ?? new List<long>();
-            long damage = Math.Max(0, damages.Sum());
+            List<float> damages = c.Arg<List<float>>(1) ?? new List<float>();
+            long damage = (long)damages.Sum(d => Math.Abs(d));
             IslandBoss boss = c.World.Bosses.FirstOrDefault(b => b.bossNo == bossNo);
             if (boss == null)
             {
@@ -767,10 +794,10 @@ namespace GameServer
             c.Account.BossDamage.TryGetValue(bossNo, out total);
             c.Account.BossDamage[bossNo] = total + damage;
             c.Account.Battle = null;
-            c.Ok((byte)c.Lord.RedIslandTicket, damage, boss.bossHP);
+            c.Ok((byte)c.Lord.RedIslandTicket, boss.bossHP, boss.bossFullHP);
         }
 
-        /// <summary>sendDetailCompleteRaidList → the defeated bosses the caller fought and has not claimed (claiming marks them).</summary>
+        /// <summary>sendDetailCompleteRaidList → the defeated bosses the caller fought and has not claimed (claiming marks them and mails the raid stage's reward).</summary>
         [Op("sendDetailCompleteRaidList")]
         static void CompleteRaids(Call c)
         {
@@ -778,7 +805,11 @@ namespace GameServer
             foreach (IslandBoss boss in done)
             {
                 c.Account.BossClaimed.Add(boss.bossNo);
-                c.World.SendPost(c.Account, "Island boss", "Reward for defeating the island boss.", "Guild", new List<List<int>> { new List<int> { 9999, 5000 } });
+                // The raid stage follows the boss' type and rank as the blue island menu starts it.
+                int raid = 8001 + boss.bossType;
+                JsonElement? reward = PlanTables.Child(PlanTables.Child(c.Tables.Row("BossRaidElementDic", raid), "rewardDic"), (raid * 100 + boss.bossRank + 1).ToString());
+                List<int> item = reward == null ? new List<int> { 9999, 5000 } : new List<int> { PlanTables.Int(reward, "itemID", 9999), PlanTables.Int(reward, "itemCount", 1) };
+                c.World.SendPost(c.Account, "Island boss", "Reward for defeating the island boss.", "Guild", new List<List<int>> { item });
             }
             c.Ok(done);
         }
@@ -979,7 +1010,7 @@ namespace GameServer
                 boss.finderId = c.Lord.Id;
                 boss.bossRank = 1;
                 boss.bossType = 1;
-                boss.bossFullHP = 200000;
+                boss.bossFullHP = 20000;   // the event table's boss HitPoint
                 boss.bossHP = boss.bossFullHP;
                 boss.bossEndDate = DateTime.UtcNow.AddHours(24);
                 boss.finderData = c.World.ShareOf(c.Account);
@@ -997,12 +1028,12 @@ namespace GameServer
             c.Ok(NoHeroStats(), NoMonsterStats(), new List<long> { boss.bossHP, boss.bossFullHP }, c.Lord.BlackStone, 0f);
         }
 
-        /// <summary>sendEndEventBossRaidBattle(bossNo, hpTaken, log, giveUp) → boss HP left, own total damage, own kills.</summary>
+        /// <summary>sendEndEventBossRaidBattle(bossNo, hpChange, log, giveUp) → this fight's damage, own total damage, own kills; hpChange is the boss' HP at the end minus at the start (negative by the damage).</summary>
         [Op("sendEndEventBossRaidBattle")]
         static void EndEventBoss(Call c)
         {
             PersonalBoss boss = EventBoss(c, c.Arg<long>(0));
-            long damage = Math.Max(0, Math.Min(boss.bossHP, c.Arg<long>(1)));
+            long damage = Math.Max(0, Math.Min(boss.bossHP, -c.Arg<long>(1)));
             boss.bossHP -= damage;
             c.Account.EventBossDamage += damage;
             if (boss.bossHP == 0 && damage > 0)
@@ -1012,7 +1043,7 @@ namespace GameServer
                 c.World.EventBosses.Remove(boss);
             }
             c.Account.Battle = null;
-            c.Ok(boss.bossHP, c.Account.EventBossDamage, c.Account.EventBossKills);
+            c.Ok(damage, c.Account.EventBossDamage, c.Account.EventBossKills);
         }
 
         /// <summary>sendEventBossRaidDmgRank → own rank, own total damage, the damage ranking with each player's card and guild name.</summary>

@@ -153,7 +153,7 @@ namespace GameServer
         static void GmCoins(Call c)
         {
             for (int type = 1; type <= 5; type++)
-                c.Account.GetCoinExchange(type).ExchangeCoin += 1000;
+                c.Account.GetCoinExchange(type).ExchangeCoin += 10000;   // as GMMenu.CoAddCoins adds on its side
             c.Ok(true);
         }
 

@@ -249,45 +249,6 @@ namespace GameServer
             c.Ok(hero.SoulStone, c.Lord.Gold, hero.HeroGrade);
         }
 
-        /// <summary>SendHeroTraining(hero, step, slot) → training level, training points, the slot; step 0 starts training (trainingList row time), a step takes the points.</summary>
-        [Op("SendHeroTraining")]
-        static void HeroTraining(Call c)
-        {
-            Hero hero = OwnedHero(c, c.Arg<int>(0));
-            if (hero == null)
-                return;
-            int step = c.Arg<int>(1);
-            int slotNo = c.Arg<int>(2);
-            SvrProductionTraining slot = c.Account.Training.FirstOrDefault(t => t.Slot == slotNo);
-            if (slot == null)
-            {
-                slot = new SvrProductionTraining { Slot = slotNo, LockOpen = true };
-                c.Account.Training.Add(slot);
-            }
-            List<JsonElement> rows = c.Tables.Rows("trainingList");
-            if (step == 0)
-            {
-                JsonElement? row = rows.Count > 0 ? rows[Math.Min(rows.Count - 1, hero.HeroTraining)] : (JsonElement?)null;
-                slot.HeroId = hero.HeroId;
-                slot.Status = 1;
-                slot.Grade = hero.HeroGrade;
-                slot.Point = PlanTables.Int(row, "Level", 1);
-                slot.ProductionTime = PlanTables.Int(row, "Time", 600);
-                c.Account.SetTimer("training" + slotNo, slot.ProductionTime);
-            }
-            else
-            {
-                hero.HeroTraining = (short)Math.Max(hero.HeroTraining, step);
-                hero.TrainingPt += (short)Math.Max(1, slot.Point);
-                slot.UsePoint += slot.Point;
-                slot.HeroId = 0;
-                slot.Status = 0;
-                c.Account.Ends.Remove("training" + slotNo);
-            }
-            slot.RemainTime = c.Account.Remain("training" + slotNo);
-            c.Ok(hero.HeroTraining, hero.TrainingPt, slot);
-        }
-
         /// <summary>sendHeroRevivalOPR(hero) → the hero recruited at the soul tower: start grade, level 1 (seeds spent: 10 per start grade).</summary>
         [Op("sendHeroRevivalOPR")]
         static void HeroRevival(Call c)
@@ -360,6 +321,13 @@ namespace GameServer
         static void EquipReinforce(Call c)
         {
             SvrEquipInven equip = EquipOf(c, c.Arg<int>(2), c.Arg<int>(1), c.Arg<int>(0));
+            if (Reinforce(c, equip))
+                c.Ok((short)equip.TotalGrade, c.Lord.Gold);
+        }
+
+        /// <summary>One reinforce step: pays the grade's reinforcement gold and the step's materials; false after answering a failure.</summary>
+        static bool Reinforce(Call c, SvrEquipInven equip)
+        {
             JsonElement? row = c.Tables.Row("equipElementDic", equip.Vnum);
             List<int> golds = PlanTables.IntList(c.Tables.Row("equipReinforcementGoldElementDic", PlanTables.Int(row, "EquipGrade", 1)), "reinforcementGold");
             int gold = equip.TotalGrade < golds.Count ? golds[equip.TotalGrade] : 100 * (equip.TotalGrade + 1);
@@ -367,17 +335,17 @@ namespace GameServer
             if (materials.Any(m => c.Account.ItemCount(m.Key) < m.Value))
             {
                 c.Fail(ErrorCode.NoMaterial);
-                return;
+                return false;
             }
             if (!c.Account.PayGold(gold))
             {
                 c.Fail(ErrorCode.NotEnoughGold);
-                return;
+                return false;
             }
             foreach (KeyValuePair<int, int> material in materials)
                 c.Account.AddItem(material.Key, -material.Value);
             equip.TotalGrade++;
-            c.Ok((short)equip.TotalGrade, c.Lord.Gold);
+            return true;
         }
 
         static List<KeyValuePair<int, int>> EquipMaterials(JsonElement? row, int step)
@@ -417,26 +385,37 @@ namespace GameServer
             c.Ok(equip.Vnum, c.Lord.Gold);
         }
 
-        /// <summary>SendAutoComposeReinforce(vnums, counts, equip, slot, hero) → the materials composed and their counts, the reinforce step, gold left.</summary>
+        /// <summary>
+        /// SendAutoComposeReinforce(vnums, counts, equip, slot, hero) → the materials the composing used up and their counts
+        /// (the client takes them from its bag), the reinforce step, gold left: makes counts[i] of vnums[i] (the client lists
+        /// them last first), then reinforces the piece one step.
+        /// </summary>
         [Op("SendAutoComposeReinforce")]
         static void AutoCompose(Call c)
         {
             List<int> vnums = c.Arg<List<int>>(0) ?? new List<int>();
             List<int> counts = c.Arg<List<int>>(1) ?? new List<int>();
+            Dictionary<int, int> used = new Dictionary<int, int>();
             for (int i = 0; i < vnums.Count && i < counts.Count; i++)
             {
                 for (int n = 0; n < counts[i]; n++)
                 {
-                    if (!Compose(c, vnums[i]))
+                    if (!Compose(c, vnums[i], used))
                         return;
                 }
             }
             SvrEquipInven equip = EquipOf(c, c.Arg<int>(4), c.Arg<int>(3), c.Arg<int>(2));
-            c.Ok(vnums, counts, (int)equip.TotalGrade, c.Lord.Gold);
+            if (!Reinforce(c, equip))
+                return;
+            List<int> spent = used.Where(u => u.Value > 0).Select(u => u.Key).ToList();
+            c.Ok(spent, spent.Select(v => used[v]).ToList(), (int)equip.TotalGrade, c.Lord.Gold);
         }
 
-        /// <summary>Makes one item from its itemMakeInfoList materials for itemComposeGold[grade]; false after answering a failure.</summary>
-        static bool Compose(Call c, int vnum)
+        /// <summary>
+        /// Makes one item from its itemMakeInfoList materials for itemComposeGold[grade]; false after answering a failure.
+        /// used (when given) counts each item's net use: materials up, the item made down.
+        /// </summary>
+        static bool Compose(Call c, int vnum, Dictionary<int, int> used = null)
         {
             JsonElement? row = c.Tables.Row("itemElementDic", vnum);
             List<KeyValuePair<int, int>> materials = Elements(row, "itemMakeInfoList").Select(m => new KeyValuePair<int, int>(PlanTables.Int(m, "materialID", 0), PlanTables.Int(m, "quantity", 1))).ToList();
@@ -454,8 +433,14 @@ namespace GameServer
                 return false;
             }
             foreach (KeyValuePair<int, int> material in materials)
+            {
                 c.Account.AddItem(material.Key, -material.Value);
+                if (used != null)
+                    used[material.Key] = (used.TryGetValue(material.Key, out int n) ? n : 0) + material.Value;
+            }
             c.Account.AddItem(vnum, 1);
+            if (used != null)
+                used[vnum] = (used.TryGetValue(vnum, out int made) ? made : 0) - 1;
             return true;
         }
 
@@ -468,7 +453,7 @@ namespace GameServer
                 c.Ok(vnum, c.Lord.Gold);
         }
 
-        /// <summary>sendHeroLegendEquip(hero, item) / sendHeroLegendEquipKeep → the item used, the equipment it becomes (the item vnum, worn in slot 3).</summary>
+        /// <summary>sendHeroLegendEquip(hero, item) / sendHeroLegendEquipKeep → the item used, the equipment it becomes (the item's EquipId, worn in slot 3; kept in slot 4).</summary>
         [Op("sendHeroLegendEquip", "sendHeroLegendEquipKeep")]
         static void LegendEquip(Call c)
         {
@@ -480,14 +465,23 @@ namespace GameServer
                 return;
             }
             c.Account.AddItem(item, -1);
-            SvrEquipInven equip = EquipOf(c, heroId, 3, item);
-            // Keep carries the reinforce step of the legend equipment worn before over to the new one.
-            if (c.Op != "sendHeroLegendEquipKeep")
-                equip.TotalGrade = 0;
+            SvrEquipInven equip = EquipOf(c, heroId, c.Op == "sendHeroLegendEquipKeep" ? 4 : 3, LegendEquipOf(c, item));
+            equip.TotalGrade = 0;
+            equip.Exp = 0;
             c.Ok(item, equip.Vnum);
         }
 
-        /// <summary>sendHeroLegendEquipChange(hero, item) → the item used, the new equipment, the old legend equipment given back as an item.</summary>
+        /// <summary>The equipment a legend equipment item becomes (its EquipId; the vnum itself when it has none).</summary>
+        static int LegendEquipOf(Call c, int item)
+        {
+            int equip = PlanTables.Int(c.Tables.Row("itemElementDic", item), "EquipId", 0);
+            return equip > 0 ? equip : item;
+        }
+
+        /// <summary>
+        /// sendHeroLegendEquipChange(hero, item) → the item used, the new equipment, the piece taken off given back: as its
+        /// legend equipment item, or (a piece no item makes) as its sell gold.
+        /// </summary>
         [Op("sendHeroLegendEquipChange")]
         static void LegendEquipChange(Call c)
         {
@@ -501,12 +495,14 @@ namespace GameServer
             SvrEquipInven equip = EquipOf(c, heroId, 3, 0);
             int old = equip.Vnum;
             c.Account.AddItem(item, -1);
-            equip.Vnum = item;
+            equip.Vnum = LegendEquipOf(c, item);
             equip.TotalGrade = 0;
-            c.Ok(item, item, c.Grant(old, 1));
+            equip.Exp = 0;
+            int oldItem = c.Tables.Keys("itemElementDic").FirstOrDefault(v => PlanTables.Int(c.Tables.Row("itemElementDic", v), "EquipId", 0) == old);
+            c.Ok(item, equip.Vnum, oldItem > 0 ? c.Grant(oldItem, 1) : c.Grant(9999, PlanTables.Int(c.Tables.Row("equipElementDic", old), "EquipSellMoney", 0)));
         }
 
-        /// <summary>sendLegendEquipCashBuy(count) → gems left, the legend materials made (legendEquipProductGoodsElement's gem price each).</summary>
+        /// <summary>sendLegendEquipCashBuy(count) → gems left, the legend equipment items made (legendEquipProductGoodsElement's gem price each), the table's LegendEquipItem items in turn.</summary>
         [Op("sendLegendEquipCashBuy")]
         static void LegendCashBuy(Call c)
         {
@@ -522,11 +518,10 @@ namespace GameServer
                 c.Fail(ErrorCode.NotEnoughGem);
                 return;
             }
-            List<int> legends = c.Tables.Keys("legendEquipUpgradeExpElementDic");
-            int vnum = legends.Count > 0 ? legends[0] : 60401;
+            List<int> legends = c.Tables.Keys("itemElementDic").Where(v => PlanTables.Str(c.Tables.Row("itemElementDic", v), "ItemType", string.Empty) == "LegendEquipItem").ToList();
             List<SvrRewardItem> items = new List<SvrRewardItem>();
-            for (int i = 0; i < count; i++)
-                items.Add(c.Grant(vnum, 1));
+            for (int i = 0; i < count && legends.Count > 0; i++)
+                items.Add(c.Grant(legends[i % legends.Count], 1));
             c.Ok(c.Lord.Gem, items);
         }
 

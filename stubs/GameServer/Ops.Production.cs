@@ -276,7 +276,7 @@ namespace GameServer
                 port.OpenCount = 1;
         }
 
-        /// <summary>SendPortBuyItem(slot) → the port and the item; it costs the offer's ItemCoin points (10 a unit when the table has none).</summary>
+        /// <summary>SendPortBuyItem(slot) → the port and the item; it costs 10 points a unit (from slot 3 on, the offer's ItemCoin).</summary>
         [Op("SendPortBuyItem")]
         static void PortBuy(Call c)
         {
@@ -292,7 +292,7 @@ namespace GameServer
             int vnum = port.ItemVnum[slot];
             int count = port.ItemCount[slot];
             JsonElement? offer = PortOffers(c).Cast<JsonElement?>().FirstOrDefault(o => PlanTables.Int(o, "ItemID", 0) == vnum);
-            int price = offer != null ? PlanTables.Int(offer, "ItemCoin", 10 * count) : 10 * count;
+            int price = slot >= 3 && offer != null ? PlanTables.Int(offer, "ItemCoin", 10 * count) : 10 * count;   // slots 0-2: 10 a unit, as the client prices them
             if (port.Point < price)
             {
                 c.Fail(ErrorCode.NoEnoughPoint);

@@ -61,21 +61,27 @@ namespace GameServer
         }
 
         /// <summary>
-        /// sendShopBuyTrophy(box, idx) → items, 0, cool time, stamina-bag buys, and per idx the item-1
-        /// buys (0) or the stamina (1). Paid with 100 arena coins (exchange coin 2): idx 0 gives 5000
-        /// gold, idx 1 60 stamina, idx 2 a hero.
+        /// sendShopBuyTrophy(box, idx) → items, trophies left, cool time, stamina-bag buys, and per idx the item-1
+        /// buys (0) or the stamina (1). Paid with trophies (exchange coin 1) at the prices the shop shows, the
+        /// first buy of an entry (TrophyShopFirstBuy bit idx) at its first price: idx 0 5 then free, gives 5000
+        /// gold; idx 1 10, 60 stamina; idx 2 100 then 20, a hero; idx 3 100 then 20, a soul stone; idx 4 500
+        /// then 100, the hero chosen in SelectHeroSummonPopup (its vnum comes as box).
         /// </summary>
         [Op("sendShopBuyTrophy")]
         static void BuyTrophy(Call c)
         {
-            int idx = c.Arg<int>(1);
-            SvrCoinExchange coins = c.Account.GetCoinExchange(2);
-            if (coins.ExchangeCoin < 100)
+            int idx = Math.Max(0, Math.Min(4, c.Arg<int>(1)));
+            bool first = (c.Lord.TrophyShopFirstBuy & (1 << idx)) == 0;
+            int price = new[] { first ? 5 : 0, 10, first ? 100 : 20, first ? 100 : 20, first ? 500 : 100 }[idx];
+            SvrCoinExchange coins = c.Account.GetCoinExchange(1);
+            if (coins.ExchangeCoin < price)
             {
-                c.Fail(ErrorCode.NoEnoughPoint);
+                c.Fail(ErrorCode.NotEnoughCount);   // CoTrophy: 17 is "not enough coins"
                 return;
             }
-            coins.ExchangeCoin -= 100;
+            coins.ExchangeCoin -= price;
+            if (idx != 1)
+                c.Lord.TrophyShopFirstBuy |= 1 << idx;
             List<SvrRewardItem> items = new List<SvrRewardItem>();
             int last;
             if (idx == 0)
@@ -92,26 +98,34 @@ namespace GameServer
             }
             else
             {
-                items.AddRange(Summon(c, 1));
+                items.AddRange(idx == 3 ? SummonSoulStones(c, 1) : Summon(c, 1, idx == 4 ? c.Arg<int>(0) : 0));   // idx 4: the hero chosen (sent as box)
                 last = 0;
             }
-            c.Ok(items, 0, 0f, c.Lord.TrophyShoesBagCount, last);
+            c.Ok(items, coins.ExchangeCoin, 0f, c.Lord.TrophyShoesBagCount, last);
         }
 
-        /// <summary>sendShopBuyPackage(sku, box, idx) → gems, gold, the package counters (PackageBuyCount[idx] + 1), main heroes, arena coins added (0).</summary>
+        /// <summary>
+        /// sendShopBuyPackage(sku, box, idx) → gems, gold, the package shop, main heroes, trophies added (0). Paid in
+        /// gems at the package's price (PackagePrice); the package gives PackageGoldPerGem gold per gem.
+        /// </summary>
         [Op("sendShopBuyPackage")]
         static void BuyPackage(Call c)
         {
+            int box = c.Arg<int>(1);
             int idx = Math.Max(0, Math.Min(9, c.Arg<int>(2)));
-            SvrPackageShop shop = c.Lord.PackageShop;
-            if (shop.PackageBuyCount == null || shop.PackageBuyCount.Count < 10)
-                shop.PackageBuyCount = Enumerable.Repeat(0, 10).ToList();
-            shop.PackageBuyCount[idx]++;
-            c.Ok(c.Lord.Gem, c.Lord.Gold, shop, c.Lord.ShopMainHero, 0);
+            int price = PackagePrice(box, idx);
+            if (!c.Account.PayGem(price))
+            {
+                c.Fail(ErrorCode.NotEnoughGem);
+                return;
+            }
+            c.Lord.Gold += price * PackageGoldPerGem;
+            MarkPackage(c.Lord.PackageShop, box, idx);
+            c.Ok(c.Lord.Gem, c.Lord.Gold, c.Lord.PackageShop, c.Lord.ShopMainHero, 0);
         }
 
-        /// <summary>Draws count heroes from the hero table (vnums 10000-16000); a hero reward's Cnt is its grade.</summary>
-        static List<SvrRewardItem> Summon(Call c, int count)
+        /// <summary>Draws count heroes from the hero table (vnums 10000-16000), or gives the chosen one; a hero reward's Cnt is its grade.</summary>
+        static List<SvrRewardItem> Summon(Call c, int count, int chosen = 0)
         {
             List<int> heroes = c.Tables.Keys("heroElementDic").Where(v => v > 10000 && v < 16000).ToList();
             List<SvrRewardItem> rewards = new List<SvrRewardItem>();
@@ -122,7 +136,7 @@ namespace GameServer
                     rewards.Add(c.Grant(9999, 1000));
                     continue;
                 }
-                int heroId = heroes[c.World.Rng.Next(heroes.Count)];
+                int heroId = heroes.Contains(chosen) ? chosen : heroes[c.World.Rng.Next(heroes.Count)];
                 Hero hero = c.Account.FindHero(heroId);
                 int grade = PlanTables.Int(c.Tables.Row("heroElementDic", heroId), "startGrade", 1);
                 if (hero != null && hero.HeroGrade > 0)
@@ -282,7 +296,7 @@ namespace GameServer
 
         // ---- Coin exchange ----
 
-        /// <summary>New offers for an exchange tab: six items of the item table, 1-5 of each, 10 coins a unit.</summary>
+        /// <summary>New offers for an exchange tab: ten (the menu's cells) items of the item table, 1-5 of each, 10 coins a unit.</summary>
         static void FillExchange(Call c, SvrCoinExchange exchange)
         {
             List<int> items = c.Tables.Keys("itemElementDic");
@@ -290,7 +304,7 @@ namespace GameServer
             exchange.Cnt = new List<int>();
             exchange.Coin = new List<int>();
             exchange.Reward = new List<bool>();
-            for (int i = 0; i < 6; i++)
+            for (int i = 0; i < 10; i++)
             {
                 int count = 1 + c.World.Rng.Next(5);
                 exchange.Vnum.Add(items.Count > 0 ? items[c.World.Rng.Next(items.Count)] : 9999);
@@ -300,18 +314,23 @@ namespace GameServer
             }
         }
 
-        /// <summary>sendCoinExchangeRefresh(tab) → the tab with new offers (the first ten refreshes are free, then 10 gems).</summary>
+        /// <summary>sendCoinExchangeRefresh(tab) → the tab with new offers, paid with the tab's currency (coinExchangeAmountElementDic[tab], as the menu takes it).</summary>
         [Op("sendCoinExchangeRefresh")]
         static void ExchangeRefresh(Call c)
         {
-            SvrCoinExchange exchange = c.Account.GetCoinExchange(c.Arg<int>(0));
-            if (c.Lord.CoinExchangeCnt > 0)
-                c.Lord.CoinExchangeCnt--;
-            else if (!c.Account.PayGem(10))
+            int tab = c.Arg<int>(0);
+            SvrCoinExchange exchange = c.Account.GetCoinExchange(tab);
+            JsonElement? amount = c.Tables.Row("coinExchangeAmountElementDic", tab);
+            int price = amount != null && amount.Value.ValueKind == JsonValueKind.Number ? amount.Value.GetInt32() : 10;
+            int balance = tab == 6 ? c.Lord.FriendShip : tab == 7 ? c.Lord.EventCoin : exchange.ExchangeCoin;
+            if (balance < price)
             {
-                c.Fail(ErrorCode.NotEnoughGem);
+                c.Fail(ErrorCode.NotEnoughCount);   // the menu's "not enough coins" (17)
                 return;
             }
+            if (tab == 6) c.Lord.FriendShip -= price;
+            else if (tab == 7) c.Lord.EventCoin -= price;
+            else exchange.ExchangeCoin -= price;
             exchange.ChargeCount++;
             FillExchange(c, exchange);
             c.Ok(exchange);
@@ -335,7 +354,7 @@ namespace GameServer
             int balance = tab == 6 ? c.Lord.FriendShip : tab == 7 ? c.Lord.EventCoin : exchange.ExchangeCoin;
             if (balance < price)
             {
-                c.Fail(ErrorCode.NoEnoughPoint);
+                c.Fail(ErrorCode.NotEnoughCount);   // the popup's "not enough coins" (17)
                 return;
             }
             balance -= price;

@@ -1,7 +1,7 @@
 // Game-server stand-in (stubs/GameServer): friends, guilds, mail and the arena records
 // (FriendMgr, GuildMgr, PostMgr and ArenaMgr operations). The other players are the accounts in
 // memory: real devices that connected and the made-up players of the start data, who accept a
-// friend request or a guild join at once.
+// friend request or a guild join at once (a new made-up friend sends friendship points by mail).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -75,7 +75,10 @@ namespace GameServer
         static void RequestFriend(Call c, Account from, Account to)
         {
             if (to.Npc)
+            {
                 MakeFriends(from, to);
+                SendFriendshipPost(c.World, from, to);   // a made-up player's welcome gift, as a friendship mail
+            }
             else if (!to.FriendRequestsToMe.Contains(from.Id))
                 to.FriendRequestsToMe.Add(from.Id);
         }
@@ -830,6 +833,7 @@ namespace GameServer
             List<SvrRewardItem> items = new List<SvrRewardItem>();
             foreach (Post post in taken)
                 items.AddRange(TakeAttachments(c, post));
+            c.Account.Posts.RemoveAll(taken.Contains);   // taken friendship mails leave the mailbox (MailMenu counts them by formNo)
             c.Ok(taken, c.Account.Posts, items, DateTime.UtcNow);
         }
 

@@ -214,7 +214,7 @@ namespace GameServer
         [Op("sendCoinExchangeInfoOPR")]
         static void CoinExchangeInfo(Call c)
         {
-            for (int type = 1; type <= 5; type++)
+            for (int type = 1; type <= 7; type++)
             {
                 SvrCoinExchange exchange = c.Account.GetCoinExchange(type);
                 if (exchange.Vnum.Count == 0)
@@ -244,7 +244,7 @@ namespace GameServer
                 SvrHeroStory story;
                 if (!c.Account.HeroStory.TryGetValue(stage, out story))
                 {
-                    story = new SvrHeroStory { Stage = stage };
+                    story = new SvrHeroStory { Stage = stage, MonHp = Enumerable.Repeat((short)100, 9).ToList() };   // monster HP in percent, per slot
                     story.GroupNo = groups.Count > 0 ? groups[(stage - 1) % groups.Count] : 0;
                     c.Account.HeroStory[stage] = story;
                 }

@@ -149,7 +149,7 @@ public class JobsEventTests
         else
         {
             w.Type("GMMenu", clear.Act.ToString(CultureInfo.InvariantCulture));
-            w.Type(null, clear.Stage.ToString(CultureInfo.InvariantCulture));
+            w.Type("GMMenu/Stage", clear.Stage.ToString(CultureInfo.InvariantCulture));
             w.Call("GMMenu.GMOpenAdventureStage");
         }
         for (int i = 0; i < 5 && w.Active<OptionPopup>() != null; i++)
@@ -225,7 +225,7 @@ public class JobsEventTests
             w.Call("MainMenuLowBtnManager.ClickChallengeMenu");
             w.Call("ChallengeMenuBtnManager.ClickBlueIslandBtn");
             w.Call("BlueIslandMenu.ClickEncounterBoss");
-            Assert.Equal("100000 / 100000", w.Text("BlueIslandMenu(Clone)/Boss/Hp"));
+            Assert.Equal("10000 / 10000", w.Text("BlueIslandMenu(Clone)/Boss/Hp"));
         });
     }
 }

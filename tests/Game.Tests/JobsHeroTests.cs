@@ -27,7 +27,7 @@ public class JobsHeroTests
         w.Call("GoodsCanvas.ClickOptionPopup");
         w.Call("OptionPopup.ShowGMMenu");
         w.Type("GMMenu", "1");
-        w.Type(null, "11");
+        w.Type("GMMenu/Stage", "11");
         w.Call("GMMenu.GMOpenAdventureStage");
         w.Home();
     }
@@ -123,7 +123,7 @@ public class JobsHeroTests
         OpenFirstHero();
         OpenEquip(0);
         int gold = Gold;
-        int price = Number("HeroEquipMenu(Clone)/ReinforceGold");
+        int price = Number("HeroEquipMenu(Clone)/Cost/ReinforceGold");
         Match step = Regex.Match(w.Text("HeroEquipMenu(Clone)/Name"), @"\+(\d+)");
         int before = step.Success ? int.Parse(step.Groups[1].Value, CultureInfo.InvariantCulture) : 0;
 

@@ -171,7 +171,7 @@ public class JobsShopTests
         else
         {
             w.Type("GMMenu", clear.Act.ToString(CultureInfo.InvariantCulture));
-            w.Type(null, clear.Stage.ToString(CultureInfo.InvariantCulture));
+            w.Type("GMMenu/Stage", clear.Stage.ToString(CultureInfo.InvariantCulture));
             w.Call("GMMenu.GMOpenAdventureStage");
         }
         Close<OptionPopup>();

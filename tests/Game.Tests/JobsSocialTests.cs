@@ -68,7 +68,7 @@ public class JobsSocialTests
             w.Call("GoodsCanvas.ClickOptionPopup");
             w.Call("OptionPopup.ShowGMMenu");
             w.Type("GMMenu", "1");
-            w.Type(null, "11");
+            w.Type("GMMenu/Stage", "11");
             w.Call("GMMenu.GMOpenAdventureStage");
             w.Home();
         }
@@ -501,7 +501,7 @@ public class JobsSocialTests
             w.Call("GoodsCanvas.ClickOptionPopup");
             w.Call("OptionPopup.ShowGMMenu");
             w.Type("GMMenu", "7");
-            w.Type(null, "6");
+            w.Type("GMMenu/Stage", "6");
             w.Call("GMMenu.GMOpenAdventureStage");
             w.Home();
         }
