@@ -176,7 +176,7 @@ public static class SceneTable
 
     /// <summary>
     /// A battle scene: BattleMgr, the object whose name tells it the mode (LiveMode, TestMode or SimulationMode),
-    /// the main camera under CameraParent, the stage maps it finds by name (camera anchors under
+    /// the main camera under CameraParent (with the victory background effect it turns on), the stage maps it finds by name (camera anchors under
     /// TestStageMap/BattleMap; the background planes, each with its renderer) and the nine-slot formation:
     /// spawn points per battle kind, the hero and enemy slots (empty until the battle fills them) and one skill
     /// bar per hero slot.
@@ -186,7 +186,7 @@ public static class SceneTable
         const int slots = 9;
         return WithSingletons(
             O(mode),
-            O("CameraParent").With(O("Main Camera", "Camera", "Animation").Tag("MainCamera")),
+            O("CameraParent").With(O("Main Camera", "Camera", "Animation").Tag("MainCamera").With(O("Test_Background_Effect").Off())),
             O("TestStageMap").With(
                 O("BattleMap").With(O("position1_origin"), O("position1_zoomout"), O("position1_zoomin"), O("position1_Victory")),
                 O("arena_Plane", "MeshRenderer"),

@@ -29,7 +29,7 @@ public class AllianceInfoPopup : UIPopup
         mt_GuildName.text = guild.GName;
         mt_MasterName.text = guild.MasterName;
         mt_Level.text = string.Format("Lv.{0}", guild.GLevel);
-        mt_MemberCount.text = guild.MemberDic != null ? guild.MemberDic.Count.ToString() : "-";
+        mt_MemberCount.text = guild.MemberCnt.ToString();
         mt_JoinLevel.text = string.Format("Lv.{0}", guild.JoinLevel);
         mt_JoinType.text = guild.AutoJoin ? Translation.GetStr(4081) : Translation.GetStr(4082);     // 자동으로 가입 / 버튼으로 가입
         mt_Introduction.text = guild.Introduction;

@@ -18,15 +18,28 @@ public class GiveGuildReaderPopup : UIPopup
     List<GuildUserInfo> mlst_Member = new List<GuildUserInfo>();
     int mi_SelectIdx;
 
+    /// <summary>
+    /// Asks for the member list of the player's guild (the guild loaded by the administration tab
+    /// carries none) and pages through the members other than the player.
+    /// </summary>
     public void SettingPopup()
     {
         mlst_Member.Clear();
         mi_SelectIdx = 0;
+        RefreshSelect();
 
         Guild guild = UIManager.s_Instance.m_AllianceMenu.myGuildRecv;
-        if (guild != null && guild.MemberDic != null)
+        if (guild != null && NetworkMgr.IsConnected())
+            StartCoroutine(GuildMgr.s_Instance.getGuildMemberOPR(guild.GId, getGuildMemberOPRDelegate));
+    }
+
+    void getGuildMemberOPRDelegate(sbyte returnCode, List<GuildUserInfo> memberList)
+    {
+        mlst_Member.Clear();
+        mi_SelectIdx = 0;
+        if (EpicTales.s_Instance.GuildErrorCheck(returnCode) && memberList != null)
         {
-            foreach (GuildUserInfo member in guild.MemberDic.Values)
+            foreach (GuildUserInfo member in memberList)
             {
                 if (member.Id != EpicTales.s_Instance.m_Id)
                     mlst_Member.Add(member);

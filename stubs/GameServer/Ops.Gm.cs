@@ -19,7 +19,7 @@ namespace GameServer
         [Op("sendGMChangeLordLevelOPR")]
         static void GmLordLevel(Call c)
         {
-            c.Lord.LordLevel = Math.Max(1, Math.Min(Const.c_iMaxLordLevel, c.Arg<int>(0)));
+            c.Lord.LordLevel = Math.Max(1, Math.Min(Const.c_iMaxLordLevel, c.Lord.LordLevel + c.Arg<int>(0)));
             c.Lord.LordExp = 0;
             c.Lord.MaxBlackStone = c.Tables.Level(1, c.Lord.LordLevel, c.Lord.MaxBlackStone);
             c.Ok(c.Lord.LordLevel);
@@ -117,7 +117,7 @@ namespace GameServer
             c.Ok(0);
         }
 
-        /// <summary>sendGMOpenAdventrueStageOPR(map, stage, star) → 0; every stage up to that one counts as cleared with star.</summary>
+        /// <summary>sendGMOpenAdventrueStageOPR(map, stage, star) → 0; every stage up to that one counts as cleared with star (3 below act 1201).</summary>
         [Op("sendGMOpenAdventrueStageOPR")]
         static void GmOpenStage(Call c)
         {
@@ -135,7 +135,7 @@ namespace GameServer
                     SvrAdventure record = c.Account.GetAdventure(key, number);
                     record.TotalCount = 1;
                     record.ClearCount = 1;
-                    record.Star = star;
+                    record.Star = key >= 1201 ? star : (byte)3;   // as the GM menu sets it on the client: acts below 1201 always 3
                 }
             }
             c.Ok(0);

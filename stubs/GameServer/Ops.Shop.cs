@@ -160,8 +160,8 @@ namespace GameServer
 
         /// <summary>
         /// sendShopBuySummon(box, idx) → what was drawn, main heroes, [gems, gold] (the friend shop: [gems, friendship]),
-        /// cool time, the event shop. Prices as the shop checks them before sending: idx 0 one hero for 150 gems, 1 ten
-        /// for 1500; 2 one soul stone for 75 gems, 3 ten for 750; 4 one soul stone for 2000 gold, 5 ten for 20000 gold;
+        /// cool time, the event shop. Prices as the shop checks them before sending: idx 0 one hero for 150 gems, 1 eleven
+        /// (ten and one, the eleven books of its effect) for 1500; 2 one soul stone for 75 gems, 3 ten for 750; 4 one soul stone for 2000 gold, 5 ten for 20000 gold;
         /// 6 and 7 are the friend shop's draws, 50 friendship a hero (6 one, 7 ten).
         /// </summary>
         [Op("sendShopBuySummon")]
@@ -192,7 +192,7 @@ namespace GameServer
                 c.Fail(ErrorCode.NotEnoughGem);
                 return;
             }
-            List<SvrRewardItem> rewards = idx >= 2 && idx <= 5 ? SummonSoulStones(c, count) : Summon(c, count);
+            List<SvrRewardItem> rewards = idx >= 2 && idx <= 5 ? SummonSoulStones(c, count) : Summon(c, idx == 1 ? 11 : count);
             c.Ok(rewards, c.Lord.ShopMainHero, new List<int> { c.Lord.Gem, friendship ? c.Lord.FriendShip : c.Lord.Gold }, 0f, c.Lord.EventShop);
         }
 

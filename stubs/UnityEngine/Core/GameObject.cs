@@ -20,6 +20,9 @@ namespace UnityEngine
         [NonSerialized] internal bool m_AutoAddComponents;
         /// <summary>How many placeholders deep this blank object is (components it auto-adds fill no deeper).</summary>
         [NonSerialized] internal int m_PlaceholderDepth;
+        /// <summary>A blank object made for a game script's reference field: that script and field (see Placeholders).</summary>
+        [NonSerialized] internal Component m_PlaceholderOwner;
+        [NonSerialized] internal System.Reflection.FieldInfo m_PlaceholderField;
         /// <summary>Name of the scene the object belongs to.</summary>
         [NonSerialized] internal string m_SceneName;
 

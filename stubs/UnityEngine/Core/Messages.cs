@@ -79,6 +79,7 @@ namespace UnityEngine
             }
             catch (TargetInvocationException e)
             {
+                if (m.Name == "Awake" && Placeholders.DropUnwakeable(target)) return;
                 Debug.LogException(e.InnerException ?? e, target);
                 return;
             }

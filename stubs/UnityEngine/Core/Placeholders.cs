@@ -10,8 +10,11 @@ namespace UnityEngine
     /// types) with blank placeholders, as a loaded scene would hand them: a GameObject/Transform/component field
     /// gets a blank object hanging under the script's object (it follows that object's active state and life
     /// but is not counted among its children); a field of a game script type that already lives exactly once
-    /// in the scene (and is not the script itself) gets that one; an asset field (Sprite, AudioClip, Material...) gets a blank asset named
-    /// after the field. Unset serialized arrays and lists are empty, and serializable class fields are created, as Unity's serializer leaves them.
+    /// in the scene (and is not the script itself) gets that one; a blank script of that type whose Awake throws cannot be
+    /// what a prefab holds (it needs what the game gives such objects when it makes them itself, as a fighter's data), so its
+    /// object is dropped again and the field stays null, as a prefab leaves a link the game sets; an asset field (Sprite, AudioClip, Material...) gets a blank asset named
+    /// after the field. Unset serialized arrays and lists are empty, and serializable class fields are created, as Unity's serializer leaves them
+    /// (on placeholders made for placeholders too, where the reference fields stay null).
     /// </summary>
     internal static class Placeholders
     {
@@ -22,7 +25,7 @@ namespace UnityEngine
         internal static void Fill(Component c, int depth)
         {
             Type type = c.GetType();
-            if (type.Assembly == s_Engine || c.m_GameObject == null || depth >= MaxDepth) return;
+            if (type.Assembly == s_Engine || c.m_GameObject == null) return;
             try
             {
                 for (Type t = type; t != null && t.Assembly != s_Engine; t = t.BaseType)
@@ -44,13 +47,13 @@ namespace UnityEngine
                             if (ReferenceEquals(f.GetValue(c), null)) f.SetValue(c, Activator.CreateInstance(ft));
                             continue;
                         }
-                        if (!typeof(Object).IsAssignableFrom(ft) || ft == typeof(Object)) continue;
+                        if (depth >= MaxDepth || !typeof(Object).IsAssignableFrom(ft) || ft == typeof(Object)) continue;
                         if (!ReferenceEquals(f.GetValue(c), null)) continue;
                         if (c.m_KeepNull != null && c.m_KeepNull.Contains(f.Name)) continue;
                         // A game script's reference is left as wired (a scene or prefab leaves it null when the game sets it
                         // itself); only a blank placeholder prefab, which stands for a prefab not here, gets them filled.
                         if (typeof(Component).IsAssignableFrom(ft) && ft.Assembly != s_Engine && !c.m_GameObject.m_AutoAddComponents) continue;
-                        Object ph = Make(ft, f.Name, c, depth);
+                        Object ph = Make(ft, f, c, depth);
                         if (!ReferenceEquals(ph, null)) f.SetValue(c, ph);
                     }
                 }
@@ -67,8 +70,9 @@ namespace UnityEngine
                 && t.IsDefined(typeof(SerializableAttribute), false) && t.GetConstructor(Type.EmptyTypes) != null;
         }
 
-        static Object Make(Type ft, string fieldName, Component owner, int depth)
+        static Object Make(Type ft, FieldInfo field, Component owner, int depth)
         {
+            string fieldName = field.Name;
             if (ft.IsAbstract || ft.IsInterface || ft.ContainsGenericParameters) return null;
             if (ft == typeof(GameObject)) return NewObject(fieldName, owner);
             if (typeof(Component).IsAssignableFrom(ft))
@@ -80,7 +84,13 @@ namespace UnityEngine
                 }
                 GameObject go = NewObject(fieldName, owner);
                 go.m_PlaceholderDepth = depth + 1;
-                return Engine.AddComponent(go, ft, false, depth + 1);
+                if (ft.Assembly != s_Engine)
+                {
+                    go.m_PlaceholderOwner = owner;
+                    go.m_PlaceholderField = field;
+                }
+                Component made = Engine.AddComponent(go, ft, false, depth + 1);
+                return made == null || made.m_Destroyed ? null : made;
             }
             return Assets.CreateBlank(ft, fieldName);
         }
@@ -102,6 +112,31 @@ namespace UnityEngine
             if (ownerGo.m_Transform is RectTransform) Engine.AddComponent(go, typeof(RectTransform), false);
             Engine.Attach(ownerGo.m_Transform, go.m_Transform);
             return go;
+        }
+
+        /// <summary>
+        /// A script on a blank object made for a game script reference threw in its Awake: such a blank one cannot be, so
+        /// the object is dropped unawoken (no OnDestroy) and the field left null. True when dropped: the exception came from
+        /// the stand-in's guess, not from the game, and is not logged.
+        /// </summary>
+        internal static bool DropUnwakeable(MonoBehaviour mb)
+        {
+            GameObject go = mb.m_GameObject;
+            if (ReferenceEquals(go, null) || go.m_PlaceholderField == null) return false;
+            if (go.m_Destroyed) return true;   // dropped already, by another script's Awake on it
+            Component owner = go.m_PlaceholderOwner;
+            if (owner != null && !owner.m_Destroyed)
+            {
+                Component linked = go.m_PlaceholderField.GetValue(owner) as Component;
+                if (!ReferenceEquals(linked, null) && ReferenceEquals(linked.m_GameObject, go)) go.m_PlaceholderField.SetValue(owner, null);
+            }
+            foreach (Component c in go.m_Components)
+            {
+                MonoBehaviour other = c as MonoBehaviour;
+                if (other != null) other.m_Awoken = false;
+            }
+            Engine.DestroyNow(go);
+            return true;
         }
 
         static Object SingleLiveInstance(Type t)

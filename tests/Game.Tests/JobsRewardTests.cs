@@ -1,0 +1,68 @@
+using System.Globalization;
+using System.Linq;
+using Xunit;
+
+[CollectionDefinition(JobWorld.Collection + ".Reward")] public class RewardJobs : ICollectionFixture<JobWorld> { }
+
+/// <summary>Adventure-side popups (issue 9): the lord's level-up popup after a sweep, the golden island supporter pick.</summary>
+[Collection(JobWorld.Collection + ".Reward")]
+public class JobsRewardTests
+{
+    readonly JobWorld w;
+
+    public JobsRewardTests(JobWorld world)
+    {
+        w = world;
+        w.Home();
+    }
+
+    /// <summary>Every adventure stage up to act/stage counts as cleared (GM menu).</summary>
+    void OpenAdventure(int act, int stage)
+    {
+        w.Call("GoodsCanvas.ClickOptionPopup");
+        w.Call("OptionPopup.ShowGMMenu");
+        w.Type("GMMenu/Act", act.ToString(CultureInfo.InvariantCulture));
+        w.Type("GMMenu/Stage", stage.ToString(CultureInfo.InvariantCulture));
+        w.Call("GMMenu.GMOpenAdventureStage");
+        for (int i = 0; i < 5 && w.Active<OptionPopup>() != null; i++)
+            w.Call("OptionPopup.HidePopup");
+        w.Home();
+    }
+
+    [Fact]
+    public void SweepThatLevelsTheLordShowsTheLevelUpPopup()
+    {
+        w.Call("EpicTales.coEndTutorial 2");   // the opening tutorial's end (the relaunch skipped it); level-ups are announced after it
+        OpenAdventure(1, 12);
+        int level = w.OnServer(a => a.Lord.LordLevel);
+        w.Call("MainMenuLowBtnManager.ClickAdmissionMenu");
+        w.Call("AdmissionAdventureMenu.ClickAdventure");
+        w.Call("AdventureMenu.ClickStage 100112");
+        w.Call("NineUnitSelectPopup.ClickAutoBattleBtn");
+        w.Call("AutoBattleRewardPopup.ClickRetryTenBtn");   // one sweep of 1-12 gives 30 lord exp, level 2 takes 84
+        w.Until(() => w.Active<LordLevelUpPopup>() != null, "the level-up popup");
+
+        Assert.Equal(level + 1, w.OnServer(a => a.Lord.LordLevel));
+        Assert.Equal("Lv." + (level + 1), w.Text("LordLevelUpPopup/mt_Level"));
+        Assert.Equal(w.OnServer(a => a.Lord.MaxBlackStone).ToString(CultureInfo.InvariantCulture), w.Text("LordLevelUpPopup/mt_MaxStamina"));
+        w.Call("LordLevelUpPopup.HidePopup");
+    }
+
+    [Fact]
+    public void GoldenIslandSupporterIsPickedFromTheFreeHeroes()
+    {
+        OpenAdventure(7, 6);   // the islands open with 7-6
+        w.Call("MainMenuLowBtnManager.ClickChallengeMenu");
+        w.Call("ChallengeMenuBtnManager.ClickRedIslandBtn");
+        w.Call("GoldenIslandLeagueLayout.ReadyToBattle");
+        w.Call("NineUnitGoldIslandInfo.ClickSupporterTab 0");
+        Assert.Equal(EpicTales.s_Instance.adventureBaseObjList.Count(b => b.m_iGrade > 0 && NineUnitGoldIslandInfo.IsFree(b.m_iVnum)), w.Show().FindAll(t => t.Path.Contains("SelectSuporterPopup(Clone)/Scroller/Grid/")).Count);
+
+        w.Call("ProductionHeroCell[0].Click");
+        BaseObj hero = EpicTales.s_Instance.adventureBaseObjList[0];
+        Assert.Equal(Translation.GetStr(hero.heroElement.heroNameID), w.Text("SelectSuporterPopup(Clone)/HeroName"));
+        w.Call("NineUnitSupporterSelectPopup.ClickOk");
+        Assert.Null(w.Active<NineUnitSupporterSelectPopup>());
+        Assert.Equal(hero.m_iVnum, EpicTales.s_Instance.m_mercernaryHeroVnum[0]);
+    }
+}
