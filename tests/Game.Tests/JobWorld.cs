@@ -343,6 +343,19 @@ public sealed class JobWorld : IDisposable
         return Scene() == "MainScene" && !SceneLoading && Active<UIManager>() != null && !Spinning();
     }
 
+    /// <summary>
+    /// The tester's GM menu (options → GM): the adventure up to act-stage counts as cleared. The option popup stays
+    /// open for more GM taps.
+    /// </summary>
+    public void GmOpenStage(int act, int stage)
+    {
+        Call("GoodsCanvas.ClickOptionPopup");
+        Call("OptionPopup.ShowGMMenu");
+        Type("GMMenu/Act", act.ToString(System.Globalization.CultureInfo.InvariantCulture));
+        Type("GMMenu/Stage", stage.ToString(System.Globalization.CultureInfo.InvariantCulture));
+        Call("GMMenu.GMOpenAdventureStage");
+    }
+
     /// <summary>Back to the main screen: menus and popups hidden (UIManager's own calls), or a relaunch outside MainScene.</summary>
     public void Home()
     {

@@ -59,11 +59,7 @@ public class JobsBossTests
     void OpenIslands()
     {
         w.Call("EpicTales.coEndTutorial 0");   // past the first tutorial (the lobby no longer waits for its dialogue)
-        w.Call("GoodsCanvas.ClickOptionPopup");
-        w.Call("OptionPopup.ShowGMMenu");
-        w.Type("GMMenu/Act", "7");
-        w.Type("GMMenu/Stage", "6");
-        w.Call("GMMenu.GMOpenAdventureStage");
+        w.GmOpenStage(7, 6);
         w.Home();
         if (w.OnServer(a => a.GuildId) == 0)
         {

@@ -31,11 +31,7 @@ public class JobsHeroPopupTests
     {
         if (!EpicTales.s_Instance.GetNormalAdventureClear(1001, 100111))
         {
-            w.Call("GoodsCanvas.ClickOptionPopup");
-            w.Call("OptionPopup.ShowGMMenu");
-            w.Type("GMMenu", "1");
-            w.Type("GMMenu/Stage", "11");
-            w.Call("GMMenu.GMOpenAdventureStage");
+            w.GmOpenStage(1, 11);
             w.Home();
         }
         w.Call("GoodsCanvas.ClickHeroHolyPlace");

@@ -24,11 +24,7 @@ public class JobsHeroTests
     {
         if (EpicTales.s_Instance.GetNormalAdventureClear(1001, 100111))
             return;
-        w.Call("GoodsCanvas.ClickOptionPopup");
-        w.Call("OptionPopup.ShowGMMenu");
-        w.Type("GMMenu", "1");
-        w.Type("GMMenu/Stage", "11");
-        w.Call("GMMenu.GMOpenAdventureStage");
+        w.GmOpenStage(1, 11);
         w.Home();
     }
 

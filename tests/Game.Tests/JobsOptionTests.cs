@@ -41,11 +41,7 @@ public class JobsOptionTests
     public void GuildMasterHandsTheGuildToAMember()
     {
         // Joins the first recommended guild (stages 1-11 open the guild button), and is made its master on the server.
-        w.Call("GoodsCanvas.ClickOptionPopup");
-        w.Call("OptionPopup.ShowGMMenu");
-        w.Type("GMMenu", "1");
-        w.Type("GMMenu/Stage", "11");
-        w.Call("GMMenu.GMOpenAdventureStage");
+        w.GmOpenStage(1, 11);
         w.Home();
         if (w.OnServer(a => a.GuildId) == 0)
         {

@@ -19,11 +19,7 @@ public class JobsRewardTests
     /// <summary>Every adventure stage up to act/stage counts as cleared (GM menu).</summary>
     void OpenAdventure(int act, int stage)
     {
-        w.Call("GoodsCanvas.ClickOptionPopup");
-        w.Call("OptionPopup.ShowGMMenu");
-        w.Type("GMMenu/Act", act.ToString(CultureInfo.InvariantCulture));
-        w.Type("GMMenu/Stage", stage.ToString(CultureInfo.InvariantCulture));
-        w.Call("GMMenu.GMOpenAdventureStage");
+        w.GmOpenStage(act, stage);
         for (int i = 0; i < 5 && w.Active<OptionPopup>() != null; i++)
             w.Call("OptionPopup.HidePopup");
         w.Home();

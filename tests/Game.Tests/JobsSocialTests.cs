@@ -65,11 +65,7 @@ public class JobsSocialTests
     {
         if (!EpicTales.s_Instance.GetNormalAdventureClear(1001, 100111))
         {
-            w.Call("GoodsCanvas.ClickOptionPopup");
-            w.Call("OptionPopup.ShowGMMenu");
-            w.Type("GMMenu", "1");
-            w.Type("GMMenu/Stage", "11");
-            w.Call("GMMenu.GMOpenAdventureStage");
+            w.GmOpenStage(1, 11);
             w.Home();
         }
         w.Call("MainMenuLowBtnManager.ClickAllianceMenu");
@@ -498,11 +494,7 @@ public class JobsSocialTests
         if (!EpicTales.s_Instance.GetNormalAdventureClear(1007, 100706))
         {
             // The blue island needs stage 7-6: the GM panel opens it.
-            w.Call("GoodsCanvas.ClickOptionPopup");
-            w.Call("OptionPopup.ShowGMMenu");
-            w.Type("GMMenu", "7");
-            w.Type("GMMenu/Stage", "6");
-            w.Call("GMMenu.GMOpenAdventureStage");
+            w.GmOpenStage(7, 6);
             w.Home();
         }
         w.Call("MainMenuLowBtnManager.ClickChallengeMenu");

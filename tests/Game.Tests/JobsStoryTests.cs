@@ -23,11 +23,7 @@ public class JobsStoryTests
     /// <summary>The tester's GM panel (option popup): adventure cleared up to act-stage, and, when asked, one hero story ticket.</summary>
     void Gm(int act, int stage, bool storyTicket = false)
     {
-        w.Call("GoodsCanvas.ClickOptionPopup");
-        w.Call("OptionPopup.ShowGMMenu");
-        w.Type("GMMenu/Act", act.ToString(CultureInfo.InvariantCulture));
-        w.Type("GMMenu/Stage", stage.ToString(CultureInfo.InvariantCulture));
-        w.Call("GMMenu.GMOpenAdventureStage");
+        w.GmOpenStage(act, stage);
         if (storyTicket)
             w.Call("GMMenu.GMHSTicketAsOne");
         w.Home();

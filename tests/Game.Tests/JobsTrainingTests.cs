@@ -19,11 +19,7 @@ public class JobsTrainingTests
         if (EpicTales.s_Instance.GetNormalAdventureClear(1003, 100306))
             return;
         // Both open after adventure stages (training 1-3, compose 3-6): the tester's GM menu clears them.
-        w.Call("GoodsCanvas.ClickOptionPopup");
-        w.Call("OptionPopup.ShowGMMenu");
-        w.Type("GMMenu", "3");
-        w.Type("GMMenu/Stage", "6");
-        w.Call("GMMenu.GMOpenAdventureStage");
+        w.GmOpenStage(3, 6);
         w.Home();
     }
 
