@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Text;
 using System.Threading;
 using UnityEngine;
@@ -354,6 +355,52 @@ public sealed class JobWorld : IDisposable
         Type("GMMenu/Act", act.ToString(System.Globalization.CultureInfo.InvariantCulture));
         Type("GMMenu/Stage", stage.ToString(System.Globalization.CultureInfo.InvariantCulture));
         Call("GMMenu.GMOpenAdventureStage");
+    }
+
+    /// <summary>The furthest cleared adventure stage as the GM panel numbers it (act, stage; 1-based), or (0, 0).</summary>
+    public static (int Act, int Stage) FurthestClear()
+    {
+        (int, int) last = (0, 0);
+        List<int> acts = EpicTales.s_Instance.m_protoDataMgr.adventureElementDic.Keys.OrderBy(k => k).ToList();
+        for (int i = 0; i < acts.Count; i++)
+        {
+            List<StageElement> stages = EpicTales.s_Instance.m_protoDataMgr.adventureElementDic[acts[i]].stageElement;
+            for (int j = 0; j < stages.Count; j++)
+            {
+                if (stages[j].ClearCount > 0)
+                    last = (i + 1, j + 1);
+            }
+        }
+        return last;
+    }
+
+    /// <summary>Sets the adventure progress through the GM panel: cleared up to act/stage, none for (0, 0); then home.</summary>
+    public void SetAdventure((int Act, int Stage) clear)
+    {
+        if (clear.Act == 0)
+        {
+            Call("GoodsCanvas.ClickOptionPopup");
+            Call("OptionPopup.ShowGMMenu");
+            Call("GMMenu.GMResetAdventure");
+        }
+        else
+        {
+            GmOpenStage(clear.Act, clear.Stage);
+        }
+        for (int i = 0; i < 5 && Active<OptionPopup>() != null; i++)
+            Call("OptionPopup.HidePopup");
+        Home();
+    }
+
+    /// <summary>Joins the first recommended guild (guild menu, its info popup, Join) when the lord has none; then home.</summary>
+    public void JoinGuild()
+    {
+        if (OnServer(a => a.GuildId) != 0)
+            return;
+        Call("MainMenuLowBtnManager.ClickAllianceMenu");
+        Call("AllianceMenu.ClickMarkShowAllianceInfoPopup 0");
+        Call("AllianceInfoPopup.ClickJoin");
+        Home();
     }
 
     /// <summary>Back to the main screen: menus and popups hidden (UIManager's own calls), or a relaunch outside MainScene.</summary>

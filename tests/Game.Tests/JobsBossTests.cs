@@ -61,13 +61,7 @@ public class JobsBossTests
         w.Call("EpicTales.coEndTutorial 0");   // past the first tutorial (the lobby no longer waits for its dialogue)
         w.GmOpenStage(7, 6);
         w.Home();
-        if (w.OnServer(a => a.GuildId) == 0)
-        {
-            w.Call("MainMenuLowBtnManager.ClickAllianceMenu");
-            w.Call("AllianceMenu.ClickMarkShowAllianceInfoPopup 0");
-            w.Call("AllianceInfoPopup.ClickJoin");
-            w.Home();
-        }
+        w.JoinGuild();
         w.Call("MainMenuLowBtnManager.ClickChallengeMenu");
         w.Call("ChallengeMenuBtnManager.ClickBlueIslandBtn");
     }

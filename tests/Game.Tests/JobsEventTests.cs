@@ -120,48 +120,11 @@ public class JobsEventTests
         Assert.Contains(w.Show(), t => t.Path.Contains("Scroller/Grid/") && t.Path.EndsWith("/Name") && t.Text == JobWorld.LordName);
     }
 
-    /// <summary>The furthest cleared adventure stage as (act, stage) positions, (0, 0) for none.</summary>
-    static (int Act, int Stage) FurthestClear()
-    {
-        (int, int) last = (0, 0);
-        List<int> acts = EpicTales.s_Instance.m_protoDataMgr.adventureElementDic.Keys.OrderBy(k => k).ToList();
-        for (int i = 0; i < acts.Count; i++)
-        {
-            List<StageElement> stages = EpicTales.s_Instance.m_protoDataMgr.adventureElementDic[acts[i]].stageElement;
-            for (int j = 0; j < stages.Count; j++)
-            {
-                if (stages[j].ClearCount > 0)
-                    last = (i + 1, j + 1);
-            }
-        }
-        return last;
-    }
-
-    /// <summary>Sets the adventure progress through the GM panel (option popup): cleared up to act/stage, none for (0, 0).</summary>
-    void SetAdventure((int Act, int Stage) clear)
-    {
-        w.Call("GoodsCanvas.ClickOptionPopup");
-        w.Call("OptionPopup.ShowGMMenu");
-        if (clear.Act == 0)
-        {
-            w.Call("GMMenu.GMResetAdventure");
-        }
-        else
-        {
-            w.Type("GMMenu", clear.Act.ToString(CultureInfo.InvariantCulture));
-            w.Type("GMMenu/Stage", clear.Stage.ToString(CultureInfo.InvariantCulture));
-            w.Call("GMMenu.GMOpenAdventureStage");
-        }
-        for (int i = 0; i < 5 && w.Active<OptionPopup>() != null; i++)
-            w.Call("OptionPopup.HidePopup");
-        w.Home();
-    }
-
     /// <summary>Runs an island job with the adventure cleared up to act/stage 6 (the islands need it), then sets the progress back (other jobs share the lord).</summary>
     void OnIslands(Action job)
     {
-        (int Act, int Stage) before = FurthestClear();
-        SetAdventure((7, 6));
+        (int Act, int Stage) before = JobWorld.FurthestClear();
+        w.SetAdventure((7, 6));
         try
         {
             job();
@@ -169,7 +132,7 @@ public class JobsEventTests
         finally
         {
             w.Home();
-            SetAdventure(before);
+            w.SetAdventure(before);
         }
     }
 
@@ -201,13 +164,7 @@ public class JobsEventTests
     {
         OnIslands(() =>
         {
-            if (w.OnServer(a => a.GuildId) == 0)
-            {
-                w.Call("MainMenuLowBtnManager.ClickAllianceMenu");
-                w.Call("AllianceMenu.ClickMarkShowAllianceInfoPopup 0");
-                w.Call("AllianceInfoPopup.ClickJoin");
-                w.Home();
-            }
+            w.JoinGuild();
             w.Call("MainMenuLowBtnManager.ClickChallengeMenu");
             w.Call("ChallengeMenuBtnManager.ClickBlueIslandBtn");
             Assert.Equal("Blue Isle", w.Text("BlueIslandMenu(Clone)/Titles/Title0"));

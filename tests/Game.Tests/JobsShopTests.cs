@@ -140,44 +140,6 @@ public class JobsShopTests
         Assert.True(w.OnServer(a => a.Lord.AttendReward));
     }
 
-    /// <summary>The furthest cleared adventure stage as the GM panel numbers it (act, stage; 1-based), or (0, 0).</summary>
-    static (int Act, int Stage) FurthestClear()
-    {
-        (int, int) last = (0, 0);
-        List<int> acts = EpicTales.s_Instance.m_protoDataMgr.adventureElementDic.Keys.OrderBy(k => k).ToList();
-        for (int i = 0; i < acts.Count; i++)
-        {
-            List<StageElement> stages = EpicTales.s_Instance.m_protoDataMgr.adventureElementDic[acts[i]].stageElement;
-            for (int j = 0; j < stages.Count; j++)
-            {
-                if (stages[j].ClearCount > 0)
-                    last = (i + 1, j + 1);
-            }
-        }
-        return last;
-    }
-
-    /// <summary>Sets the adventure progress through the GM panel (option popup): cleared up to act/stage, none for (0, 0).</summary>
-    void SetAdventure((int Act, int Stage) clear)
-    {
-        // The stage number goes into the last input field on screen: no other popup with one may be open.
-        Close<UserInfoPopup>();
-        w.Call("GoodsCanvas.ClickOptionPopup");
-        w.Call("OptionPopup.ShowGMMenu");
-        if (clear.Act == 0)
-        {
-            w.Call("GMMenu.GMResetAdventure");
-        }
-        else
-        {
-            w.Type("GMMenu", clear.Act.ToString(CultureInfo.InvariantCulture));
-            w.Type("GMMenu/Stage", clear.Stage.ToString(CultureInfo.InvariantCulture));
-            w.Call("GMMenu.GMOpenAdventureStage");
-        }
-        Close<OptionPopup>();
-        w.Home();
-    }
-
     /// <summary>Closes a popup with its own close button (HidePopup), layer by layer.</summary>
     void Close<T>() where T : UnityEngine.MonoBehaviour
     {
@@ -192,8 +154,9 @@ public class JobsShopTests
     /// </summary>
     void InProduction(Action job)
     {
-        (int Act, int Stage) before = FurthestClear();
-        SetAdventure((5, 1));   // act 4 cleared whole, whatever stage number the field holds
+        (int Act, int Stage) before = JobWorld.FurthestClear();
+        Close<UserInfoPopup>();
+        w.SetAdventure((5, 1));   // act 4 cleared whole, whatever stage number the field holds
         try
         {
             w.Call("MainMenuLowBtnManager.ClickProduction");
@@ -206,7 +169,8 @@ public class JobsShopTests
             Close<TownPopup>();
             Close<MagicsocietyPopup>();
             w.Home();
-            SetAdventure(before);
+            Close<UserInfoPopup>();
+            w.SetAdventure(before);
         }
     }
 
