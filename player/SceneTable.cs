@@ -100,11 +100,17 @@ public static class SceneTable
                                     O("InputField", "InputField").Set("textComponent", R("./Text")).With(O("Text", "Text")),
                                     O("ErrorMsg", "Text")),
                             O("ChangeModelPopup", "ChangeModelPopup").Off()
-                                .Set("inputHandOverCode", R("./HandOverCode"))
-                                .Set("inputPW", R("./Password"))
+                                .Set("setupObj", R("./Setup"))
+                                .Set("confilrmObj", R("./Confirm"))
+                                .Set("inputHandOverCode", R("./Setup/HandOverCode"))
+                                .Set("inputPW", R("./Setup/Password"))
+                                .Set("errorCode", R("./ErrorCode"))
                                 .With(
-                                    O("HandOverCode", "InputField").Set("textComponent", R("./Text")).With(O("Text", "Text")),
-                                    O("Password", "InputField").Set("textComponent", R("./Text")).With(O("Text", "Text")))),
+                                    O("Setup").With(
+                                        O("HandOverCode", "InputField").Set("textComponent", R("./Text")).With(O("Text", "Text")),
+                                        O("Password", "InputField").Set("textComponent", R("./Text")).With(O("Text", "Text"))),
+                                    O("Confirm").Off(),
+                                    O("ErrorCode", "Text").Off())),
                     O("ServerData").Off()),
         };
     }

@@ -66,6 +66,8 @@ namespace GameServer
         public List<Post> Posts = new List<Post>();
         public List<long> DeletedPosts = new List<long>();
         public bool PostsChanged = true;
+        /// <summary>Coupon codes this lord has used.</summary>
+        public HashSet<string> UsedCoupons = new HashSet<string>();
 
         /// <summary>The battle started last (stage type, map, stage, party), checked by its end.</summary>
         public BattleState Battle;

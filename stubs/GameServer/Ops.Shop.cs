@@ -287,11 +287,21 @@ namespace GameServer
             c.Fail(ErrorCode.PurchaseValidationFail);
         }
 
-        /// <summary>sendCouponOPR(code) → PostErrorCode.NotExist: the stand-in has no coupons.</summary>
+        /// <summary>
+        /// sendCouponOPR(code) → the mail of a listed coupon (NewLord.json "coupons", codes in upper case as the popup
+        /// types them), once per lord; an unknown code → PostErrorCode.NotExist, a used one → AlreadyTaken.
+        /// </summary>
         [Op("sendCouponOPR")]
         static void Coupon(Call c)
         {
-            c.Fail((sbyte)PostSystem.PostErrorCode.NotExist);
+            string code = c.Arg<string>(0) ?? string.Empty;
+            StartCoupon coupon = c.World.Start.coupons.FirstOrDefault(k => k.code == code);
+            if (coupon == null)
+                c.Fail((sbyte)PostSystem.PostErrorCode.NotExist);
+            else if (!c.Account.UsedCoupons.Add(code))
+                c.Fail((sbyte)PostSystem.PostErrorCode.AlreadyTaken);
+            else
+                c.Ok(c.World.SendPost(c.Account, coupon.title, coupon.body, coupon.sender, coupon.attach));
         }
 
         // ---- Coin exchange ----

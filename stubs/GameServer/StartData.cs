@@ -25,6 +25,8 @@ namespace GameServer
         /// </summary>
         public List<int> eventBits = new List<int>();
         public List<StartPost> posts = new List<StartPost>();
+        /// <summary>Coupon codes (sendCouponOPR): each gives its mail once per lord.</summary>
+        public List<StartCoupon> coupons = new List<StartCoupon>();
         /// <summary>Rolling banners of the main screen (sendCommonDataInfoOPR), shown from yesterday for a month.</summary>
         public List<StartBanner> banners = new List<StartBanner>();
         public List<StartPlayer> others = new List<StartPlayer>();
@@ -107,6 +109,11 @@ namespace GameServer
         public string body = string.Empty;
         /// <summary>Attachments as [vnum, count] pairs.</summary>
         public List<List<int>> attach = new List<List<int>>();
+    }
+
+    public class StartCoupon : StartPost
+    {
+        public string code = string.Empty;
     }
 
     public class StartBanner

@@ -63,4 +63,25 @@ public class JobsOptionTests
         Assert.Equal(memberId, w.OnServer(a => w.World.Guilds[a.GuildId].MasterId));
         Assert.Null(w.Active<GiveGuildReaderPopup>());
     }
+    [Fact]
+    public void GmCheatsTakeTheirTypedValues()
+    {
+        int friendship = w.OnServer(a => a.Lord.FriendShip), tickets = w.OnServer(a => a.Lord.AutoBattleTicket);
+        w.Call("GoodsCanvas.ClickOptionPopup");
+        w.Call("OptionPopup.ShowGMMenu");
+        w.Type("GMMenu/FriendShip", "7");
+        w.Call("GMMenu.GMAddFriendShip");
+        w.Type("GMMenu/AutoTicket", "3");
+        w.Call("GMMenu.GMAddAutoBattleTicket");
+        w.Type("GMMenu/AbyssStep", "1");
+        w.Call("GMMenu.GMChangeAbyssClearStep");
+        w.Type("GMMenu/QuestStep", "0");
+        w.Call("GMMenu.GMChangeQuestStep");   // read; a new lord's step 0 has none lower, so the client refuses it
+
+        Assert.Equal(friendship + 7, w.OnServer(a => a.Lord.FriendShip));
+        Assert.Equal(friendship + 7, EpicTales.s_Instance.m_iFriendShip);
+        Assert.Equal(tickets + 3, w.OnServer(a => a.Lord.AutoBattleTicket));
+        Assert.Equal(1, w.OnServer(a => a.Abyss.Values.First().ClearStep));
+        Assert.Equal(0, EpicTales.s_Instance.m_iQuestStep);
+    }
 }

@@ -248,8 +248,12 @@ public class JobsSocialTests
             w.Until(() => w.Active<ServerSelectManager>() != null && w.Active<ServerSelectManager>().mt_ServerName.text.Length > 0, "the server list");
             w.Call("ServerSelectManager.ClickChangeModel");
             w.Type("ChangeModelPopup", code);
-            w.Active<ChangeModelPopup>().inputPW.text = "take7";   // the second field of the popup
+            w.Active<ChangeModelPopup>().inputPW.text = "wrong7";   // the second field of the popup
             w.Call("ChangeModelPopup.ClickHandOverBtn");
+            Assert.Equal(Translation.GetStr(4369), w.Text("ChangeModelPopup/ErrorCode"));
+            w.Active<ChangeModelPopup>().inputPW.text = "take7";
+            w.Call("ChangeModelPopup.ClickHandOverBtn");
+            Assert.True(w.Active<ChangeModelPopup>().confilrmObj.activeSelf);
             Assert.Equal(key, LanberexService.CurrentPlayerUniqueId);
             w.Call("ChangeModelPopup.ClickHandOverBtn");
 

@@ -106,20 +106,34 @@ public class JobsStoreTests
         Assert.Equal(points + 10 * gifts, EpicTales.s_Instance.m_iFriendShip);
     }
 
-    [Fact]
-    public void UnknownCouponIsRefusedWithTheGamesMessage()
+    /// <summary>Options → coupon: the code typed and sent; the notice it gets is watched for frame by frame (it fades at once).</summary>
+    void SendCoupon(string code, int text)
     {
-        int gem = Gem;
         w.Call("GoodsCanvas.ClickOptionPopup");
         w.Call("OptionPopup.ClickCouponPopup");   // its button is hidden in a live build; this is its tap
-        w.Type("CouponPopup", "NOSUCHCODE");
+        w.Type("CouponPopup", code);
         w.Execute("call CouponPopup.ClickOkBtn");
+        w.Until(() => w.Shows(Translation.GetStr(text)), "the coupon notice " + text);
+        w.Settle();
+    }
 
-        // The notice fades at once (no animation length in the stand-in): watch for it frame by frame.
-        w.Until(() => w.Shows(Translation.GetStr(299)), "the coupon refusal notice");
+    [Fact]
+    public void ListedCouponGivesItsMailOnceAndUnknownCodesAreRefused()
+    {
+        int mails = w.OnServer(a => a.Posts.Count), gem = w.OnServer(a => a.Lord.Gem);
+        SendCoupon("HEROGIFT", 4230);
+        Assert.Null(w.Active<CouponPopup>());
+        Assert.Equal(mails + 1, w.OnServer(a => a.Posts.Count));
+        Assert.Equal(9998, w.OnServer(a => a.Posts.Last().postAttachList[0].vnum));
+
+        SendCoupon("HEROGIFT", 302);   // used: the game's "already received"
         Assert.NotNull(w.Active<CouponPopup>());   // left open for another try
-        Assert.Equal(gem, w.OnServer(a => a.Lord.Gem));
         w.Call("CouponPopup.HidePopup");
+        w.Home();
+        SendCoupon("NOSUCHCODE", 299);
+        w.Call("CouponPopup.HidePopup");
+        Assert.Equal(mails + 1, w.OnServer(a => a.Posts.Count));
+        Assert.Equal(gem, w.OnServer(a => a.Lord.Gem));
     }
 
     [Fact]
