@@ -202,9 +202,14 @@ public static class SceneTable
                 O("AbyssEnemy").With(Numbered("Point", slots)),
                 O("AbyssHero").With(Numbered("Point", slots))),
             // A skill button, the HUD, the buff icons and the abyss gauge are bound to a hero in battle.
+            // The skill bar: Btn0 the active skill (BattleMgr hides it), Btn1 the final skill (mana gauge, ready effect).
             O("SkillUI").With(Numbered("Skill", slots, i => O("Skill" + i, "SkillUIMgr")
-                .Set("skillBtn", Refs("./Btn0", "./Btn1", "./Btn2"))
-                .With(Numbered("Btn", 3, j => O("Btn" + j, "SkillBtn").Empty("charObj"))))),
+                .Set("skillBtn", Refs("./Btn0", "./Btn1"))
+                .With(Numbered("Btn", 2, j => O("Btn" + j, "SkillBtn").Set("skillType", j == 1 ? "FINAL" : "ACTIVE").Empty("charObj"))))),
+            // The simulation's auto-skill bar: attack and the three auto skills (BattleMgr shows it only in simulation).
+            O("AutoSkillUI").With(Numbered("Skill", slots, i => O("Skill" + i, "SkillUIMgr")
+                .Set("skillBtn", NumberedRefs("./Btn", 4))
+                .With(Numbered("Btn", 4, j => O("Btn" + j, "SkillBtn").Set("skillType", new[] { "ATTACK", "AUTO1", "AUTO2", "AUTO3" }[j]).Empty("charObj"))))),
             O("BattleUI").With(
                 O("Hud", "HudMgr").Empty("charObj"),
                 O("Buff", "BuffMgr").Empty("charObj"),
@@ -312,7 +317,7 @@ public static class SceneTable
                 .Set("abyssEnemyPoints", NumberedRefs("Points/AbyssEnemy/Point", slots))
                 .Set("abyssHeroPoints", NumberedRefs("Points/AbyssHero/Point", slots))
                 .Set("skillUIMgrList", NumberedRefs("SkillUI/Skill", slots))
-                .Set("autoSkillUIMgrList", NumberedRefs("SkillUI/Skill", slots))
+                .Set("autoSkillUIMgrList", NumberedRefs("AutoSkillUI/Skill", slots))
                 .Set("hudText", R("BattleUI/Hud"))
                 .Set("buffMgr", R("BattleUI/Buff"))
                 .Set("abyssGage", R("BattleUI/AbyssGage"))
