@@ -74,8 +74,8 @@ public class TrainingSchoolPopup : UIPopup
     }
 
     /// <summary>
-    /// Locked slots cost gems to open. The client has no operation that opens a slot, so a
-    /// player who can pay is told it is not available.
+    /// Locked slots cost gems to open (needSlotOpenGemFee); the answer is the opened slot and the
+    /// gems left.
     /// </summary>
     public void ShowUnlockQuestion(int slot)
     {
@@ -91,8 +91,47 @@ public class TrainingSchoolPopup : UIPopup
             UIManager.s_Instance.m_TermsNotSatisfyPopup.SettingPopup(TermsNotSatisfyKind_E.Gem);
             return;
         }
-        UIManager.s_Instance.ShowPopup(POPUPNAME_E.NoticePopup, false);
-        UIManager.s_Instance.m_NoticePopup.Setting(Translation.GetStr(20004));
+        SendSlotOperation("SendHeroTrainingSlotBuy", slot, true);
+    }
+
+    /// <summary>
+    /// A gem-paid change of one slot (open it, or finish its run at once): the server answers the
+    /// slot and the gems left. An opened slot rebuilds the list (and its count); a finished run
+    /// refreshes the cells in place, so the cell sees its run turn done.
+    /// </summary>
+    void SendSlotOperation(string operation, int slot, bool rebuild)
+    {
+        if (mb_Send)
+            return;
+        if (!NetworkMgr.IsConnected())
+        {
+            UIManager.s_Instance.ShowPopup(POPUPNAME_E.NoticePopup, false);
+            UIManager.s_Instance.m_NoticePopup.Setting(Translation.GetStr(99));
+            return;
+        }
+        mb_Send = true;
+        StartCoroutine(CoSlotOperation(operation, slot, rebuild));
+    }
+
+    IEnumerator CoSlotOperation(string operation, int slot, bool rebuild)
+    {
+        var request = NetworkMgr.GameServer.SendOPREncrypted<SvrProductionTraining, int>(operation, slot);
+        yield return request.WaitUntilDoneWithLoadingBar();
+
+        if (request.IsSucceeded)
+        {
+            EpicTales.s_Instance.SetProductionTrainingInfo(request.Result1);
+            EpicTales.s_Instance.m_iGem = request.Result2;
+            if (rebuild)
+                SettingPopup();
+            else
+                m_ReuseableScroller.RefreshAll();
+        }
+        else
+        {
+            EpicTales.s_Instance.ProductionTrainingErrorCheck((sbyte)request.ReturnCode);
+        }
+        mb_Send = false;
     }
 
     /// <summary>
@@ -139,8 +178,8 @@ public class TrainingSchoolPopup : UIPopup
     }
 
     /// <summary>
-    /// Finishing at once costs the gems of the steps still left. The client has no operation for
-    /// it, so a player who can pay is told it is not available.
+    /// Finishing at once costs the gems of the steps still left (NowCompleteFee); the run's time
+    /// is then over and the slot shows its done steps.
     /// </summary>
     public void DoCompleteNow(int slot)
     {
@@ -152,8 +191,7 @@ public class TrainingSchoolPopup : UIPopup
             UIManager.s_Instance.m_TermsNotSatisfyPopup.SettingPopup(TermsNotSatisfyKind_E.Gem);
             return;
         }
-        UIManager.s_Instance.ShowPopup(POPUPNAME_E.NoticePopup, false);
-        UIManager.s_Instance.m_NoticePopup.Setting(Translation.GetStr(20004));
+        SendSlotOperation("SendHeroTrainingNow", slot, false);
     }
 
     /// <summary>

@@ -1,6 +1,7 @@
-// Game-server stand-in (stubs/GameServer): the training school. SendHeroTraining(hero, count, slot) is the one
+// Game-server stand-in (stubs/GameServer): the training school. SendHeroTraining(hero, count, slot) is the
 // operation of the school and of the hero's training button: on a free slot it starts a run of count steps, on the
 // hero's own run or with no slot (-1) it applies count training points, and with count 0 it collects a finished run.
+// For gems, SendHeroTrainingSlotBuy opens a locked slot and SendHeroTrainingNow ends a run at once.
 // Step n of a hero takes trainingList[(n - 1) / 5].Time seconds, as the client counts it.
 using System;
 using System.Collections.Generic;
@@ -102,6 +103,72 @@ namespace GameServer
             if (slot != null)
                 slot.RemainTime = c.Account.Remain(timer);
             c.Ok(hero.HeroTraining, hero.TrainingPt, slot ?? new SvrProductionTraining { Slot = slotNo });
+        }
+
+        /// <summary>
+        /// SendHeroTrainingSlotBuy(slot) → the slot, opened, and the gems left; opening costs what the school shows
+        /// (TrainingSlotInfo: SlotOpenGemPerSlot gems per slot number).
+        /// </summary>
+        [Op("SendHeroTrainingSlotBuy")]
+        static void TrainingSlotBuy(Call c)
+        {
+            int slotNo = c.Arg<int>(0);
+            SvrProductionTraining slot = c.Account.Training.FirstOrDefault(t => t.Slot == slotNo);
+            if (slot == null || slot.LockOpen)
+            {
+                c.Fail(ErrorCode.LockOpenFail);
+                return;
+            }
+            if (!c.Account.PayGem(TrainingSlotInfo.SlotOpenGemPerSlot * (slotNo + 1)))
+            {
+                c.Fail((sbyte)Tables.ZX.ePacketRetCode.PRC_NOT_ENOUGH_GEM);
+                return;
+            }
+            slot.LockOpen = true;
+            c.Ok(slot, c.Lord.Gem);
+        }
+
+        /// <summary>
+        /// SendHeroTrainingNow(slot) → the slot with its run's time over, and the gems left; the steps the elapsed
+        /// time does not cover cost their trainingList Gem each (the school's finish-now price).
+        /// </summary>
+        [Op("SendHeroTrainingNow")]
+        static void TrainingNow(Call c)
+        {
+            int slotNo = c.Arg<int>(0);
+            string timer = "training" + slotNo;
+            SvrProductionTraining slot = c.Account.Training.FirstOrDefault(t => t.Slot == slotNo);
+            Hero hero = slot == null || slot.HeroId == 0 || slot.Status == 2 ? null : c.Account.FindHero(slot.HeroId);
+            if (hero == null)
+            {
+                c.Fail((sbyte)Tables.ZX.ePacketRetCode.PRC_DOJO_NOT_TRAINNING);
+                return;
+            }
+            if (c.Account.Remain(timer) <= 0f)
+            {
+                c.Fail((sbyte)Tables.ZX.ePacketRetCode.PRC_DOJO_TRAINNING_TIMEOUT);
+                return;
+            }
+            List<JsonElement> rows = c.Tables.Rows("trainingList");
+            float elapsed = slot.ProductionTime - c.Account.Remain(timer);
+            int from = hero.HeroTraining - slot.UsePoint + hero.TrainingPt;
+            float sum = 0f;
+            int fee = 0;
+            for (int step = from + 1; step <= from + slot.Point && rows.Count > 0; step++)
+            {
+                JsonElement row = rows[Math.Min(rows.Count - 1, (step - 1) / 5)];
+                sum += PlanTables.Int(row, "Time", 600);
+                if (sum > elapsed)
+                    fee += PlanTables.Int(row, "Gem", 0);
+            }
+            if (!c.Account.PayGem(fee))
+            {
+                c.Fail((sbyte)Tables.ZX.ePacketRetCode.PRC_NOT_ENOUGH_GEM);
+                return;
+            }
+            c.Account.SetTimer(timer, 0f);
+            slot.RemainTime = 0f;
+            c.Ok(slot, c.Lord.Gem);
         }
 
         /// <summary>Seconds of the count training steps after the first from ones.</summary>
