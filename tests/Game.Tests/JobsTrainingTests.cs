@@ -6,7 +6,7 @@ using Xunit;
 
 [CollectionDefinition(JobWorld.Collection + ".Training")] public class TrainingJobs : ICollectionFixture<JobWorld> { }
 
-/// <summary>Hero training (training school) and hero compose (soul tower) jobs (issues 9, 13).</summary>
+/// <summary>Hero training (training school) and hero compose (soul tower) jobs (issues 9, 13, 25).</summary>
 [Collection(JobWorld.Collection + ".Training")]
 public class JobsTrainingTests
 {
@@ -66,6 +66,39 @@ public class JobsTrainingTests
         Assert.Equal("0/0", w.Text("CellTemplate_0/Activate/Trained"));
         Assert.Equal(0, w.OnServer(a => a.Training.Find(t => t.Slot == 0).HeroId));
         Assert.Equal(0, w.OnServer(a => a.FindHero(hero).TrainingPt));
+    }
+
+    [Fact]
+    public void LockedSlotOpensForGemsAndARunFinishesAtOnceForGems()
+    {
+        w.Call("MainMenuLowBtnManager.ClickProduction");
+        w.Call("ProductionMenuManager.CllickTrainingSchool");
+        int gem = w.OnServer(a => a.Lord.Gem);
+        Assert.Equal("200", w.Text("CellTemplate_1/NotBuy/OpenBtn/Gem"));
+        w.Call("TrainingSlotCell[1].SlotOpen");
+        w.Call("NowTrainingComletePopup.ClickOk");
+        Assert.True(w.OnServer(a => a.Training.Find(t => t.Slot == 1).LockOpen));
+        Assert.Equal(gem - 200, w.OnServer(a => a.Lord.Gem));
+        Assert.Equal(gem - 200, Number("Goods/Gem"));
+        Assert.Equal("2/3", w.Text("TrainingSchoolPopup(Clone)/SlotCount"));
+
+        w.Call("TrainingSlotCell[1].SelectHero");           // the last hero listed (the other test takes the first)
+        int last = w.Text("Detail/SelectPage/HeroList").Split('\n').Length - 1;
+        w.Call("TrainingDetailPopup.OnSelectTrainingHero " + last);
+        w.Call("TrainingDetailPopup.CompleteSelect");
+        w.Call("TrainingDetailPopup.DoTraining");
+        int hero = w.OnServer(a => a.Training.Find(t => t.Slot == 1).HeroId);
+        int fee = Number("CellTemplate_1/Activate/NowBtn/Gem");   // the step's trainingList gems
+        Assert.Equal(5, fee);
+        w.Call("TrainingSlotCell[1].DoCompleteNow");
+        Assert.Equal("1/1", w.Text("CellTemplate_1/Activate/Trained"));
+        Assert.Equal(0f, w.OnServer(a => a.Remain("training1")));
+        Assert.Equal(gem - 200 - fee, w.OnServer(a => a.Lord.Gem));
+        Assert.Equal(gem - 200 - fee, Number("Goods/Gem"));
+
+        w.Call("TrainingSlotCell[1].DoneTraining");         // collected as any finished run
+        Assert.Equal(1, w.OnServer(a => a.FindHero(hero).TrainingPt));
+        Assert.Equal(0, w.OnServer(a => a.Training.Find(t => t.Slot == 1).HeroId));
     }
 
     [Fact]
