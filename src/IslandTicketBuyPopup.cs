@@ -1,3 +1,4 @@
+using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -22,25 +23,27 @@ public class IslandTicketBuyPopup : UIPopup
     /// <summary>
     /// Gem price of one ticket.
     /// </summary>
-    public int ticketGemCost = 50;
+    public const int TicketGemCost = 50;
 
     TICKET_TYPE m_Type;
+    bool mb_Send = false;
 
     public void SettingPopup(TICKET_TYPE type)
     {
         m_Type = type;
         mi_TicketIcon.sprite = type == TICKET_TYPE.BLUE_TICKET ? blueTicketSprite : redTicketSprite;
         mt_HaveCount.text = (type == TICKET_TYPE.BLUE_TICKET ? EpicTales.s_Instance.m_iBlueIslandTicket : EpicTales.s_Instance.m_iRedIslandTicket).ToString();
-        mt_Cost.text = ticketGemCost.ToString("n0");
+        mt_Cost.text = TicketGemCost.ToString("n0");
     }
 
     /// <summary>
-    /// The gem check runs here; the client has no ticket purchase operation, so a player who can
-    /// pay is told it is not available.
+    /// Buys one ticket of the popup's type for gems; the server answers the tickets and gems now held.
     /// </summary>
     public void ClickBuy()
     {
-        if (EpicTales.s_Instance.m_iGem < ticketGemCost)
+        if (mb_Send)
+            return;
+        if (EpicTales.s_Instance.m_iGem < TicketGemCost)
         {
             HidePopup();
             UIManager.s_Instance.ShowPopup(POPUPNAME_E.TermsNotSatisfyPopup, false);
@@ -48,9 +51,38 @@ public class IslandTicketBuyPopup : UIPopup
             return;
         }
 
-        HidePopup();
-        UIManager.s_Instance.ShowPopup(POPUPNAME_E.NoticePopup, false);
-        UIManager.s_Instance.m_NoticePopup.Setting(Translation.GetStr(20004));
+        mb_Send = true;
+        StartCoroutine(CoBuyTicket());
+    }
+
+    IEnumerator CoBuyTicket()
+    {
+        var res = NetworkMgr.GameServer.SendOPREncrypted<int, int>("sendBuyIslandTicket", m_Type);
+        yield return res.WaitUntilDoneWithLoadingBar();
+
+        if (res.IsSucceeded)
+        {
+            if (m_Type == TICKET_TYPE.BLUE_TICKET)
+                EpicTales.s_Instance.m_iBlueIslandTicket = res.Result1;
+            else
+                EpicTales.s_Instance.m_iRedIslandTicket = res.Result1;
+            EpicTales.s_Instance.m_iGem = res.Result2;
+
+            HidePopup();
+            if (UIManager.s_Instance.m_BlueIslandMenu != null && UIManager.s_Instance.m_BlueIslandMenu.gameObject.activeInHierarchy)
+                UIManager.s_Instance.m_BlueIslandMenu.RefreshMenu();
+        }
+        else if (res.ReturnCode == (sbyte)ErrorCode.NotEnoughGem)
+        {
+            HidePopup();
+            UIManager.s_Instance.ShowPopup(POPUPNAME_E.TermsNotSatisfyPopup, false);
+            UIManager.s_Instance.m_TermsNotSatisfyPopup.SettingPopup(TermsNotSatisfyKind_E.Gem);
+        }
+        else
+        {
+            NetworkMgr.Instance.ProcessError(res);
+        }
+        mb_Send = false;
     }
 
     public void HidePopup()

@@ -838,6 +838,23 @@ namespace GameServer
             c.Ok(c.Account.GuildPoint);
         }
 
+        /// <summary>sendBuyIslandTicket(ticket type) → that island's tickets (+1) and gems left (the popup's TicketGemCost a ticket).</summary>
+        [Op("sendBuyIslandTicket")]
+        static void BuyIslandTicket(Call c)
+        {
+            bool blue = c.Arg<IslandTicketBuyPopup.TICKET_TYPE>(0) == IslandTicketBuyPopup.TICKET_TYPE.BLUE_TICKET;
+            if (!c.Account.PayGem(IslandTicketBuyPopup.TicketGemCost))
+            {
+                c.Fail(ErrorCode.NotEnoughGem);
+                return;
+            }
+            if (blue)
+                c.Lord.BlueIslandTicket++;
+            else
+                c.Lord.RedIslandTicket++;
+            c.Ok(blue ? c.Lord.BlueIslandTicket : c.Lord.RedIslandTicket, c.Lord.Gem);
+        }
+
         /// <summary>sendActivateGuildBuff → for 10 of the caller's guild points the guild's island attack buff runs for 24 hours; answers the points left.</summary>
         [Op("sendActivateGuildBuff")]
         static void GuildBuff(Call c)
