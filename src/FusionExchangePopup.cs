@@ -1,3 +1,4 @@
+using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -17,6 +18,7 @@ public class FusionExchangePopup : UIPopup
     int mi_NeedPoint;
     int mi_NeedCrystal;
     int mi_NeedGold;
+    bool mb_Send = false;
 
     public void SettingPopup(int index)
     {
@@ -40,11 +42,13 @@ public class FusionExchangePopup : UIPopup
     }
 
     /// <summary>
-    /// Short of points, the soul stone trade opens. Otherwise gold is checked; the client has no
-    /// crystal upgrade operation, so the rest is answered with the not-available notice.
+    /// Short of points, the soul stone trade opens. Otherwise, with the gold at hand, the upgrade is
+    /// sent; the room plays its upgrade effect and shows the new counts.
     /// </summary>
     public void ClickExchange()
     {
+        if (mb_Send)
+            return;
         if (HavePoint() < mi_NeedPoint)
         {
             HidePopup();
@@ -59,8 +63,45 @@ public class FusionExchangePopup : UIPopup
             return;
         }
 
-        UIManager.s_Instance.ShowPopup(POPUPNAME_E.NoticePopup, false);
-        UIManager.s_Instance.m_NoticePopup.Setting(Translation.GetStr(20004));
+        mb_Send = true;
+        if (GoodsCanvas.s_Instance != null)
+            GoodsCanvas.s_Instance.bNotClickEscape = true;
+        StartCoroutine(CoUpgrade());
+    }
+
+    /// <summary>
+    /// The server answers the new fusion state and the gold left; the crystals it took are the
+    /// ones this popup shows as needed.
+    /// </summary>
+    IEnumerator CoUpgrade()
+    {
+        var res = NetworkMgr.GameServer.SendOPREncrypted<SvrProductionFusion, int>("sendProductionFusionUpgrade", mi_Index);
+        yield return res.WaitUntilDoneWithLoadingBar();
+        if (res.IsSucceeded)
+        {
+            EpicTales.s_Instance.SetProductionInfo(res.Result1);
+            EpicTales.s_Instance.m_iGold = res.Result2;
+            EpicTales.s_Instance.DelInvenItem(EpicTales.s_Instance.m_protoDataMgr.fusionElementDic[mi_Index].UpgradeNeedCrystalVnum, mi_NeedCrystal);
+            EpicTales.s_Instance.m_InfoNotifyData.setNotify();
+
+            HidePopup();
+            UIManager.s_Instance.m_FusionMenuManager.UpgradeEff(mi_Index);
+        }
+        else
+        {
+            if (GoodsCanvas.s_Instance != null)
+                GoodsCanvas.s_Instance.bNotClickEscape = false;
+            if (res.ReturnCode == (sbyte)ErrorCode.NotEnoughGold)
+            {
+                UIManager.s_Instance.ShowPopup(POPUPNAME_E.TermsNotSatisfyPopup, false);
+                UIManager.s_Instance.m_TermsNotSatisfyPopup.SettingPopup(TermsNotSatisfyKind_E.Gold);
+            }
+            else
+            {
+                NetworkMgr.Instance.ProcessError(res);
+            }
+        }
+        mb_Send = false;
     }
 
     public void HidePopup()

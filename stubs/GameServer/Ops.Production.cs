@@ -537,14 +537,52 @@ namespace GameServer
             c.Ok(fusion, c.Lord.Gold, rewards);
         }
 
-        /// <summary>sendProductionFusionAddTest (test) → fusion with 100 points on every attribute.</summary>
+        /// <summary>sendProductionFusionAddTest (test) → fusion with 100 points on every attribute; 10 of each crystal 63001-63005, as the client adds them.</summary>
         [Op("sendProductionFusionAddTest")]
         static void FusionAddTest(Call c)
         {
             EnsurePoints(c.Account.Fusion);
             for (int i = 0; i < c.Account.Fusion.Point.Count; i++)
                 c.Account.Fusion.Point[i] += 100;
+            for (int i = 1; i <= 5; i++)
+                c.Account.AddItem(63000 + i, 10);
             c.Ok(c.Account.Fusion);
+        }
+
+        /// <summary>
+        /// sendProductionFusionUpgrade(index) → fusion, gold left. Row index of fusionElementDic: its UpgradeNeedCrystal
+        /// crystals (UpgradeNeedCrystalVnum), UpgradeNeedPoint points of attribute index and UpgradeGold gold raise those
+        /// points to the next attribute (index + 1).
+        /// </summary>
+        [Op("sendProductionFusionUpgrade")]
+        static void FusionUpgrade(Call c)
+        {
+            int index = c.Arg<int>(0);
+            SvrProductionFusion fusion = c.Account.Fusion;
+            EnsurePoints(fusion);
+            JsonElement? row = c.Tables.Row("fusionElementDic", index);
+            int points = PlanTables.Int(row, "UpgradeNeedPoint", 0);
+            int crystal = PlanTables.Int(row, "UpgradeNeedCrystalVnum", 0);
+            int crystals = PlanTables.Int(row, "UpgradeNeedCrystal", 0);
+            if (row == null || index < 0 || index + 1 >= fusion.Point.Count || fusion.Point[index] < points)
+            {
+                c.Fail(ErrorCode.NoEnoughPoint);
+                return;
+            }
+            if (c.Account.ItemCount(crystal) < crystals)
+            {
+                c.Fail(ErrorCode.NoEnoughItemCount);
+                return;
+            }
+            if (!c.Account.PayGold(PlanTables.Int(row, "UpgradeGold", 0)))
+            {
+                c.Fail(ErrorCode.NotEnoughGold);
+                return;
+            }
+            c.Account.AddItem(crystal, -crystals);
+            fusion.Point[index] -= points;
+            fusion.Point[index + 1] += points;
+            c.Ok(fusion, c.Lord.Gold);
         }
     }
 }
