@@ -3,8 +3,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// The lord's profile: portrait, name, level and experience, account number, guild and the
-/// battle power of the six strongest heroes. Its buttons lead to the portrait, name and memory
-/// popups.
+/// battle power of the six strongest heroes. Its buttons lead to the portrait and memory popups.
 /// </summary>
 public class UserInfoPopup : UIPopup
 {
@@ -49,11 +48,6 @@ public class UserInfoPopup : UIPopup
     {
         UIManager.s_Instance.ShowPopup(POPUPNAME_E.ChangePortraitPopup);
         UIManager.s_Instance.m_ChangePortraitPopup.SettingPopup();
-    }
-
-    public void ClickChangeName()
-    {
-        UIManager.s_Instance.ShowPopup(POPUPNAME_E.ChangeUserNamePopup);
     }
 
     public void ClickLordMemory()

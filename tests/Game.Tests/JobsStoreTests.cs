@@ -123,18 +123,6 @@ public class JobsStoreTests
     }
 
     [Fact]
-    public void LordNameChangeIsCheckedAndRefused()
-    {
-        w.Call("MainUserInfo.ClickUserInfo");
-        w.Call("UserInfoPopup.ClickChangeName");
-        w.Type("ChangeUserNamePopup", "Knight");
-        w.Execute("call ChangeUserNamePopup.ClickOk");
-
-        Assert.Equal(Translation.GetStr(20004), w.Text("NoticePopup/mt_Msg"));   // no server operation renames a lord
-        Assert.Equal(JobWorld.LordName, w.OnServer(a => a.Lord.PlayerName));
-    }
-
-    [Fact]
     public void LordMemoryShowsTheHeroesGathered()
     {
         w.Call("MainUserInfo.ClickUserInfo");
