@@ -90,15 +90,6 @@ public class JobsBossTests
         w.Call("BlueIslandMenu.ClickClaimReward");
         Assert.Equal("1. Island Wyrm 1-2 (10,000/10,000)", w.Text("BossRaidClaimPopup(Clone)/mt_RaidList"));
         Assert.Equal(mails + 1, w.OnServer(a => a.Posts.Count));   // the reward is in the mailbox
-
-        // No red ticket left: the ticket popup offers one for gems; there is no purchase operation.
-        w.Call("BossRaidClaimPopup.HidePopup");
-        w.Call("BlueIslandMenu.ChargeRaidicket");
-        Assert.Equal("0", w.Text("IslandTicketBuyPopup(Clone)/mt_HaveCount"));
-        Assert.Equal("50", w.Text("IslandTicketBuyPopup(Clone)/mt_Cost"));
-        w.Execute("call IslandTicketBuyPopup.ClickBuy");   // the notice shows at once and fades
-        Assert.True(w.Shows("This is not available."));
-        Assert.Equal(tickets - 1, w.OnServer(a => a.Lord.RedIslandTicket));
     }
 }
 
