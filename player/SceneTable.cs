@@ -245,6 +245,7 @@ public static class SceneTable
                     .Set("hsWin", R("./HSWin"))
                     .Set("bossRaidWin", R("./BossRaidWin")).Set("eventBossResult", R("./EventBossResult"))
                     .Set("arenaWin", R("./ArenaWin"))
+                    .Set("requestFriendPopup", R("./RequestFriend"))
                     .With(
                         O("Win", "RewardWin").Off()
                             .Set("expObj", NumberedRefs("./Exp", slots)).Set("userTabs", NumberedRefs("./Hero", slots)).Set("itemInfo", NumberedRefs("./Item", 4))
@@ -298,6 +299,10 @@ public static class SceneTable
                             .With(Numbered("Item", 4, i => O("Item" + i, "AchievementRewardItem")
                                 .Set("itemImage", R("./Icon")).Set("itemFrame", R("./Frame")).Set("starImage", R("./Star")).Set("countText", R("./Count"))
                                 .With(O("Icon", "Image"), O("Frame", "Image"), O("Star", "Image"), O("Count", "Text")))),
+                        // The friend request to a companion who is not a friend yet.
+                        O("RequestFriend", "RequestFriendPopup").Off()
+                            .Set("msg", R("./Msg")).Set("okBtnText", R("./OkBtn/Text")).Set("closeBtn", R("./CloseBtn"))
+                            .With(O("Msg", "Text"), O("OkBtn").With(O("Text", "Text")), O("CloseBtn")),
                         O("Btns").With(
                             O("Home", "RewardEndBtn").Set("rewardEndType", "Home"),
                             O("WorldMap", "RewardEndBtn").Set("rewardEndType", "WorldMap"),

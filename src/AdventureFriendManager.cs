@@ -6,9 +6,10 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Friend tab of the pre-battle panel for adventure and event stages: the player's friends, one of
-/// whom may be taken along as companion (EpicTales.m_FriendInfo). Taking a friend costs friendship
-/// points, which BattleStartButton checks while selectIdx is set.
+/// Friend tab of the pre-battle panel for adventure and event stages: the player's friends, then
+/// the recommended players, one of whom may be taken along as companion (EpicTales.m_FriendInfo).
+/// A companion who is not a friend is offered a friend request after the battle. Taking a
+/// companion costs friendship points, which BattleStartButton checks while selectIdx is set.
 /// </summary>
 public class AdventureFriendManager : MonoBehaviour
 {
@@ -22,7 +23,11 @@ public class AdventureFriendManager : MonoBehaviour
     [HideInInspector]
     public int selectIdx = -1;
 
-    List<MyFriend> mlst_Friend = new List<MyFriend>();
+    /// <summary>
+    /// The friends first (mi_FriendCount of them), then the recommended players.
+    /// </summary>
+    List<FriendBase> mlst_Friend = new List<FriendBase>();
+    int mi_FriendCount;
 
     /// <summary>
     /// Uses the friend list already loaded, and asks the server for it the first time.
@@ -50,8 +55,29 @@ public class AdventureFriendManager : MonoBehaviour
 
     void SettingFriends(List<MyFriend> list)
     {
-        mlst_Friend = list != null ? new List<MyFriend>(list) : new List<MyFriend>();
+        mlst_Friend = list != null ? new List<FriendBase>(list) : new List<FriendBase>();
+        mi_FriendCount = mlst_Friend.Count;
+        RefreshList();
+        if (NetworkMgr.IsConnected())
+            StartCoroutine(FriendMgr.s_Instance.getRecommandListOPR(getRecommandListOPRDelegate));
+    }
 
+    void getRecommandListOPRDelegate(sbyte returnCode, List<ReqFriend> recommendList)
+    {
+        if (!EpicTales.s_Instance.FriendErrorCheck(returnCode) || recommendList == null)
+            return;
+
+        mlst_Friend.RemoveRange(mi_FriendCount, mlst_Friend.Count - mi_FriendCount);
+        for (int i = 0; i < recommendList.Count; i++)
+        {
+            if (!mlst_Friend.Exists(f => f.fId == recommendList[i].fId))
+                mlst_Friend.Add(recommendList[i]);
+        }
+        RefreshList();
+    }
+
+    void RefreshList()
+    {
         StringBuilder sb = new StringBuilder();
         for (int i = 0; i < mlst_Friend.Count; i++)
         {
@@ -65,7 +91,8 @@ public class AdventureFriendManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Chooses the friend at this position; choosing the chosen one again goes without a friend.
+    /// Chooses the player at this position; choosing the chosen one again goes without a companion.
+    /// The companion brings the player's portrait hero at the player's level.
     /// </summary>
     public void SettingSelectIdx(int idx)
     {
@@ -77,15 +104,43 @@ public class AdventureFriendManager : MonoBehaviour
         else
         {
             selectIdx = idx;
-            MyFriend friend = mlst_Friend[idx];
+            FriendBase friend = mlst_Friend[idx];
             CompanionHero companion = new CompanionHero();
             companion.Id = friend.fId;
             companion.PlayerName = friend.fName;
             companion.LordLevel = friend.level;
-            companion.bIsFriend = true;
+            companion.bIsFriend = idx < mi_FriendCount;
+            companion.HeroId = (short)friend.LordIcon;
+            companion.HeroLevel = (short)friend.level;
+            SetCompanionStat(companion);
             EpicTales.s_Instance.m_FriendInfo = companion;
         }
         RefreshSelect();
+    }
+
+    /// <summary>
+    /// The battle stats of the companion's hero at its level, as the hero table gives them.
+    /// </summary>
+    void SetCompanionStat(CompanionHero companion)
+    {
+        BaseObj hero = new BaseObj(companion.HeroId);
+        hero.m_iHeroLevel = companion.HeroLevel;
+        ProtoAbility stat = hero.heroStatus;
+        companion.HitPoint = stat.HitPoint;
+        companion.AttackDamage = stat.AttackDamage;
+        companion.AbilityPower = stat.AbilityPower;
+        companion.Armor = stat.Armor;
+        companion.Resistance = stat.Resistance;
+        companion.CriticalChance = stat.CriticalChance;
+        companion.CriticalDamage = stat.CriticalDamage;
+        companion.ArmorPenetration = stat.ArmorPenetration;
+        companion.ResistReduction = stat.ResistReduction;
+        companion.HPRecovery = stat.HPRecovery;
+        companion.MPRecovery = stat.MPRecovery;
+        companion.HPSteal = stat.HPSteal;
+        companion.HPGrow = stat.HPGrow;
+        companion.Dodge = stat.Dodge;
+        companion.Hit = stat.Hit;
     }
 
     void RefreshSelect()

@@ -5,8 +5,8 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Guild info tab of the alliance menu for a member: the player's guild (mark, name, master,
-/// level, points, notice, introduction) and its member list. It reloads whenever it is shown and
-/// after a member was kicked.
+/// level, points, notice, introduction) and its member list, and the button to leave the guild. It
+/// reloads whenever it is shown and after a member was kicked.
 /// </summary>
 public class AllianceInfoMenu : UIMenu
 {
@@ -31,6 +31,15 @@ public class AllianceInfoMenu : UIMenu
         if (!NetworkMgr.IsConnected())
             return;
         StartCoroutine(GuildMgr.s_Instance.getMyGuildOPR(getMyGuildOPRDelegate));
+    }
+
+    /// <summary>
+    /// Asks the member to confirm leaving the guild (GuildWithdrawalPopup).
+    /// </summary>
+    public void ShowWithdrawalPopup()
+    {
+        UIManager.s_Instance.ShowPopup(POPUPNAME_E.GuildWithdrawalPopup, false);
+        UIManager.s_Instance.m_GuildWithdrawalPopup.SettingPopup();
     }
 
     void getMyGuildOPRDelegate(sbyte returnCode, Guild myGuild)

@@ -26,6 +26,6 @@ public class GeneralShare
         if (!string.IsNullOrEmpty(lastUrl))
             text = text + "\n" + lastUrl;
 
-        DBG.Log("[GeneralShare] " + lastSubject + "\n" + text);
+        Debug.Log("[GeneralShare] " + lastSubject + "\n" + text);
     }
 }

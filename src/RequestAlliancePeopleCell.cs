@@ -3,13 +3,15 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// One applicant to the player's guild, with accept and reject buttons.
+/// One applicant to the player's guild, with accept and reject buttons, or one member of it, with
+/// the master's kick button.
 /// </summary>
 public class RequestAlliancePeopleCell : MonoBehaviour
 {
     public Image charImage;
     public LocalizedText levelText;
     public LocalizedText peopleNameText;
+    public GameObject kickBtn;
     [HideInInspector]
     public AllianceInfoPeopleCellInfo myInfo;
 
@@ -31,6 +33,18 @@ public class RequestAlliancePeopleCell : MonoBehaviour
             myInfo.userInfo.LordIcon = 11001;
         }
         charImage.sprite = EpicTales.s_Instance.getHeroIcon(EpicTales.s_Instance.m_protoDataMgr.heroElementDic[myInfo.userInfo.LordIcon].heroIcon);
+
+        // Only the master may kick, and only a member other than themself.
+        kickBtn.SetActive(EpicTales.s_Instance.myGuildMasterId == EpicTales.s_Instance.m_Id && myInfo.userInfo.IsJoinGuild() && myInfo.userInfo.Id != EpicTales.s_Instance.m_Id);
+    }
+
+    /// <summary>
+    /// Asks the master to confirm kicking this member (GuildKickPopup).
+    /// </summary>
+    public void ClickKickBtn()
+    {
+        UIManager.s_Instance.ShowPopup(POPUPNAME_E.GuildKickPopup, false);
+        UIManager.s_Instance.m_GuildKickPopup.SettingPopup(myInfo.userInfo);
     }
 
     public void AcceptRequest()
