@@ -78,7 +78,8 @@ public class JobsSocialTests
             return;
         OpenGuildMenu();
         bool master = w.OnServer(a => a.Lord.Id) == EpicTales.s_Instance.myGuildMasterId;
-        w.Call("UIManager.ShowPopup " + (master ? "GuildBreakPopup" : "GuildWithdrawalPopup"));
+        w.Call("AllianceMenu.ChangeAllianceMenuButton 2");   // the guild info tab
+        w.Call(master ? "UIManager.ShowPopup GuildBreakPopup" : "AllianceInfoMenu.ShowWithdrawalPopup");
         w.Call(master ? "GuildBreakPopup.ClickBreakAllianceBtn" : "GuildWithdrawalPopup.ClickOK");
         Assert.Equal(0, w.OnServer(a => a.GuildId));
         w.Home();
@@ -117,7 +118,7 @@ public class JobsSocialTests
         Assert.Contains(w.Show(), t => t.Path.Contains("AllianceInfoMenu(Clone)/Members/") && t.Text == JobWorld.LordName);
         Assert.NotEqual(0, w.OnServer(a => a.GuildId));
 
-        w.Call("UIManager.ShowPopup GuildWithdrawalPopup");
+        w.Call("AllianceInfoMenu.ShowWithdrawalPopup");
         w.Call("GuildWithdrawalPopup.ClickOK");
         Assert.Equal(0, w.OnServer(a => a.GuildId));
         Assert.Contains(w.Show(), t => t.Path.Contains("AllianceListMenu(Clone)/Recommended/"));
@@ -133,6 +134,36 @@ public class JobsSocialTests
         Assert.Equal("1", w.Text("AllianceInfoMenu(Clone)/mt_MemberCount"));
         Assert.Equal(gold, w.OnServer(a => a.Lord.Gold));
         Assert.Equal(gold, EpicTales.s_Instance.m_iGold);
+    }
+
+    /// <summary>The names in the member list of the guild info menu.</summary>
+    string[] Members()
+    {
+        return w.Show().Where(t => t.Path.Contains("AllianceInfoMenu(Clone)/Members/") && t.Path.EndsWith("/peopleNameText")).Select(t => t.Text).ToArray();
+    }
+
+    [Fact]
+    public void GuildMasterKicksAMemberFromTheMemberList()
+    {
+        CreateGuild("Oakhold");
+        long corvin;
+        lock (w.World.Lock)
+            corvin = w.World.FindByName("Corvin").Id;
+        // A made-up player asks to join through the game's own test operation; the new guild takes members at once.
+        w.Call("GuildMgr.requestJoinGuildOPRTEST " + corvin + " " + w.OnServer(a => a.GuildId));
+        w.Home();
+        OpenGuildMenu();
+        string[] members = Members();
+        Assert.Equal(new[] { JobWorld.LordName, "Corvin" }, members.OrderBy(n => n != JobWorld.LordName).ToArray());
+
+        w.Call("RequestAlliancePeopleCell[" + System.Array.IndexOf(members, "Corvin") + "].ClickKickBtn");
+        Assert.Contains("Corvin", w.Text("GuildKickPopup(Clone)/bodyText"));
+        w.Call("GuildKickPopup.ClickKickBtn");
+
+        Assert.Equal(new[] { JobWorld.LordName }, Members());
+        Assert.Equal("1", w.Text("AllianceInfoMenu(Clone)/mt_MemberCount"));
+        lock (w.World.Lock)
+            Assert.Equal(0, w.World.Find(corvin).GuildId);
     }
 
     [Fact]
@@ -434,10 +465,12 @@ public class JobsSocialTests
     }
 
     [Fact]
-    public void ShareTextNamesTheLord()
+    public void InviteButtonOfTheFriendsMenuSharesATextNamingTheLord()
     {
-        // FriendInviteMenu.ClickPromotionBtn (the menu has no opener in the game) calls this.
-        w.Call("LanberexService.SendGeneralShare");
+        w.Call("MainMenuLowBtnManager.ClickCooperativeMenu");
+        w.Call("CooperativeMenu.ClickMenuBtn 0");
+        GeneralShare.lastBody = string.Empty;
+        w.Call("FriendInviteMenu.ClickPromotionBtn");
         Assert.Contains(JobWorld.LordName, GeneralShare.lastBody);
         Assert.StartsWith("https://", GeneralShare.lastUrl);
     }
@@ -510,5 +543,77 @@ public class JobsSocialTests
         Assert.Equal((points - 10).ToString("n0", CultureInfo.InvariantCulture), w.Text("BlueIslandMenu(Clone)/GuildPoint"));
         Assert.NotNull(w.Text("BlueIslandMenu(Clone)/GuildSkillIndicator/Text"));
         Assert.True(w.OnServer(a => w.World.Guilds[a.GuildId].IslandBossSkill));
+    }
+}
+
+[CollectionDefinition(JobWorld.Collection + ".Friends")] public class FriendsJobs : ICollectionFixture<JobWorld> { }
+
+/// <summary>Finding a lord by name and taking a player who is not a friend into battle (issue 20), on a lord of its own.</summary>
+[Collection(JobWorld.Collection + ".Friends")]
+public class JobsFriendsTests
+{
+    readonly JobWorld w;
+
+    public JobsFriendsTests(JobWorld world)
+    {
+        w = world;
+        w.Home();
+    }
+
+    bool FriendOf(string name)
+    {
+        lock (w.World.Lock)
+            return w.World.FindByName(name).Friends.Contains(w.Account.Id);
+    }
+
+    [Fact]
+    public void FriendSearchFindsALordByNameAndTheRequestReachesThem()
+    {
+        w.Call("MainMenuLowBtnManager.ClickCooperativeMenu");
+        w.Call("CooperativeMenu.ClickMenuBtn 1");
+        int received = w.Show().Count(t => t.Path.Contains("Recruitment/Received/Grid/") && t.Path.EndsWith("/nameText"));
+        w.Type("RecruitmentMenu", "Corvin");
+        w.Call("RecruitmentMenu.InsertFriendName");
+        Assert.Equal(new[] { "Corvin" }, w.Show().Where(t => t.Path.Contains("Recruitment/Recommended/Grid/") && t.Path.EndsWith("/nameText")).Select(t => t.Text));
+
+        w.Call("CooperativeRecruitmentCell[" + received + "].ClickRequest");
+        Assert.DoesNotContain(w.Show(), t => t.Path.Contains("Recruitment/Recommended/Grid/"));
+        Assert.True(FriendOf("Corvin"), "the made-up lord takes the request at once");
+    }
+
+    [Fact]
+    public void CompanionWhoIsNotAFriendIsAskedToBeOneAfterTheBattle()
+    {
+        Assert.False(FriendOf("Brisa"));
+        w.Call("MainMenuLowBtnManager.ClickAdmissionMenu");
+        w.Call("AdmissionAdventureMenu.ClickAdventure");
+        w.Call("AdventureMenu.ClickStage 100101");
+        // As the battle jobs do: the first-battle guides are done, and the party is filled by the auto button.
+        w.Call("EpicTales.coEndTutorial 1");
+        w.Call("EpicTales.coEndTutorial 5");
+        w.Call("NineUnitSelectPopup.ShowHeroSelectPanel");
+        w.Call("NineUnitHeroSelectPanel.ClickAutoBatchPositionBtn");
+        w.Call("NineUnitHeroSelectPanel.ClickComplete");
+
+        // The friend tab lists the friends, then the recommended players; Brisa is one of these.
+        AdventureFriendManager companions = w.Active<NineUnitSelectPopup>().fiveEnemyTabManager.adventureFriendManager;
+        int row = System.Array.FindIndex(companions.mt_FriendList.text.Split('\n'), l => l.Contains(". Brisa Lv."));
+        Assert.True(row >= 0, companions.mt_FriendList.text);
+        int index = UnityEngine.EngineLoop.FindScripts(typeof(AdventureFriendManager)).IndexOf(companions);
+        w.Call("AdventureFriendManager[" + index + "].SettingSelectIdx " + row);
+        Assert.Equal("Brisa", companions.mt_SelectFriend.text);
+
+        w.Call("BattleStartButton[0].StartBattle");
+        w.Until(() => w.Scene() == "TestScene" && !w.SceneLoading, "the battle scene");
+        w.Run(1f);
+        if (w.Active<TutorialPanelMgr>() != null)
+            w.Call("TutorialPanelMgr.AllSkip");   // the stage's opening dialogue
+        w.Until(() => w.Text("RequestFriend/Msg") != null, "the friend request after the battle", 60f);
+        Assert.Contains("Brisa", w.Text("RequestFriend/Msg"));
+
+        w.Call("RequestFriendPopup.ClickRequestBtn");
+        Assert.True(FriendOf("Brisa"), "the made-up lord takes the request at once");
+        w.Call("RequestFriendPopup.ClickRequestBtn");   // the answer shown, the button closes
+        Assert.Null(w.Active<RequestFriendPopup>());
     }
 }
