@@ -8,8 +8,8 @@ using UnityEngine.UI;
 /// <summary>
 /// Friend tab of the pre-battle panel for adventure and event stages: the player's friends, then
 /// the recommended players, one of whom may be taken along as companion (EpicTales.m_FriendInfo).
-/// A companion who is not a friend is offered a friend request after the battle. Taking a
-/// companion costs friendship points, which BattleStartButton checks while selectIdx is set.
+/// A companion who is not a friend is offered a friend request after the battle. While selectIdx is
+/// set, BattleStartButton checks the lord's friendship points.
 /// </summary>
 public class AdventureFriendManager : MonoBehaviour
 {

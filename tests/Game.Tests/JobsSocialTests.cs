@@ -608,6 +608,7 @@ public class JobsFriendsTests
         w.Run(1f);
         if (w.Active<TutorialPanelMgr>() != null)
             w.Call("TutorialPanelMgr.AllSkip");   // the stage's opening dialogue
+        Assert.Contains(BattleMgr.s_Instance.m_HeroCharList, hero => hero != null && hero.bFriendHero && hero.baseObj.m_iVnum == 14021);   // Brisa's portrait hero
         w.Until(() => w.Text("RequestFriend/Msg") != null, "the friend request after the battle", 60f);
         Assert.Contains("Brisa", w.Text("RequestFriend/Msg"));
 
