@@ -119,6 +119,15 @@ namespace GameServer
             return hero;
         }
 
+        /// <summary>One more towards a guided quest (what sendQuestInfoOPR sends), up to its MaxValue.</summary>
+        public void CountQuest(int vnum, int max)
+        {
+            SvrQuest quest;
+            if (!Quests.TryGetValue(vnum, out quest))
+                Quests[vnum] = quest = new SvrQuest { Vnum = vnum };
+            quest.Count = Math.Min(max, quest.Count + 1);
+        }
+
         public int ItemCount(int vnum)
         {
             SvrItemInven item;

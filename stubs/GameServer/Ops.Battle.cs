@@ -191,11 +191,18 @@ namespace GameServer
             c.Ok(DropCount(c), c.Lord.BlackStone, 0f, NoHeroStats(), NoMonsterStats());
         }
 
+        /// <summary>The guided quest a won adventure stage counts for while the lord's quest step is below it (as BattleMgr counts them).</summary>
+        static readonly Dictionary<int, int> StageQuests = new Dictionary<int, int>
+        {
+            { 100103, 1 }, { 100106, 5 }, { 100109, 7 }, { 100112, 9 }, { 100203, 15 }, { 100206, 16 }, { 100212, 17 },
+            { 100303, 21 }, { 100306, 23 }, { 100309, 26 }, { 100312, 28 }, { 110101, 12 }, { 110106, 13 }, { 110206, 19 },
+        };
+
         /// <summary>
         /// sendEndAdventureOPR(stageType, gameOver, map, stage, star, slot, friendId, damageLog) → items,
         /// [stamina, hero exp, gold, adventure hero step], [seconds to reset, stamina time passed], bonus
         /// items (none), boss met (false). A clear counts on the stage record and keeps its best star
-        /// (255 = a sweep, which keeps the star).
+        /// (255 = a sweep, which keeps the star); a clear of a quest's stage counts for the quest.
         /// </summary>
         [Op("sendEndAdventureOPR")]
         static void EndAdventure(Call c)
@@ -215,6 +222,9 @@ namespace GameServer
                 if (star != 255 && star > record.Star)
                     record.Star = (byte)Math.Min(3, star);
                 items = ClearRewards(c, eStageType.Adventure, map, stage, out gold, out heroExp);
+                int quest;
+                if (StageQuests.TryGetValue(stage, out quest) && c.Lord.QuestStep < quest)
+                    c.Account.CountQuest(quest, PlanTables.Int(c.Tables.Row("questElementDic", quest), "MaxValue", 1));
             }
             else
             {

@@ -212,6 +212,7 @@ namespace GameServer
         static void GmEventShop(Call c)
         {
             c.Lord.EventShop = new SvrEventShop();
+            FillBox(c.Lord.EventShop, c.Tables);
             c.Ok(c.Lord.EventShop);
         }
 

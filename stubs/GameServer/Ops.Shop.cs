@@ -206,53 +206,78 @@ namespace GameServer
             return rewards;
         }
 
-        /// <summary>Refills the event shop's box from boxGachaDataList (items left in the box and their counts).</summary>
-        static void FillBox(Call c)
+        /// <summary>A full event box: boxGachaDataList's prizes, none drawn yet (BoxItemCount counts each prize's draws, up to its ItemCnt).</summary>
+        internal static void FillBox(SvrEventShop shop, PlanTables tables)
         {
-            SvrEventShop shop = c.Lord.EventShop;
             shop.BoxItemId = new List<int>();
             shop.BoxItemCount = new List<int>();
-            foreach (JsonElement row in ListTable(c, "boxGachaDataList"))
+            foreach (JsonElement row in tables.Rows("boxGachaDataList"))
             {
                 shop.BoxItemId.Add(PlanTables.Int(row, "ItemID", 9999));
-                shop.BoxItemCount.Add(Math.Max(1, PlanTables.Int(row, "ItemProb", 1)));
+                shop.BoxItemCount.Add(0);
             }
         }
 
-        /// <summary>sendShopBuyEventSummon(idx) → items drawn from the event box (1 or 10), main heroes, [gems], the event shop.</summary>
+        /// <summary>
+        /// sendShopBuyEventSummon(idx) → heroes drawn, main heroes, [gems, gold], the event shop. The event gacha idx of
+        /// the start data (as sendCommonDataInfoOPR offers it) costs its gems and draws its heroes; idx 4 also takes one
+        /// prize left in the event box (by ItemProb) and mails it, idx 5 counts towards the bonus gacha, whose reward
+        /// (bonusGachaElementDic) is mailed at the counts the table names.
+        /// </summary>
         [Op("sendShopBuyEventSummon")]
         static void BuyEventSummon(Call c)
         {
-            int count = c.Arg<int>(0) % 2 == 0 ? 1 : 10;
+            int idx = c.Arg<int>(0);
+            StartEventGacha gacha = c.World.Start.eventGachas.FirstOrDefault(g => g.idx == idx);
+            if (gacha == null)
+            {
+                c.Fail(ErrorCode.NotEnoughTime);   // CoEventSummon: 18 is "the sale period is over"
+                return;
+            }
             SvrEventShop shop = c.Lord.EventShop;
-            if (shop.BoxItemId == null || shop.BoxItemId.Count == 0 || shop.BoxItemCount.Sum() == 0)
-                FillBox(c);
-            if (!c.Account.PayGem(c.World.Start.summonGem * count))
+            List<JsonElement> box = ListTable(c, "boxGachaDataList");
+            if (shop.BoxItemCount == null || shop.BoxItemCount.Count != box.Count)
+                FillBox(shop, c.Tables);
+            List<int> left = Enumerable.Range(0, box.Count).Where(i => shop.BoxItemCount[i] < PlanTables.Int(box[i], "ItemCnt", 1)).ToList();
+            if (idx == 4 && left.Count == 0)
+            {
+                c.Fail(ErrorCode.NotEnoughCount);
+                return;
+            }
+            if (!c.Account.PayGem(gacha.gem))
             {
                 c.Fail(ErrorCode.NotEnoughGem);
                 return;
             }
-            List<JsonElement> rows = ListTable(c, "boxGachaDataList");
             List<SvrRewardItem> rewards = new List<SvrRewardItem>();
-            for (int n = 0; n < count && shop.BoxItemCount.Sum() > 0; n++)
+            for (int n = 0; n < Math.Max(1, gacha.draws); n++)
+                rewards.AddRange(Summon(c, 1, gacha.heroes.Count > 0 ? gacha.heroes[c.World.Rng.Next(gacha.heroes.Count)] : 0));
+            if (idx == 4)
             {
-                int roll = c.World.Rng.Next(shop.BoxItemCount.Sum());
-                int i = 0;
-                while (roll >= shop.BoxItemCount[i])
-                    roll -= shop.BoxItemCount[i++];
-                shop.BoxItemCount[i]--;
-                int amount = i < rows.Count ? PlanTables.Int(rows[i], "ItemCnt", 1) : 1;
-                rewards.Add(c.Grant(shop.BoxItemId[i], amount));
+                int roll = c.World.Rng.Next(left.Sum(i => Math.Max(1, PlanTables.Int(box[i], "ItemProb", 1))));
+                int k = 0;
+                while (roll >= Math.Max(1, PlanTables.Int(box[left[k]], "ItemProb", 1)))
+                    roll -= Math.Max(1, PlanTables.Int(box[left[k++]], "ItemProb", 1));
+                int prize = left[k], count = PlanTables.Int(box[prize], "ItemCnt", 1);
+                shop.BoxItemCount[prize] = count;
+                c.World.SendPost(c.Account, "Event box", "A prize from the event box.", "Event shop", new List<List<int>> { new List<int> { shop.BoxItemId[prize], count } });
             }
-            shop.BonusBuyCount += count;
-            c.Ok(rewards, c.Lord.ShopMainHero, new List<int> { c.Lord.Gem }, shop);
+            if (idx == 5)
+            {
+                shop.BonusBuyCount++;
+                List<List<int>> bonus = Elements(c.Tables.Row("bonusGachaElementDic", shop.BonusBuyCount), "bonusGachaDataList")
+                    .Select(r => new List<int> { PlanTables.Int(r, "ItemID", 9999), PlanTables.Int(r, "ItemCnt", 1) }).ToList();
+                if (bonus.Count > 0)
+                    c.World.SendPost(c.Account, "Event bonus", "The bonus of the event summon.", "Event shop", bonus);
+            }
+            c.Ok(rewards, c.Lord.ShopMainHero, new List<int> { c.Lord.Gem, c.Lord.Gold }, shop);
         }
 
         /// <summary>sendShopBoxEventReset → the event shop with a full box.</summary>
         [Op("sendShopBoxEventReset")]
         static void ResetEventBox(Call c)
         {
-            FillBox(c);
+            FillBox(c.Lord.EventShop, c.Tables);
             c.Ok(c.Lord.EventShop);
         }
 

@@ -360,7 +360,7 @@ namespace GameServer
 
         /// <summary>
         /// sendCommonDataInfoOPR → tokko bonuses (none), boost multipliers per eServerEventType (1 = no
-        /// boost), event gachas (none), rolling banners (the start data's), boss-raid flag.
+        /// boost), event gachas (the start data's), rolling banners (the start data's), boss-raid flag.
         /// </summary>
         [Op("sendCommonDataInfoOPR")]
         static void CommonDataInfo(Call c)
@@ -379,7 +379,10 @@ namespace GameServer
                 banner.endDate = DateTime.Now.Date.AddDays(30);
                 banners.Add(banner);
             }
-            c.Ok(new Dictionary<int, SvrTokko>(), boosts, new Dictionary<int, SvrEventGacha>(), banners, c.World.EventOn(eServerEventType.RaidBossEvent));
+            Dictionary<int, SvrEventGacha> gachas = new Dictionary<int, SvrEventGacha>();
+            foreach (StartEventGacha start in c.World.Start.eventGachas)
+                gachas[start.idx] = new SvrEventGacha { gem = start.gem, startDate = DateTime.Now.Date.AddDays(-1), endDate = DateTime.Now.Date.AddDays(30) };
+            c.Ok(new Dictionary<int, SvrTokko>(), boosts, gachas, banners, c.World.EventOn(eServerEventType.RaidBossEvent));
         }
 
         /// <summary>sendEndTutorial(flag) → gold, rewards (none), package shop, event shop; the tutorial's bit is set in LordInfo.Tuto.</summary>

@@ -32,6 +32,8 @@ namespace GameServer
         /// <summary>Gems the shop prices a gold/stamina/summon buy at when the caller names no price.</summary>
         public int summonGem = 300;
         public int summonFriendShip = 100;
+        /// <summary>Event summons of the shop's event tab (sendCommonDataInfoOPR), sold from yesterday for a month.</summary>
+        public List<StartEventGacha> eventGachas = new List<StartEventGacha>();
 
         public static StartData Load(string path)
         {
@@ -98,6 +100,17 @@ namespace GameServer
     {
         public int Vnum;
         public int Grade;
+    }
+
+    public class StartEventGacha
+    {
+        /// <summary>The event tab's button index (1, 2 pick-up, 3 rate-up, 4 with the box gacha, 5 with the bonus count).</summary>
+        public int idx;
+        public int gem;
+        /// <summary>Heroes drawn per summon.</summary>
+        public int draws = 1;
+        /// <summary>Hero vnums it draws from (empty: every hero of the table).</summary>
+        public List<int> heroes = new List<int>();
     }
 
     public class StartPost

@@ -140,6 +140,7 @@ namespace GameServer
             lord.Id = m_nextLordId++;
             lord.PlayerName = name;
             lord.PackageShop = new SvrPackageShop(lord.Id);
+            Ops.FillBox(lord.EventShop, Tables);
             lord.AttendMonth = (byte)DateTime.UtcNow.Month;
             lord.EventType = EventBits();
             if (lord.MaxBlackStone == 0)
