@@ -4,7 +4,10 @@ using Xunit;
 
 [CollectionDefinition(JobWorld.Collection + ".Reward")] public class RewardJobs : ICollectionFixture<JobWorld> { }
 
-/// <summary>Adventure-side popups (issue 9): the lord's level-up popup after a sweep, the golden island supporter pick.</summary>
+/// <summary>
+/// Adventure-side popups (issue 9): the lord's level-up popup after a sweep, the golden island supporter pick; the
+/// guided quest's progress from a battle, kept over a restart, and the day reward calendar (issue 23).
+/// </summary>
 [Collection(JobWorld.Collection + ".Reward")]
 public class JobsRewardTests
 {
@@ -60,5 +63,52 @@ public class JobsRewardTests
         w.Call("NineUnitSupporterSelectPopup.ClickOk");
         Assert.Null(w.Active<NineUnitSupporterSelectPopup>());
         Assert.Equal(hero.m_iVnum, EpicTales.s_Instance.m_mercernaryHeroVnum[0]);
+    }
+
+    [Fact]
+    public void GuidedQuestClearedInBattleIsClaimedAfterTheProgramStartsAgain()
+    {
+        if (!EpicTales.s_Instance.GetNormalAdventureClear(1001, 100102))
+            OpenAdventure(1, 2);
+        Assert.Equal(0, w.OnServer(a => a.Lord.QuestStep));
+        w.Call("EpicTales.coEndTutorial " + TutoType.heroStory);   // quests count only once the hero story's guide is done
+        w.Call("MainMenuLowBtnManager.ClickAdmissionMenu");
+        w.Call("AdmissionAdventureMenu.ClickAdventure");
+        w.Call("AdventureMenu.ClickStage 100103");
+        w.Call("EpicTales.coEndTutorial 1");   // the first-battle guides hold the battle
+        w.Call("EpicTales.coEndTutorial 5");
+        w.Call("NineUnitSelectPopup.ShowHeroSelectPanel");
+        w.Call("NineUnitHeroSelectPanel.ClickAutoBatchPositionBtn");
+        w.Call("NineUnitHeroSelectPanel.ClickComplete");
+        w.Call("BattleStartButton[0].StartBattle");
+        w.Until(() => w.Scene() == "TestScene" && !w.SceneLoading, "the battle scene");
+        w.Until(() => w.Shows("Lord gold"), "the battle played to its win", 120f);
+        Assert.Equal(1, w.OnServer(a => a.Quests[1].Count));   // stage 1-3 is quest 1's goal
+
+        w.Relaunch();
+        w.Call("MainMenuBtnManager.ClickQuestBtn");
+        Assert.Equal("Clear Goblin Camp (stage 1-3).", w.Text("QuestPopup/Title"));
+        int gems = w.OnServer(a => a.Lord.Gem);
+        w.Call("QuestPopup.ClickGetRewardBtn");
+
+        Assert.Equal(gems + 30, w.OnServer(a => a.Lord.Gem));   // quest 1's reward: 30 gems
+        Assert.Equal(1, w.OnServer(a => a.Lord.QuestStep));
+        Assert.Equal("Reach lord level 3.", w.Text("QuestPopup/Title"));
+    }
+
+    [Fact]
+    public void DayRewardCalendarShowsADayInEachOfItsCells()
+    {
+        w.Call("GoodsCanvas.ClickDayRewardPopup");
+        if (w.Active<AchievementRewardPopup>() != null)   // the first opening of the day takes the day's reward and closes
+        {
+            w.Call("AchievementRewardPopup.HidePopup");
+            w.Call("GoodsCanvas.ClickDayRewardPopup");
+        }
+        var days = w.Show().FindAll(t => t.Path.EndsWith("DayRewardPopup(Clone)/Grid/DayRewardItem(Clone)/Num"));
+        Assert.Equal(Enumerable.Range(1, 28).Select(d => d.ToString(CultureInfo.InvariantCulture)), days.Select(t => t.Text));
+        Assert.Equal(28, UnityEngine.Object.FindObjectsOfType<DayRewardItem>().Length);   // the cells only, no template among them
+        w.Call("DayRewardItem[0].ClickGetRewradItem");   // a taken day: nothing happens
+        w.Call("DayRewardPopup.HidePopup");
     }
 }

@@ -196,6 +196,61 @@ public class JobsShopTests
     }
 
     [Fact]
+    public void MineRoundOpensAllFiveRocksAndShowsWhatItGave()
+    {
+        InProduction(() =>
+        {
+            w.Call("ProductionMenuManager.ClickMine");
+            w.Call("MinePopup.TestReset");   // the popup's test button: a fresh round (other jobs share the mine)
+            for (int rock = 0; rock < 5; rock++)
+                for (int tap = 0; tap < 3; tap++)
+                    w.Call("RockCell[" + rock + "].Click");
+            w.Until(() => w.Active<MineAllOpenPopup>() != null, "the all-open popup");
+
+            Assert.Equal(5, w.OnServer(a => a.Mine.OpenCount));
+            // One line per item the round gave, its counts summed.
+            Dictionary<int, int> given = w.OnServer(a => a.Mine.ItemVnum.Select((v, i) => (v, a.Mine.ItemCount[i])).GroupBy(p => p.v).ToDictionary(g => g.Key, g => g.Sum(p => p.Item2)));
+            List<string> lines = w.Show().FindAll(t => t.Path.Contains("AllOpenPopup/Item") && t.Path.EndsWith("/Count")).Select(t => t.Text).ToList();
+            Assert.Equal(given.Values.Select(n => "x" + n).OrderBy(x => x), lines.OrderBy(x => x));
+            w.Call("MineAllOpenPopup.ClickHide");
+            w.Call("MinePopup.TestReset");
+        });
+    }
+
+    [Fact]
+    public void EventTabSummonsForItsGemsAndItsBoxIsDrawnAndReset()
+    {
+        w.Call("EpicTales.coEndTutorial 9");   // the shop's guide (the event tab waits for it)
+        OpenShop(ShopType.Event);
+        Assert.NotNull(w.Active<EventMenu>());
+        int gem = Gem;
+        int heroes = w.OnServer(a => a.Heroes.Count(h => h.HeroGrade > 0)), seeds = w.OnServer(a => a.Heroes.Sum(h => h.SoulStone));
+        int posts = w.OnServer(a => a.Posts.Count);
+
+        w.Call("ShopCell[3].Click 0");   // the fourth event summon, with the event box
+        Assert.Equal("100", w.Text("ShopBuyResultPopup(Clone)/Confirm/Title2"));
+        Assert.Equal("0/5", w.Text("Confirm/BoxGacha/Box4/Count"));   // boxGachaDataList[4]: 5 of 60101, none drawn
+        w.Call("ShopBuyResultPopup.BuyClick");
+
+        Assert.Equal(gem - 100, Gem);
+        Assert.Equal(gem - 100, w.OnServer(a => a.Lord.Gem));
+        Assert.True(w.OnServer(a => a.Heroes.Count(h => h.HeroGrade > 0)) > heroes || w.OnServer(a => a.Heroes.Sum(h => h.SoulStone)) > seeds);
+        int prize = w.OnServer(a => a.Lord.EventShop.BoxItemCount.FindIndex(n => n > 0));
+        Assert.True(prize >= 0, "no prize drawn from the box");
+        Assert.Equal(posts + 1, w.OnServer(a => a.Posts.Count));   // the prize comes by mail
+
+        w.Call("ShopCell[3].Click 0");
+        string drawn = w.Text("Confirm/BoxGacha/Box" + prize + "/Count");
+        Assert.Equal(drawn.Split('/')[1], drawn.Split('/')[0]);
+        w.Call("BoxGatchaItemMgr.ClickResetBtn");
+        w.Call("PopupInChoosePopup.ClickOK");
+
+        Assert.All(w.OnServer(a => a.Lord.EventShop.BoxItemCount.ToList()), n => Assert.Equal(0, n));
+        Assert.StartsWith("0/", w.Text("Confirm/BoxGacha/Box" + prize + "/Count"));
+        w.Call("ShopBuyResultPopup.HidePopup");
+    }
+
+    [Fact]
     public void TownDispatchSendsTheChosenHeroForAnHourAndCancelCallsItBack()
     {
         InProduction(() =>
