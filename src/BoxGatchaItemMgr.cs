@@ -26,7 +26,7 @@ public class BoxGatchaItemMgr : MonoBehaviour
             {
                 boxCellList[i].gameObject.SetActive(true);
 
-                // Assumes the remaining-count list has at least as many entries as the prize list
+                // Assumes the drawn-count list has at least as many entries as the prize list
                 // and the same order.
                 boxCellList[i].SettingCell(protoBoxList[i].ItemID, resultBoxList[i], protoBoxList[i].ItemCnt);
             }

@@ -254,11 +254,8 @@ namespace GameServer
                 rewards.AddRange(Summon(c, 1, gacha.heroes.Count > 0 ? gacha.heroes[c.World.Rng.Next(gacha.heroes.Count)] : 0));
             if (idx == 4)
             {
-                int roll = c.World.Rng.Next(left.Sum(i => Math.Max(1, PlanTables.Int(box[i], "ItemProb", 1))));
-                int k = 0;
-                while (roll >= Math.Max(1, PlanTables.Int(box[left[k]], "ItemProb", 1)))
-                    roll -= Math.Max(1, PlanTables.Int(box[left[k++]], "ItemProb", 1));
-                int prize = left[k], count = PlanTables.Int(box[prize], "ItemCnt", 1);
+                int prize = left[Draw(c.World, left.Select(i => box[i]).ToList(), "ItemProb")];
+                int count = PlanTables.Int(box[prize], "ItemCnt", 1);
                 shop.BoxItemCount[prize] = count;
                 c.World.SendPost(c.Account, "Event box", "A prize from the event box.", "Event shop", new List<List<int>> { new List<int> { shop.BoxItemId[prize], count } });
             }
