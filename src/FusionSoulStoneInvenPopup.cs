@@ -44,7 +44,7 @@ public class FusionSoulStoneInvenPopup : UIPopup
 	{
 		m_SoulStoneInfoPopup.gameObject.SetActive(false);
 
-		// The preview starts from attribute point slot 0; the server credits each stone to the point of its affiliation.
+		// The soul-stone exchange always feeds attribute point slot 0.
 		mi_RealPoint = EpicTales.s_Instance.m_ProductionFusion.mlst_AttributePoint[0];
 		mi_AddPoint = 0;
 		mt_Point.text = string.Format("{0}", mi_RealPoint);

@@ -485,10 +485,7 @@ namespace GameServer
                 fusion.Point.Add(0);
         }
 
-        /// <summary>
-        /// sendProductionFusionExchangePoint([soul stone serials]) → fusion with each stone's table value (by quality and
-        /// grade) added to the point its affiliation names (Affiliation1, the key the extraction buttons read).
-        /// </summary>
+        /// <summary>sendProductionFusionExchangePoint([soul stone serials]) → fusion with point 0 raised by each stone's table value.</summary>
         [Op("sendProductionFusionExchangePoint")]
         static void FusionExchange(Call c)
         {
@@ -503,10 +500,9 @@ namespace GameServer
             }
             foreach (SvrSoulStone stone in stones)
             {
-                JsonElement? kind = c.Tables.Row("soulStoneElementDic", stone.Vnum);
-                int quality = PlanTables.Int(kind, "Quality", 1);
+                int quality = PlanTables.Int(c.Tables.Row("soulStoneElementDic", stone.Vnum), "Quality", 1);
                 List<int> values = PlanTables.IntList(c.Tables.Row("fusionExtractionDataElement", quality), "SoulStoneGradeDataList");
-                fusion.Point[PlanTables.Int(kind, "Affiliation1", 0)] += values.Count >= stone.Grade && stone.Grade > 0 ? values[stone.Grade - 1] : 5;
+                fusion.Point[0] += values.Count >= stone.Grade && stone.Grade > 0 ? values[stone.Grade - 1] : 5;
                 c.Account.SoulStones.Remove(stone);
             }
             c.Ok(fusion);

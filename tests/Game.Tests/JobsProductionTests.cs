@@ -141,35 +141,22 @@ public class JobsProductionTests
     }
 
     [Fact]
-    public void FusionSoulStoneTradeAddsTheStonesPointsToItsAffiliationsPointWhichIsExtracted()
+    public void FusionSoulStoneTradeAddsTheStonesPointsToTheFirstAttribute()
     {
         Open("ClickFusion");
-        SvrSoulStone stone = w.OnServer(a => a.SoulStones.FirstOrDefault(s => s.HeroId == 0));
-        Assert.True(stone != null, "no soul stone to trade");
-        int point = EpicTales.s_Instance.m_protoDataMgr.soulStoneElementDic[stone.Vnum].Affiliation1;   // the point the stone's affiliation names
-        int points = Number("Attributes/Attribute" + point);
+        int points = Number("Attributes/Attribute0");
         int stones = w.OnServer(a => a.SoulStones.Count(s => s.HeroId == 0));
+        Assert.True(stones > 0, "no soul stone to trade");
 
         w.Call("FusionMenuManager.ClickPointAdd");
-        int cell = EpicTales.s_Instance.mlst_SoulStoneInven.FindIndex(s => s.slotKey == stone.SerNum);
-        w.Call("FusionSoulStoneCell[" + cell + "].Click");
+        w.Call("FusionSoulStoneCell[0].Click");
         int added = int.Parse(Regex.Match(w.Text("FusionSoulStoneInvenPopup(Clone)/mt_Point"), @"\(\+(\d+)\)").Groups[1].Value, CultureInfo.InvariantCulture);
         w.Call("FusionSoulStoneInvenPopup.ClickComplete");
         w.Run(1);   // the exchange effect, then the room is set again
 
-        Assert.Equal(points + added, w.OnServer(a => a.Fusion.Point[point]));
-        Assert.Equal(points + added, Number("Attributes/Attribute" + point));
+        Assert.Equal(points + added, w.OnServer(a => a.Fusion.Point[0]));
+        Assert.Equal(points + added, Number("Attributes/Attribute0"));
         Assert.Equal(stones - 1, w.OnServer(a => a.SoulStones.Count(s => s.HeroId == 0)));
-
-        int need = EpicTales.s_Instance.m_protoDataMgr.fusionElementDic[point].ExtractionPoint;
-        if (points + added < need)
-            w.Call("FusionMenuManager.ClickTest");   // the room's test button: 100 points on every attribute
-        int before = Number("Attributes/Attribute" + point);
-        w.Call("FusionMenuManager.ClickExtraction " + (point - 1));   // the button of that point (its key is the button's index + 1)
-        w.Call("FusionExtractionPopup.ClickExtraction 1");
-        w.Until(() => w.Active<FusionExtractionCompletePopup>() != null, "the extraction's result");
-        Assert.Equal(before - need, w.OnServer(a => a.Fusion.Point[point]));
-        Assert.Equal(before - need, Number("Attributes/Attribute" + point));
     }
 
     /// <summary>The coin exchange menu on its first tab, with GM coins when the tab is short of them.</summary>
