@@ -214,6 +214,7 @@ namespace GameServer
                 {
                     hero.HeroGrade = (byte)Math.Max(1, PlanTables.Int(world.Tables.Row("heroElementDic", vnum), "startGrade", 1));
                     hero.HeroLevel = 1;
+                    hero.HeroUpGrade = 1;
                     world.GiveStartEquipment(this, hero);
                 }
                 return reward;

@@ -47,8 +47,8 @@ namespace GameServer
         [Op("sendGMResetHeroUpgradeOPR")]
         static void GmResetHeroUpgrades(Call c)
         {
-            foreach (Hero hero in c.Account.Heroes)
-                hero.HeroUpGrade = 0;
+            foreach (Hero hero in c.Account.Heroes.Where(h => h.HeroGrade > 0))
+                hero.HeroUpGrade = 1;
             c.Ok(true);
         }
 

@@ -154,6 +154,7 @@ namespace GameServer
                 hero.Id = lord.Id;
                 hero.HeroGrade = (byte)(start.HeroGrade > 0 ? start.HeroGrade : Math.Max(1, PlanTables.Int(Tables.Row("heroElementDic", start.HeroId), "startGrade", 1)));
                 hero.HeroLevel = (short)Math.Max(1, start.HeroLevel);
+                hero.HeroUpGrade = 1;
                 hero.SoulStone = start.SoulStone;
                 GiveStartEquipment(account, hero);
             }
@@ -250,6 +251,7 @@ namespace GameServer
                     Hero hero = account.GetHero(start.HeroId);
                     hero.HeroGrade = (byte)Math.Max(1, start.HeroGrade);
                     hero.HeroLevel = (short)Math.Max(1, start.HeroLevel);
+                    hero.HeroUpGrade = 1;
                     GiveStartEquipment(account, hero);
                 }
             }
