@@ -34,6 +34,10 @@ public class ProtoDataMgr : MonoBehaviour
     public IntRankUpgradeGoldElementDic rankUpgradeGoldElementDic = new IntRankUpgradeGoldElementDic();
     /// <summary>Awakening and evolution costs per hero rank (index eRankType), keyed by the grade reached.</summary>
     public List<IntRankEvolutionElementDic> rankEvolutionList = new List<IntRankEvolutionElementDic>();
+    /// <summary>Hero compose per rank (eRankType) of the two heroes given: success and big-success weights, gold and evolution stones.</summary>
+    public IntRankComposeSuccessElementDic rankComposeSuccessElementDic = new IntRankComposeSuccessElementDic();
+    /// <summary>Hero compose per rank of the two heroes given: the heroes it can make, with their weights.</summary>
+    public IntRankComposeHeroSelectElementDic rankComposeHeroSelectElementDic = new IntRankComposeHeroSelectElementDic();
 
     // Items and equipment.
     public IntItemElementDic itemElementDic = new IntItemElementDic();

@@ -173,6 +173,7 @@ namespace GameServer
             if (awaken)
             {
                 hero.HeroLevel = 1;
+                hero.HeroUpGrade = 1;
                 c.World.GiveStartEquipment(c.Account, hero);
             }
             c.Ok(hero.HeroGrade, c.Lord.Gold, spent, hero.HeroUpGrade, hero.HeroLevel);
@@ -212,6 +213,96 @@ namespace GameServer
         }
 
         /// <summary>
+        /// SendHeroCompose(heroA, heroB) → the hero made (Vnum, Cnt = its grade), big success, gold left, evolution stones
+        /// spent. Two held heroes of one rank are given up (back to seeds only, out of every party) for the price of the
+        /// rank's rankComposeSuccessElementDic row; ProbList weighs success against big success, the rank's
+        /// rankComposeHeroSelectElementDic row draws the hero. It comes at the lower grade of the two (one more on a big
+        /// success) and is given as the client gives a hero reward: a new card, a higher grade or its grade's seeds.
+        /// </summary>
+        [Op("SendHeroCompose")]
+        static void HeroCompose(Call c)
+        {
+            Hero left = OwnedHero(c, c.Arg<int>(0));
+            Hero right = left == null ? null : OwnedHero(c, c.Arg<int>(1));
+            if (right == null)
+                return;
+            int rank = HeroRank(c, left.HeroId);
+            JsonElement? cost = c.Tables.Row("rankComposeSuccessElementDic", rank);
+            List<JsonElement> picks = new List<JsonElement>();
+            JsonElement? select = c.Tables.Row("rankComposeHeroSelectElementDic", rank);
+            JsonElement list;
+            if (select != null && select.Value.TryGetProperty("composeHeroSelectDataList", out list))
+                picks = list.EnumerateArray().ToList();
+            if (left == right || rank != HeroRank(c, right.HeroId) || cost == null || picks.Count == 0 || c.Lord.LordIcon == left.HeroId || c.Lord.LordIcon == right.HeroId)
+            {
+                c.Fail(ErrorCode.MaterialError);
+                return;
+            }
+            int stones = PlanTables.Int(cost, "EvolStone", 0);
+            int stoneVnum = RankStoneVnum(c, rank);
+            if (stones > 0 && c.Account.ItemCount(stoneVnum) < stones)
+            {
+                c.Fail(ErrorCode.NoMaterial);
+                return;
+            }
+            if (!c.Account.PayGold(PlanTables.Int(cost, "Gold", 0)))
+            {
+                c.Fail(ErrorCode.NotEnoughGold);
+                return;
+            }
+            if (stones > 0)
+                c.Account.AddItem(stoneVnum, -stones);
+
+            List<float> probs = PlanTables.FloatList(cost, "ProbList");
+            bool big = probs.Count > 1 && c.World.Rng.NextDouble() * probs.Sum() >= probs[0];
+            int grade = Math.Min(left.HeroGrade, right.HeroGrade) + (big ? 1 : 0);
+            double roll = c.World.Rng.NextDouble() * picks.Sum(p => PlanTables.Float(p, "ItemProb", 0));
+            int made = PlanTables.Int(picks[picks.Count - 1], "ItemID", 0);
+            foreach (JsonElement pick in picks)
+            {
+                roll -= PlanTables.Float(pick, "ItemProb", 0);
+                if (roll < 0)
+                {
+                    made = PlanTables.Int(pick, "ItemID", 0);
+                    break;
+                }
+            }
+
+            foreach (Hero used in new[] { left, right })
+            {
+                used.HeroGrade = 0;
+                used.HeroLevel = 0;
+                used.HeroUpGrade = 0;
+                foreach (DicParty dic in c.Lord.partyInven.Values)
+                    foreach (SvrParty party in dic.partyInfo.Values)
+                        for (int i = 0; i < party.HeroId.Count; i++)
+                            if (party.HeroId[i] == used.HeroId)
+                                party.HeroId[i] = 0;
+            }
+
+            JsonElement? row = c.Tables.Row("heroElementDic", made);
+            grade = Math.Max(PlanTables.Int(row, "startGrade", 1), Math.Min(PlanTables.Int(row, "endGrade", 6), grade));
+            Hero hero = c.Account.GetHero(made);
+            if (hero.HeroGrade == 0)
+            {
+                hero.HeroGrade = (byte)grade;
+                hero.HeroLevel = 1;
+                hero.HeroUpGrade = 1;
+                c.World.GiveStartEquipment(c.Account, hero);
+            }
+            else if (hero.HeroGrade < grade)
+            {
+                hero.SoulStone += PlanTables.Int(Evolution(c, made, hero.HeroGrade), "Seed", 0);
+                hero.HeroGrade = (byte)grade;
+            }
+            else
+            {
+                hero.SoulStone += PlanTables.Int(Evolution(c, made, grade), "Seed", 0);
+            }
+            c.Ok(new SvrRewardItem(made, grade), big, c.Lord.Gold, stones);
+        }
+
+        /// <summary>
         /// SendAvatarReincarnation(hero) → seeds left, gold left, grade: a hero known only by its seeds (grade 0) takes
         /// its start grade (a grade above 0 the next one); seeds by the rank evolution row of that grade, gold by the
         /// row of grade + 1, as the client checks them.
@@ -244,6 +335,7 @@ namespace GameServer
             if (awaken)
             {
                 hero.HeroLevel = 1;
+                hero.HeroUpGrade = 1;
                 c.World.GiveStartEquipment(c.Account, hero);
             }
             c.Ok(hero.SoulStone, c.Lord.Gold, hero.HeroGrade);
@@ -263,6 +355,7 @@ namespace GameServer
             hero.SoulStone = Math.Max(0, hero.SoulStone - 10 * start);
             hero.HeroGrade = (byte)start;
             hero.HeroLevel = 1;
+            hero.HeroUpGrade = 1;
             c.World.GiveStartEquipment(c.Account, hero);
             c.Ok(hero);
         }
