@@ -556,6 +556,17 @@ public partial class UIManager : MonoBehaviour
         GameObject goodsObj = Instantiate(CanvasPrefab, Vector3.zero, Quaternion.identity) as GameObject;
         GoodsCanvas.s_Instance.RefreshMain();
 
+        // The production menu is made with the main screen, hidden: the guides in EpicTales.CoTutoEnd
+        // open its buildings (the training school) before the player has opened the menu.
+        if (m_ProductionMenuManager == null)
+        {
+            GameObject production = (GameObject)Instantiate(BundleResources.Load(ms_MenuRoot + MENUNAME_E.ProductionMenu.ToString()), mv3_UICreatePos, Quaternion.identity);
+            production.transform.SetParent(mt_MenuGrid);
+            m_ProductionMenuManager = production.GetComponent<ProductionMenuManager>();
+            m_ProductionMenuManager.Init();
+            production.SetActive(false);
+        }
+
         // The chat canvas is created only once and parented to the EpicTales object, so it
         // outlives this controller. When it already exists, only the chat count is copied onto the
         // new goods canvas.
