@@ -3,7 +3,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
-/// <summary>Hero popups on the way of a job (issue 9): the evolution popup of the hero place menu and the eleven-hero summon.</summary>
+/// <summary>Hero popups on the way of a job (issue 9): the evolution popup of the hero place menu, the hero compose and the eleven-hero summon.</summary>
 [Collection(JobWorld.Collection + ".HeroPopup")]
 public class JobsHeroPopupTests
 {
@@ -56,6 +56,44 @@ public class JobsHeroPopupTests
         Assert.Equal(grade + 1, w.OnServer(a => a.FindHero(hero).HeroGrade));
         Assert.Equal(seeds - need, w.OnServer(a => a.FindHero(hero).SoulStone));
         Assert.Equal(gold - price, Gold);
+    }
+
+    [Fact]
+    public void HeroComposeGivesTwoHeroesOfARankForADrawnHero()
+    {
+        w.GmOpenStage(3, 6);                                  // compose opens at stage 3-6
+        int[] given = { 14011, 14021 };                       // two more heroes of the lord's icon hero's rank
+        foreach (int vnum in given)
+        {
+            w.Type("GMMenu/Hero", vnum.ToString(CultureInfo.InvariantCulture));
+            w.Call("GMMenu.GMAddHero");
+        }
+        w.Home();
+        w.Call("GoodsCanvas.ClickHeroHolyPlace");
+        w.Call("HeroSelectCanvas.ClickHeroCompose");
+
+        // Tap heroes until both slots hold one of the two; any other pick is put back.
+        string[] names = given.Select(v => Translation.GetStr(EpicTales.s_Instance.m_protoDataMgr.heroElementDic[v].heroNameID)).ToArray();
+        for (int i = 0; i < 10 && w.Text("Right/Name") == null; i++)
+        {
+            int cells = w.Show().Count(t => t.Path.Contains("HeroComposePopup(Clone)/Scroll/Grid/CellTemplate_") && t.Path.EndsWith("/Grade"));
+            w.Call("HeroComposeCell[" + (i % cells) + "].Click");
+            if (w.Text("Left/Name") != null && !names.Contains(w.Text("Left/Name")))
+                w.Call("HeroComposePopup.ClickLeftSlot");
+        }
+        Assert.Equal(names.OrderBy(n => n), new[] { w.Text("Left/Name"), w.Text("Right/Name") }.OrderBy(n => n));
+        int price = Number("HeroComposePopup(Clone)/Gold");
+        int gold = Gold;
+
+        w.Call("HeroComposePopup.ClickCompose");
+
+        Assert.Equal(gold - price, Gold);
+        Assert.NotNull(w.Text("CardCompose(Clone)/Finish/Grade"));
+        Assert.Null(w.Text("Left/Name"));
+        // Both heroes went back to seeds (one may be the hero drawn), and the drawn one is held.
+        Assert.True(w.OnServer(a => given.Count(v => a.FindHero(v).HeroGrade == 0)) >= 1);
+        foreach (int vnum in given)
+            Assert.Equal(w.OnServer(a => a.FindHero(vnum).HeroGrade), EpicTales.s_Instance.baseObjDic[vnum].m_iGrade);
     }
 
     [Fact]

@@ -132,6 +132,7 @@ public class JobsHeroTests
     [Fact]
     public void SoulStoneEquipReinforceUnequipAndSell()
     {
+        long logStart = new System.IO.FileInfo(w.LogPath).Length;
         int hero = OpenFirstHero();
         w.Call("HeroPlaceSubMenuBtn[2].Click");
         w.Call("HeroPlaceSolidarity.ClickSetBtn 0");
@@ -176,6 +177,13 @@ public class JobsHeroTests
         w.Call("ChoosePopup.ClickOK");
         Assert.Equal((have - 1).ToString(CultureInfo.InvariantCulture), w.Text("SoulStoneSellPopup(Clone)/HaveCount"));
         Assert.True(Gold > gold);
+
+        // The guides these steps end (the training school's opening among them) ran without a fault.
+        using (var log = new System.IO.FileStream(w.LogPath, System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.ReadWrite))
+        {
+            log.Seek(logStart, System.IO.SeekOrigin.Begin);
+            Assert.DoesNotContain("Exception", new System.IO.StreamReader(log).ReadToEnd());
+        }
     }
 
     [Fact]
@@ -284,7 +292,11 @@ public class JobsHeroTests
         Assert.Equal(upgrade + 1, w.OnServer(a => a.FindHero(hero).HeroUpGrade));
         Assert.Equal(EpicTales.s_Instance.m_protoDataMgr.equipElementDic[weapon].EquipParentID, w.OnServer(a => a.Lord.equipedInven[(short)hero].equipInfo[0].Vnum));
         Assert.True(Gold < gold);
-        Assert.NotNull(w.Text("HeroUpgradePopup(Clone)/m_NextInfo/mt_HpValue"));
+        // The result names the step before and after (grade labels) and the stats each step gives.
+        Assert.Equal(EpicTales.s_Instance.getGradeText(upgrade), w.Text("HeroUpgradePopup(Clone)/m_BeforeInfo/mt_HeroGrade").Split(' ').Last());
+        Assert.Equal(EpicTales.s_Instance.getGradeText(upgrade + 1), w.Text("HeroUpgradePopup(Clone)/m_NextInfo/mt_HeroGrade").Split(' ').Last());
+        Assert.NotEqual(w.Text("HeroUpgradePopup(Clone)/m_BeforeInfo/mt_HeroGrade"), w.Text("HeroUpgradePopup(Clone)/m_NextInfo/mt_HeroGrade"));
+        Assert.True(Number("HeroUpgradePopup(Clone)/m_NextInfo/mt_HpValue") > Number("HeroUpgradePopup(Clone)/m_BeforeInfo/mt_HpValue"));
     }
 
     [Fact]
