@@ -199,6 +199,8 @@ public class HeroComposePopup : UIPopup
             m_RightHero = null;
             ClickSort(m_SortKind);
             EpicTales.s_Instance.SortNowSelectHero();
+            if (UIManager.s_Instance.m_HeroSelectCanvas != null && UIManager.s_Instance.m_HeroSelectCanvas.gameObject.activeSelf)
+                UIManager.s_Instance.m_HeroSelectCanvas.Refresh();
         }
         else if (request.ReturnCode == 8)
         {
