@@ -6,7 +6,7 @@ using Xunit;
 
 [CollectionDefinition(JobWorld.Collection + ".Training")] public class TrainingJobs : ICollectionFixture<JobWorld> { }
 
-/// <summary>Hero training (training school) and hero compose (soul tower) jobs (issues 9, 13).</summary>
+/// <summary>Hero training (training school) jobs (issues 9, 13); the hero compose is in JobsHeroPopupTests.</summary>
 [Collection(JobWorld.Collection + ".Training")]
 public class JobsTrainingTests
 {
@@ -66,29 +66,5 @@ public class JobsTrainingTests
         Assert.Equal("0/0", w.Text("CellTemplate_0/Activate/Trained"));
         Assert.Equal(0, w.OnServer(a => a.Training.Find(t => t.Slot == 0).HeroId));
         Assert.Equal(0, w.OnServer(a => a.FindHero(hero).TrainingPt));
-    }
-
-    [Fact]
-    public void HeroComposeRaisesThePickedHerosGradeForItsPieces()
-    {
-        w.Call("GoodsCanvas.ClickHeroHolyPlace");
-        w.Call("SoulTowerHeroCell[1].Click");               // not the lord's icon hero (the compose list refuses it)
-        int hero = UIManager.s_Instance.m_HeroPlaceMenu.mi_SelectHeroVnum;
-        w.Call("HeroPlaceMenuManager.ClickSoulStoneAdd");   // the menu's test button: 100 pieces for every hero
-        w.Home();
-        w.Call("GoodsCanvas.ClickHeroHolyPlace");
-        w.Call("HeroSelectCanvas.ClickHeroCompose");
-        w.Call("HeroComposeCell.Click");                    // the one hero the game knows to have the pieces
-        string[] seeds = w.Text("HeroComposePopup(Clone)/Select/Seed").Split('/');
-        int gold = Number("Goods/Gold");
-        int price = Number("HeroComposePopup(Clone)/Gold");
-        int grade = w.OnServer(a => a.FindHero(hero).HeroGrade);
-
-        w.Call("HeroComposePopup.ClickCompose");
-
-        Assert.Equal(grade + 1, w.OnServer(a => a.FindHero(hero).HeroGrade));
-        Assert.Equal((grade + 1).ToString(CultureInfo.InvariantCulture), w.Text("Select/HeroSlot/Grade"));
-        Assert.Equal(gold - price, Number("Goods/Gold"));
-        Assert.StartsWith((int.Parse(seeds[0]) - int.Parse(seeds[1])) + "/", w.Text("HeroComposePopup(Clone)/Select/Seed"));
     }
 }
