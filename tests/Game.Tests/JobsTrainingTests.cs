@@ -6,7 +6,7 @@ using Xunit;
 
 [CollectionDefinition(JobWorld.Collection + ".Training")] public class TrainingJobs : ICollectionFixture<JobWorld> { }
 
-/// <summary>Hero training (training school) and hero compose (soul tower) jobs (issues 9, 13, 25).</summary>
+/// <summary>Hero training (training school) jobs (issues 9, 13, 25); the hero compose is in JobsHeroPopupTests.</summary>
 [Collection(JobWorld.Collection + ".Training")]
 public class JobsTrainingTests
 {
@@ -18,7 +18,7 @@ public class JobsTrainingTests
         w.Home();
         if (EpicTales.s_Instance.GetNormalAdventureClear(1003, 100306))
             return;
-        // Both open after adventure stages (training 1-3, compose 3-6): the tester's GM menu clears them.
+        // The training school opens after adventure stage 1-3: the tester's GM menu clears the stages up to 3-6.
         w.GmOpenStage(3, 6);
         w.Home();
     }
@@ -99,29 +99,5 @@ public class JobsTrainingTests
         w.Call("TrainingSlotCell[1].DoneTraining");         // collected as any finished run
         Assert.Equal(1, w.OnServer(a => a.FindHero(hero).TrainingPt));
         Assert.Equal(0, w.OnServer(a => a.Training.Find(t => t.Slot == 1).HeroId));
-    }
-
-    [Fact]
-    public void HeroComposeRaisesThePickedHerosGradeForItsPieces()
-    {
-        w.Call("GoodsCanvas.ClickHeroHolyPlace");
-        w.Call("SoulTowerHeroCell[1].Click");               // not the lord's icon hero (the compose list refuses it)
-        int hero = UIManager.s_Instance.m_HeroPlaceMenu.mi_SelectHeroVnum;
-        w.Call("HeroPlaceMenuManager.ClickSoulStoneAdd");   // the menu's test button: 100 pieces for every hero
-        w.Home();
-        w.Call("GoodsCanvas.ClickHeroHolyPlace");
-        w.Call("HeroSelectCanvas.ClickHeroCompose");
-        w.Call("HeroComposeCell.Click");                    // the one hero the game knows to have the pieces
-        string[] seeds = w.Text("HeroComposePopup(Clone)/Select/Seed").Split('/');
-        int gold = Number("Goods/Gold");
-        int price = Number("HeroComposePopup(Clone)/Gold");
-        int grade = w.OnServer(a => a.FindHero(hero).HeroGrade);
-
-        w.Call("HeroComposePopup.ClickCompose");
-
-        Assert.Equal(grade + 1, w.OnServer(a => a.FindHero(hero).HeroGrade));
-        Assert.Equal((grade + 1).ToString(CultureInfo.InvariantCulture), w.Text("Select/HeroSlot/Grade"));
-        Assert.Equal(gold - price, Number("Goods/Gold"));
-        Assert.StartsWith((int.Parse(seeds[0]) - int.Parse(seeds[1])) + "/", w.Text("HeroComposePopup(Clone)/Select/Seed"));
     }
 }
