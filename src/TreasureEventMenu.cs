@@ -1,13 +1,15 @@
+using System.Collections;
 using System.Collections.Generic;
 using System.Text;
+using Locus.NetMessage;
 using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
 /// The treasure hunting and point exchange events. Each event has several levels (its maps in
 /// number order; the level shown is kept in EpicTales); every level is a row of stages that open
-/// one after the other. Picking an open stage sets it as the battle stage and opens the party
-/// selection.
+/// one after the other. Opening it takes the stage records the server keeps for the event into the
+/// event tables; picking an open stage sets it as the battle stage and opens the party selection.
 /// </summary>
 public class TreasureEventMenu : UIMenu
 {
@@ -24,6 +26,40 @@ public class TreasureEventMenu : UIMenu
     {
         m_EventType = type == eStageType.PointExchange ? eStageType.PointExchange : eStageType.TreasureHunting;
         mt_Title.text = Translation.GetStr(m_EventType == eStageType.TreasureHunting ? 20018 : 20019);    // Treasure hunt / Point exchange
+        Refresh();
+        StartCoroutine(CoEventInfo());
+    }
+
+    /// <summary>
+    /// Asks the server for the event's stage records (clears, stars, rewards; one map each), sets them
+    /// through EpicTales.SetTreasureInfo / SetPointExchangeInfo and redraws the stages.
+    /// </summary>
+    IEnumerator CoEventInfo()
+    {
+        if (m_EventType == eStageType.TreasureHunting)
+        {
+            Response<List<DicTreasure>> response = NetworkMgr.GameServer.SendOPREncrypted<List<DicTreasure>>("sendTreasureInfoOPR");
+            yield return response.WaitUntilDoneWithLoadingBar();
+            if (!response.IsSucceeded)
+            {
+                NetworkMgr.Instance.ProcessError(response);
+                yield break;
+            }
+            for (int i = 0; i < response.Result.Count; i++)
+                EpicTales.s_Instance.SetTreasureInfo(response.Result[i]);
+        }
+        else
+        {
+            Response<List<DicPointExchange>> response = NetworkMgr.GameServer.SendOPREncrypted<List<DicPointExchange>>("sendPointExchangeInfoOPR");
+            yield return response.WaitUntilDoneWithLoadingBar();
+            if (!response.IsSucceeded)
+            {
+                NetworkMgr.Instance.ProcessError(response);
+                yield break;
+            }
+            for (int i = 0; i < response.Result.Count; i++)
+                EpicTales.s_Instance.SetPointExchangeInfo(response.Result[i]);
+        }
         Refresh();
     }
 

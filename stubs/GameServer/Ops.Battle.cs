@@ -960,10 +960,18 @@ namespace GameServer
                     stages[stage] = record = new SvrTreasure { Id = c.Lord.Id, Map = map, Stage = stage };
                 record.TotalCount++;
                 record.ClearCount++;
+                record.Star = (byte)Math.Max(record.Star, Math.Min(3, c.Arg<int>(4)));
                 items = ClearRewards(c, eStageType.TreasureHunting, map, stage);
             }
             c.Account.Battle = null;
             c.Ok(items, DailyResetSeconds(), c.Lord.BlackStone, 0f, new List<SvrRewardItem>(items));
+        }
+
+        /// <summary>sendTreasureInfoOPR → one DicTreasure per treasure map played (its stage records by stage).</summary>
+        [Op("sendTreasureInfoOPR")]
+        static void TreasureInfo(Call c)
+        {
+            c.Ok(c.Account.Treasure.Values.Select(stages => new DicTreasure { stageInfo = stages }).ToList());
         }
 
         /// <summary>sendStartPointExchangeOPR(stageType, party, map, stage) → [drops, stamina], stamina time, stats, stats, bonus rate (0).</summary>
@@ -991,11 +999,19 @@ namespace GameServer
                     stages[stage] = record = new SvrPointExchange(c.Lord.Id, map, stage);
                 record.TotalCount++;
                 record.ClearCount++;
+                record.Star = (byte)Math.Max(record.Star, Math.Min(3, c.Arg<int>(4)));
                 items = ClearRewards(c, eStageType.PointExchange, map, stage);
                 items.Add(c.Grant(9988, 10));
             }
             c.Account.Battle = null;
             c.Ok(items, DailyResetSeconds(), c.Lord.BlackStone, 0f);
+        }
+
+        /// <summary>sendPointExchangeInfoOPR → one DicPointExchange per point-exchange map played (its stage records by stage).</summary>
+        [Op("sendPointExchangeInfoOPR")]
+        static void PointExchangeInfo(Call c)
+        {
+            c.Ok(c.Account.PointExchange.Values.Select(stages => new DicPointExchange { stageInfo = stages }).ToList());
         }
 
         // ---- Event boss raid ----

@@ -88,6 +88,13 @@ public class JobsEventTests
         w.Call("MainMenuLowBtnManager.ClickAdmissionMenu");
         w.Call("AdmissionAdventureMenu.ClickTreasureEvent");
         Assert.DoesNotContain("Sunken Hoard  [X]", w.Text("TreasureEventMenu(Clone)/mt_StageList"));
+        string stars = w.Text("TreasureEventMenu(Clone)/mt_StarCount");
+
+        w.Relaunch();   // the program starts again: the menu takes the clear from the server
+        w.Call("MainMenuLowBtnManager.ClickAdmissionMenu");
+        w.Call("AdmissionAdventureMenu.ClickTreasureEvent");
+        Assert.DoesNotContain("Sunken Hoard  [X]", w.Text("TreasureEventMenu(Clone)/mt_StageList"));
+        Assert.Equal(stars, w.Text("TreasureEventMenu(Clone)/mt_StarCount"));
     }
 
     [Fact]
@@ -102,6 +109,14 @@ public class JobsEventTests
         WinBattle("BattleMgr.CoEndPointEvent false");
         Assert.Equal("Lord gold: 400", w.Text("Reward/Win/lordGoldText"));   // the stage's RewardGold
         Assert.Equal(points + 10, w.OnServer(a => a.Lord.EventCoin));
+
+        w.Relaunch();   // the program starts again: the points and the clear are still there
+        Assert.Equal(points + 10, EpicTales.s_Instance.mi_iEventCoin);
+        w.Call("MainMenuLowBtnManager.ClickAdmissionMenu");
+        w.Call("AdmissionAdventureMenu.ClickPointEvent");
+        Assert.Single(w.Text("TreasureEventMenu(Clone)/mt_StageList").Split('\n'), line => line.EndsWith("[X]"));   // stage 2 open, stage 3 locked
+        Assert.Equal(w.OnServer(a => a.PointExchange[11001][1100101].Star) + "/9", w.Text("TreasureEventMenu(Clone)/mt_StarCount"));
+        Assert.NotEqual("0/9", w.Text("TreasureEventMenu(Clone)/mt_StarCount"));
     }
 
     [Fact]
