@@ -168,6 +168,7 @@ namespace GameServer
         /// <summary>
         /// sendStartAdventureOPR(auto, stageType, party, map, stage) → drop count, stamina left, stamina
         /// time passed, hero stats, monster stats. An auto battle (sweep) also uses an auto-battle ticket.
+        /// A start ends the first tutorial (bit 0 of LordInfo.Tuto), as the client marks it on this answer.
         /// </summary>
         [Op("sendStartAdventureOPR")]
         static void StartAdventure(Call c)
@@ -188,6 +189,7 @@ namespace GameServer
                     c.Account.AddItem((int)eITEM_ID.GOLD_KEY, -1);
             }
             BeginBattle(c, eStageType.Adventure, c.Arg<SvrParty>(2), map, stage, true);
+            c.Lord.Tuto |= 1L;
             c.Ok(DropCount(c), c.Lord.BlackStone, 0f, NoHeroStats(), NoMonsterStats());
         }
 
