@@ -55,10 +55,20 @@ public class JobsBossTests
         Assert.Equal("Dmgmy tot dmg: " + (total + dealt), w.Text("DamagePanel/MyDamage"));
     }
 
-    /// <summary>Opens the islands (adventure cleared to act 7 stage 6, through the GM panel) and joins a guild.</summary>
+    /// <summary>
+    /// Leaves the first tutorial as a player does (it ends when the first adventure battle starts) and starts the
+    /// program again; then opens the islands (adventure cleared to act 7 stage 6, through the GM panel) and joins a guild.
+    /// </summary>
     void OpenIslands()
     {
-        w.Call("EpicTales.coEndTutorial 0");   // past the first tutorial (the lobby no longer waits for its dialogue)
+        w.Call("MainMenuLowBtnManager.ClickAdmissionMenu");
+        w.Call("AdmissionAdventureMenu.ClickAdventure");
+        w.Call("AdventureMenu.ClickStage 100101");
+        StartWithAutoParty();
+        w.Until(() => w.Scene() == "TestScene" && !w.SceneLoading, "the battle scene");
+        if (!w.RunUntil(() => w.Active<RewardWin>() != null, 20f))
+            w.Call("BattleMgr.CoEndAdventure false");
+        w.Relaunch();   // the restarted lobby has no first-tutorial intro to wait for
         w.GmOpenStage(7, 6);
         w.Home();
         w.JoinGuild();
