@@ -168,6 +168,7 @@ namespace GameServer
         /// <summary>
         /// sendStartAdventureOPR(auto, stageType, party, map, stage) → drop count, stamina left, stamina
         /// time passed, hero stats, monster stats. An auto battle (sweep) also uses an auto-battle ticket.
+        /// A start ends the first tutorial (bit 0 of LordInfo.Tuto), as the client marks it on this answer.
         /// </summary>
         [Op("sendStartAdventureOPR")]
         static void StartAdventure(Call c)
@@ -188,6 +189,7 @@ namespace GameServer
                     c.Account.AddItem((int)eITEM_ID.GOLD_KEY, -1);
             }
             BeginBattle(c, eStageType.Adventure, c.Arg<SvrParty>(2), map, stage, true);
+            c.Lord.Tuto |= 1L;
             c.Ok(DropCount(c), c.Lord.BlackStone, 0f, NoHeroStats(), NoMonsterStats());
         }
 
@@ -987,10 +989,18 @@ namespace GameServer
                     stages[stage] = record = new SvrTreasure { Id = c.Lord.Id, Map = map, Stage = stage };
                 record.TotalCount++;
                 record.ClearCount++;
+                record.Star = (byte)Math.Max(record.Star, Math.Min(3, c.Arg<int>(4)));
                 items = ClearRewards(c, eStageType.TreasureHunting, map, stage);
             }
             c.Account.Battle = null;
             c.Ok(items, DailyResetSeconds(), c.Lord.BlackStone, 0f, new List<SvrRewardItem>(items));
+        }
+
+        /// <summary>sendTreasureInfoOPR → one DicTreasure per treasure map played (its stage records by stage).</summary>
+        [Op("sendTreasureInfoOPR")]
+        static void TreasureInfo(Call c)
+        {
+            c.Ok(c.Account.Treasure.Values.Select(stages => new DicTreasure { stageInfo = stages }).ToList());
         }
 
         /// <summary>sendStartPointExchangeOPR(stageType, party, map, stage) → [drops, stamina], stamina time, stats, stats, bonus rate (0).</summary>
@@ -1018,11 +1028,19 @@ namespace GameServer
                     stages[stage] = record = new SvrPointExchange(c.Lord.Id, map, stage);
                 record.TotalCount++;
                 record.ClearCount++;
+                record.Star = (byte)Math.Max(record.Star, Math.Min(3, c.Arg<int>(4)));
                 items = ClearRewards(c, eStageType.PointExchange, map, stage);
                 items.Add(c.Grant(9988, 10));
             }
             c.Account.Battle = null;
             c.Ok(items, DailyResetSeconds(), c.Lord.BlackStone, 0f);
+        }
+
+        /// <summary>sendPointExchangeInfoOPR → one DicPointExchange per point-exchange map played (its stage records by stage).</summary>
+        [Op("sendPointExchangeInfoOPR")]
+        static void PointExchangeInfo(Call c)
+        {
+            c.Ok(c.Account.PointExchange.Values.Select(stages => new DicPointExchange { stageInfo = stages }).ToList());
         }
 
         // ---- Event boss raid ----
