@@ -237,6 +237,8 @@ public class AchievementMenu : UIMenu
 			if (EpicTales.IsTutorial(2))
 			{
 				EpicTales.SetTutorial(2);
+				// The guide goes on to the reward popup's close button.
+				EpicTales.s_Instance.StartCoroutine(EpicTales.s_Instance.CoTutoEnd());
 			}
 			UIManager.s_Instance.ShowPopup(POPUPNAME_E.AchievementRewardPopup);
 			UIManager.s_Instance.m_AchievementRewardPopup.SettingPopup(achievementElement, true);

@@ -915,11 +915,14 @@ public partial class EpicTales : MonoBehaviour
     }
 
     /// <summary>
-    /// Records a tutorial as cleared on the client and restarts step counting. It is called only
-    /// after the server has accepted the end of that tutorial.
+    /// Records a tutorial as cleared on the client and restarts step counting. A tutorial that the
+    /// client ends by itself (bReport) is reported to the server, so the account keeps it;
+    /// coEndTutorial calls this after the server has accepted the end.
     /// </summary>
-    public static void SetTutorial(int flag)
+    public static void SetTutorial(int flag, bool bReport = true)
     {
+        if (bReport && IsTutorial(flag))
+            s_Instance.StartCoroutine(s_Instance.coEndTutorial(flag));
         // The flag is masked with 63 before shifting, so the bit set here wraps for indices of 64
         // and above. IsTutorial does not mask its shift, so the two only agree for indices 0 to
         // 63.
@@ -949,7 +952,7 @@ public partial class EpicTales : MonoBehaviour
             if (EpicTales.IsTutorial(endTuto))
             {
                 
-                EpicTales.SetTutorial(endTuto);
+                EpicTales.SetTutorial(endTuto, false);
 
                 if(endTuto == (int)TUTORIAL_IDX.TUTO_HERO_PLACE)
                 {

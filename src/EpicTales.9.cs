@@ -753,6 +753,8 @@ public partial class EpicTales : MonoBehaviour
 			yield return null;
 		}
 
+		// The last tutorial ends here, with the end popup.
+		StartCoroutine(coEndTutorial((int)TUTORIAL_IDX.TUTO_HERO_PLACE));
 		UIManager.s_Instance.ShowPopup(POPUPNAME_E.TutorialEndPopup);
 
 		while( UIManager.s_Instance.m_TutorialEndPopup.gameObject.activeSelf )

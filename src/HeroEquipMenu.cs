@@ -725,6 +725,7 @@ public class HeroEquipMenu : UIMenu
 			
 			yield return new WaitForSeconds( 0.5f );
 
+			bool bTutoEnd = EpicTales.IsTutorial(3) || EpicTales.IsTutorial(6) || EpicTales.IsTutorial(7);
 			if (EpicTales.IsTutorial(3))
 			{
 				EpicTales.SetTutorial(3);
@@ -737,6 +738,9 @@ public class HeroEquipMenu : UIMenu
 			{
 				EpicTales.SetTutorial(7);
 			}
+			// A tutorial ended here: the guide goes on to the reinforce popup's close button.
+			if (bTutoEnd)
+				EpicTales.s_Instance.StartCoroutine(EpicTales.s_Instance.CoTutoEnd());
 
 			for ( int i = 0; i < mi_Eff.Length; ++i )
 			{

@@ -1,23 +1,24 @@
 /// <summary>
-/// Tutorial bits (EpicTales.IsTutorial / SetTutorial; bit n of the 64-bit cleared set) of the
-/// guided tutorial chain in EpicTales.CoTutoEnd and coEndTutorial. Tutorials that other screens
-/// end by number keep that number (hero equipment 3 and 6, team formation 4, hero food 14, port 16,
-/// magic society 17, fusion 39, soul stone 48); the rest fill the free bits in chain order. 64 bits
-/// are too few for every tutorial, so the last ones share a bit with a tutorial of another screen
-/// (counted down from 57), never with one of this chain.
+/// Tutorial bits (EpicTales.IsTutorial / SetTutorial; bit n of the 64-bit cleared set). The ten
+/// tutorials of EpicTales.CoTutoEnd's chain, in chain order, are the opening tutorials 0 to 9 that
+/// UIManager.Start and the menus check by number (TUTO_HERO_PLACE, the last, is tutorial 9).
+/// Tutorials that other screens end by number keep that number (team formation 4, the party save
+/// that ends tutorial 4; port 16, magic society 17, fusion 39, soul stone 48); the rest fill the
+/// free bits. 64 bits are too few for every tutorial, so the last ones share a bit with a tutorial
+/// of another screen (counted down from 57).
 /// </summary>
 public enum TUTORIAL_IDX
 {
-    TUTO_TRANNING = 10,
-    TUTO_TRANNING_LVUP_STATUSSTONE = 11,
-    TUTO_HERO_CHANGE = 12,
-    TUTO_HERO_LVUP = 13,
-    TUTO_HERO_EQUIP = 3,
-    TUTO_HERO_EQUIP_INFO = 6,
-    TUTO_HERO_FOOD = 14,
-    TUTO_HERO_FAV_FOOD = 19,
-    TUTO_HERO_MONEYGET = 20,
-    TUTO_HERO_PLACE = 21,
+    TUTO_TRANNING = 0,
+    TUTO_TRANNING_LVUP_STATUSSTONE = 1,
+    TUTO_HERO_CHANGE = 2,
+    TUTO_HERO_LVUP = 3,
+    TUTO_HERO_EQUIP = 4,
+    TUTO_HERO_EQUIP_INFO = 5,
+    TUTO_HERO_FOOD = 6,
+    TUTO_HERO_FAV_FOOD = 7,
+    TUTO_HERO_MONEYGET = 8,
+    TUTO_HERO_PLACE = 9,
     TUTO_PORT = 16,
     TUTO_HERO_FORMATION_CHANGE = 22,
     TUTO_HERO_FORMATION_CHANGE_PATTERN1 = 23,

@@ -560,7 +560,8 @@ public class TutorialTouchInfo : MonoBehaviour
                     }
                 }
             }
-            else if (btn == eTutorialBtn.SeedHeroTab)
+            // The summons and the wake-up play their effect and lead on to the next step.
+            else if (btn == eTutorialBtn.SeedHeroTab || btn == eTutorialBtn.Summon || btn == eTutorialBtn.DohaHeroWakeUp)
             {
                 EpicTales.s_Instance.StartCoroutine(EpicTales.s_Instance.CoTutoEnd());
             }

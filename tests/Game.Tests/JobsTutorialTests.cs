@@ -1,8 +1,10 @@
+using System;
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Opening story and tutorial (issue 13, issue 12's new-lord path).</summary>
+/// <summary>Opening story and tutorial (issue 13, issue 12's new-lord path), and the guides after it (issue 24).</summary>
 [Collection(JobWorld.Collection + ".Tutorial")]
 public class JobsTutorialTests
 {
@@ -16,14 +18,56 @@ public class JobsTutorialTests
     [Fact]
     public void NewLordPlaysTheTutorialBattleThroughToMainScene()
     {
+        OnNewDevice("tutorial_device", "Tutor", () =>
+        {
+            // The main screen of the new lord, running at normal speed, with the tutorial's first touch target up.
+            Assert.Equal("Tutor", w.Text("UserInfo/Name"));
+            Assert.Equal(1f, Time.timeScale);
+            w.Until(() => w.Active<TutorialTouchInfo>() != null, "the tutorial's touch target in MainScene");
+            Assert.Equal("Tutor", w.OnServer(a => a.Lord.PlayerName));
+        });
+    }
+
+    [Fact]
+    public void NewLordFollowsTheGuidesToTheEndOfTheTutorial()
+    {
+        OnNewDevice("guide_device", "Guided", () =>
+        {
+            List<string> taps = new List<string>();
+            Func<bool> done = () => w.OnServer(a => (a.Lord.Tuto & 0x3FF) == 0x3FF);
+            for (int i = 0; i < 200 && !done(); i++)
+            {
+                if (!w.RunUntil(() => w.Active<TutorialPanelMgr>() != null || w.Active<TutorialTouchInfo>() != null || done(), 20f))
+                    throw new Xunit.Sdk.XunitException("the guide stopped after " + string.Join(", ", taps) + " (tutorials done on the server: "
+                        + Convert.ToString(w.OnServer(a => a.Lord.Tuto) & 0x3FF, 2) + ", scene " + w.Scene() + ")\n" + w.Execute("show") + w.LogTail(40));
+                if (w.Active<TutorialPanelMgr>() != null)
+                {
+                    w.Call("TutorialPanelMgr.AllSkip");
+                    continue;
+                }
+                if (w.Active<TutorialTouchInfo>() != null)
+                {
+                    taps.Add(w.Active<TutorialTouchInfo>().btn.ToString());
+                    w.Call("TutorialTouchInfo.Click");
+                }
+            }
+            Assert.True(done(), string.Join(", ", taps));
+        });
+    }
+
+    /// <summary>
+    /// A new device: its own data folder and PlayerPrefs; the program starts on it and the player plays the start,
+    /// the opening story and the tutorial battle up to MainScene, then <paramref name="play"/>; back to the shared device after.
+    /// </summary>
+    void OnNewDevice(string folder, string lord, Action play)
+    {
         string device = EngineLoop.PersistentDataPath;
         string prefs = EngineLoop.PlayerPrefsPath;
         try
         {
-            // A second new device: its own data folder and PlayerPrefs. The program starts on it and the player plays
-            // the start: Relaunch with another host leaves the start to the caller; the setting points at this run's
-            // server again before the version check reads it.
-            string fresh = Path.Combine(Path.GetDirectoryName(device), "tutorial_device");
+            // Relaunch with another host leaves the start to the caller; the setting points at this run's server
+            // again before the version check reads it.
+            string fresh = Path.Combine(Path.GetDirectoryName(device), folder);
             Directory.CreateDirectory(fresh);
             EngineLoop.PersistentDataPath = fresh;
             EngineLoop.PlayerPrefsPath = Path.Combine(fresh, "PlayerPrefs.json");
@@ -34,7 +78,7 @@ public class JobsTutorialTests
             w.Until(() => w.Active<ServerSelectManager>() != null && w.Active<ServerSelectManager>().mt_ServerName.text.Length > 0, "the server list");
             w.Call("ServerSelectManager.ClickStart");
             w.Until(() => w.Active<CreateUserPopup>() != null, "lord creation");
-            w.Type("CreateUserPopup", "Tutor");
+            w.Type("CreateUserPopup", lord);
             w.Call("CreateUserPopup.Click");
 
             // Opening story, then the scripted battle; its end plays the prologue, where a tap skips each line.
@@ -44,12 +88,7 @@ public class JobsTutorialTests
             w.Call("DeSpawnTimer.PrologueClick");
             w.Until(() => w.Scene() == "MainScene" && w.Active<UIManager>() != null && !w.SceneLoading, "MainScene after the tutorial", 60f);
             w.Settle();
-
-            // The main screen of the new lord, running at normal speed, with the tutorial's first touch target up.
-            Assert.Equal("Tutor", w.Text("UserInfo/Name"));
-            Assert.Equal(1f, Time.timeScale);
-            w.Until(() => w.Active<TutorialTouchInfo>() != null, "the tutorial's touch target in MainScene");
-            Assert.Equal("Tutor", w.OnServer(a => a.Lord.PlayerName));
+            play();
         }
         finally
         {
