@@ -34,10 +34,13 @@ public class NineUnitHeroSelectPanel : MonoBehaviour
         int slot = Popup.userTabManager.currentClickUserTabIdx;
         List<BaseObj> list = EpicTales.s_Instance.adventureBaseObjList;
         StringBuilder sb = new StringBuilder();
+        // The hero already in the selected slot comes last, so the first cell changes the slot.
+        int own = slot >= 0 && slot < EpicTales.s_Instance.m_heroVnum.Length ? EpicTales.s_Instance.m_heroVnum[slot] : 0;
+        for (int pass = 0; pass < 2; pass++)
         for (int i = 0; i < list.Count; i++)
         {
             BaseObj bo = list[i];
-            if (!NineUnitUserTabManager.CanUse(bo))
+            if (!NineUnitUserTabManager.CanUse(bo) || (own != 0 && bo.m_iVnum == own) != (pass == 1))
                 continue;
             if (slot >= 0 && !NineUnitUserTabManager.FitsSlot(bo, slot))
                 continue;

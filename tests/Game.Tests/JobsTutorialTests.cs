@@ -37,12 +37,27 @@ public class JobsTutorialTests
             Func<bool> done = () => w.OnServer(a => (a.Lord.Tuto & 0x3FF) == 0x3FF);
             for (int i = 0; i < 200 && !done(); i++)
             {
-                if (!w.RunUntil(() => w.Active<TutorialPanelMgr>() != null || w.Active<TutorialTouchInfo>() != null || done(), 20f))
+                // A battle's guide holds the battle (time stopped) until a hero's skill is tapped.
+                Func<bool> heldBattle = () => BattleMgr.s_Instance != null && Time.timeScale == 0f && w.Active<SkillBtn>() != null;
+                if (!w.RunUntil(() => w.Active<TutorialPanelMgr>() != null || w.Active<TutorialTouchInfo>() != null || heldBattle() || w.Active<NineUnitSelectChoosePopup>() != null || done(), 20f))
                     throw new Xunit.Sdk.XunitException("the guide stopped after " + string.Join(", ", taps) + " (tutorials done on the server: "
-                        + Convert.ToString(w.OnServer(a => a.Lord.Tuto) & 0x3FF, 2) + ", scene " + w.Scene() + ")\n" + w.Execute("show") + w.LogTail(40));
+                        + Convert.ToString(w.OnServer(a => a.Lord.Tuto) & 0x3FF, 2) + ", scene " + w.Scene() + ")\n" + DebugParty() + "\n" + w.Execute("show") + w.LogTail(40));
                 if (w.Active<TutorialPanelMgr>() != null)
                 {
                     w.Call("TutorialPanelMgr.AllSkip");
+                    continue;
+                }
+                // The party guide asked at a battle's start: OK starts the battle.
+                if (w.Active<NineUnitSelectChoosePopup>() != null)
+                {
+                    taps.Add("party guide OK");
+                    w.Call("NineUnitSelectChoosePopup.ClickOkBtn");
+                    continue;
+                }
+                if (w.Active<TutorialTouchInfo>() == null && heldBattle())
+                {
+                    taps.Add("skill");
+                    w.Call("SkillBtn.OnClick");
                     continue;
                 }
                 if (w.Active<TutorialTouchInfo>() != null)
@@ -53,6 +68,18 @@ public class JobsTutorialTests
             }
             Assert.True(done(), string.Join(", ", taps));
         });
+    }
+
+    static string DebugParty()
+    {
+        string s = "party " + string.Join(",", EpicTales.s_Instance.m_heroVnum);
+        if (UIManager.s_Instance != null && UIManager.s_Instance.m_NineUnitSelectPopup != null)
+        {
+            var sc = UIManager.s_Instance.m_NineUnitSelectPopup.heroSelectPanel.heroPanelScoller;
+            for (int i = 0; i < sc.Count; i++) s += " cell" + i + "=" + ((NineUnitPanelCellInfo)sc[i]).charVNum;
+            s += " tab " + UIManager.s_Instance.m_NineUnitSelectPopup.userTabManager.currentClickUserTabIdx;
+        }
+        return s;
     }
 
     /// <summary>
