@@ -256,7 +256,11 @@ public static class SceneTable
                     .Set("hsWin", R("./HSWin"))
                     .Set("bossRaidWin", R("./BossRaidWin")).Set("eventBossResult", R("./EventBossResult"))
                     .Set("arenaWin", R("./ArenaWin"))
+                    .Set("requestFriendPopup", R("./RequestFriend"))
                     .With(
+                        // The friend request offered to a companion who is not a friend yet.
+                        O("RequestFriend", "RequestFriendPopup").Off().Set("msg", R("./Msg")).Set("okBtnText", R("./Ok")).Set("closeBtn", R("./Close"))
+                            .With(O("Msg", "Text"), O("Ok", "Text"), O("Close")),
                         O("Win", "RewardWin").Off()
                             .Set("expObj", NumberedRefs("./Exp", slots)).Set("userTabs", NumberedRefs("./Hero", slots)).Set("itemInfo", NumberedRefs("./Item", 4))
                             .With(Numbered("Exp", slots, i => O("Exp" + i, "FilledAnimation").Set("levelPanel", R("./Level")).With(O("Level", "AutoMakeSpriteNumber"))))

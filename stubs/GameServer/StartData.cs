@@ -94,6 +94,8 @@ namespace GameServer
         public int HeroGrade;
         public int HeroLevel = 1;
         public int SoulStone;
+        /// <summary>Reinforcement of the hero's start equipment.</summary>
+        public int EquipGrade;
     }
 
     public class StartSoulStone

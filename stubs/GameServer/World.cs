@@ -156,6 +156,10 @@ namespace GameServer
                 hero.HeroLevel = (short)Math.Max(1, start.HeroLevel);
                 hero.SoulStone = start.SoulStone;
                 GiveStartEquipment(account, hero);
+                DicEquiped startEquip;
+                if (account.Lord.equipedInven.TryGetValue(hero.HeroId, out startEquip))
+                    foreach (SvrEquipInven equip in startEquip.equipInfo.Values)
+                        equip.TotalGrade = (byte)start.EquipGrade;
             }
             foreach (KeyValuePair<string, int> item in Start.items)
             {

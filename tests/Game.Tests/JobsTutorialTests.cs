@@ -39,9 +39,9 @@ public class JobsTutorialTests
             {
                 // A battle's guide holds the battle (time stopped) until a hero's skill is tapped.
                 Func<bool> heldBattle = () => BattleMgr.s_Instance != null && Time.timeScale == 0f && w.Active<SkillBtn>() != null;
-                if (!w.RunUntil(() => w.Active<TutorialPanelMgr>() != null || w.Active<TutorialTouchInfo>() != null || heldBattle() || w.Active<NineUnitSelectChoosePopup>() != null || done(), 20f))
+                if (!w.RunUntil(() => w.Active<TutorialPanelMgr>() != null || w.Active<TutorialTouchInfo>() != null || heldBattle() || w.Active<NineUnitSelectChoosePopup>() != null || w.Active<RequestFriendPopup>() != null || w.Active<HeroUpGradeAskPopup>() != null || done(), 20f))
                     throw new Xunit.Sdk.XunitException("the guide stopped after " + string.Join(", ", taps) + " (tutorials done on the server: "
-                        + Convert.ToString(w.OnServer(a => a.Lord.Tuto) & 0x3FF, 2) + ", scene " + w.Scene() + ")\n" + DebugParty() + "\n" + w.Execute("show") + w.LogTail(40));
+                        + Convert.ToString(w.OnServer(a => a.Lord.Tuto) & 0x3FF, 2) + ", scene " + w.Scene() + ")\n" + w.Execute("show") + w.LogTail(40));
                 if (w.Active<TutorialPanelMgr>() != null)
                 {
                     w.Call("TutorialPanelMgr.AllSkip");
@@ -52,6 +52,20 @@ public class JobsTutorialTests
                 {
                     taps.Add("party guide OK");
                     w.Call("NineUnitSelectChoosePopup.ClickOkBtn");
+                    continue;
+                }
+                // The companion, not a friend yet, is offered a friend request after the battle.
+                if (w.Active<RequestFriendPopup>() != null)
+                {
+                    taps.Add("friend request");
+                    w.Call("RequestFriendPopup.ClickRequestBtn");
+                    continue;
+                }
+                // The guide opens the upgrade's question and leaves its OK to the lord.
+                if (w.Active<TutorialTouchInfo>() == null && w.Active<HeroUpGradeAskPopup>() != null)
+                {
+                    taps.Add("upgrade OK");
+                    w.Call("HeroUpGradeAskPopup.ClickOk");
                     continue;
                 }
                 if (w.Active<TutorialTouchInfo>() == null && heldBattle())
@@ -67,19 +81,25 @@ public class JobsTutorialTests
                 }
             }
             Assert.True(done(), string.Join(", ", taps));
-        });
-    }
 
-    static string DebugParty()
-    {
-        string s = "party " + string.Join(",", EpicTales.s_Instance.m_heroVnum);
-        if (UIManager.s_Instance != null && UIManager.s_Instance.m_NineUnitSelectPopup != null)
-        {
-            var sc = UIManager.s_Instance.m_NineUnitSelectPopup.heroSelectPanel.heroPanelScoller;
-            for (int i = 0; i < sc.Count; i++) s += " cell" + i + "=" + ((NineUnitPanelCellInfo)sc[i]).charVNum;
-            s += " tab " + UIManager.s_Instance.m_NineUnitSelectPopup.userTabManager.currentClickUserTabIdx;
-        }
-        return s;
+            // The tutorial's end: its popup, then the news banner and the beginner calendar, whose reward is taken.
+            w.Until(() => w.Active<TutorialEndPopup>() != null, "the tutorial's end popup");
+            Assert.Equal(0x3FF, EpicTales.m_tutoClear & 0x3FF);
+            w.Call("TutorialEndPopup.HidePopup");
+            int count = w.OnServer(a => a.Lord.BeginnerLoginCount);
+            w.Until(() => w.Active<WebPopup>() != null, "the news banner");
+            w.Call("WebPopup.HidePopup");
+            w.Until(() => EpicTales.s_Instance.m_BeginnerLoginReward, "the beginner login reward");
+            Assert.Equal(count + 1, w.OnServer(a => a.Lord.BeginnerLoginCount));
+            w.Until(() => w.Active<DayRewardPopup>() != null, "the daily reward");
+
+            // After a restart the finished guides stay finished (no guide dialogue or touch target) and MainScene opens the banners.
+            w.Restart();
+            Assert.Equal(0x3FF, EpicTales.m_tutoClear & 0x3FF);
+            w.Until(() => w.Active<WebPopup>() != null, "the news banner after the restart");
+            Assert.Null(w.Active<TutorialTouchInfo>());
+            Assert.Null(w.Active<TutorialPanelMgr>());
+        });
     }
 
     /// <summary>
