@@ -94,6 +94,8 @@ namespace GameServer
         public int HeroGrade;
         public int HeroLevel = 1;
         public int SoulStone;
+        /// <summary>Only the hero's soul stones (not owned yet): grade 0.</summary>
+        public bool Seed;
         /// <summary>Reinforcement of the hero's start equipment.</summary>
         public int EquipGrade;
     }

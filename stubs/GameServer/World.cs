@@ -152,7 +152,7 @@ namespace GameServer
             {
                 Hero hero = account.GetHero(start.HeroId);
                 hero.Id = lord.Id;
-                hero.HeroGrade = (byte)(start.HeroGrade > 0 ? start.HeroGrade : Math.Max(1, PlanTables.Int(Tables.Row("heroElementDic", start.HeroId), "startGrade", 1)));
+                hero.HeroGrade = (byte)(start.Seed ? 0 : start.HeroGrade > 0 ? start.HeroGrade : Math.Max(1, PlanTables.Int(Tables.Row("heroElementDic", start.HeroId), "startGrade", 1)));
                 hero.HeroLevel = (short)Math.Max(1, start.HeroLevel);
                 hero.SoulStone = start.SoulStone;
                 GiveStartEquipment(account, hero);

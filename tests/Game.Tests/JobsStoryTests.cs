@@ -79,7 +79,7 @@ public class JobsStoryTests
         AutoPartyAndStart();
         w.Call("BattleMgr.CoEndHeroStory false false");   // ends it as won, the game's own way
         w.Until(() => w.Active<RewardHeroStoryWin>() != null, "the hero story result");
-        Assert.Equal(3, w.Show().FindAll(t => t.Path.Contains("Reward/HSWin/Hero")).Count);   // the party's portraits
+        Assert.Equal(System.Array.FindAll(EpicTales.s_Instance.m_heroVnum, v => v != 0).Length, w.Show().FindAll(t => t.Path.Contains("Reward/HSWin/Hero")).Count);   // the party's portraits
         Assert.True(w.OnServer(a => a.HeroStory[1].ClearCount > 0 && a.HeroStory[1].Reward));
 
         LeaveResult();

@@ -82,7 +82,7 @@ public class JobsTutorialTests
             }
             Assert.True(done(), string.Join(", ", taps));
 
-            // The tutorial's end: its popup, then the news banner and the beginner calendar, whose reward is taken.
+            // The tutorial's end: its popup, then the news banner, the beginner calendar and the daily reward, whose rewards are taken.
             w.Until(() => w.Active<TutorialEndPopup>() != null, "the tutorial's end popup");
             Assert.Equal(0x3FF, EpicTales.m_tutoClear & 0x3FF);
             w.Call("TutorialEndPopup.HidePopup");
@@ -91,7 +91,7 @@ public class JobsTutorialTests
             w.Call("WebPopup.HidePopup");
             w.Until(() => EpicTales.s_Instance.m_BeginnerLoginReward, "the beginner login reward");
             Assert.Equal(count + 1, w.OnServer(a => a.Lord.BeginnerLoginCount));
-            w.Until(() => w.Active<DayRewardPopup>() != null, "the daily reward");
+            w.Until(() => w.OnServer(a => a.Lord.AttendReward), "the daily reward");
 
             // After a restart the finished guides stay finished (no guide dialogue or touch target) and MainScene opens the banners.
             w.Restart();
