@@ -6,11 +6,10 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Friend tab of the pre-battle panel for adventure and event stages: the player's friends, then the
-/// recommended players, one of whom may be taken along as companion with the hero of their lord
-/// icon (EpicTales.m_FriendInfo; a player who is not a friend yet is offered a friend request after
-/// the battle). Taking a friend costs friendship points, which BattleStartButton checks while
-/// selectIdx is set.
+/// Friend tab of the pre-battle panel for adventure and event stages: the player's friends, then
+/// the recommended players, one of whom may be taken along as companion (EpicTales.m_FriendInfo).
+/// A companion who is not a friend is offered a friend request after the battle. While selectIdx is
+/// set, BattleStartButton checks the lord's friendship points.
 /// </summary>
 public class AdventureFriendManager : MonoBehaviour
 {
@@ -24,7 +23,11 @@ public class AdventureFriendManager : MonoBehaviour
     [HideInInspector]
     public int selectIdx = -1;
 
+    /// <summary>
+    /// The friends first (mi_FriendCount of them), then the recommended players.
+    /// </summary>
     List<FriendBase> mlst_Friend = new List<FriendBase>();
+    int mi_FriendCount;
 
     /// <summary>
     /// Uses the friend list already loaded, and asks the server for it the first time.
@@ -53,19 +56,27 @@ public class AdventureFriendManager : MonoBehaviour
     void SettingFriends(List<MyFriend> list)
     {
         mlst_Friend = list != null ? new List<FriendBase>(list) : new List<FriendBase>();
+        mi_FriendCount = mlst_Friend.Count;
+        RefreshList();
         if (NetworkMgr.IsConnected())
             StartCoroutine(FriendMgr.s_Instance.getRecommandListOPR(getRecommandListOPRDelegate));
-        ShowList();
     }
 
-    void getRecommandListOPRDelegate(sbyte returnCode, List<ReqFriend> list)
+    void getRecommandListOPRDelegate(sbyte returnCode, List<ReqFriend> recommendList)
     {
-        if (list != null)
-            mlst_Friend.AddRange(list);
-        ShowList();
+        if (!EpicTales.s_Instance.FriendErrorCheck(returnCode) || recommendList == null)
+            return;
+
+        mlst_Friend.RemoveRange(mi_FriendCount, mlst_Friend.Count - mi_FriendCount);
+        for (int i = 0; i < recommendList.Count; i++)
+        {
+            if (!mlst_Friend.Exists(f => f.fId == recommendList[i].fId))
+                mlst_Friend.Add(recommendList[i]);
+        }
+        RefreshList();
     }
 
-    void ShowList()
+    void RefreshList()
     {
         StringBuilder sb = new StringBuilder();
         for (int i = 0; i < mlst_Friend.Count; i++)
@@ -80,7 +91,8 @@ public class AdventureFriendManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Chooses the friend at this position; choosing the chosen one again goes without a friend.
+    /// Chooses the player at this position; choosing the chosen one again goes without a companion.
+    /// The companion brings the player's portrait hero at the player's level.
     /// </summary>
     public void SettingSelectIdx(int idx)
     {
@@ -97,38 +109,38 @@ public class AdventureFriendManager : MonoBehaviour
             companion.Id = friend.fId;
             companion.PlayerName = friend.fName;
             companion.LordLevel = friend.level;
-            companion.bIsFriend = friend is MyFriend;
-            if (EpicTales.s_Instance.m_protoDataMgr.heroElementDic.ContainsKey(friend.LordIcon))
-            {
-                // The companion's hero: the lord icon's hero at the lord's level, at its start grade.
-                BaseObj hero = new BaseObj(friend.LordIcon);
-                hero.m_iGrade = hero.heroElement.startGrade;
-                hero.m_iUpgrade = 1;
-                hero.m_iHeroLevel = Math.Max(1, friend.level);
-                hero.SetUpdateCharStat();
-                companion.HeroId = (short)friend.LordIcon;
-                companion.HeroGrade = (byte)hero.m_iGrade;
-                companion.HeroUpGrade = (byte)hero.m_iUpgrade;
-                companion.HeroLevel = (short)hero.m_iHeroLevel;
-                companion.HitPoint = hero.heroStatus.HitPoint;
-                companion.AttackDamage = hero.heroStatus.AttackDamage;
-                companion.AbilityPower = hero.heroStatus.AbilityPower;
-                companion.Armor = hero.heroStatus.Armor;
-                companion.Resistance = hero.heroStatus.Resistance;
-                companion.CriticalChance = hero.heroStatus.CriticalChance;
-                companion.CriticalDamage = hero.heroStatus.CriticalDamage;
-                companion.ArmorPenetration = hero.heroStatus.ArmorPenetration;
-                companion.ResistReduction = hero.heroStatus.ResistReduction;
-                companion.HPRecovery = hero.heroStatus.HPRecovery;
-                companion.MPRecovery = hero.heroStatus.MPRecovery;
-                companion.HPSteal = hero.heroStatus.HPSteal;
-                companion.HPGrow = hero.heroStatus.HPGrow;
-                companion.Dodge = hero.heroStatus.Dodge;
-                companion.Hit = hero.heroStatus.Hit;
-            }
+            companion.bIsFriend = idx < mi_FriendCount;
+            companion.HeroId = (short)friend.LordIcon;
+            companion.HeroLevel = (short)friend.level;
+            SetCompanionStat(companion);
             EpicTales.s_Instance.m_FriendInfo = companion;
         }
         RefreshSelect();
+    }
+
+    /// <summary>
+    /// The battle stats of the companion's hero at its level, as the hero table gives them.
+    /// </summary>
+    void SetCompanionStat(CompanionHero companion)
+    {
+        BaseObj hero = new BaseObj(companion.HeroId);
+        hero.m_iHeroLevel = companion.HeroLevel;
+        ProtoAbility stat = hero.heroStatus;
+        companion.HitPoint = stat.HitPoint;
+        companion.AttackDamage = stat.AttackDamage;
+        companion.AbilityPower = stat.AbilityPower;
+        companion.Armor = stat.Armor;
+        companion.Resistance = stat.Resistance;
+        companion.CriticalChance = stat.CriticalChance;
+        companion.CriticalDamage = stat.CriticalDamage;
+        companion.ArmorPenetration = stat.ArmorPenetration;
+        companion.ResistReduction = stat.ResistReduction;
+        companion.HPRecovery = stat.HPRecovery;
+        companion.MPRecovery = stat.MPRecovery;
+        companion.HPSteal = stat.HPSteal;
+        companion.HPGrow = stat.HPGrow;
+        companion.Dodge = stat.Dodge;
+        companion.Hit = stat.Hit;
     }
 
     void RefreshSelect()
