@@ -153,11 +153,15 @@ namespace GameServer
             {
                 Hero hero = account.GetHero(start.HeroId);
                 hero.Id = lord.Id;
-                hero.HeroGrade = (byte)(start.HeroGrade > 0 ? start.HeroGrade : Math.Max(1, PlanTables.Int(Tables.Row("heroElementDic", start.HeroId), "startGrade", 1)));
+                hero.HeroGrade = (byte)(start.Seed ? 0 : start.HeroGrade > 0 ? start.HeroGrade : Math.Max(1, PlanTables.Int(Tables.Row("heroElementDic", start.HeroId), "startGrade", 1)));
                 hero.HeroLevel = (short)Math.Max(1, start.HeroLevel);
                 hero.HeroUpGrade = 1;
                 hero.SoulStone = start.SoulStone;
                 GiveStartEquipment(account, hero);
+                DicEquiped startEquip;
+                if (account.Lord.equipedInven.TryGetValue(hero.HeroId, out startEquip))
+                    foreach (SvrEquipInven equip in startEquip.equipInfo.Values)
+                        equip.TotalGrade = (byte)start.EquipGrade;
             }
             foreach (KeyValuePair<string, int> item in Start.items)
             {

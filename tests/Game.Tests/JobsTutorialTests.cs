@@ -1,8 +1,10 @@
+using System;
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Opening story and tutorial (issue 13, issue 12's new-lord path).</summary>
+/// <summary>Opening story and tutorial (issue 13, issue 12's new-lord path), and the guides after it (issue 24).</summary>
 [Collection(JobWorld.Collection + ".Tutorial")]
 public class JobsTutorialTests
 {
@@ -16,14 +18,103 @@ public class JobsTutorialTests
     [Fact]
     public void NewLordPlaysTheTutorialBattleThroughToMainScene()
     {
+        OnNewDevice("tutorial_device", "Tutor", () =>
+        {
+            // The main screen of the new lord, running at normal speed, with the tutorial's first touch target up.
+            Assert.Equal("Tutor", w.Text("UserInfo/Name"));
+            Assert.Equal(1f, Time.timeScale);
+            w.Until(() => w.Active<TutorialTouchInfo>() != null, "the tutorial's touch target in MainScene");
+            Assert.Equal("Tutor", w.OnServer(a => a.Lord.PlayerName));
+        });
+    }
+
+    [Fact]
+    public void NewLordFollowsTheGuidesToTheEndOfTheTutorial()
+    {
+        OnNewDevice("guide_device", "Guided", () =>
+        {
+            List<string> taps = new List<string>();
+            Func<bool> done = () => w.OnServer(a => (a.Lord.Tuto & 0x3FF) == 0x3FF);
+            for (int i = 0; i < 200 && !done(); i++)
+            {
+                // A battle's guide holds the battle (time stopped) until a hero's skill is tapped.
+                Func<bool> heldBattle = () => BattleMgr.s_Instance != null && Time.timeScale == 0f && w.Active<SkillBtn>() != null;
+                if (!w.RunUntil(() => w.Active<TutorialPanelMgr>() != null || w.Active<TutorialTouchInfo>() != null || heldBattle() || w.Active<NineUnitSelectChoosePopup>() != null || w.Active<RequestFriendPopup>() != null || w.Active<HeroUpGradeAskPopup>() != null || done(), 20f))
+                    throw new Xunit.Sdk.XunitException("the guide stopped after " + string.Join(", ", taps) + " (tutorials done on the server: "
+                        + Convert.ToString(w.OnServer(a => a.Lord.Tuto) & 0x3FF, 2) + ", scene " + w.Scene() + ")\n" + w.Execute("show") + w.LogTail(40));
+                if (w.Active<TutorialPanelMgr>() != null)
+                {
+                    w.Call("TutorialPanelMgr.AllSkip");
+                    continue;
+                }
+                // The party guide asked at a battle's start: OK starts the battle.
+                if (w.Active<NineUnitSelectChoosePopup>() != null)
+                {
+                    taps.Add("party guide OK");
+                    w.Call("NineUnitSelectChoosePopup.ClickOkBtn");
+                    continue;
+                }
+                // The companion, not a friend yet, is offered a friend request after the battle.
+                if (w.Active<RequestFriendPopup>() != null)
+                {
+                    taps.Add("friend request");
+                    w.Call("RequestFriendPopup.ClickRequestBtn");
+                    continue;
+                }
+                // The guide opens the upgrade's question and leaves its OK to the lord.
+                if (w.Active<TutorialTouchInfo>() == null && w.Active<HeroUpGradeAskPopup>() != null)
+                {
+                    taps.Add("upgrade OK");
+                    w.Call("HeroUpGradeAskPopup.ClickOk");
+                    continue;
+                }
+                if (w.Active<TutorialTouchInfo>() == null && heldBattle())
+                {
+                    taps.Add("skill");
+                    w.Call("SkillBtn.OnClick");
+                    continue;
+                }
+                if (w.Active<TutorialTouchInfo>() != null)
+                {
+                    taps.Add(w.Active<TutorialTouchInfo>().btn.ToString());
+                    w.Call("TutorialTouchInfo.Click");
+                }
+            }
+            Assert.True(done(), string.Join(", ", taps));
+
+            // The tutorial's end: its popup, then the news banner, the beginner calendar and the daily reward, whose rewards are taken.
+            w.Until(() => w.Active<TutorialEndPopup>() != null, "the tutorial's end popup");
+            Assert.Equal(0x3FF, EpicTales.m_tutoClear & 0x3FF);
+            w.Call("TutorialEndPopup.HidePopup");
+            int count = w.OnServer(a => a.Lord.BeginnerLoginCount);
+            w.Until(() => w.Active<WebPopup>() != null, "the news banner");
+            w.Call("WebPopup.HidePopup");
+            w.Until(() => EpicTales.s_Instance.m_BeginnerLoginReward, "the beginner login reward");
+            Assert.Equal(count + 1, w.OnServer(a => a.Lord.BeginnerLoginCount));
+            w.Until(() => w.OnServer(a => a.Lord.AttendReward), "the daily reward");
+
+            // After a restart the finished guides stay finished (no guide dialogue or touch target) and MainScene opens the banners.
+            w.Restart();
+            Assert.Equal(0x3FF, EpicTales.m_tutoClear & 0x3FF);
+            w.Until(() => w.Active<WebPopup>() != null, "the news banner after the restart");
+            Assert.Null(w.Active<TutorialTouchInfo>());
+            Assert.Null(w.Active<TutorialPanelMgr>());
+        });
+    }
+
+    /// <summary>
+    /// A new device: its own data folder and PlayerPrefs; the program starts on it and the player plays the start,
+    /// the opening story and the tutorial battle up to MainScene, then <paramref name="play"/>; back to the shared device after.
+    /// </summary>
+    void OnNewDevice(string folder, string lord, Action play)
+    {
         string device = EngineLoop.PersistentDataPath;
         string prefs = EngineLoop.PlayerPrefsPath;
         try
         {
-            // A second new device: its own data folder and PlayerPrefs. The program starts on it and the player plays
-            // the start: Relaunch with another host leaves the start to the caller; the setting points at this run's
-            // server again before the version check reads it.
-            string fresh = Path.Combine(Path.GetDirectoryName(device), "tutorial_device");
+            // Relaunch with another host leaves the start to the caller; the setting points at this run's server
+            // again before the version check reads it.
+            string fresh = Path.Combine(Path.GetDirectoryName(device), folder);
             Directory.CreateDirectory(fresh);
             EngineLoop.PersistentDataPath = fresh;
             EngineLoop.PlayerPrefsPath = Path.Combine(fresh, "PlayerPrefs.json");
@@ -34,7 +125,7 @@ public class JobsTutorialTests
             w.Until(() => w.Active<ServerSelectManager>() != null && w.Active<ServerSelectManager>().mt_ServerName.text.Length > 0, "the server list");
             w.Call("ServerSelectManager.ClickStart");
             w.Until(() => w.Active<CreateUserPopup>() != null, "lord creation");
-            w.Type("CreateUserPopup", "Tutor");
+            w.Type("CreateUserPopup", lord);
             w.Call("CreateUserPopup.Click");
 
             // Opening story, then the scripted battle; its end plays the prologue, where a tap skips each line.
@@ -44,12 +135,7 @@ public class JobsTutorialTests
             w.Call("DeSpawnTimer.PrologueClick");
             w.Until(() => w.Scene() == "MainScene" && w.Active<UIManager>() != null && !w.SceneLoading, "MainScene after the tutorial", 60f);
             w.Settle();
-
-            // The main screen of the new lord, running at normal speed, with the tutorial's first touch target up.
-            Assert.Equal("Tutor", w.Text("UserInfo/Name"));
-            Assert.Equal(1f, Time.timeScale);
-            w.Until(() => w.Active<TutorialTouchInfo>() != null, "the tutorial's touch target in MainScene");
-            Assert.Equal("Tutor", w.OnServer(a => a.Lord.PlayerName));
+            play();
         }
         finally
         {
