@@ -580,7 +580,11 @@ namespace GameServer
 
         // ---- Red island: golden-island league ----
 
-        /// <summary>sendStartGoldenIslandBattleOPR(stageType, party, map, mercenaries, 0) → stats, stats, mercenaries granted (none), plays today.</summary>
+        /// <summary>
+        /// sendStartGoldenIslandBattleOPR(stageType, party, map, mercenaries, 0) → hero stats (the
+        /// supporters': the client takes a fallen hero's stand-in from this dictionary and has no
+        /// table fallback for it), monster stats (none), mercenaries granted (none), plays today.
+        /// </summary>
         [Op("sendStartGoldenIslandBattleOPR")]
         static void StartGoldenIsland(Call c)
         {
@@ -592,7 +596,14 @@ namespace GameServer
             }
             league.PlayCount++;
             BeginBattle(c, eStageType.GoldenIslands, c.Arg<SvrParty>(1), c.Arg<int>(2), 0, false);
-            c.Ok(NoHeroStats(), NoMonsterStats(), new List<short>(), (int)league.PlayCount);
+            Dictionary<int, ProtoAbility> supporters = NoHeroStats();
+            foreach (int vnum in c.Arg<List<int>>(3) ?? new List<int>())
+            {
+                Hero hero = c.Account.FindHero(vnum);
+                if (hero != null && hero.HeroGrade > 0)
+                    supporters[vnum] = HeroStats(c.Tables, vnum, hero.HeroGrade, hero.HeroLevel);
+            }
+            c.Ok(supporters, NoMonsterStats(), new List<short>(), (int)league.PlayCount);
         }
 
         /// <summary>sendEndGoldenIslandBattleOPR(stageType, gameOver, clear, score, log) → gold; the score adds to today's and the best score.</summary>
