@@ -216,6 +216,8 @@ public static class SceneTable
                 O("SkipBtn", "OpeningSkipBtn", "Button"),
                 O("FriendInfo", "FriendInfo"),
                 O("RepeatPopup", "RepeatSetPopup").Off(),
+                // The goods bar beside the UI camera the final-skill gauge is placed through.
+                O("GoodsInfo"), O("UICamera", "Camera"),
                 O("MaxFinal", "MaxSimpleFinalSkillMgr")
                     .Set("maxTextObj", Refs("./Text0", "./Text1", "./Text2"))
                     .Set("maxBgSpr", new object[] { A("Texture/Battle/MaxBg_0"), A("Texture/Battle/MaxBg_1"), A("Texture/Battle/MaxBg_2") })
@@ -324,6 +326,7 @@ public static class SceneTable
                 .Set("friendInfo", R("BattleUI/FriendInfo"))
                 .Set("repeatPopup", R("BattleUI/RepeatPopup"))
                 .Set("simpleFinalMgr", R("BattleUI/MaxFinal"))
+                .Set("goodsInfo", R("BattleUI/GoodsInfo"))
                 .Set("rewardUIMgr", R("BattleUI/Reward"))
                 .Set("m_HeroCharList", new object[slots])
                 .Set("m_EnemyCharList", new object[slots])
