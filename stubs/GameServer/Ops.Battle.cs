@@ -606,11 +606,15 @@ namespace GameServer
             c.Ok(supporters, NoMonsterStats(), new List<short>(), (int)league.PlayCount);
         }
 
-        /// <summary>sendEndGoldenIslandBattleOPR(stageType, gameOver, clear, score, log) → gold; the score adds to today's and the best score.</summary>
+        /// <summary>
+        /// sendEndGoldenIslandBattleOPR(stageType, gameOver, clear, score, log) → gold; the score adds to
+        /// today's and the best score, and as much gold (the result screen shows the points as the gold gained).
+        /// </summary>
         [Op("sendEndGoldenIslandBattleOPR")]
         static void EndGoldenIsland(Call c)
         {
             long score = Math.Max(0, c.Arg<long>(3));
+            c.Lord.Gold += (int)score;
             LeagueRankNow league = MyLeague(c);
             league.TodayScore += score;
             if (league.TodayScore > league.TopScore)

@@ -1,5 +1,6 @@
 using System.Globalization;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Xunit;
 
 [CollectionDefinition(JobWorld.Collection + ".Data")] public class DataJobs : ICollectionFixture<JobWorld> { }
@@ -79,5 +80,86 @@ public class JobsDataTests
             Assert.DoesNotContain("KeyNotFoundException", System.IO.File.ReadAllText(w.LogPath));
             BackToLobby();
         }
+    }
+
+    /// <summary>
+    /// A party that could have come through act 7: six heroes (three more from the GM menu) raised to level 20 with
+    /// food the GM menu hands out, one tap per item on the inventory's use-food popup.
+    /// </summary>
+    void RaiseParty()
+    {
+        OpenGm();
+        foreach (string hero in new[] { "15001", "15020", "15031", "14011", "14015", "14021" })
+        {
+            w.Type("GMMenu/Hero", hero);
+            w.Call("GMMenu.GMAddHero");
+        }
+        w.Type("GMMenu/Item", "60102");
+        for (int i = 0; i < 6; i++)
+            w.Call("GMMenu.GMAddInvenItem");
+        CloseGm();
+
+        w.Call("GoodsCanvas.ClickInventoryMenu");
+        w.Call("InventoryMenu.ClickKindBtn 3");
+        w.Call("InventorySubMenuUseItem.ClickUse");
+        string food = "InventoryFoodItemCell[" + EpicTales.s_Instance.itemInven.Values.Count(i => i.itemElement.ItemType == eItemType.ExpMaterial && i.itemElement.ItemId < 60102) + "]";
+        foreach (int hero in new[] { 15001, 15020, 15031, 14015, 14001, 14011 })
+        {
+            int cell = UIManager.s_Instance.m_UseFoodHeroPopup.m_HeroReuseableScroller.Count;
+            for (int i = 0; i < UIManager.s_Instance.m_UseFoodHeroPopup.m_HeroReuseableScroller.Count; i++)
+            {
+                if (((InventoryHeroCellInfo)UIManager.s_Instance.m_UseFoodHeroPopup.m_HeroReuseableScroller[i]).m_BaseObj.m_iVnum == hero)
+                    cell = i;
+            }
+            w.Call("InventoryHeroCell[" + cell + "].Click");
+            for (int i = 0; i < 15 && w.OnServer(a => a.FindHero(hero).HeroLevel) < 20; i++)
+            {
+                w.Execute("call " + food + ".PressEat");
+                w.Call(food + ".ClickEat");
+            }
+            Assert.True(w.OnServer(a => a.FindHero(hero).HeroLevel) >= 20, hero + " at level " + w.OnServer(a => a.FindHero(hero).HeroLevel));
+        }
+        w.Home();
+    }
+
+    [Fact]
+    public void RedIslandLeagueBattleOfARaisedPartyEarnsPoints()
+    {
+        w.SetAdventure((7, 6));
+        RaiseParty();
+        long top = w.OnServer(a => a.League == null ? 0 : a.League.TopScore);
+        int gold = w.OnServer(a => a.Lord.Gold);
+        w.Call("MainMenuLowBtnManager.ClickChallengeMenu");
+        w.Call("ChallengeMenuBtnManager.ClickRedIslandBtn");
+        w.Call("GoldenIslandLeagueLayout.ReadyToBattle");
+        AutoParty();
+        // The heroes left out of the party come in as supporters when a party hero falls.
+        for (int i = 0; NineUnitGoldIslandInfo.HasFreeHero(); i++)
+        {
+            w.Call("NineUnitGoldIslandInfo.ClickSupporterTab " + i);
+            w.Call("ProductionHeroCell[0].Click");
+            w.Call("NineUnitSupporterSelectPopup.ClickOk");
+        }
+        Assert.Equal(3, EpicTales.s_Instance.m_mercernaryHeroVnum.Count(v => v != 0));
+        w.Call("BattleStartButton[0].StartBattle");
+        // The league runs until the party and its supporters have fallen or the round time is up. One wave at a
+        // time: wave n is announced after the 7 (n - 1) kills of the waves before it (not all five waves at once).
+        int kills = 0;
+        w.Until(() =>
+        {
+            string kill = w.Text("BattleMgr/mt_killText");
+            string wave = w.Text("BattleMgr/mt_waveText");
+            if (kill != null)
+                kills = int.Parse(Regex.Match(kill, @"\d+").Value, CultureInfo.InvariantCulture);
+            if (wave != null)
+                Assert.True(kills >= 7 * (int.Parse(Regex.Match(wave, @"\d+").Value, CultureInfo.InvariantCulture) - 1), wave + " after " + kills + " kills");
+            return w.Active<RewardGoldenIsland>() != null && w.Text("GoldenIslandWin/LeftChallenge") == "2/3";
+        }, "the league result", 120f);
+        int points = BattleMgr.s_Instance.ResultKillPoint;
+        Assert.True(points > 0, "no points:\n" + w.LogTail(40));
+        Assert.Equal(points.ToString("n0", CultureInfo.InvariantCulture), w.Text("GoldenIslandWin/GainGold"));
+        Assert.Equal(top + points, w.OnServer(a => a.League.TopScore));
+        Assert.Equal(gold + points, w.OnServer(a => a.Lord.Gold));
+        Assert.DoesNotContain("KeyNotFoundException", System.IO.File.ReadAllText(w.LogPath));
     }
 }
