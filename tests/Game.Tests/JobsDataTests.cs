@@ -162,4 +162,24 @@ public class JobsDataTests
         Assert.Equal(gold + points, w.OnServer(a => a.Lord.Gold));
         Assert.DoesNotContain("KeyNotFoundException", System.IO.File.ReadAllText(w.LogPath));
     }
+
+    [Fact]
+    public void EachPlayingEventsBannerOpensItsMenu()
+    {
+        // The banner the main screen rolls to, and a text of the menu its tap opens.
+        foreach ((string Image, string Path, string Text) banner in new[]
+        {
+            ("Banner_VolcanoIsland", "VolcanoIslandMenu(Clone)/mt_StageList", "> 1."),
+            ("Banner_TreasureHunting", "TreasureEventMenu(Clone)/mt_Title", "Treasure hunt"),
+            ("Banner_PointExchange", "TreasureEventMenu(Clone)/mt_Title", "Point exchange"),
+            ("Banner_RaidBossRanking", "EventBossMenu(Clone)/mt_EventName", "Ember Wyrm Raid"),
+        })
+        {
+            MainBannerManager banners = w.Active<MainBannerManager>();
+            w.Until(() => banners.currentBanner.sprite != null && banners.currentBanner.sprite.name == banner.Image, "the banner " + banner.Image, 60f);
+            w.Call("MainBannerManager.ClickBanner");
+            Assert.True(w.Text(banner.Path) != null && w.Text(banner.Path).StartsWith(banner.Text), banner.Image + " opens: " + string.Join(" / ", w.Show().Select(t => t.Path + ": " + t.Text)));
+            w.Home();
+        }
+    }
 }
