@@ -1,3 +1,5 @@
+using System.Collections;
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -37,6 +39,41 @@ public class DataRulesTests : GameTest
         // An unowned hero (grade 0) counts no equipment.
         hero.m_iGrade = 0;
         Assert.Equal(hero.heroOriginStatus.AttackDamage, hero.heroStatus.AttackDamage, 3);
+    }
+
+    /// <summary>The stage rows and rounds anywhere in the tables (every stage table: adventure, dungeon, abyss, hero story, islands, events).</summary>
+    static IEnumerable<object> StageRows(object o)
+    {
+        if (o is StageElement || o is RoundElement)
+            yield return o;
+        if (o == null || o is string || o.GetType().IsPrimitive || o is Object)
+            yield break;
+        IEnumerable items = o is IDictionary d ? d.Values : o as IEnumerable;
+        IEnumerable<object> inner = items != null ? items.Cast<object>()
+            : o.GetType().Assembly != typeof(ProtoDataMgr).Assembly ? Enumerable.Empty<object>()
+            : o.GetType().GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public).Select(f => f.GetValue(o));
+        foreach (object child in inner)
+            foreach (object row in StageRows(child))
+                yield return row;
+    }
+
+    [Fact]
+    public void EveryMonsterLevelTheStageTablesReachHasItsStatsRow()
+    {
+        ProtoDataMgr data = GameWorld.Data;
+        List<object> rows = typeof(ProtoDataMgr).GetFields().Where(f => f.DeclaringType == typeof(ProtoDataMgr))
+            .SelectMany(f => StageRows(f.GetValue(data))).ToList();
+        HashSet<int> levels = new HashSet<int>(rows.OfType<RoundElement>().SelectMany(r => r.EnemyLevelList)
+            .Concat(rows.OfType<StageElement>().SelectMany(s => s.ShowEnemyLevelList)).Where(l => l > 0));
+        Assert.Contains(61, levels);   // the last round of act 7's last stage
+        // A hero story stage's monsters stand at the lord's level plus the stage's, capped at the top lord level.
+        foreach (StageElement stage in data.heroStoryElementDic.Values.SelectMany(a => a.stageElement))
+            levels.UnionWith(Enumerable.Range(1 + stage.herostoryReward.Level, Const.c_iMaxLordLevel - stage.herostoryReward.Level).Select(l => System.Math.Min(l, Const.c_iMaxLordLevel)));
+        // A golden island wave's monsters stand ten levels higher per depth, five depths.
+        foreach (GoldenIslandElement island in data.goldenIslandElementDic.Values)
+            levels.UnionWith(island.StartLvList.Concat(island.PointMobStartLvList).SelectMany(l => Enumerable.Range(1, 5).Select(depth => l + depth * 10)));
+
+        Assert.Empty(levels.Where(l => !data.monsterElementDic.ContainsKey(l)).OrderBy(l => l));
     }
 
     [Fact]
