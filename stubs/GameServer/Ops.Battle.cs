@@ -3,7 +3,8 @@
 // at a clear credits what the stage's row of the game's stage table lists (gold, lord and hero
 // experience, the item drops drawn at the start). Stat dictionaries are answered empty, so the
 // client computes its heroes' and monsters' stats from its own tables; opponents made of other
-// players' heroes carry stats from the hero table (init + growth per level, as BaseObj counts).
+// players' heroes, and the golden island's supporters (the client has no table fallback for them),
+// carry stats from the hero table (init + growth per level, as BaseObj counts).
 using System;
 using System.Collections.Generic;
 using System.Linq;
