@@ -3,7 +3,8 @@
 // at a clear credits what the stage's row of the game's stage table lists (gold, lord and hero
 // experience, the item drops drawn at the start). Stat dictionaries are answered empty, so the
 // client computes its heroes' and monsters' stats from its own tables; opponents made of other
-// players' heroes carry stats from the hero table (init + growth per level, as BaseObj counts).
+// players' heroes, and the golden island's supporters (the client has no table fallback for them),
+// carry stats from the hero table (init + growth per level, as BaseObj counts).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -592,7 +593,11 @@ namespace GameServer
 
         // ---- Red island: golden-island league ----
 
-        /// <summary>sendStartGoldenIslandBattleOPR(stageType, party, map, mercenaries, 0) → stats, stats, mercenaries granted (none), plays today.</summary>
+        /// <summary>
+        /// sendStartGoldenIslandBattleOPR(stageType, party, map, mercenaries, 0) → hero stats (the
+        /// supporters': the client takes a fallen hero's stand-in from this dictionary and has no
+        /// table fallback for it), monster stats (none), mercenaries granted (none), plays today.
+        /// </summary>
         [Op("sendStartGoldenIslandBattleOPR")]
         static void StartGoldenIsland(Call c)
         {
@@ -604,14 +609,25 @@ namespace GameServer
             }
             league.PlayCount++;
             BeginBattle(c, eStageType.GoldenIslands, c.Arg<SvrParty>(1), c.Arg<int>(2), 0, false);
-            c.Ok(NoHeroStats(), NoMonsterStats(), new List<short>(), (int)league.PlayCount);
+            Dictionary<int, ProtoAbility> supporters = NoHeroStats();
+            foreach (int vnum in c.Arg<List<int>>(3) ?? new List<int>())
+            {
+                Hero hero = c.Account.FindHero(vnum);
+                if (hero != null && hero.HeroGrade > 0)
+                    supporters[vnum] = HeroStats(c.Tables, vnum, hero.HeroGrade, hero.HeroLevel);
+            }
+            c.Ok(supporters, NoMonsterStats(), new List<short>(), (int)league.PlayCount);
         }
 
-        /// <summary>sendEndGoldenIslandBattleOPR(stageType, gameOver, clear, score, log) → gold; the score adds to today's and the best score.</summary>
+        /// <summary>
+        /// sendEndGoldenIslandBattleOPR(stageType, gameOver, clear, score, log) → gold; the score adds to
+        /// today's and the best score, and as much gold (the result screen shows the points as the gold gained).
+        /// </summary>
         [Op("sendEndGoldenIslandBattleOPR")]
         static void EndGoldenIsland(Call c)
         {
             long score = Math.Max(0, c.Arg<long>(3));
+            c.Lord.Gold += (int)score;
             LeagueRankNow league = MyLeague(c);
             league.TodayScore += score;
             if (league.TodayScore > league.TopScore)
