@@ -334,7 +334,15 @@ public static class SceneTable
                 .Set("m_EnemyCharList", new object[slots])
                 .Set("m_EnemyCharInfo", new object[slots])
                 .Empty("heroThrymObj", "enemyThrymObj", "heroCaptainSilverObj", "enemyCaptainSilverObj",
-                    "heroXiaotianObj", "enemyXiaotianObj", "finalChar", "finalObj", "moveCharObj"));
+                    "heroXiaotianObj", "enemyXiaotianObj", "finalChar", "finalObj", "moveCharObj"),
+            // The battle's option buttons (auto, speed-up, repeat, final-skill cut-in; each lit while on) and their shared
+            // hint. After BattleMgr: RepeatBtn.Awake builds its popup through it.
+            O("BattleBtns").With(
+                O("Help", "BattleHelpInfo").With(O("Desc", "Text")),
+                O("Auto", "AutoBattleBtn").Set("lightImg", R("./Light")).Set("descObj", R("BattleBtns/Help")).Set("descText", R("BattleBtns/Help/Desc")).With(O("Light")),
+                O("SpeedUp", "SpeedUpBattleBtn").Set("lightImg", R("./Light")).Set("descObj", R("BattleBtns/Help")).Set("descText", R("BattleBtns/Help/Desc")).With(O("Light")),
+                O("Repeat", "RepeatBtn"),
+                O("SkillFinal", "SkillFinalBtn").Set("lightImg", R("./Light")).Set("descObj", R("BattleBtns/Help")).Set("descText", R("BattleBtns/Help/Desc")).With(O("Light"))));
     }
 
     // ---- helpers -----------------------------------------------------------------------------------------

@@ -215,6 +215,8 @@ namespace GameServer
                 if (star != 255 && star > record.Star)
                     record.Star = (byte)Math.Min(3, star);
                 items = ClearRewards(c, eStageType.Adventure, map, stage, out gold, out heroExp);
+                // A win ends the first-battle guide (1), else the second (5), as the client marks it on this answer.
+                c.Lord.Tuto |= (c.Lord.Tuto & (1L << 1)) == 0 ? 1L << 1 : 1L << 5;
             }
             else
             {
