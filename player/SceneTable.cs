@@ -195,7 +195,8 @@ public static class SceneTable
             O("StageMap").With(O("BG_Plane", "MeshRenderer")),
             O("AbyssStageMap").With(O("abyss", "MeshRenderer"), O("Abyss_BG")),
             O("Points").With(
-                O("Victory").With(Numbered("Point", slots)),
+                // Victory poses 0..10 (six survivors stand at 1, 2, 5, 6, 9 and 10).
+                O("Victory").With(Numbered("Point", 11)),
                 O("TestAlly").With(Numbered("Point", slots)),
                 O("TestEnemy").With(Numbered("Point", slots)),
                 O("DungeonEnemy").With(Numbered("Point", slots)),
@@ -214,7 +215,11 @@ public static class SceneTable
                 O("Hud", "HudMgr").Empty("charObj"),
                 O("Buff", "BuffMgr").Empty("charObj"),
                 O("AbyssGage", "AbyssGageMgr").Empty("obj"),
-                O("ArenaGage", "ArenaBattleInfo"),
+                // The arena gauge: both lords' names, ranks and battle power.
+                O("ArenaGage", "ArenaBattleInfo")
+                    .Set("mt_OurLordName", R("./OurName")).Set("mt_EnemyLordName", R("./EnemyName")).Set("mt_OurLordRank", R("./OurRank"))
+                    .Set("mt_EnemyLordRank", R("./EnemyRank")).Set("mt_OurLordPower", R("./OurPower")).Set("mt_EnemyLordPower", R("./EnemyPower"))
+                    .With(O("OurName", "Text"), O("EnemyName", "Text"), O("OurRank", "Text"), O("EnemyRank", "Text"), O("OurPower", "Text"), O("EnemyPower", "Text")),
                 O("TutorialFrame", "GuideAnimation"),
                 O("SkillDesc", "SkillDescInfo"),
                 O("PauseBtn", "PauseBtn", "Button"),
@@ -310,7 +315,7 @@ public static class SceneTable
                             O("NextStage", "RewardEndBtn").Set("rewardEndType", "NextStage")))),
             // The special heroes' figures, the final-skill hero and the dragged hero are made in battle.
             O("BattleMgr", "BattleMgr")
-                .Set("victoryPoints", NumberedRefs("Points/Victory/Point", slots))
+                .Set("victoryPoints", NumberedRefs("Points/Victory/Point", 11))
                 .Set("testAllyPoints", NumberedRefs("Points/TestAlly/Point", slots))
                 .Set("testEnemyPoints", NumberedRefs("Points/TestEnemy/Point", slots))
                 .Set("dungeonEnemyPoints", NumberedRefs("Points/DungeonEnemy/Point", slots))

@@ -38,6 +38,7 @@ public partial class EpicTales : MonoBehaviour {
 	{
 		m_ArenaLock = arenaInfo.IsLocked();
 		m_MyArenaRank = arenaInfo.Rank;
+		m_iArenaBattlePower = arenaInfo.BattlePower;
 		// The arena allows 5 plays. For example, a PlayCount of 2 leaves 3. Nothing clamps the
 		// result, so a PlayCount above 5 gives a negative count.
 		m_ArenaChallengeCount = 5 - arenaInfo.PlayCount;
