@@ -212,6 +212,9 @@ public static class SceneTable
                 .Set("skillBtn", NumberedRefs("./Btn", 4))
                 .With(Numbered("Btn", 4, j => O("Btn" + j, "SkillBtn").Set("skillType", new[] { "ATTACK", "AUTO1", "AUTO2", "AUTO3" }[j]).Empty("charObj"))))),
             O("BattleUI").With(
+                // The HUD's camera, and the goods panel beside it (a final skill's gauge is placed through them).
+                O("UICamera", "Camera"),
+                O("Goods"),
                 O("Hud", "HudMgr").Empty("charObj"),
                 O("Buff", "BuffMgr").Empty("charObj"),
                 O("AbyssGage", "AbyssGageMgr").Empty("obj"),
@@ -223,10 +226,14 @@ public static class SceneTable
                 O("TutorialFrame", "GuideAnimation"),
                 O("SkillDesc", "SkillDescInfo"),
                 O("PauseBtn", "PauseBtn", "Button"),
+                // The pause and opening-skip panels, shown by their buttons (the battle waits while one is up). Repeat is
+                // set while paused: its popup is built under the pause panel and resumes the battle when closed.
+                O("PausePanel").Off().With(O("Repeat", "RepeatBtn")),
+                O("SkipPanel").Off(),
                 O("SkipBtn", "OpeningSkipBtn", "Button"),
                 O("FriendInfo", "FriendInfo"),
                 O("RepeatPopup", "RepeatSetPopup").Off(),
-                O("MaxFinal", "MaxSimpleFinalSkillMgr")
+                O("MaxFinal", "MaxSimpleFinalSkillMgr").Off()   // shown by a final skill
                     .Set("maxTextObj", Refs("./Text0", "./Text1", "./Text2"))
                     .Set("maxBgSpr", new object[] { A("Texture/Battle/MaxBg_0"), A("Texture/Battle/MaxBg_1"), A("Texture/Battle/MaxBg_2") })
                     .With(O("Text0"), O("Text1"), O("Text2")),
@@ -241,7 +248,7 @@ public static class SceneTable
                             .Set("magicCircle", R("./Circle")).Set("magicImg", R("./Circle")).With(O("Circle", "Image")))))),
                 // The result screens: victory and defeat (the other kinds' screens are not in the scene).
                 // Victory: a party portrait and an experience bar per slot, the reward items, and the end buttons.
-                O("Reward", "RewardUIMgr")
+                O("Reward", "RewardUIMgr").Off()   // RewardInit shows it at the battle's end
                     .Set("rewardWin", R("./Win"))
                     .Set("rewardLose", R("./Lose"))
                     .Set("hidePanel", new object[0])
@@ -323,6 +330,7 @@ public static class SceneTable
                 .Set("abyssHeroPoints", NumberedRefs("Points/AbyssHero/Point", slots))
                 .Set("skillUIMgrList", NumberedRefs("SkillUI/Skill", slots))
                 .Set("autoSkillUIMgrList", NumberedRefs("AutoSkillUI/Skill", slots))
+                .Set("goodsInfo", R("BattleUI/Goods"))
                 .Set("hudText", R("BattleUI/Hud"))
                 .Set("buffMgr", R("BattleUI/Buff"))
                 .Set("abyssGage", R("BattleUI/AbyssGage"))
@@ -330,6 +338,8 @@ public static class SceneTable
                 .Set("tutorialFrame", R("BattleUI/TutorialFrame"))
                 .Set("skillDescInfo", R("BattleUI/SkillDesc"))
                 .Set("pauseBtn", R("BattleUI/PauseBtn"))
+                .Set("pausePanel", R("BattleUI/PausePanel"))
+                .Set("skipPanel", R("BattleUI/SkipPanel"))
                 .Set("skipBtn", R("BattleUI/SkipBtn"))
                 .Set("friendInfo", R("BattleUI/FriendInfo"))
                 .Set("repeatPopup", R("BattleUI/RepeatPopup"))
@@ -340,13 +350,11 @@ public static class SceneTable
                 .Set("m_EnemyCharInfo", new object[slots])
                 .Empty("heroThrymObj", "enemyThrymObj", "heroCaptainSilverObj", "enemyCaptainSilverObj",
                     "heroXiaotianObj", "enemyXiaotianObj", "finalChar", "finalObj", "moveCharObj"),
-            // The battle's option buttons (auto, speed-up, repeat, final-skill cut-in; each lit while on) and their shared
-            // hint. After BattleMgr: RepeatBtn.Awake builds its popup through it.
+            // The battle's option buttons (auto, speed-up, final-skill cut-in; each lit while on) and their shared hint.
             O("BattleBtns").With(
                 O("Help", "BattleHelpInfo").With(O("Desc", "Text")),
                 O("Auto", "AutoBattleBtn").Set("lightImg", R("./Light")).Set("descObj", R("BattleBtns/Help")).Set("descText", R("BattleBtns/Help/Desc")).With(O("Light")),
                 O("SpeedUp", "SpeedUpBattleBtn").Set("lightImg", R("./Light")).Set("descObj", R("BattleBtns/Help")).Set("descText", R("BattleBtns/Help/Desc")).With(O("Light")),
-                O("Repeat", "RepeatBtn"),
                 O("SkillFinal", "SkillFinalBtn").Set("lightImg", R("./Light")).Set("descObj", R("BattleBtns/Help")).Set("descText", R("BattleBtns/Help/Desc")).With(O("Light"))));
     }
 

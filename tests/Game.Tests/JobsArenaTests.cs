@@ -50,6 +50,14 @@ public class JobsArenaTests
         w.Call("NineUnitHeroSelectPanel.ClickComplete");
     }
 
+    /// <summary>The lines of the run's log so far.</summary>
+    string[] Log()
+    {
+        using (var file = new System.IO.FileStream(w.LogPath, System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.ReadWrite))
+        using (var reader = new System.IO.StreamReader(file))
+            return reader.ReadToEnd().Split('\n');
+    }
+
     static string Rank(int rank)
     {
         return "Rank " + rank.ToString(CultureInfo.InvariantCulture);
@@ -92,9 +100,12 @@ public class JobsArenaTests
         w.Call("BattleStartButton[0].StartBattle");
         w.Until(() => w.Scene() == "TestScene" && !w.SceneLoading, "the arena battle");
         Assert.Equal(plays + 1, w.OnServer(a => a.Arena.PlayCount));
-        w.Run(1f);
-        w.Call("BattleMgr.CoEndArena false");   // ends it as won, the game's own way
-        w.Until(() => w.Text("Reward/ArenaWin/CurrentRank") != null, "the arena result");
+        int power = EpicTales.s_Instance.m_MyArena.BattlePower;   // the lord's record as loaded
+        Assert.True(power > 0);
+        Assert.Equal(power.ToString(CultureInfo.InvariantCulture), w.Text("ArenaGage/OurPower"));
+        int logged = Log().Length - 1;
+        w.Until(() => w.Text("Reward/ArenaWin/CurrentRank") != null, "the arena battle's end by itself", 120f);
+        Assert.Empty(Log().Skip(logged).Where(l => l.StartsWith("Exception: ", System.StringComparison.Ordinal)));
 
         Assert.Equal(first ? "Unranked" : Rank(mine), w.Text("Reward/ArenaWin/BeforeRank"));
         Assert.Equal(Rank(theirs), w.Text("Reward/ArenaWin/CurrentRank"));

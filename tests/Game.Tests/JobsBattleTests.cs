@@ -20,12 +20,11 @@ public class JobsBattleTests
     }
 
     /// <summary>
-    /// The party is filled by the auto button and saved; the lord has done the first-battle guides (the guided first
-    /// battle holds the game until its guide is played).
+    /// The party is filled by the auto button and saved; the lord's second-battle guide is ended (its battle brings a
+    /// companion friend whose hero the party popup cannot give yet).
     /// </summary>
     void AutoParty()
     {
-        w.Call("EpicTales.coEndTutorial 1");
         w.Call("EpicTales.coEndTutorial 5");
         w.Call("NineUnitSelectPopup.ShowHeroSelectPanel");
         w.Call("NineUnitHeroSelectPanel.ClickAutoBatchPositionBtn");
@@ -33,18 +32,27 @@ public class JobsBattleTests
     }
 
     /// <summary>
-    /// Waits for the battle scene (tapping Skip on a stage's opening dialogue); when the battle has not ended by
-    /// itself, ends it as won the game's own way; then waits for the result screen's buttons.
+    /// Waits for the battle scene, taps Skip on a stage's opening dialogue and, while the first-battle guide holds the
+    /// battle, taps a hero's skill as the guide asks.
     /// </summary>
-    void WinBattle(string end, float naturalEnd = 20f, string scene = "TestScene")
+    void EnterBattle(string scene = "TestScene")
     {
         w.Until(() => w.Scene() == scene && !w.SceneLoading, "the battle scene");
         w.Run(1f);
         if (w.Active<TutorialPanelMgr>() != null)
             w.Call("TutorialPanelMgr.AllSkip");
-        if (!w.RunUntil(() => w.Shows("Lord gold"), naturalEnd))
-            w.Call(end);
-        w.Until(() => w.Active<RewardEndBtn>() != null, "the result screen's buttons", 60f);
+        if (EpicTales.s_Instance.stageInfo.stageType == eStageType.Adventure && EpicTales.IsTutorial(1))
+        {
+            w.Until(() => UnityEngine.Time.timeScale == 0f, "the first-battle guide");
+            w.Call("SkillBtn[0].OnClick");
+        }
+    }
+
+    /// <summary>Plays the battle until it ends by itself (a side defeated, or the timer) and the result screen shows its buttons.</summary>
+    void WinBattle(string scene = "TestScene")
+    {
+        EnterBattle(scene);
+        w.Until(() => w.Active<RewardEndBtn>() != null, "the battle's end and the result screen's buttons", 120f);
     }
 
     /// <summary>Opens the party popup of an act 1 stage from the lobby.</summary>
@@ -62,17 +70,17 @@ public class JobsBattleTests
         Assert.True(w.Active<NineUnitSelectPopup>() != null, "stage " + stage + " does not open:\n" + w.Execute("show"));
         AutoParty();
         w.Call("BattleStartButton[0].StartBattle");
-        WinBattle("BattleMgr.CoEndAdventure false", 1f);
+        WinBattle();
         w.Call("RewardEndBtn[0].OnClick");   // home
         w.Until(() => w.Scene() == "MainScene" && w.Active<UIManager>() != null && !w.SceneLoading, "the lobby");
         w.Settle();
         w.Home();
     }
 
-    /// <summary>When the lord's stamina is below a stage's price, buys the first stamina pack in the shop.</summary>
-    void EnsureStamina()
+    /// <summary>When the lord's stamina is below the price of the runs, buys the first stamina pack in the shop.</summary>
+    void EnsureStamina(int runs = 1)
     {
-        if (w.OnServer(a => a.Lord.BlackStone) >= 6)
+        if (w.OnServer(a => a.Lord.BlackStone) >= 6 * runs)
             return;
         w.Call("MainMenuLowBtnManager.ClickShopMenu");
         w.Call("ShopMenu.ChangeShop " + (int)ShopType.Gold);
@@ -81,17 +89,11 @@ public class JobsBattleTests
         w.Home();
     }
 
-    /// <summary>Clears the adventure stages in order (twelve an act) up to and with the given one.</summary>
-    void ClearUpTo(int last)
+    /// <summary>The adventure counts as cleared up to and with act-stage, through the tester's GM menu when it is not yet.</summary>
+    void ClearUpTo(int act, int stage)
     {
-        for (int stage = 100101; stage <= last; stage = stage % 100 == 12 ? stage + 89 : stage + 1)
-        {
-            int map = stage / 100, number = stage;
-            if (w.OnServer(a => a.GetAdventure(map, number).ClearCount) > 0)
-                continue;
-            EnsureStamina();
-            PlayStage(stage);
-        }
+        if (JobWorld.FurthestClear().CompareTo((act, stage)) < 0)
+            w.SetAdventure((act, stage));
     }
 
     [Fact]
@@ -107,7 +109,7 @@ public class JobsBattleTests
 
         w.Call("BattleStartButton[0].StartBattle");
         Assert.Equal(stamina - 6, w.OnServer(a => a.Lord.BlackStone));   // the stage's ReqStone
-        WinBattle("BattleMgr.CoEndAdventure false");
+        WinBattle();
         Assert.Equal("Lord gold: 100", w.Text("Reward/Win/lordGoldText"));   // the stage's RewardGold
 
         w.Call("RewardEndBtn[0].OnClick");   // home
@@ -116,6 +118,46 @@ public class JobsBattleTests
         int now = w.OnServer(a => a.Lord.Gold);
         Assert.True(now >= gold + 100, "gold " + gold + " -> " + now);
         Assert.Equal(now - gold, Number(w.Text("Goods/Gold")) - shown);   // the lobby shows what the server credited
+    }
+
+    [Fact]
+    public void BattleButtonsSwitchAutoSpeedAndCutInAndRepeatTheStageOnce()
+    {
+        if (EpicTales.IsTutorial(1))
+            PlayStage(100101);   // repeat is offered once the first-battle guide is done
+        EnsureStamina(2);
+        OpenStage(100101);
+        AutoParty();
+        w.Call("BattleStartButton[0].StartBattle");
+        int stamina = w.OnServer(a => a.Lord.BlackStone);
+        EnterBattle();
+        BattleMgr battle = w.Active<BattleMgr>();
+
+        // Taps in one go while the battle plays (not held by the camera or a final skill, when a tap only takes effect later).
+        w.Until(() => battle.IsPlaying() && !battle.bLockBtn && battle.m_iFinalSkillTime <= 0f
+            && (MaxFinalSkillMgr.s_Instance == null || !MaxFinalSkillMgr.s_Instance.gameObject.activeSelf), "the battle's play");
+        bool auto = battle.m_bAutoBattle, cutIn = battle.m_bSkillFinalEff;
+        int speed = battle.m_iSpeedBattle;
+        foreach (string button in new[] { "AutoBattleBtn", "SpeedUpBattleBtn", "SkillFinalBtn" })
+            Assert.DoesNotContain("no active", w.Execute("call " + button + ".OnClick"));
+        Assert.Equal(!auto, battle.m_bAutoBattle);
+        Assert.Equal(1 - speed, battle.m_iSpeedBattle);
+        Assert.Equal(!cutIn, battle.m_bSkillFinalEff);
+        // Repeat is set while paused; its popup's OK resumes at the battle's speed.
+        foreach (string button in new[] { "PauseBtn", "RepeatBtn", "RepeatSetPopup" })
+            Assert.DoesNotContain("no active", w.Execute("call " + button + (button == "RepeatSetPopup" ? ".OnRepeatOk" : ".OnClick")));
+        Assert.False(battle.pausePanel.activeSelf);
+        Assert.Equal(speed == 0 ? 2f : 1f, UnityEngine.Time.timeScale);
+        w.Settle();
+        Assert.Equal("Repeat: 1 / 2", w.Text("BattleMgr/repeatText"));
+
+        // The battle ends by itself; after the result's countdown the second run starts by itself.
+        w.Until(() => w.OnServer(a => a.Lord.BlackStone) == stamina - 6, "the repeated run's start", 120f);
+        EnterBattle();
+        Assert.Equal("Repeat: 2 / 2", w.Text("BattleMgr/repeatText"));
+        w.Until(() => w.Active<RewardEndBtn>() != null, "the repeated run's result", 120f);
+        w.Call("RewardEndBtn[0].OnClick");   // home
+        w.Until(() => w.Scene() == "MainScene" && w.Active<UIManager>() != null && !w.SceneLoading, "the lobby");
     }
 
     [Fact]
@@ -156,7 +198,7 @@ public class JobsBattleTests
     [Fact]
     public void DungeonStageWinSpendsATryAndGivesTheStagesGold()
     {
-        ClearUpTo(100201);   // the dungeons open with stage 2-1
+        ClearUpTo(2, 1);   // the dungeons open with stage 2-1
         EnsureStamina();
         w.Call("MainMenuLowBtnManager.ClickDungeon");
         int tries = Number(w.Text("DungeonMenu(Clone)/mt_Count").Split('/')[0]);
@@ -166,7 +208,7 @@ public class JobsBattleTests
         int gold = w.OnServer(a => a.Lord.Gold);
 
         w.Call("BattleStartButton[0].StartBattle");
-        WinBattle("BattleMgr.CoEndDungeon false");
+        WinBattle();
         Assert.Equal("Lord gold: 800", w.Text("Reward/Win/lordGoldText"));   // the dungeon stage's RewardGold
 
         w.Call("RewardEndBtn[0].OnClick");   // home
@@ -186,31 +228,30 @@ public class JobsBattleTests
         w.Call("BattleStartButton[" + index + "].StartBattle");
     }
 
+    /// <summary>The abyss's first floor (a level-10 dragon) outlasts the new lord's party: its timer ends the battle.</summary>
     [Fact]
-    public void AbyssFloorWinSpendsATicketAndClearsTheFloor()
+    public void AbyssFloorPlayedToItsTimerSpendsATicketAndLeavesTheFloorToClear()
     {
-        ClearUpTo(100312);   // the abyss opens with stage 3-12
+        ClearUpTo(3, 12);   // the abyss opens with stage 3-12
         w.Call("MainMenuLowBtnManager.ClickAbyssMenu");
         int tickets = Number(w.Text("AbyssMenu(Clone)/mt_Ticket").Split('/')[0]);
-        string floor = w.Text("AbyssMenu(Clone)/mt_NextFloor");
+        string cleared = w.Text("AbyssMenu(Clone)/mt_ClearStep");
         w.Call("AbyssMenu.ClickEnter");
         w.Call("AbyssReadyMenu.ClickReady");
         Assert.True(w.Active<NineUnitSelectPopup>() != null, "the abyss party does not open:\n" + w.Execute("show"));
         AutoParty();
-        int gold = w.OnServer(a => a.Lord.Gold);
-        int shown = Number(w.Text("Goods/Gold"));
 
         TapStart("abyssBattleStartBtn");
-        WinBattle("BattleMgr.CoEndAbyss false", 1f, "AbyssScene");
+        WinBattle("AbyssScene");
         Assert.Equal(tickets - 1, w.OnServer(a => a.Lord.AbyssTicket));
+        Assert.Contains("00:00", w.Text("BattleMgr/mt_AbyssRoundTime"));
 
         w.Call("RewardEndBtn[0].OnClick");   // home
         w.Until(() => w.Scene() == "MainScene" && w.Active<UIManager>() != null && !w.SceneLoading, "the lobby");
         w.Settle();
         w.Home();
-        Assert.Equal(w.OnServer(a => a.Lord.Gold) - gold, Number(w.Text("Goods/Gold")) - shown);   // the floor's gold, on both sides
         w.Call("MainMenuLowBtnManager.ClickAbyssMenu");
-        Assert.Equal(floor, w.Text("AbyssMenu(Clone)/mt_ClearStep"));
+        Assert.Equal(cleared, w.Text("AbyssMenu(Clone)/mt_ClearStep"));
         Assert.Equal((tickets - 1).ToString(CultureInfo.InvariantCulture), w.Text("AbyssMenu(Clone)/mt_Ticket").Split('/')[0]);
     }
 }
