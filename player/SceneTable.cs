@@ -18,7 +18,7 @@ public static class SceneTable
         Scene("TestScene", BattleScene("TestMode"));
         Scene("AbyssScene", BattleScene("TestMode"));
         Scene("BattleScene", BattleScene("LiveMode"));
-        Scene("TutorialScene", BattleScene("LiveMode"));
+        Scene("TutorialScene", BattleScene("LiveMode", true));
         Scene("SimulationScene", BattleScene("SimulationMode"));
         Scene("EmptyScene");
     }
@@ -181,7 +181,7 @@ public static class SceneTable
     /// spawn points per battle kind, the hero and enemy slots (empty until the battle fills them) and one skill
     /// bar per hero slot.
     /// </summary>
-    static SceneObject[] BattleScene(string mode)
+    static SceneObject[] BattleScene(string mode, bool tutorial = false)
     {
         const int slots = 9;
         return WithSingletons(
@@ -339,7 +339,9 @@ public static class SceneTable
                 .Set("skillDescInfo", R("BattleUI/SkillDesc"))
                 .Set("pauseBtn", R("BattleUI/PauseBtn"))
                 .Set("pausePanel", R("BattleUI/PausePanel"))
-                .Set("skipPanel", R("BattleUI/SkipPanel"))
+                // The tutorial battle's scripted skill prompts (BattleMgr.StartTutorialSkill) wait while a skip panel is up;
+                // no job plays those prompts yet, so there the panel stays the blank one it was.
+                .Set("skipPanel", tutorial ? null : R("BattleUI/SkipPanel"))
                 .Set("skipBtn", R("BattleUI/SkipBtn"))
                 .Set("friendInfo", R("BattleUI/FriendInfo"))
                 .Set("repeatPopup", R("BattleUI/RepeatPopup"))

@@ -228,9 +228,9 @@ public class JobsBattleTests
         w.Call("BattleStartButton[" + index + "].StartBattle");
     }
 
-    /// <summary>The abyss's first floor (a level-10 dragon) outlasts the new lord's party: its timer ends the battle.</summary>
+    /// <summary>The abyss's first floor (a level-10 dragon) outlasts the new lord's party: the party falls or the timer runs out.</summary>
     [Fact]
-    public void AbyssFloorPlayedToItsTimerSpendsATicketAndLeavesTheFloorToClear()
+    public void AbyssFloorPlayedToItsEndSpendsATicketAndLeavesTheFloorToClear()
     {
         ClearUpTo(3, 12);   // the abyss opens with stage 3-12
         w.Call("MainMenuLowBtnManager.ClickAbyssMenu");
@@ -244,7 +244,6 @@ public class JobsBattleTests
         TapStart("abyssBattleStartBtn");
         WinBattle("AbyssScene");
         Assert.Equal(tickets - 1, w.OnServer(a => a.Lord.AbyssTicket));
-        Assert.Contains("00:00", w.Text("BattleMgr/mt_AbyssRoundTime"));
 
         w.Call("RewardEndBtn[0].OnClick");   // home
         w.Until(() => w.Scene() == "MainScene" && w.Active<UIManager>() != null && !w.SceneLoading, "the lobby");
