@@ -18,7 +18,7 @@ public static class SceneTable
         Scene("TestScene", BattleScene("TestMode"));
         Scene("AbyssScene", BattleScene("TestMode"));
         Scene("BattleScene", BattleScene("LiveMode"));
-        Scene("TutorialScene", BattleScene("LiveMode"));
+        Scene("TutorialScene", BattleScene("LiveMode", true));
         Scene("SimulationScene", BattleScene("SimulationMode"));
         Scene("EmptyScene");
     }
@@ -187,7 +187,7 @@ public static class SceneTable
     /// spawn points per battle kind, the hero and enemy slots (empty until the battle fills them) and one skill
     /// bar per hero slot.
     /// </summary>
-    static SceneObject[] BattleScene(string mode)
+    static SceneObject[] BattleScene(string mode, bool tutorial = false)
     {
         const int slots = 9;
         return WithSingletons(
@@ -201,7 +201,8 @@ public static class SceneTable
             O("StageMap").With(O("BG_Plane", "MeshRenderer")),
             O("AbyssStageMap").With(O("abyss", "MeshRenderer"), O("Abyss_BG")),
             O("Points").With(
-                O("Victory").With(Numbered("Point", slots)),
+                // Victory poses 0..10 (six survivors stand at 1, 2, 5, 6, 9 and 10).
+                O("Victory").With(Numbered("Point", 11)),
                 O("TestAlly").With(Numbered("Point", slots)),
                 O("TestEnemy").With(Numbered("Point", slots)),
                 O("DungeonEnemy").With(Numbered("Point", slots)),
@@ -217,19 +218,28 @@ public static class SceneTable
                 .Set("skillBtn", NumberedRefs("./Btn", 4))
                 .With(Numbered("Btn", 4, j => O("Btn" + j, "SkillBtn").Set("skillType", new[] { "ATTACK", "AUTO1", "AUTO2", "AUTO3" }[j]).Empty("charObj"))))),
             O("BattleUI").With(
+                // The HUD's camera, and the goods panel beside it (a final skill's gauge is placed through them).
+                O("UICamera", "Camera"),
+                O("Goods"),
                 O("Hud", "HudMgr").Empty("charObj"),
                 O("Buff", "BuffMgr").Empty("charObj"),
                 O("AbyssGage", "AbyssGageMgr").Empty("obj"),
-                O("ArenaGage", "ArenaBattleInfo"),
+                // The arena gauge: both lords' names, ranks and battle power.
+                O("ArenaGage", "ArenaBattleInfo")
+                    .Set("mt_OurLordName", R("./OurName")).Set("mt_EnemyLordName", R("./EnemyName")).Set("mt_OurLordRank", R("./OurRank"))
+                    .Set("mt_EnemyLordRank", R("./EnemyRank")).Set("mt_OurLordPower", R("./OurPower")).Set("mt_EnemyLordPower", R("./EnemyPower"))
+                    .With(O("OurName", "Text"), O("EnemyName", "Text"), O("OurRank", "Text"), O("EnemyRank", "Text"), O("OurPower", "Text"), O("EnemyPower", "Text")),
                 O("TutorialFrame", "GuideAnimation"),
                 O("SkillDesc", "SkillDescInfo"),
                 O("PauseBtn", "PauseBtn", "Button"),
+                // The pause and opening-skip panels, shown by their buttons (the battle waits while one is up). Repeat is
+                // set while paused: its popup is built under the pause panel and resumes the battle when closed.
+                O("PausePanel").Off().With(O("Repeat", "RepeatBtn")),
+                O("SkipPanel").Off(),
                 O("SkipBtn", "OpeningSkipBtn", "Button"),
                 O("FriendInfo", "FriendInfo"),
                 O("RepeatPopup", "RepeatSetPopup").Off(),
-                // The goods bar beside the UI camera the final-skill gauge is placed through.
-                O("GoodsInfo"), O("UICamera", "Camera"),
-                O("MaxFinal", "MaxSimpleFinalSkillMgr")
+                O("MaxFinal", "MaxSimpleFinalSkillMgr").Off()   // shown by a final skill
                     .Set("maxTextObj", Refs("./Text0", "./Text1", "./Text2"))
                     .Set("maxBgSpr", new object[] { A("Texture/Battle/MaxBg_0"), A("Texture/Battle/MaxBg_1"), A("Texture/Battle/MaxBg_2") })
                     .With(O("Text0"), O("Text1"), O("Text2")),
@@ -244,7 +254,7 @@ public static class SceneTable
                             .Set("magicCircle", R("./Circle")).Set("magicImg", R("./Circle")).With(O("Circle", "Image")))))),
                 // The result screens: victory and defeat (the other kinds' screens are not in the scene).
                 // Victory: a party portrait and an experience bar per slot, the reward items, and the end buttons.
-                O("Reward", "RewardUIMgr")
+                O("Reward", "RewardUIMgr").Off()   // RewardInit shows it at the battle's end
                     .Set("rewardWin", R("./Win"))
                     .Set("rewardLose", R("./Lose"))
                     .Set("hidePanel", new object[0])
@@ -323,7 +333,7 @@ public static class SceneTable
                             O("NextStage", "RewardEndBtn").Set("rewardEndType", "NextStage")))),
             // The special heroes' figures, the final-skill hero and the dragged hero are made in battle.
             O("BattleMgr", "BattleMgr")
-                .Set("victoryPoints", NumberedRefs("Points/Victory/Point", slots))
+                .Set("victoryPoints", NumberedRefs("Points/Victory/Point", 11))
                 .Set("testAllyPoints", NumberedRefs("Points/TestAlly/Point", slots))
                 .Set("testEnemyPoints", NumberedRefs("Points/TestEnemy/Point", slots))
                 .Set("dungeonEnemyPoints", NumberedRefs("Points/DungeonEnemy/Point", slots))
@@ -331,6 +341,7 @@ public static class SceneTable
                 .Set("abyssHeroPoints", NumberedRefs("Points/AbyssHero/Point", slots))
                 .Set("skillUIMgrList", NumberedRefs("SkillUI/Skill", slots))
                 .Set("autoSkillUIMgrList", NumberedRefs("AutoSkillUI/Skill", slots))
+                .Set("goodsInfo", R("BattleUI/Goods"))
                 .Set("hudText", R("BattleUI/Hud"))
                 .Set("buffMgr", R("BattleUI/Buff"))
                 .Set("abyssGage", R("BattleUI/AbyssGage"))
@@ -338,17 +349,26 @@ public static class SceneTable
                 .Set("tutorialFrame", R("BattleUI/TutorialFrame"))
                 .Set("skillDescInfo", R("BattleUI/SkillDesc"))
                 .Set("pauseBtn", R("BattleUI/PauseBtn"))
+                .Set("pausePanel", R("BattleUI/PausePanel"))
+                // The tutorial battle's scripted skill prompts (BattleMgr.StartTutorialSkill) wait while a skip panel is up;
+                // no job plays those prompts yet, so there the panel stays the blank one it was.
+                .Set("skipPanel", tutorial ? null : R("BattleUI/SkipPanel"))
                 .Set("skipBtn", R("BattleUI/SkipBtn"))
                 .Set("friendInfo", R("BattleUI/FriendInfo"))
                 .Set("repeatPopup", R("BattleUI/RepeatPopup"))
                 .Set("simpleFinalMgr", R("BattleUI/MaxFinal"))
-                .Set("goodsInfo", R("BattleUI/GoodsInfo"))
                 .Set("rewardUIMgr", R("BattleUI/Reward"))
                 .Set("m_HeroCharList", new object[slots])
                 .Set("m_EnemyCharList", new object[slots])
                 .Set("m_EnemyCharInfo", new object[slots])
                 .Empty("heroThrymObj", "enemyThrymObj", "heroCaptainSilverObj", "enemyCaptainSilverObj",
-                    "heroXiaotianObj", "enemyXiaotianObj", "finalChar", "finalObj", "moveCharObj"));
+                    "heroXiaotianObj", "enemyXiaotianObj", "finalChar", "finalObj", "moveCharObj"),
+            // The battle's option buttons (auto, speed-up, final-skill cut-in; each lit while on) and their shared hint.
+            O("BattleBtns").With(
+                O("Help", "BattleHelpInfo").With(O("Desc", "Text")),
+                O("Auto", "AutoBattleBtn").Set("lightImg", R("./Light")).Set("descObj", R("BattleBtns/Help")).Set("descText", R("BattleBtns/Help/Desc")).With(O("Light")),
+                O("SpeedUp", "SpeedUpBattleBtn").Set("lightImg", R("./Light")).Set("descObj", R("BattleBtns/Help")).Set("descText", R("BattleBtns/Help/Desc")).With(O("Light")),
+                O("SkillFinal", "SkillFinalBtn").Set("lightImg", R("./Light")).Set("descObj", R("BattleBtns/Help")).Set("descText", R("BattleBtns/Help/Desc")).With(O("Light"))));
     }
 
     // ---- helpers -----------------------------------------------------------------------------------------

@@ -228,6 +228,8 @@ namespace GameServer
                 int quest;
                 if (StageQuests.TryGetValue(stage, out quest) && c.Lord.QuestStep < quest)
                     c.Account.CountQuest(quest, PlanTables.Int(c.Tables.Row("questElementDic", quest), "MaxValue", 1));
+                // A win ends the first-battle guide (1), else the second (5), as the client marks it on this answer.
+                c.Lord.Tuto |= (c.Lord.Tuto & (1L << 1)) == 0 ? 1L << 1 : 1L << 5;
             }
             else
             {
