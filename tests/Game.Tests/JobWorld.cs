@@ -58,6 +58,10 @@ using Xunit.Sdk;
 /// <item><see cref="Home"/>(): back to the main screen (menus and popups hidden; a relaunch when not in MainScene);
 /// <see cref="Restart"/>(): the game's own restart from MainScene, back to MainScene as the known lord;
 /// <see cref="Relaunch"/>(host): the program quits and starts again on the same device.</item>
+/// <item>Battles as a player plays them, the guides included: <see cref="AutoParty"/>() fills the open party popup (and
+/// takes the companion the second-battle guide asks for), <see cref="EnterBattle"/>(scene) waits for the battle and taps
+/// the skill the first-battle guide holds it for, <see cref="StartBattle"/>(scene) does both with the start between.
+/// <see cref="FollowTheGuides"/>() follows the opening tutorial's guides to their end.</item>
 /// <item><see cref="Server"/> (ports, World, Stop), <see cref="World"/>, <see cref="Account"/> (this device's account
 /// on the server), <see cref="OnServer{T}"/>(read) reads the account under the server's lock.</item>
 /// <item><see cref="LogPath"/>: everything the game and the server wrote to the console during the run;
@@ -390,6 +394,106 @@ public sealed class JobWorld : IDisposable
         for (int i = 0; i < 5 && Active<OptionPopup>() != null; i++)
             Call("OptionPopup.HidePopup");
         Home();
+    }
+
+    /// <summary>
+    /// From the open party popup, as a player fills it: the hero panel's auto button and Complete. In the lord's second
+    /// adventure battle its guide brings a companion: then the first player of the friend tab goes along.
+    /// </summary>
+    public void AutoParty()
+    {
+        Call("NineUnitSelectPopup.ShowHeroSelectPanel");
+        Call("NineUnitHeroSelectPanel.ClickAutoBatchPositionBtn");
+        Call("NineUnitHeroSelectPanel.ClickComplete");
+        AdventureFriendManager companions = Active<NineUnitSelectPopup>().fiveEnemyTabManager.adventureFriendManager;
+        if (EpicTales.s_Instance.stageInfo.stageType == eStageType.Adventure && !EpicTales.IsTutorial(1) && EpicTales.IsTutorial(5) && companions.selectIdx < 0)
+        {
+            Until(() => companions.mt_FriendList.text.Length > 0, "the friend tab's players");
+            Call("AdventureFriendManager[" + EngineLoop.FindScripts(typeof(AdventureFriendManager)).IndexOf(companions) + "].SettingSelectIdx 0");
+        }
+    }
+
+    /// <summary>
+    /// Waits for the battle scene, taps Skip on a stage's opening dialogue and, while the first-battle guide holds an
+    /// adventure battle (time stopped), taps a hero's skill as the guide asks; the battle then plays on by itself.
+    /// </summary>
+    public void EnterBattle(string scene = "TestScene")
+    {
+        Until(() => Scene() == scene && !SceneLoading, "the battle scene");
+        Run(1f);
+        if (Active<TutorialPanelMgr>() != null)
+            Call("TutorialPanelMgr.AllSkip");
+        if (EpicTales.s_Instance.stageInfo.stageType == eStageType.Adventure && EpicTales.IsTutorial(1))
+        {
+            Until(() => Time.timeScale == 0f && Active<SkillBtn>() != null, "the first-battle guide");
+            Call("SkillBtn[0].OnClick");
+        }
+    }
+
+    /// <summary>From the open party popup: <see cref="AutoParty"/>, the start button, <see cref="EnterBattle"/>.</summary>
+    public void StartBattle(string scene = "TestScene")
+    {
+        AutoParty();
+        Call("BattleStartButton[0].StartBattle");
+        EnterBattle(scene);
+    }
+
+    /// <summary>
+    /// Follows the opening tutorial's guides to their end as a new lord does, from the main screen: Skip on each
+    /// dialogue, a tap on each touch target, a hero's skill while a guide holds a battle, OK on the party guide and on
+    /// the upgrade's question, the friend request to the companion after its battle; until the server has the ten
+    /// opening tutorials (0 to 9) done (at most 200 taps). Returns the taps; fails when the guide stops.
+    /// </summary>
+    public List<string> FollowTheGuides()
+    {
+        List<string> taps = new List<string>();
+        Func<bool> done = () => OnServer(a => (a.Lord.Tuto & 0x3FF) == 0x3FF);
+        for (int i = 0; i < 200 && !done(); i++)
+        {
+            // A battle's guide holds the battle (time stopped) until a hero's skill is tapped.
+            Func<bool> heldBattle = () => BattleMgr.s_Instance != null && Time.timeScale == 0f && Active<SkillBtn>() != null;
+            if (!RunUntil(() => Active<TutorialPanelMgr>() != null || Active<TutorialTouchInfo>() != null || heldBattle() || Active<NineUnitSelectChoosePopup>() != null || Active<RequestFriendPopup>() != null || Active<HeroUpGradeAskPopup>() != null || done(), 20f))
+                throw new XunitException("the guide stopped after " + string.Join(", ", taps) + " (tutorials done on the server: "
+                    + Convert.ToString(OnServer(a => a.Lord.Tuto) & 0x3FF, 2) + ", scene " + Scene() + ")\n" + Execute("show") + LogTail(40));
+            if (Active<TutorialPanelMgr>() != null)
+            {
+                Call("TutorialPanelMgr.AllSkip");
+                continue;
+            }
+            // The party guide asked at a battle's start: OK starts the battle.
+            if (Active<NineUnitSelectChoosePopup>() != null)
+            {
+                taps.Add("party guide OK");
+                Call("NineUnitSelectChoosePopup.ClickOkBtn");
+                continue;
+            }
+            // The companion, not a friend yet, is offered a friend request after the battle.
+            if (Active<RequestFriendPopup>() != null)
+            {
+                taps.Add("friend request");
+                Call("RequestFriendPopup.ClickRequestBtn");
+                continue;
+            }
+            // The guide opens the upgrade's question and leaves its OK to the lord.
+            if (Active<TutorialTouchInfo>() == null && Active<HeroUpGradeAskPopup>() != null)
+            {
+                taps.Add("upgrade OK");
+                Call("HeroUpGradeAskPopup.ClickOk");
+                continue;
+            }
+            if (Active<TutorialTouchInfo>() == null && heldBattle())
+            {
+                taps.Add("skill");
+                Call("SkillBtn.OnClick");
+                continue;
+            }
+            if (Active<TutorialTouchInfo>() != null)
+            {
+                taps.Add(Active<TutorialTouchInfo>().btn.ToString());
+                Call("TutorialTouchInfo.Click");
+            }
+        }
+        return taps;
     }
 
     /// <summary>Joins the first recommended guild (guild menu, its info popup, Join) when the lord has none; then home.</summary>

@@ -19,39 +19,10 @@ public class JobsBattleTests
         return int.Parse(text, NumberStyles.Number, CultureInfo.InvariantCulture);
     }
 
-    /// <summary>
-    /// The party is filled by the auto button and saved; the lord's second-battle guide is ended (its battle brings a
-    /// companion friend whose hero the party popup cannot give yet).
-    /// </summary>
-    void AutoParty()
-    {
-        w.Call("EpicTales.coEndTutorial 5");
-        w.Call("NineUnitSelectPopup.ShowHeroSelectPanel");
-        w.Call("NineUnitHeroSelectPanel.ClickAutoBatchPositionBtn");
-        w.Call("NineUnitHeroSelectPanel.ClickComplete");
-    }
-
-    /// <summary>
-    /// Waits for the battle scene, taps Skip on a stage's opening dialogue and, while the first-battle guide holds the
-    /// battle, taps a hero's skill as the guide asks.
-    /// </summary>
-    void EnterBattle(string scene = "TestScene")
-    {
-        w.Until(() => w.Scene() == scene && !w.SceneLoading, "the battle scene");
-        w.Run(1f);
-        if (w.Active<TutorialPanelMgr>() != null)
-            w.Call("TutorialPanelMgr.AllSkip");
-        if (EpicTales.s_Instance.stageInfo.stageType == eStageType.Adventure && EpicTales.IsTutorial(1))
-        {
-            w.Until(() => UnityEngine.Time.timeScale == 0f, "the first-battle guide");
-            w.Call("SkillBtn[0].OnClick");
-        }
-    }
-
     /// <summary>Plays the battle until it ends by itself (a side defeated, or the timer) and the result screen shows its buttons.</summary>
     void WinBattle(string scene = "TestScene")
     {
-        EnterBattle(scene);
+        w.EnterBattle(scene);
         w.Until(() => w.Active<RewardEndBtn>() != null, "the battle's end and the result screen's buttons", 120f);
     }
 
@@ -68,7 +39,7 @@ public class JobsBattleTests
     {
         OpenStage(stage);
         Assert.True(w.Active<NineUnitSelectPopup>() != null, "stage " + stage + " does not open:\n" + w.Execute("show"));
-        AutoParty();
+        w.AutoParty();
         w.Call("BattleStartButton[0].StartBattle");
         WinBattle();
         w.Call("RewardEndBtn[0].OnClick");   // home
@@ -102,7 +73,7 @@ public class JobsBattleTests
         EnsureStamina();
         OpenStage(100101);
         Assert.Equal("Forest Edge", w.Text("NineUnitSelectPopup(Clone)/stageTitleText"));
-        AutoParty();
+        w.AutoParty();
         int gold = w.OnServer(a => a.Lord.Gold);
         int shown = Number(w.Text("Goods/Gold"));
         int stamina = w.OnServer(a => a.Lord.BlackStone);
@@ -123,14 +94,14 @@ public class JobsBattleTests
     [Fact]
     public void BattleButtonsSwitchAutoSpeedAndCutInAndRepeatTheStageOnce()
     {
-        if (EpicTales.IsTutorial(1))
-            PlayStage(100101);   // repeat is offered once the first-battle guide is done
+        while (EpicTales.IsTutorial(1) || EpicTales.IsTutorial(5))
+            PlayStage(100101);   // repeat is offered once the first-battle guides are done
         EnsureStamina(2);
         OpenStage(100101);
-        AutoParty();
+        w.AutoParty();
         w.Call("BattleStartButton[0].StartBattle");
         int stamina = w.OnServer(a => a.Lord.BlackStone);
-        EnterBattle();
+        w.EnterBattle();
         BattleMgr battle = w.Active<BattleMgr>();
 
         // Taps in one go while the battle plays (not held by the camera or a final skill, when a tap only takes effect later).
@@ -153,7 +124,7 @@ public class JobsBattleTests
 
         // The battle ends by itself; after the result's countdown the second run starts by itself.
         w.Until(() => w.OnServer(a => a.Lord.BlackStone) == stamina - 6, "the repeated run's start", 120f);
-        EnterBattle();
+        w.EnterBattle();
         Assert.Equal("Repeat: 2 / 2", w.Text("BattleMgr/repeatText"));
         w.Until(() => w.Active<RewardEndBtn>() != null, "the repeated run's result", 120f);
         w.Call("RewardEndBtn[0].OnClick");   // home
@@ -204,7 +175,7 @@ public class JobsBattleTests
         int tries = Number(w.Text("DungeonMenu(Clone)/mt_Count").Split('/')[0]);
         w.Call("DungeonMenu.ClickStage 0");
         Assert.True(w.Active<NineUnitSelectPopup>() != null, "the dungeon stage does not open:\n" + w.Execute("show"));
-        AutoParty();
+        w.AutoParty();
         int gold = w.OnServer(a => a.Lord.Gold);
 
         w.Call("BattleStartButton[0].StartBattle");
@@ -239,7 +210,7 @@ public class JobsBattleTests
         w.Call("AbyssMenu.ClickEnter");
         w.Call("AbyssReadyMenu.ClickReady");
         Assert.True(w.Active<NineUnitSelectPopup>() != null, "the abyss party does not open:\n" + w.Execute("show"));
-        AutoParty();
+        w.AutoParty();
 
         TapStart("abyssBattleStartBtn");
         WinBattle("AbyssScene");

@@ -13,17 +13,6 @@ public class JobsBossTests
         w.Home();
     }
 
-    /// <summary>Fills the party with the auto button (after the first-battle guides) and starts the battle.</summary>
-    void StartWithAutoParty()
-    {
-        w.Call("EpicTales.coEndTutorial 1");
-        w.Call("EpicTales.coEndTutorial 5");
-        w.Call("NineUnitSelectPopup.ShowHeroSelectPanel");
-        w.Call("NineUnitHeroSelectPanel.ClickAutoBatchPositionBtn");
-        w.Call("NineUnitHeroSelectPanel.ClickComplete");
-        w.Call("BattleStartButton[0].StartBattle");
-    }
-
     [Fact]
     public void EventBossRaidFightDamagesTheBossAndRanksTheDamage()
     {
@@ -33,8 +22,7 @@ public class JobsBossTests
         w.Call("EventBossDetailMenu.ClickStart");
         long total = w.OnServer(a => a.EventBossDamage);
 
-        StartWithAutoParty();
-        w.Until(() => w.Scene() == "AbyssScene" && !w.SceneLoading, "the battle scene");
+        w.StartBattle("AbyssScene");
         // The dragon lands, the party fights it until it falls (or the party does); then the raid result.
         w.Until(() => w.Active<EventBossRaidResult>() != null, "the raid result", 60f);
         EventBossRaidResult result = w.Active<EventBossRaidResult>();
@@ -64,10 +52,8 @@ public class JobsBossTests
         w.Call("MainMenuLowBtnManager.ClickAdmissionMenu");
         w.Call("AdmissionAdventureMenu.ClickAdventure");
         w.Call("AdventureMenu.ClickStage 100101");
-        StartWithAutoParty();
-        w.Until(() => w.Scene() == "TestScene" && !w.SceneLoading, "the battle scene");
-        if (!w.RunUntil(() => w.Active<RewardWin>() != null, 20f))
-            w.Call("BattleMgr.CoEndAdventure false");
+        w.StartBattle();
+        w.Until(() => w.Active<RewardWin>() != null, "the battle's end", 120f);
         w.Relaunch();   // the restarted lobby has no first-tutorial intro to wait for
         w.GmOpenStage(7, 6);
         w.Home();
@@ -86,8 +72,7 @@ public class JobsBossTests
         int mails = w.OnServer(a => a.Posts.Count);
 
         w.Call("BlueIslandMenu.ClickBossRaid");
-        StartWithAutoParty();
-        w.Until(() => w.Scene() == "AbyssScene" && !w.SceneLoading, "the battle scene");
+        w.StartBattle("AbyssScene");
         // The dragon lands and the party fights it down; the result shows the clear layout.
         w.Until(() => w.Active<RewardBossRaid>() != null, "the raid result", 60f);
         Assert.True(w.Active<RewardBossRaid>().clearBossLayout.activeSelf, "the boss still stands; log " + w.LogPath);

@@ -30,16 +30,6 @@ public class JobsDataTests
         w.Home();
     }
 
-    /// <summary>Fills the party with the auto button (after the first-battle guides).</summary>
-    void AutoParty()
-    {
-        w.Call("EpicTales.coEndTutorial 1");
-        w.Call("EpicTales.coEndTutorial 5");
-        w.Call("NineUnitSelectPopup.ShowHeroSelectPanel");
-        w.Call("NineUnitHeroSelectPanel.ClickAutoBatchPositionBtn");
-        w.Call("NineUnitHeroSelectPanel.ClickComplete");
-    }
-
     void BackToLobby()
     {
         w.Call("RewardEndBtn[0].OnClick");
@@ -64,10 +54,8 @@ public class JobsDataTests
             w.Call("AdmissionAdventureMenu.ClickAdventure");
             w.Call("AdventureMenu.ClickStage " + stageNum);
             Assert.True(w.Active<NineUnitSelectPopup>() != null, "stage " + stageNum + " does not open: " + string.Join(" / ", w.Show().Select(t => t.Text)) + " clear " + EpicTales.s_Instance.GetAdventureClear(stageNum / 100, stageNum));
-            AutoParty();
-            w.Call("BattleStartButton[0].StartBattle");
+            w.StartBattle();
             Assert.Equal(blackStone - 6, w.OnServer(a => a.Lord.BlackStone));
-            w.Until(() => w.Scene() == "TestScene" && !w.SceneLoading, "the battle scene of " + stageNum);
 
             // The first round's monsters fight at the row's level (49 for 5-1, 60 for 7-12), by the level table.
             int level = EpicTales.s_Instance.m_protoDataMgr.adventureElementDic[stageNum / 100].GetStageElement(stageNum).roundElement[0].EnemyLevelList[0];
@@ -132,9 +120,9 @@ public class JobsDataTests
         w.Call("MainMenuLowBtnManager.ClickChallengeMenu");
         w.Call("ChallengeMenuBtnManager.ClickRedIslandBtn");
         w.Call("GoldenIslandLeagueLayout.ReadyToBattle");
-        AutoParty();
+        w.AutoParty();
         // The heroes left out of the party come in as supporters when a party hero falls.
-        for (int i = 0; NineUnitGoldIslandInfo.HasFreeHero(); i++)
+        for (int i = 0; i < 3 && NineUnitGoldIslandInfo.HasFreeHero(); i++)
         {
             w.Call("NineUnitGoldIslandInfo.ClickSupporterTab " + i);
             w.Call("ProductionHeroCell[0].Click");

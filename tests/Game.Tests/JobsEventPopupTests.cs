@@ -48,7 +48,6 @@ public class JobsEventPopupTests
     [Fact]
     public void IslandPopupsShowTheLeagueStandingAndTheBossRewards()
     {
-        w.Call("EpicTales.coEndTutorial 0");   // past the first tutorial (the lobby no longer waits for its dialogue)
         w.GmOpenStage(7, 6);
         w.Home();
         w.JoinGuild();

@@ -21,17 +21,6 @@ public class JobsEventTests
         return int.Parse(text, NumberStyles.Number, CultureInfo.InvariantCulture);
     }
 
-    /// <summary>Fills the party with the auto button (after the first-battle guides) and starts the battle.</summary>
-    void StartWithAutoParty()
-    {
-        w.Call("EpicTales.coEndTutorial 1");
-        w.Call("EpicTales.coEndTutorial 5");
-        w.Call("NineUnitSelectPopup.ShowHeroSelectPanel");
-        w.Call("NineUnitHeroSelectPanel.ClickAutoBatchPositionBtn");
-        w.Call("NineUnitHeroSelectPanel.ClickComplete");
-        w.Call("BattleStartButton[0].StartBattle");
-    }
-
     /// <summary>Waits for the battle scene; when the battle has not ended by itself, ends it as won the game's own way.</summary>
     void WinBattle(string end)
     {
@@ -51,7 +40,7 @@ public class JobsEventTests
         int stamina = w.OnServer(a => a.Lord.BlackStone);
 
         w.Call("VolcanoIslandMenu.ClickStart");
-        StartWithAutoParty();
+        w.StartBattle();
         Assert.Equal(stamina - 6, w.OnServer(a => a.Lord.BlackStone));
         WinBattle("BattleMgr.CoEndRankEvent false");
         long now = w.OnServer(a => a.RankEvent.rankScore);
@@ -78,7 +67,7 @@ public class JobsEventTests
         int gold = w.OnServer(a => a.Lord.Gold);
 
         w.Call("TreasureEventMenu.ClickStage 0");
-        StartWithAutoParty();
+        w.StartBattle();
         WinBattle("BattleMgr.CoEndTreasureEvent false");
         Assert.Equal("Lord gold: 500", w.Text("Reward/Win/lordGoldText"));   // the stage's RewardGold
         Assert.True(w.OnServer(a => a.Lord.Gold) >= gold + 500);
@@ -105,7 +94,7 @@ public class JobsEventTests
         int points = w.OnServer(a => a.Lord.EventCoin);
 
         w.Call("TreasureEventMenu.ClickStage 0");
-        StartWithAutoParty();
+        w.StartBattle();
         WinBattle("BattleMgr.CoEndPointEvent false");
         Assert.Equal("Lord gold: 400", w.Text("Reward/Win/lordGoldText"));   // the stage's RewardGold
         Assert.Equal(points + 10, w.OnServer(a => a.Lord.EventCoin));
@@ -162,8 +151,7 @@ public class JobsEventTests
             long top = w.OnServer(a => a.League == null ? 0 : a.League.TopScore);
 
             w.Call("GoldenIslandLeagueLayout.ReadyToBattle");
-            StartWithAutoParty();
-            w.Until(() => w.Scene() == "TestScene" && !w.SceneLoading, "the battle scene");
+            w.StartBattle();
             if (!w.RunUntil(() => w.Active<RewardGoldenIsland>() != null, 30f))
                 w.Call("BattleMgr.CoEndGoldenIsland true");
             w.Until(() => w.Text("GoldenIslandWin/LeftChallenge") == "2/3", "the league result");
@@ -186,7 +174,7 @@ public class JobsEventTests
             int gold = w.OnServer(a => a.Lord.Gold);
 
             w.Call("BlueIslandMenu.ClickIsland 0");
-            StartWithAutoParty();
+            w.StartBattle();
             WinBattle("BattleMgr.CoEndHuntingIsland false");
             Assert.Equal("x1", w.Text("Reward/Win/Item0/itemCnt"));   // the stage's drop (60101 x1)
             Assert.True(w.OnServer(a => a.IslandStars[700101]) > 0);

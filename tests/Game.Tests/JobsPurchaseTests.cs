@@ -26,7 +26,6 @@ public class JobsPurchaseTests
     {
         if (!EpicTales.s_Instance.GetNormalAdventureClear(1007, 100706))
         {
-            w.Call("EpicTales.coEndTutorial 0");
             w.GmOpenStage(7, 6);
             w.Home();
         }
@@ -35,25 +34,13 @@ public class JobsPurchaseTests
         w.Call("ChallengeMenuBtnManager.ClickBlueIslandBtn");
     }
 
-    /// <summary>From the open party popup: the auto party (after the first-battle guides), then the battle's start.</summary>
-    void StartBattle(string scene)
-    {
-        w.Call("EpicTales.coEndTutorial 1");
-        w.Call("EpicTales.coEndTutorial 5");
-        w.Call("NineUnitSelectPopup.ShowHeroSelectPanel");
-        w.Call("NineUnitHeroSelectPanel.ClickAutoBatchPositionBtn");
-        w.Call("NineUnitHeroSelectPanel.ClickComplete");
-        w.Call("BattleStartButton[0].StartBattle");
-        w.Until(() => w.Scene() == scene && !w.SceneLoading, "the battle scene");
-    }
-
     /// <summary>The popup offers a ticket only when none is left: the last one goes into a battle (left at once).</summary>
     void SpendTicket(System.Func<int> tickets, string enter, string scene)
     {
         if (tickets() == 0)
             return;
         w.Call(enter);
-        StartBattle(scene);
+        w.StartBattle(scene);
         w.Home();
         OpenIslands();
     }
@@ -81,7 +68,7 @@ public class JobsPurchaseTests
         SpendTicket(blue, "BlueIslandMenu.ClickIsland 0", "TestScene");
         BuyTicket("BlueIslandMenu.ChargeStageTicket", "BlueTicket", blue);
         w.Call("BlueIslandMenu.ClickIsland 0");
-        StartBattle("TestScene");
+        w.StartBattle("TestScene");
         Assert.Equal(0, blue());
 
         // Red: the guild boss's raid.
@@ -92,7 +79,7 @@ public class JobsPurchaseTests
         SpendTicket(red, "BlueIslandMenu.ClickBossRaid", "AbyssScene");
         BuyTicket("BlueIslandMenu.ChargeRaidicket", "RedTicket", red);
         w.Call("BlueIslandMenu.ClickBossRaid");
-        StartBattle("AbyssScene");
+        w.StartBattle("AbyssScene");
         Assert.Equal(0, red());
     }
 

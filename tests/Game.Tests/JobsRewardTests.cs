@@ -31,14 +31,22 @@ public class JobsRewardTests
     [Fact]
     public void SweepThatLevelsTheLordShowsTheLevelUpPopup()
     {
-        w.Call("EpicTales.coEndTutorial 2");   // the opening tutorial's end (the relaunch skipped it); level-ups are announced after it
         OpenAdventure(1, 12);
+        if (EpicTales.IsTutorial(2))
+        {
+            // Level-ups are announced once the opening tutorial's achievement step is done: the lobby of a new start
+            // shows the guides from the first one on, and the lord follows them to their end.
+            w.Relaunch();
+            w.FollowTheGuides();
+            w.Home();
+        }
         int level = w.OnServer(a => a.Lord.LordLevel);
         w.Call("MainMenuLowBtnManager.ClickAdmissionMenu");
         w.Call("AdmissionAdventureMenu.ClickAdventure");
         w.Call("AdventureMenu.ClickStage 100112");
         w.Call("NineUnitSelectPopup.ClickAutoBattleBtn");
-        w.Call("AutoBattleRewardPopup.ClickRetryTenBtn");   // one sweep of 1-12 gives 30 lord exp, level 2 takes 84
+        for (int i = 0; i < 10 && w.OnServer(a => a.Lord.LordLevel) == level; i++)
+            w.Call("AutoBattleRewardPopup.ClickRetryBtn");   // one sweep of 1-12 gives 30 lord exp, level 2 takes 84
         w.Until(() => w.Active<LordLevelUpPopup>() != null, "the level-up popup");
 
         Assert.Equal(level + 1, w.OnServer(a => a.Lord.LordLevel));
@@ -71,17 +79,10 @@ public class JobsRewardTests
         if (!EpicTales.s_Instance.GetNormalAdventureClear(1001, 100102))
             OpenAdventure(1, 2);
         Assert.Equal(0, w.OnServer(a => a.Lord.QuestStep));
-        w.Call("EpicTales.coEndTutorial " + TutoType.heroStory);   // quests count only once the hero story's guide is done
         w.Call("MainMenuLowBtnManager.ClickAdmissionMenu");
         w.Call("AdmissionAdventureMenu.ClickAdventure");
         w.Call("AdventureMenu.ClickStage 100103");
-        w.Call("EpicTales.coEndTutorial 1");   // the first-battle guides hold the battle
-        w.Call("EpicTales.coEndTutorial 5");
-        w.Call("NineUnitSelectPopup.ShowHeroSelectPanel");
-        w.Call("NineUnitHeroSelectPanel.ClickAutoBatchPositionBtn");
-        w.Call("NineUnitHeroSelectPanel.ClickComplete");
-        w.Call("BattleStartButton[0].StartBattle");
-        w.Until(() => w.Scene() == "TestScene" && !w.SceneLoading, "the battle scene");
+        w.StartBattle();
         w.Until(() => w.Shows("Lord gold"), "the battle played to its win", 120f);
         Assert.Equal(1, w.OnServer(a => a.Quests[1].Count));   // stage 1-3 is quest 1's goal
 

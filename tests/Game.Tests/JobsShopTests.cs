@@ -220,7 +220,14 @@ public class JobsShopTests
     [Fact]
     public void EventTabSummonsForItsGemsAndItsBoxIsDrawnAndReset()
     {
-        w.Call("EpicTales.coEndTutorial 9");   // the shop's guide (the event tab waits for it)
+        if (EpicTales.IsTutorial(9))
+        {
+            // The event tab waits for the shop's guide, the opening tutorial's last: the lobby of a new start shows the
+            // guides from the first one on, and the lord follows them to their end.
+            w.Relaunch();
+            w.FollowTheGuides();
+            w.Home();
+        }
         OpenShop(ShopType.Event);
         Assert.NotNull(w.Active<EventMenu>());
         int gem = Gem;

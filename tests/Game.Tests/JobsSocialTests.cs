@@ -592,12 +592,7 @@ public class JobsFriendsTests
         w.Call("MainMenuLowBtnManager.ClickAdmissionMenu");
         w.Call("AdmissionAdventureMenu.ClickAdventure");
         w.Call("AdventureMenu.ClickStage 100101");
-        // As the battle jobs do: the first-battle guides are done, and the party is filled by the auto button.
-        w.Call("EpicTales.coEndTutorial 1");
-        w.Call("EpicTales.coEndTutorial 5");
-        w.Call("NineUnitSelectPopup.ShowHeroSelectPanel");
-        w.Call("NineUnitHeroSelectPanel.ClickAutoBatchPositionBtn");
-        w.Call("NineUnitHeroSelectPanel.ClickComplete");
+        w.AutoParty();
 
         // The friend tab lists the friends, then the recommended players; Brisa is one of these.
         AdventureFriendManager companions = w.Active<NineUnitSelectPopup>().fiveEnemyTabManager.adventureFriendManager;
@@ -608,10 +603,7 @@ public class JobsFriendsTests
         Assert.Equal("Brisa", companions.mt_SelectFriend.text);
 
         w.Call("BattleStartButton[0].StartBattle");
-        w.Until(() => w.Scene() == "TestScene" && !w.SceneLoading, "the battle scene");
-        w.Run(1f);
-        if (w.Active<TutorialPanelMgr>() != null)
-            w.Call("TutorialPanelMgr.AllSkip");   // the stage's opening dialogue
+        w.EnterBattle();
         Assert.Contains(BattleMgr.s_Instance.m_HeroCharList, hero => hero != null && hero.bFriendHero && hero.baseObj.m_iVnum == 14021);   // Brisa's portrait hero
         w.Until(() => w.Text("RequestFriend/Msg") != null, "the friend request after the battle", 60f);
         Assert.Contains("Brisa", w.Text("RequestFriend/Msg"));

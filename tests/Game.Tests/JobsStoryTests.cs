@@ -29,19 +29,6 @@ public class JobsStoryTests
         w.Home();
     }
 
-    /// <summary>The party popup's auto party, saved; the first-battle guides done (they hold the battle).</summary>
-    void AutoPartyAndStart()
-    {
-        w.Call("EpicTales.coEndTutorial 1");
-        w.Call("EpicTales.coEndTutorial 5");
-        w.Call("NineUnitSelectPopup.ShowHeroSelectPanel");
-        w.Call("NineUnitHeroSelectPanel.ClickAutoBatchPositionBtn");
-        w.Call("NineUnitHeroSelectPanel.ClickComplete");
-        w.Call("BattleStartButton[0].StartBattle");
-        w.Until(() => w.Scene() == "TestScene" && !w.SceneLoading, "the battle scene");
-        w.Run(1f);
-    }
-
     /// <summary>From a result screen back to the lobby: its home button once it shows, else the program again.</summary>
     void LeaveResult()
     {
@@ -76,7 +63,7 @@ public class JobsStoryTests
 
         w.Call("HeroStoryStageCell[0].ClickBattleBtn");
         Assert.Equal("Stage 1", w.Text("NineUnitSelectPopup(Clone)/stageTitleText"));
-        AutoPartyAndStart();
+        w.StartBattle();
         w.Call("BattleMgr.CoEndHeroStory false false");   // ends it as won, the game's own way
         w.Until(() => w.Active<RewardHeroStoryWin>() != null, "the hero story result");
         Assert.Equal(System.Array.FindAll(EpicTales.s_Instance.m_heroVnum, v => v != 0).Length, w.Show().FindAll(t => t.Path.Contains("Reward/HSWin/Hero")).Count);   // the party's portraits
@@ -100,15 +87,19 @@ public class JobsStoryTests
     [Fact]
     public void GuidedQuestStageClearIsClaimedForItsGemsAndTheNextQuest()
     {
-        if (!EpicTales.s_Instance.GetNormalAdventureClear(1001, 100102))
-            Gm(1, 2);
+        if (EpicTales.IsTutorial(TutoType.heroStory))
+        {
+            // Quests count only once the hero story's guide is done: it ends when the lord first opens the hero story
+            // (open from stage 5-12 on).
+            Gm(5, 12);
+            w.Call("MainMenuLowBtnManager.ClickHeroStory");
+            w.Home();
+        }
         w.Call("MainMenuLowBtnManager.ClickAdmissionMenu");
         w.Call("AdmissionAdventureMenu.ClickAdventure");
         w.Call("AdventureMenu.ClickStage 100103");
-        w.Call("EpicTales.coEndTutorial " + TutoType.heroStory);   // quests count only once the hero story's guide is done
-        AutoPartyAndStart();
-        if (!w.RunUntil(() => w.Shows("Lord gold"), 5f))
-            w.Call("BattleMgr.CoEndAdventure false");
+        w.StartBattle();
+        w.Until(() => w.Shows("Lord gold"), "the battle played to its win", 120f);
         LeaveResult();
 
         w.Call("MainMenuBtnManager.ClickQuestBtn");

@@ -33,53 +33,8 @@ public class JobsTutorialTests
     {
         OnNewDevice("guide_device", "Guided", () =>
         {
-            List<string> taps = new List<string>();
+            List<string> taps = w.FollowTheGuides();
             Func<bool> done = () => w.OnServer(a => (a.Lord.Tuto & 0x3FF) == 0x3FF);
-            for (int i = 0; i < 200 && !done(); i++)
-            {
-                // A battle's guide holds the battle (time stopped) until a hero's skill is tapped.
-                Func<bool> heldBattle = () => BattleMgr.s_Instance != null && Time.timeScale == 0f && w.Active<SkillBtn>() != null;
-                if (!w.RunUntil(() => w.Active<TutorialPanelMgr>() != null || w.Active<TutorialTouchInfo>() != null || heldBattle() || w.Active<NineUnitSelectChoosePopup>() != null || w.Active<RequestFriendPopup>() != null || w.Active<HeroUpGradeAskPopup>() != null || done(), 20f))
-                    throw new Xunit.Sdk.XunitException("the guide stopped after " + string.Join(", ", taps) + " (tutorials done on the server: "
-                        + Convert.ToString(w.OnServer(a => a.Lord.Tuto) & 0x3FF, 2) + ", scene " + w.Scene() + ")\n" + w.Execute("show") + w.LogTail(40));
-                if (w.Active<TutorialPanelMgr>() != null)
-                {
-                    w.Call("TutorialPanelMgr.AllSkip");
-                    continue;
-                }
-                // The party guide asked at a battle's start: OK starts the battle.
-                if (w.Active<NineUnitSelectChoosePopup>() != null)
-                {
-                    taps.Add("party guide OK");
-                    w.Call("NineUnitSelectChoosePopup.ClickOkBtn");
-                    continue;
-                }
-                // The companion, not a friend yet, is offered a friend request after the battle.
-                if (w.Active<RequestFriendPopup>() != null)
-                {
-                    taps.Add("friend request");
-                    w.Call("RequestFriendPopup.ClickRequestBtn");
-                    continue;
-                }
-                // The guide opens the upgrade's question and leaves its OK to the lord.
-                if (w.Active<TutorialTouchInfo>() == null && w.Active<HeroUpGradeAskPopup>() != null)
-                {
-                    taps.Add("upgrade OK");
-                    w.Call("HeroUpGradeAskPopup.ClickOk");
-                    continue;
-                }
-                if (w.Active<TutorialTouchInfo>() == null && heldBattle())
-                {
-                    taps.Add("skill");
-                    w.Call("SkillBtn.OnClick");
-                    continue;
-                }
-                if (w.Active<TutorialTouchInfo>() != null)
-                {
-                    taps.Add(w.Active<TutorialTouchInfo>().btn.ToString());
-                    w.Call("TutorialTouchInfo.Click");
-                }
-            }
             Assert.True(done(), string.Join(", ", taps));
 
             // The tutorial's end: its popup, then the news banner, the beginner calendar and the daily reward, whose rewards are taken.
