@@ -193,7 +193,7 @@ public class DataRulesTests : GameTest
         Assert.Same(GameWorld.Tales.getItemIcon(101), icon.sprite);
         Assert.Equal("x4", count.text);
 
-        GameWorld.Tales.SetRewardSetting(icon, frame, empty, star, seed, count, 40011, 2);        // soul stone
+        GameWorld.Tales.SetRewardSetting(icon, frame, empty, star, seed, count, 70011, 2);        // soul stone
         Assert.Same(GameWorld.Tales.getSoulStoneIcon(11), icon.sprite);
         Assert.False(count.gameObject.activeSelf);
         Assert.True(star.gameObject.activeSelf);

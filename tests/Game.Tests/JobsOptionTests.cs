@@ -67,12 +67,16 @@ public class JobsOptionTests
     public void GmCheatsTakeTheirTypedValues()
     {
         int friendship = w.OnServer(a => a.Lord.FriendShip), tickets = w.OnServer(a => a.Lord.AutoBattleTicket);
+        int stones = w.OnServer(a => a.SoulStones.Count(s => s.Vnum == 70011 && s.Grade == 2));
         w.Call("GoodsCanvas.ClickOptionPopup");
         w.Call("OptionPopup.ShowGMMenu");
         w.Type("GMMenu/FriendShip", "7");
         w.Call("GMMenu.GMAddFriendShip");
         w.Type("GMMenu/AutoTicket", "3");
         w.Call("GMMenu.GMAddAutoBattleTicket");
+        w.Type("GMMenu/SoulStone", "70011");
+        w.Type("GMMenu/SoulStoneGrade", "2");
+        w.Call("GMMenu.GMAddSoulStone");
         w.Type("GMMenu/AbyssStep", "1");
         w.Call("GMMenu.GMChangeAbyssClearStep");
         w.Type("GMMenu/QuestStep", "0");
@@ -81,6 +85,7 @@ public class JobsOptionTests
         Assert.Equal(friendship + 7, w.OnServer(a => a.Lord.FriendShip));
         Assert.Equal(friendship + 7, EpicTales.s_Instance.m_iFriendShip);
         Assert.Equal(tickets + 3, w.OnServer(a => a.Lord.AutoBattleTicket));
+        Assert.Equal(stones + 1, w.OnServer(a => a.SoulStones.Count(s => s.Vnum == 70011 && s.Grade == 2)));
         Assert.Equal(1, w.OnServer(a => a.Abyss.Values.First().ClearStep));
         Assert.Equal(0, EpicTales.s_Instance.m_iQuestStep);
     }
