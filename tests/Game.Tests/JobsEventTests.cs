@@ -21,13 +21,11 @@ public class JobsEventTests
         return int.Parse(text, NumberStyles.Number, CultureInfo.InvariantCulture);
     }
 
-    /// <summary>Waits for the battle scene; when the battle has not ended by itself, ends it as won the game's own way.</summary>
-    void WinBattle(string end)
+    /// <summary>Waits for the battle scene and lets the battle play to its own end: the result screen's buttons.</summary>
+    void WinBattle()
     {
         w.Until(() => w.Scene() == "TestScene" && !w.SceneLoading, "the battle scene");
-        if (!w.RunUntil(() => w.Active<RewardWin>() != null, 20f))
-            w.Call(end);
-        w.Until(() => w.Active<RewardEndBtn>() != null, "the result screen's buttons", 60f);
+        w.Until(() => w.Active<RewardEndBtn>() != null, "the result screen's buttons", 120f);
     }
 
     [Fact]
@@ -42,7 +40,7 @@ public class JobsEventTests
         w.Call("VolcanoIslandMenu.ClickStart");
         w.StartBattle();
         Assert.Equal(stamina - 6, w.OnServer(a => a.Lord.BlackStone));
-        WinBattle("BattleMgr.CoEndRankEvent false");
+        WinBattle();
         long now = w.OnServer(a => a.RankEvent.rankScore);
         Assert.True(now > score, "score " + score + " -> " + now + " log " + w.LogPath);
 
@@ -68,7 +66,7 @@ public class JobsEventTests
 
         w.Call("TreasureEventMenu.ClickStage 0");
         w.StartBattle();
-        WinBattle("BattleMgr.CoEndTreasureEvent false");
+        WinBattle();
         Assert.Equal("Lord gold: 500", w.Text("Reward/Win/lordGoldText"));   // the stage's RewardGold
         Assert.True(w.OnServer(a => a.Lord.Gold) >= gold + 500);
 
@@ -95,7 +93,7 @@ public class JobsEventTests
 
         w.Call("TreasureEventMenu.ClickStage 0");
         w.StartBattle();
-        WinBattle("BattleMgr.CoEndPointEvent false");
+        WinBattle();
         Assert.Equal("Lord gold: 400", w.Text("Reward/Win/lordGoldText"));   // the stage's RewardGold
         Assert.Equal(points + 10, w.OnServer(a => a.Lord.EventCoin));
 
@@ -152,9 +150,7 @@ public class JobsEventTests
 
             w.Call("GoldenIslandLeagueLayout.ReadyToBattle");
             w.StartBattle();
-            if (!w.RunUntil(() => w.Active<RewardGoldenIsland>() != null, 30f))
-                w.Call("BattleMgr.CoEndGoldenIsland true");
-            w.Until(() => w.Text("GoldenIslandWin/LeftChallenge") == "2/3", "the league result");
+            w.Until(() => w.Active<RewardGoldenIsland>() != null && w.Text("GoldenIslandWin/LeftChallenge") == "2/3", "the league result", 120f);
             int kills = BattleMgr.s_Instance.ResultKillPoint;
             Assert.Equal(kills.ToString("n0", CultureInfo.InvariantCulture), w.Text("GoldenIslandWin/GainGold"));
             Assert.Equal(1, w.OnServer(a => a.League.PlayCount));
@@ -175,7 +171,7 @@ public class JobsEventTests
 
             w.Call("BlueIslandMenu.ClickIsland 0");
             w.StartBattle();
-            WinBattle("BattleMgr.CoEndHuntingIsland false");
+            WinBattle();
             Assert.Equal("x1", w.Text("Reward/Win/Item0/itemCnt"));   // the stage's drop (60101 x1)
             Assert.True(w.OnServer(a => a.IslandStars[700101]) > 0);
             Assert.True(w.OnServer(a => a.Lord.Gold) >= gold + 400);
