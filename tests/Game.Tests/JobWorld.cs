@@ -361,6 +361,50 @@ public sealed class JobWorld : IDisposable
         Call("GMMenu.GMOpenAdventureStage");
     }
 
+    /// <summary>
+    /// A raised party, as a tester makes one: the heroes in <paramref name="add"/> given through the GM menu, one GM food
+    /// item (60102) for each hero in <paramref name="feed"/>, and each of those fed to level 20 on the inventory's
+    /// use-food popup, one tap per item; then home.
+    /// </summary>
+    public void RaiseHeroes(int[] add, int[] feed)
+    {
+        Call("GoodsCanvas.ClickOptionPopup");
+        Call("OptionPopup.ShowGMMenu");
+        foreach (int hero in add)
+        {
+            Type("GMMenu/Hero", hero.ToString(System.Globalization.CultureInfo.InvariantCulture));
+            Call("GMMenu.GMAddHero");
+        }
+        Type("GMMenu/Item", "60102");
+        for (int i = 0; i < feed.Length; i++)
+            Call("GMMenu.GMAddInvenItem");
+        for (int i = 0; i < 5 && Active<OptionPopup>() != null; i++)
+            Call("OptionPopup.HidePopup");
+        Home();
+
+        Call("GoodsCanvas.ClickInventoryMenu");
+        Call("InventoryMenu.ClickKindBtn 3");
+        Call("InventorySubMenuUseItem.ClickUse");
+        string food = "InventoryFoodItemCell[" + EpicTales.s_Instance.itemInven.Values.Count(i => i.itemElement.ItemType == eItemType.ExpMaterial && i.itemElement.ItemId < 60102) + "]";
+        foreach (int hero in feed)
+        {
+            int cell = 0;
+            for (int i = 0; i < UIManager.s_Instance.m_UseFoodHeroPopup.m_HeroReuseableScroller.Count; i++)
+            {
+                if (((InventoryHeroCellInfo)UIManager.s_Instance.m_UseFoodHeroPopup.m_HeroReuseableScroller[i]).m_BaseObj.m_iVnum == hero)
+                    cell = i;
+            }
+            Call("InventoryHeroCell[" + cell + "].Click");
+            for (int i = 0; i < 15 && OnServer(a => a.FindHero(hero).HeroLevel) < 20; i++)
+            {
+                Execute("call " + food + ".PressEat");
+                Call(food + ".ClickEat");
+            }
+            Assert.True(OnServer(a => a.FindHero(hero).HeroLevel) >= 20, hero + " at level " + OnServer(a => a.FindHero(hero).HeroLevel));
+        }
+        Home();
+    }
+
     /// <summary>The furthest cleared adventure stage as the GM panel numbers it (act, stage; 1-based), or (0, 0).</summary>
     public static (int Act, int Stage) FurthestClear()
     {

@@ -70,51 +70,12 @@ public class JobsDataTests
         }
     }
 
-    /// <summary>
-    /// A party that could have come through act 7: six heroes (three more from the GM menu) raised to level 20 with
-    /// food the GM menu hands out, one tap per item on the inventory's use-food popup.
-    /// </summary>
-    void RaiseParty()
-    {
-        OpenGm();
-        foreach (string hero in new[] { "15001", "15020", "15031", "14011", "14015", "14021" })
-        {
-            w.Type("GMMenu/Hero", hero);
-            w.Call("GMMenu.GMAddHero");
-        }
-        w.Type("GMMenu/Item", "60102");
-        for (int i = 0; i < 6; i++)
-            w.Call("GMMenu.GMAddInvenItem");
-        CloseGm();
-
-        w.Call("GoodsCanvas.ClickInventoryMenu");
-        w.Call("InventoryMenu.ClickKindBtn 3");
-        w.Call("InventorySubMenuUseItem.ClickUse");
-        string food = "InventoryFoodItemCell[" + EpicTales.s_Instance.itemInven.Values.Count(i => i.itemElement.ItemType == eItemType.ExpMaterial && i.itemElement.ItemId < 60102) + "]";
-        foreach (int hero in new[] { 15001, 15020, 15031, 14015, 14001, 14011 })
-        {
-            int cell = UIManager.s_Instance.m_UseFoodHeroPopup.m_HeroReuseableScroller.Count;
-            for (int i = 0; i < UIManager.s_Instance.m_UseFoodHeroPopup.m_HeroReuseableScroller.Count; i++)
-            {
-                if (((InventoryHeroCellInfo)UIManager.s_Instance.m_UseFoodHeroPopup.m_HeroReuseableScroller[i]).m_BaseObj.m_iVnum == hero)
-                    cell = i;
-            }
-            w.Call("InventoryHeroCell[" + cell + "].Click");
-            for (int i = 0; i < 15 && w.OnServer(a => a.FindHero(hero).HeroLevel) < 20; i++)
-            {
-                w.Execute("call " + food + ".PressEat");
-                w.Call(food + ".ClickEat");
-            }
-            Assert.True(w.OnServer(a => a.FindHero(hero).HeroLevel) >= 20, hero + " at level " + w.OnServer(a => a.FindHero(hero).HeroLevel));
-        }
-        w.Home();
-    }
-
     [Fact]
     public void RedIslandLeagueBattleOfARaisedPartyEarnsPoints()
     {
         w.SetAdventure((7, 6));
-        RaiseParty();
+        // A party that could have come through act 7: six heroes (three more from the GM menu) raised to level 20.
+        w.RaiseHeroes(new[] { 15001, 15020, 15031, 14011, 14015, 14021 }, new[] { 15001, 15020, 15031, 14015, 14001, 14011 });
         long top = w.OnServer(a => a.League == null ? 0 : a.League.TopScore);
         int gold = w.OnServer(a => a.Lord.Gold);
         w.Call("MainMenuLowBtnManager.ClickChallengeMenu");

@@ -29,48 +29,6 @@ public class JobsStoryTests
         w.Home();
     }
 
-    /// <summary>
-    /// A party that wins the hero story's level-5 stage by itself: the three grade-5 heroes from the GM menu, raised to
-    /// level 20 with food the GM menu hands out, one tap per item on the inventory's use-food popup.
-    /// </summary>
-    void RaiseParty()
-    {
-        int[] heroes = { 15001, 15020, 15031 };
-        w.Call("GoodsCanvas.ClickOptionPopup");
-        w.Call("OptionPopup.ShowGMMenu");
-        foreach (int hero in heroes)
-        {
-            w.Type("GMMenu/Hero", hero.ToString(CultureInfo.InvariantCulture));
-            w.Call("GMMenu.GMAddHero");
-        }
-        w.Type("GMMenu/Item", "60102");
-        for (int i = 0; i < 3; i++)
-            w.Call("GMMenu.GMAddInvenItem");
-        w.Home();
-
-        w.Call("GoodsCanvas.ClickInventoryMenu");
-        w.Call("InventoryMenu.ClickKindBtn 3");
-        w.Call("InventorySubMenuUseItem.ClickUse");
-        string food = "InventoryFoodItemCell[" + System.Linq.Enumerable.Count(EpicTales.s_Instance.itemInven.Values, i => i.itemElement.ItemType == eItemType.ExpMaterial && i.itemElement.ItemId < 60102) + "]";
-        foreach (int hero in heroes)
-        {
-            int cell = 0;
-            for (int i = 0; i < UIManager.s_Instance.m_UseFoodHeroPopup.m_HeroReuseableScroller.Count; i++)
-            {
-                if (((InventoryHeroCellInfo)UIManager.s_Instance.m_UseFoodHeroPopup.m_HeroReuseableScroller[i]).m_BaseObj.m_iVnum == hero)
-                    cell = i;
-            }
-            w.Call("InventoryHeroCell[" + cell + "].Click");
-            for (int i = 0; i < 15 && w.OnServer(a => a.FindHero(hero).HeroLevel) < 20; i++)
-            {
-                w.Execute("call " + food + ".PressEat");
-                w.Call(food + ".ClickEat");
-            }
-            Assert.True(w.OnServer(a => a.FindHero(hero).HeroLevel) >= 20, hero + " at level " + w.OnServer(a => a.FindHero(hero).HeroLevel));
-        }
-        w.Home();
-    }
-
     /// <summary>From a result screen back to the lobby: its home button once it shows, else the program again.</summary>
     void LeaveResult()
     {
@@ -94,7 +52,7 @@ public class JobsStoryTests
     public void HeroStoryRefreshBattleRewardAndGiveUp()
     {
         Gm(5, 12, true);   // the hero story opens with stage 5-12
-        RaiseParty();
+        w.RaiseHeroes(new[] { 15001, 15020, 15031 }, new[] { 15001, 15020, 15031 });
         w.Call("MainMenuLowBtnManager.ClickHeroStory");
         Assert.Equal("1", w.Text("HeroStoryFirstStepMenu(Clone)/mt_Ticket"));
 
