@@ -101,16 +101,26 @@ public class TrainingSchoolPopup : UIPopup
     /// </summary>
     void SendSlotOperation(string operation, int slot, bool rebuild)
     {
-        if (mb_Send)
+        if (!CanSend())
             return;
+        mb_Send = true;
+        StartCoroutine(CoSlotOperation(operation, slot, rebuild));
+    }
+
+    /// <summary>
+    /// No second request while one is on its way; offline, the connection notice (99) shows instead.
+    /// </summary>
+    bool CanSend()
+    {
+        if (mb_Send)
+            return false;
         if (!NetworkMgr.IsConnected())
         {
             UIManager.s_Instance.ShowPopup(POPUPNAME_E.NoticePopup, false);
             UIManager.s_Instance.m_NoticePopup.Setting(Translation.GetStr(99));
-            return;
+            return false;
         }
-        mb_Send = true;
-        StartCoroutine(CoSlotOperation(operation, slot, rebuild));
+        return true;
     }
 
     IEnumerator CoSlotOperation(string operation, int slot, bool rebuild)
@@ -140,14 +150,8 @@ public class TrainingSchoolPopup : UIPopup
     /// </summary>
     public void DoFinishTraining(int slot)
     {
-        if (mb_Send)
+        if (!CanSend())
             return;
-        if (!NetworkMgr.IsConnected())
-        {
-            UIManager.s_Instance.ShowPopup(POPUPNAME_E.NoticePopup, false);
-            UIManager.s_Instance.m_NoticePopup.Setting(Translation.GetStr(99));
-            return;
-        }
 
         ProductionTraining training = EpicTales.s_Instance.trainingProductionDic[slot];
         if (!EpicTales.s_Instance.baseObjDic.ContainsKey(training.HeroID))
