@@ -75,9 +75,10 @@ public class ChargeEnterCntPopup : MonoBehaviour {
         if (response.IsSucceeded) {
             DBG.Log("ResetChallengeCntComplate!");
 
-            // Clears the local challenge count so the stage list and selection text refresh
-            // without a reload.
+            // Clears the local challenge count and counts the reset, so the stage list, selection
+            // text and the next reset's price refresh without a reload.
             stageInfo.ChallengeCount = 0;
+            stageInfo.ChargeCnt++;
             UIManager.s_Instance.m_NineUnitSelectPopup.HSPHideSelectStageStateText();
 
             // Redraws the adventure stage cells only while that menu exists and is visible.

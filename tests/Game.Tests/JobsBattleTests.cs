@@ -140,9 +140,19 @@ public class JobsBattleTests
         Assert.StartsWith("Forest Edge", w.Text("ChargeEnterCntPopup(Clone)/stageText"));
         int price = Number(w.Text("ChargeEnterCntPopup(Clone)/gemNumText"));
 
+        string left = w.Text("ChargeEnterCntPopup(Clone)/resetCntText");
+
         w.Call("ChargeEnterCntPopup.ClickResetBtn");
         Assert.Equal(gems - price, w.OnServer(a => a.Lord.Gem));
         Assert.Equal((gems - price).ToString("n0", CultureInfo.InvariantCulture), w.Text("Goods/Gem"));
+
+        // The next reset shows one reset less and the higher price, which is what the server takes.
+        w.Call("NineUnitSelectPopup.ClickEnterCntResetBtn");
+        Assert.Equal(left[0] - 1, w.Text("ChargeEnterCntPopup(Clone)/resetCntText")[0]);
+        int next = Number(w.Text("ChargeEnterCntPopup(Clone)/gemNumText"));
+        Assert.True(next > price);
+        w.Call("ChargeEnterCntPopup.ClickResetBtn");
+        Assert.Equal(gems - price - next, w.OnServer(a => a.Lord.Gem));
     }
 
     [Fact]
