@@ -90,6 +90,7 @@ public class JobsDataTests
             w.Call("NineUnitSupporterSelectPopup.ClickOk");
         }
         Assert.Equal(3, EpicTales.s_Instance.m_mercernaryHeroVnum.Count(v => v != 0));
+        long logStart = new System.IO.FileInfo(w.LogPath).Length;
         w.Call("BattleStartButton[0].StartBattle");
         // The league runs until the party and its supporters have fallen or the round time is up. One wave at a
         // time: wave n is announced after the 7 (n - 1) kills of the waves before it (not all five waves at once).
@@ -110,6 +111,12 @@ public class JobsDataTests
         Assert.Equal(top + points, w.OnServer(a => a.League.TopScore));
         Assert.Equal(gold + points, w.OnServer(a => a.Lord.Gold));
         Assert.DoesNotContain("KeyNotFoundException", System.IO.File.ReadAllText(w.LogPath));
+        // Every fighter's basic attack (a stuck bullet) hits a respawned, still invincible supporter without a fault.
+        using (var log = new System.IO.FileStream(w.LogPath, System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.ReadWrite))
+        {
+            log.Seek(logStart, System.IO.SeekOrigin.Begin);
+            Assert.DoesNotContain("Exception", new System.IO.StreamReader(log).ReadToEnd());
+        }
     }
 
     [Fact]
