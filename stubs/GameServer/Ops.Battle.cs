@@ -101,6 +101,17 @@ namespace GameServer
             return ClearRewards(c, type, map, stage, out gold, out heroExp);
         }
 
+        /// <summary>
+        /// A won battle with a companion (friendId, 0 for none) earns the lord 10 friendship points, up to the client's
+        /// cap of 500; they go into the answer's items as a FriendShip reward, which the client credits on its side.
+        /// </summary>
+        static void CompanionFriendship(Call c, long friendId, List<SvrRewardItem> items)
+        {
+            int points = Math.Min(10, 500 - c.Lord.FriendShip);
+            if (friendId != 0 && points > 0)
+                items.Add(c.Grant(9989, points));
+        }
+
         static int DropCount(Call c)
         {
             return c.Account.Battle != null ? c.Account.Battle.Drops.Count : 0;
@@ -205,7 +216,8 @@ namespace GameServer
         /// sendEndAdventureOPR(stageType, gameOver, map, stage, star, slot, friendId, damageLog) → items,
         /// [stamina, hero exp, gold, adventure hero step], [seconds to reset, stamina time passed], bonus
         /// items (none), boss met (false). A clear counts on the stage record and keeps its best star
-        /// (255 = a sweep, which keeps the star); a clear of a quest's stage counts for the quest.
+        /// (255 = a sweep, which keeps the star); a clear of a quest's stage counts for the quest; a clear with a
+        /// companion earns friendship points.
         /// </summary>
         [Op("sendEndAdventureOPR")]
         static void EndAdventure(Call c)
@@ -225,6 +237,7 @@ namespace GameServer
                 if (star != 255 && star > record.Star)
                     record.Star = (byte)Math.Min(3, star);
                 items = ClearRewards(c, eStageType.Adventure, map, stage, out gold, out heroExp);
+                CompanionFriendship(c, c.Arg<long>(6), items);
                 int quest;
                 if (StageQuests.TryGetValue(stage, out quest) && c.Lord.QuestStep < quest)
                     c.Account.CountQuest(quest, PlanTables.Int(c.Tables.Row("questElementDic", quest), "MaxValue", 1));
@@ -990,13 +1003,13 @@ namespace GameServer
             c.Ok(DropCount(c), c.Lord.BlackStone, 0f, NoHeroStats(), NoMonsterStats());
         }
 
-        /// <summary>sendEndTreasureOPR(stageType, gameOver, map, stage, ...) → items, seconds to reset, stamina, stamina time, the boxes opened (the same drops).</summary>
+        /// <summary>sendEndTreasureOPR(stageType, gameOver, map, stage, star, slot, friendId, ...) → items (with a companion's friendship points), seconds to reset, stamina, stamina time, the boxes opened (the drops).</summary>
         [Op("sendEndTreasureOPR")]
         static void EndTreasure(Call c)
         {
             int map = c.Arg<int>(2);
             int stage = c.Arg<int>(3);
-            List<SvrRewardItem> items = new List<SvrRewardItem>();
+            List<SvrRewardItem> items = new List<SvrRewardItem>(), boxes = new List<SvrRewardItem>();
             if (!c.Arg<bool>(1))
             {
                 Dictionary<int, SvrTreasure> stages;
@@ -1009,9 +1022,11 @@ namespace GameServer
                 record.ClearCount++;
                 record.Star = (byte)Math.Max(record.Star, Math.Min(3, c.Arg<int>(4)));
                 items = ClearRewards(c, eStageType.TreasureHunting, map, stage);
+                boxes.AddRange(items);
+                CompanionFriendship(c, c.Arg<long>(6), items);
             }
             c.Account.Battle = null;
-            c.Ok(items, DailyResetSeconds(), c.Lord.BlackStone, 0f, new List<SvrRewardItem>(items));
+            c.Ok(items, DailyResetSeconds(), c.Lord.BlackStone, 0f, boxes);
         }
 
         /// <summary>sendTreasureInfoOPR → one DicTreasure per treasure map played (its stage records by stage).</summary>
@@ -1029,7 +1044,7 @@ namespace GameServer
             c.Ok(new List<int> { DropCount(c), c.Lord.BlackStone }, 0f, NoHeroStats(), NoMonsterStats(), 0f);
         }
 
-        /// <summary>sendEndPointExchangeOPR(stageType, gameOver, map, stage, ...) → items, seconds to reset, stamina, stamina time.</summary>
+        /// <summary>sendEndPointExchangeOPR(stageType, gameOver, map, stage, star, slot, friendId, ...) → items (with a companion's friendship points), seconds to reset, stamina, stamina time.</summary>
         [Op("sendEndPointExchangeOPR")]
         static void EndPointExchange(Call c)
         {
@@ -1049,6 +1064,7 @@ namespace GameServer
                 record.Star = (byte)Math.Max(record.Star, Math.Min(3, c.Arg<int>(4)));
                 items = ClearRewards(c, eStageType.PointExchange, map, stage);
                 items.Add(c.Grant(9988, 10));
+                CompanionFriendship(c, c.Arg<long>(6), items);
             }
             c.Account.Battle = null;
             c.Ok(items, DailyResetSeconds(), c.Lord.BlackStone, 0f);
