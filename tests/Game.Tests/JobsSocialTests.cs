@@ -575,12 +575,13 @@ public class JobsFriendsTests
     {
         w.Call("MainMenuLowBtnManager.ClickCooperativeMenu");
         w.Call("CooperativeMenu.ClickMenuBtn 1");
-        int received = w.Show().Count(t => t.Path.Contains("Recruitment/Received/Grid/") && t.Path.EndsWith("/nameText"));
         w.Type("RecruitmentMenu", "Corvin");
         w.Call("RecruitmentMenu.InsertFriendName");
         Assert.Equal(new[] { "Corvin" }, w.Show().Where(t => t.Path.Contains("Recruitment/Recommended/Grid/") && t.Path.EndsWith("/nameText")).Select(t => t.Text));
 
-        w.Call("CooperativeRecruitmentCell[" + received + "].ClickRequest");
+        // The found player's cell (before or after the received ones, as the two lists' answers came in).
+        int found = UnityEngine.EngineLoop.FindScripts(typeof(CooperativeRecruitmentCell)).FindIndex(c => ((CooperativeRecruitmentCell)c).reqFriend.fName == "Corvin");
+        w.Call("CooperativeRecruitmentCell[" + found + "].ClickRequest");
         Assert.DoesNotContain(w.Show(), t => t.Path.Contains("Recruitment/Recommended/Grid/"));
         Assert.True(FriendOf("Corvin"), "the made-up lord takes the request at once");
     }
@@ -599,7 +600,8 @@ public class JobsFriendsTests
         int row = System.Array.FindIndex(companions.mt_FriendList.text.Split('\n'), l => l.Contains(". Brisa Lv."));
         Assert.True(row >= 0, companions.mt_FriendList.text);
         int index = UnityEngine.EngineLoop.FindScripts(typeof(AdventureFriendManager)).IndexOf(companions);
-        w.Call("AdventureFriendManager[" + index + "].SettingSelectIdx " + row);
+        if (companions.selectIdx != row)   // the second-battle guide's companion (AutoParty) may be Brisa already
+            w.Call("AdventureFriendManager[" + index + "].SettingSelectIdx " + row);
         Assert.Equal("Brisa", companions.mt_SelectFriend.text);
 
         w.Call("BattleStartButton[0].StartBattle");
@@ -612,5 +614,37 @@ public class JobsFriendsTests
         Assert.True(FriendOf("Brisa"), "the made-up lord takes the request at once");
         w.Call("RequestFriendPopup.ClickRequestBtn");   // the answer shown, the button closes
         Assert.Null(w.Active<RequestFriendPopup>());
+    }
+
+    [Fact]
+    public void CompanionBattleWinEarnsTenFriendshipPoints()
+    {
+        w.Call("MainMenuLowBtnManager.ClickCooperativeMenu");
+        int points = int.Parse(w.Text("CooperativeMenu(Clone)/mt_FriendShip"), NumberStyles.Number, CultureInfo.InvariantCulture);
+        w.Home();
+        w.Call("MainMenuLowBtnManager.ClickAdmissionMenu");
+        w.Call("AdmissionAdventureMenu.ClickAdventure");
+        w.Call("AdventureMenu.ClickStage 100101");
+        w.AutoParty();
+        AdventureFriendManager companions = w.Active<NineUnitSelectPopup>().fiveEnemyTabManager.adventureFriendManager;
+        if (companions.selectIdx < 0)   // no second-battle guide: the friend tab's first player goes along
+        {
+            w.Until(() => companions.mt_FriendList.text.Length > 0, "the friend tab's players");
+            w.Call("AdventureFriendManager[" + UnityEngine.EngineLoop.FindScripts(typeof(AdventureFriendManager)).IndexOf(companions) + "].SettingSelectIdx 0");
+        }
+
+        w.Call("BattleStartButton[0].StartBattle");
+        w.EnterBattle();
+        w.Until(() => w.Active<RewardEndBtn>() != null, "the battle's end and the result screen's buttons", 120f);
+        Assert.Equal("Lord gold: 100", w.Text("Reward/Win/lordGoldText"));   // won
+        Assert.Contains(BattleMgr.s_Instance.rewardUIMgr.rewardWin.itemInfo, i => i.gameObject.activeSelf && i.iVnum == 9989 && i.iCnt == 10);
+
+        w.Call("RewardEndBtn[0].OnClick");   // home
+        w.Until(() => w.Scene() == "MainScene" && w.Active<UIManager>() != null && !w.SceneLoading, "the lobby");
+        w.Settle();
+        w.Home();
+        w.Call("MainMenuLowBtnManager.ClickCooperativeMenu");
+        Assert.Equal((points + 10).ToString("n0", CultureInfo.InvariantCulture), w.Text("CooperativeMenu(Clone)/mt_FriendShip"));
+        Assert.Equal(points + 10, w.OnServer(a => a.Lord.FriendShip));
     }
 }
