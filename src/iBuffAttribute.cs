@@ -25,8 +25,8 @@ public class iBuffAttribute : iBuff
 	}
 
 	/// <summary>
-	/// Values of the casting skill; null for a buff built without a skill, which then never runs
-	/// out by time and lives until it is removed.
+	/// Values of the casting skill; null for a buff built without a skill, which then runs on the
+	/// lifeTime its class sets.
 	/// </summary>
 	public BuffData buffData;
 
@@ -161,14 +161,6 @@ public class iBuffAttribute : iBuff
 		if (forceDestroy)
 		{
 			ForceDeleteBuff();
-			return;
-		}
-		if (buffData == null && stateSign != eBuffState.Release && stateSign != eBuffState.Destroy)
-		{
-			if (stateSign == eBuffState.notset)
-			{
-				stateSign = eBuffState.Effected;
-			}
 			return;
 		}
 		if (BattleMgr.s_Instance != null && BattleMgr.s_Instance.m_iFinalSkillTime > 0f)

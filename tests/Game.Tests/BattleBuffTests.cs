@@ -111,6 +111,22 @@ public class BattleBuffTests : GameTest
     }
 
     [Fact]
+    public void RespawnInvincibilityTakesNoDamageForSixSeconds()
+    {
+        GameWorld.StartBattle();
+        CharObj supporter = GameWorld.Spawn(Sena, 1);
+        RespawnInvicibleBuff.CastBuffTo(null, supporter);   // as BattleMgr hands it to a called-in hero
+        Assert.Equal(0f, supporter.buffAttrList.OfType<RespawnInvicibleBuff>().Single().CalcPhysicalAttackedkBy(supporter, 50f));
+
+        for (int i = 0; i < 5; i++)
+            GameWorld.TickBuffs(supporter, 1f);
+        Assert.Equal(1, Count<RespawnInvicibleBuff>(supporter));
+        for (int i = 0; i < 3; i++)
+            GameWorld.TickBuffs(supporter, 1f);
+        Assert.Equal(0, Count<RespawnInvicibleBuff>(supporter));
+    }
+
+    [Fact]
     public void BleedingTicksEverySecondThenEnds()
     {
         GameWorld.StartBattle();
