@@ -37,29 +37,21 @@ public class TreasureEventMenu : UIMenu
     IEnumerator CoEventInfo()
     {
         if (m_EventType == eStageType.TreasureHunting)
+            return CoEventInfo<DicTreasure>("sendTreasureInfoOPR", EpicTales.s_Instance.SetTreasureInfo);
+        return CoEventInfo<DicPointExchange>("sendPointExchangeInfoOPR", EpicTales.s_Instance.SetPointExchangeInfo);
+    }
+
+    IEnumerator CoEventInfo<T>(string operation, System.Action<T> setInfo)
+    {
+        Response<List<T>> response = NetworkMgr.GameServer.SendOPREncrypted<List<T>>(operation);
+        yield return response.WaitUntilDoneWithLoadingBar();
+        if (!response.IsSucceeded)
         {
-            Response<List<DicTreasure>> response = NetworkMgr.GameServer.SendOPREncrypted<List<DicTreasure>>("sendTreasureInfoOPR");
-            yield return response.WaitUntilDoneWithLoadingBar();
-            if (!response.IsSucceeded)
-            {
-                NetworkMgr.Instance.ProcessError(response);
-                yield break;
-            }
-            for (int i = 0; i < response.Result.Count; i++)
-                EpicTales.s_Instance.SetTreasureInfo(response.Result[i]);
+            NetworkMgr.Instance.ProcessError(response);
+            yield break;
         }
-        else
-        {
-            Response<List<DicPointExchange>> response = NetworkMgr.GameServer.SendOPREncrypted<List<DicPointExchange>>("sendPointExchangeInfoOPR");
-            yield return response.WaitUntilDoneWithLoadingBar();
-            if (!response.IsSucceeded)
-            {
-                NetworkMgr.Instance.ProcessError(response);
-                yield break;
-            }
-            for (int i = 0; i < response.Result.Count; i++)
-                EpicTales.s_Instance.SetPointExchangeInfo(response.Result[i]);
-        }
+        for (int i = 0; i < response.Result.Count; i++)
+            setInfo(response.Result[i]);
         Refresh();
     }
 
