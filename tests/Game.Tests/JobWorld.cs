@@ -442,15 +442,16 @@ public sealed class JobWorld : IDisposable
 
     /// <summary>
     /// From the open party popup, as a player fills it: the hero panel's auto button and Complete. In the lord's second
-    /// adventure battle its guide brings a companion: then the first player of the friend tab goes along.
+    /// adventure battle its guide brings a companion (or, with <paramref name="companion"/>, the player picks one): then
+    /// the first player of the friend tab goes along.
     /// </summary>
-    public void AutoParty()
+    public void AutoParty(bool companion = false)
     {
         Call("NineUnitSelectPopup.ShowHeroSelectPanel");
         Call("NineUnitHeroSelectPanel.ClickAutoBatchPositionBtn");
         Call("NineUnitHeroSelectPanel.ClickComplete");
         AdventureFriendManager companions = Active<NineUnitSelectPopup>().fiveEnemyTabManager.adventureFriendManager;
-        if (EpicTales.s_Instance.stageInfo.stageType == eStageType.Adventure && !EpicTales.IsTutorial(1) && EpicTales.IsTutorial(5) && companions.selectIdx < 0)
+        if ((companion || EpicTales.s_Instance.stageInfo.stageType == eStageType.Adventure && !EpicTales.IsTutorial(1) && EpicTales.IsTutorial(5)) && companions.selectIdx < 0)
         {
             Until(() => companions.mt_FriendList.text.Length > 0, "the friend tab's players");
             Call("AdventureFriendManager[" + EngineLoop.FindScripts(typeof(AdventureFriendManager)).IndexOf(companions) + "].SettingSelectIdx 0");

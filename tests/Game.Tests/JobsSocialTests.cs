@@ -625,14 +625,7 @@ public class JobsFriendsTests
         w.Call("MainMenuLowBtnManager.ClickAdmissionMenu");
         w.Call("AdmissionAdventureMenu.ClickAdventure");
         w.Call("AdventureMenu.ClickStage 100101");
-        w.AutoParty();
-        AdventureFriendManager companions = w.Active<NineUnitSelectPopup>().fiveEnemyTabManager.adventureFriendManager;
-        if (companions.selectIdx < 0)   // no second-battle guide: the friend tab's first player goes along
-        {
-            w.Until(() => companions.mt_FriendList.text.Length > 0, "the friend tab's players");
-            w.Call("AdventureFriendManager[" + UnityEngine.EngineLoop.FindScripts(typeof(AdventureFriendManager)).IndexOf(companions) + "].SettingSelectIdx 0");
-        }
-
+        w.AutoParty(companion: true);   // the friend tab's first player goes along (the second-battle guide's, if it runs)
         w.Call("BattleStartButton[0].StartBattle");
         w.EnterBattle();
         w.Until(() => w.Active<RewardEndBtn>() != null, "the battle's end and the result screen's buttons", 120f);
