@@ -223,11 +223,16 @@ class DaehoAuto1DeBuff : VFXBuffAttribute, iAbilityCalculate, iAttackCalculate, 
         if (effectedTarget == null || effectedTarget.IsDead())
             return null;
 
-        // Applied with no resist or dispel check, even though those checks are defined on this
-        // type.
+        // Applied only if it passes the dispel and resist checks defined on this type.
         DaehoAuto1DeBuff newBuff = new DaehoAuto1DeBuff(skill, buffCaster, effectedTarget);
 
+        if (newBuff.CheckDispel() == false)
+            return null;
+
         newBuff.effectLv = buffCaster.baseObj.m_iHeroLevel;
+
+        if (newBuff.CheckCrowdControlApply() == false)
+            return null;
 
         newBuff.OnDrawBuff();
 
