@@ -41,6 +41,15 @@ public class AchievementMenu : UIMenu
 		}
 	}
 
+	private void OnDisable()
+	{
+		if (bAllAchievement)
+		{
+			EpicTales.s_Instance.bAchievementNotice = true;
+			bAllAchievement = false;
+		}
+	}
+
 	/// <summary>
 	/// Rebuilds the visible list from the whole table for the current tab. It then refreshes both
 	/// tab badges, sorts, and repopulates the scroller.
