@@ -145,16 +145,15 @@ public class AlphaAnimation : MonoBehaviour
                     }
 
 
-                    // PingPong picks its next direction by comparing the current alpha exactly
-                    // with the endpoints. This works because AniProcess writes base plus the full
-                    // delta when a leg ends.
-                    if (TargetImg.color.a == mf_ToAlpha)
+                    // PingPong picks its next direction from the base of the leg that just ended,
+                    // which is always assigned exactly one of the endpoints.
+                    if (mf_TargetValue == mf_FromAlpha)
                     {
                         
                         mf_DirValue = mf_FromAlpha - mf_ToAlpha;
                         mf_TargetValue = mf_ToAlpha;
                     }
-                    else if (TargetImg.color.a == mf_FromAlpha)
+                    else if (mf_TargetValue == mf_ToAlpha)
                     {
                         mf_DirValue = mf_ToAlpha - mf_FromAlpha;
                         mf_TargetValue = mf_FromAlpha;
@@ -195,8 +194,7 @@ public class AlphaAnimation : MonoBehaviour
             }
         }
 
-        // Clamping to 1 and writing again makes the leg end exactly on its endpoint, which the
-        // exact compare in CheckAni needs.
+        // Clamping to 1 and writing again makes the leg end on its endpoint.
         if (1 <= mf_FrameTime)
         {
             mf_FrameTime = 1;
