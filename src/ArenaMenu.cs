@@ -440,8 +440,10 @@ public class ArenaMenu : UIMenu
         else {
             // DEBUG 매칭
             DBG.Log("refresh all matching partner");
-            // The offline path expects partners to be built already by ShowDummyUI, which Show
-            // calls first when offline.
+            // The offline path builds partners through ShowDummyUI when they do not exist yet.
+            if (partners == null) {
+                ShowDummyUI();
+            }
             for (int i = 0; i < partners.Length; ++i) {
                 partners[i].herosIdx[0] = Random.Range(1, 20);
                 partners[i].herosIdx[1] = Random.Range(1, 20);
