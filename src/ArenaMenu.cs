@@ -354,7 +354,6 @@ public class ArenaMenu : UIMenu
                 }
 
                 battlePartnerStore[i].LayoutCellInfo(newPartners[i]);
-                battlePartnerStore[i].gameObject.SetActive(true);
 
                 temp += newPartners[i].Id;
                 if (i < newPartners.Count) {

@@ -56,7 +56,8 @@ public class ArenaPartnerCell : UIMenu {
                 }
     
                 DBG.LogError(Translation.GetStr(399));
-                // The cell's active state is left unchanged here, unlike the empty-slot path.
+                // The cell is hidden here, like the empty-slot path.
+                gameObject.SetActive(false);
                 return false;
             }
         }
