@@ -218,6 +218,11 @@ public partial class BattleMgr : MonoBehaviour
 				{
 					this.Allock(stack, vfxName, owner, withDead, time);
 				}
+				if (stack.Count <= 0)
+				{
+					this.container.Remove(vfxName);
+					return null;
+				}
 				ReUseVFX reUseVFX = stack.Pop();
 				if (reUseVFX == null)
 				{
