@@ -408,7 +408,8 @@ public partial class BattleMgr : MonoBehaviour
 
                     mt_RoundText.text = Translation.GetStr(EpicTales.s_Instance.stageInfo.stageNameID);
 
-                    fRoundTime = EpicTales.s_Instance.stageInfo.roundInfo[0].fRoundTime;
+                    if (EpicTales.s_Instance.stageInfo.roundInfo.Count > 0)
+                        fRoundTime = EpicTales.s_Instance.stageInfo.roundInfo[0].fRoundTime;
                     daedMonsterCount = 7;
                 }
                 else if (EpicTales.s_Instance.stageInfo.stageType != eStageType.INVALID)
