@@ -165,8 +165,8 @@ public partial class BattleMgr : MonoBehaviour {
             }
             else if (bLive)
             {
-                // Live mode reports the loss or give up to the server when connected. Hunting
-                // island and tutorial have no branch here, so nothing starts for them.
+                // Live mode reports the loss or give up to the server when connected. Tutorial
+                // has no branch here, so nothing starts for it.
                 if (NetworkMgr.IsConnected())
                 {
                     if (EpicTales.s_Instance.stageInfo.stageType == eStageType.Adventure)
@@ -186,16 +186,18 @@ public partial class BattleMgr : MonoBehaviour {
                         StartCoroutine(CoEndAbyss(true));
                     else if (EpicTales.s_Instance.stageInfo.stageType == eStageType.GoldenIslands)
                         StartCoroutine(CoEndGoldenIsland(true));
+                    else if (EpicTales.s_Instance.stageInfo.stageType == eStageType.HuntingIsland)
+                        StartCoroutine(CoEndHuntingIsland(true));
                     else if (EpicTales.s_Instance.stageInfo.stageType == eStageType.BossRaid)
-                        StartCoroutine(CoEndBossRaid());
+                        StartCoroutine(CoEndBossRaid(true));
                     else if (EpicTales.s_Instance.stageInfo.stageType == eStageType.VolcanoIsland)
-                        StartCoroutine(CoEndRankEvent());
+                        StartCoroutine(CoEndRankEvent(true));
                     else if (EpicTales.s_Instance.stageInfo.stageType == eStageType.TreasureHunting)
-                        StartCoroutine(CoEndTreasureEvent());
+                        StartCoroutine(CoEndTreasureEvent(true));
                     else if (EpicTales.s_Instance.stageInfo.stageType == eStageType.PointExchange)
-                        StartCoroutine(CoEndPointEvent());
+                        StartCoroutine(CoEndPointEvent(true));
                     else if (EpicTales.s_Instance.stageInfo.stageType == eStageType.EventBossRaid)
-                        StartCoroutine(CoEndEventBossRaid());
+                        StartCoroutine(CoEndEventBossRaid(true));
                 }
                 else
                 {
