@@ -485,7 +485,7 @@ public partial class BattleMgr : MonoBehaviour {
         if (response.IsSucceeded) {
             EpicTales.s_Instance.m_fDailyInitTime = response.Result + TimeManager.realtimeSinceStartup;
 
-            SetClearStageAttribute(EpicTales.s_Instance.stageInfo.stageType, bGameOver, star, mapIdx, stageIdx);
+            SetClearStageAttribute(EpicTales.s_Instance.stageInfo.stageType, bGameOver, star, mapIdx, stageNum);
             if (bGameOver) {
                 if (m_GameState == eGameState.eGIVEUP) {
                     EpicTales.s_Instance.splashScreen.ShowSplash(false);
