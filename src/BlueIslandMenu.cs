@@ -67,7 +67,8 @@ public class BlueIslandMenu : UIMenu
     void EnterIsland(int idx)
     {
         // While a raid boss is alive, the hunting stages stay closed.
-        if (bossInfo != null && bossInfo.bossNo > 0)
+        if (bossInfo != null && bossInfo.bossNo > 0 && bossInfo.bossHP > 0
+            && bossRaidLeftSecond - TimeManager.realtimeSinceStartup > 0)
         {
             UIManager.s_Instance.ShowPopup(POPUPNAME_E.NoticePopup);
             UIManager.s_Instance.m_NoticePopup.Setting(Translation.GetStr(2347));
