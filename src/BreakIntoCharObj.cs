@@ -188,8 +188,9 @@ public class BreakIntoCharObj : CharObj {
         if (isBreakIntoOn && CheckReturnTrigger())
         {
             ReturnAction();
+            isBreakIntoOn = false;
             // ReturnAction can bail out early, yet OnAfterReturn still runs, and isBreakIntoOn is
-            // not cleared here.
+            // cleared here.
             OnAfterReturn(0);
         }
     }
@@ -336,7 +337,7 @@ public class BreakIntoCharObj : CharObj {
             if (myPos.x < this.transform.position.x)
             {
                 // break in line is behind me
-                quadSource = new Rect(breakInLineX, 3f - zPaddingRectSize, 3f, 6.5f);
+                quadSource = new Rect(breakInLineX + 3f, 2.5f - zPaddingRectSize, 3f, 6.5f);
                 return RecurvFindingSector(quadSource, allyChar);
             }
             else
