@@ -343,9 +343,10 @@ public abstract class BulletBase : MonoBehaviour
 
         if (attacker.IsDead() && !inViwerScene)
         {
-            // Processing continues after DestroyBullet, so the rest of this tick may still run on
-            // a released object.
+            // Processing stops after DestroyBullet, so the rest of this tick does not run on a
+            // released object.
             DestroyBullet();
+            return;
         }
 
         //불렛 finishing
@@ -707,6 +708,8 @@ public abstract class BulletBase : MonoBehaviour
             if (!alreadyShowGround)
             {
                 ReUseVFX vfx = BattleMgr.s_Instance.pool.Get(groundVfxPath, null, false, this.groundDestroyTime);
+                if (vfx == null)
+                    return;
                 Vector3 effectPosition = aimPosition;
                 effectPosition.y = 0;
 
@@ -761,6 +764,7 @@ public abstract class BulletBase : MonoBehaviour
                     else
                     {
                         List<CharObj> targetList = new List<CharObj>();
+                        targetList.Add(target);
                         attacker.SetAttackHit(targetList, skillArg);
                     }
                 }
