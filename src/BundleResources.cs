@@ -21,6 +21,7 @@ public class BundleResources : MonoBehaviour
     private static BundleResources instance;
     private static bool useEditorMode;
     private static int timeoutDownload;
+    private string patchBaseUrl;
 
     #region Serialized Fields
 
@@ -170,7 +171,7 @@ public class BundleResources : MonoBehaviour
         if(!PatchEnabled)
         {
             // for util tools
-            return Resources.Load(resoursePath, t);
+            return Resources.Load(RemoveExtension(resoursePath), t);
         }
         var request = new LoadRequest<UnityEngine.Object>();
         request.type = t;
@@ -280,6 +281,7 @@ public class BundleResources : MonoBehaviour
         {
             request.asset = null;
             request.IsDone = true;
+            return;
         }
 
         // set mainbundle name
@@ -308,7 +310,7 @@ public class BundleResources : MonoBehaviour
         else
         {
             // block until load scene
-            var endTime = Time.realtimeSinceStartup;
+            var endTime = Time.realtimeSinceStartup + globalNetworkTimeout;
             while (!request.IsDone)
             {
                 Update();
@@ -345,7 +347,7 @@ public class BundleResources : MonoBehaviour
         }
 
         depandancyMap.Add(mainBundleName, deps.ToArray());
-        return originalDeps;
+        return depandancyMap[mainBundleName];
     }
 
     /// <summary>
@@ -371,7 +373,7 @@ public class BundleResources : MonoBehaviour
 
             loadedBundle.Name = bundleName;
             loadedBundle.IncreaseRefCount();
-			loadedBundle.bundleWWW = WWW.LoadFromCacheOrDownload(bundleName, ownedBundleNamesToHash[bundleName]);
+			loadedBundle.bundleWWW = WWW.LoadFromCacheOrDownload(patchBaseUrl + "/" + bundleName, ownedBundleNamesToHash[bundleName]);
          
             // The entry is added to loadedBundleDic while it is still loading, so later requests
             // for the same bundle join the waiting list instead of opening it a second time.
@@ -481,7 +483,7 @@ public class BundleResources : MonoBehaviour
     private void FinishRequest(LoadRequestBase request)
     {
         var mainBundle = loadedBundleDic[request.mainBundleName];
-        if (request.IsAsync)
+        if (request.IsAsync && mainBundle.bundle != null)
         {
 			LogIfNeeded("Lead to AssetbundleLoadAsyncRequest : " + request.ResourceName);
 			request.assetbundleRequest =  mainBundle.bundle.LoadAssetAsync(request.ResourceName, request.isComponent ? typeof(GameObject) : request.type);
@@ -493,7 +495,7 @@ public class BundleResources : MonoBehaviour
 		LogIfNeeded("Finished Request : " + request.ResourceName);
 		// The sync request releases its references right after LoadAsset, in the same order they
 		// were taken: main bundle first, then dependencies.
-		request.asset = mainBundle.bundle.LoadAsset(request.ResourceName, request.isComponent ? typeof(GameObject) : request.type);
+		request.asset = mainBundle.bundle != null ? mainBundle.bundle.LoadAsset(request.ResourceName, request.isComponent ? typeof(GameObject) : request.type) : null;
 		
 		request.IsDone = true;
 		mainBundle.DecreaseRefCount();
@@ -533,9 +535,9 @@ public class BundleResources : MonoBehaviour
             for (int i = loadingBundles.Count - 1; i >= 0; i--)
             {
                 LoadedAssetBundle loadedBundle = loadingBundles[i];
-                if (loadedBundle.bundleWWW.assetBundle != null)
+                if (loadedBundle.bundleWWW.isDone)
                 {
-                    // bundle loaded successfully
+                    // bundle finished loading; bundle stays null if it failed
                     loadedBundle.bundle = loadedBundle.bundleWWW.assetBundle;
                     loadedBundle.IsLoaded = true;
                     // The WWW is disposed only after its AssetBundle has been moved into bundle,
@@ -701,6 +703,7 @@ public class BundleResources : MonoBehaviour
         {
             patchUrl = patchUrl.Remove(patchUrl.Length - 1);
         }
+        patchBaseUrl = patchUrl;
 
         var manifestFileName = ManifestBundleFileName; // 매니페스트 파일은 다운로드 큐에서 특별 취급.
         progress.ProgressCode = PatchProgressCode.Initializing;
