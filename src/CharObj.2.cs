@@ -306,7 +306,7 @@ public partial class CharObj : MonoBehaviour
 						// deadEventIdx. If none has one, the handler goes to the end of the list.
 						if (num > charObj.deadEventIdx)
 						{
-							list.Insert(Mathf.Max(j - 1, 0), actionNotifyEventBasic3);
+							list.Insert(j, actionNotifyEventBasic3);
 							break;
 						}
 						if (j == list.Count - 1)
