@@ -563,7 +563,7 @@ public partial class CharObj : MonoBehaviour
 
         // Healing by a summon is credited to its owner. This comes after the owner's death check,
         // so a dead owner can still be credited.
-        if(healer.IsSummon())
+        if(healer.IsSummon() && healer.ownerObj != null)
             healer = healer.ownerObj;
 
         // Heal disturb blocks every heal and only shows the blocked text.
@@ -1025,7 +1025,7 @@ public partial class CharObj : MonoBehaviour
         {
             // In dragon battles only the first target is hit, but allied targets further on still
             // receive the skill.
-            if(!bAbyssBoss && BattleMgr.IsDragonBattle() && i > 0 && !enemyList[i].IsAllyCharacter(this))                // 드래곤맵이면서 어비스보스가 아니라면 타겟 하나만 때림
+            if(!bAbyssBoss && BattleMgr.IsDragonBattle() && i > 0 && enemyList[i] != null && !enemyList[i].IsAllyCharacter(this))                // 드래곤맵이면서 어비스보스가 아니라면 타겟 하나만 때림
                 break;
 
             //maxhp가 낮은쪽으로 다때리는 현상 방지. hp가 음수가 되는경우가 처리 하였으나
