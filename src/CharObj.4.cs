@@ -319,9 +319,9 @@ public partial class CharObj : MonoBehaviour
         //공격력
         //마력증가 적용
         float fEnchantMagicDamage = (baseObj.heroStatus.AbilityPower * ((fAttackByTokko - fAttackDecByTokko) / 100));
-        // The sub-magic sum was already added through fSubDamageVal when positive, and it is added
-        // again here.
-        fNowDamage += (baseObj.heroStatus.AbilityPower + fAbility + fAbilityByParty + fMagicDamage + fSumSubMagicDmgVal + fEnchantMagicDamage);
+        // The sub-magic sum was already added through fSubDamageVal when positive, so only a
+        // negative sum is applied here.
+        fNowDamage += (baseObj.heroStatus.AbilityPower + fAbility + fAbilityByParty + fMagicDamage + Mathf.Min(fSumSubMagicDmgVal, 0f) + fEnchantMagicDamage);
 
         //Dervied one by divide count
         if (skillDmgDiv > 1f)
