@@ -923,7 +923,7 @@ public partial class CharObj : MonoBehaviour
 		for (int i = 0; i < shieldList.Count; i++)
 		{
 			shieldList[i].CalcProtectShield(remaining, subDamage, out remaining);
-			if (remaining <= 0f)
+			if (remaining >= 0f)
 			{
 				// Stop as soon as the shields have absorbed the whole hit.
 				calcedDamage = remaining;
