@@ -8,7 +8,7 @@ using Locus.NetMessage;
 public class ChatMgr : MonoBehaviour, INetListener
 {
 	/// <summary>
-	/// Not read by the shown code; ReconnectServer waits a fixed 100 ms with Thread.Sleep instead.
+	/// Delay before the automatic reconnect that follows a dropped connection.
 	/// </summary>
 	public const float		reconnectInterval = 0.1f;
 	private ClientPeer		client = null;
@@ -39,6 +39,10 @@ public class ChatMgr : MonoBehaviour, INetListener
     /// reconnect in OnDisconnected.
     /// </summary>
     bool bForceDisconnect = false;
+    /// <summary>
+    /// Set when a connection completes its handshake; a drop reconnects automatically only if set.
+    /// </summary>
+    bool bWasConnected = false;
 
     // Chat Server Info(include test client)
 	public int maxChannel = 100;
@@ -49,6 +53,7 @@ public class ChatMgr : MonoBehaviour, INetListener
 	void INetListener.OnConnected()
 	{ 
 		DBG.Log("Chat Server Connected");
+		bWasConnected = true;
 		
 		// A pending ConnectServer call asked for a fresh connection, so this one is closed and the
 		// flag cleared; the disconnect callback then reconnects with the new settings unless
@@ -76,12 +81,17 @@ public class ChatMgr : MonoBehaviour, INetListener
 			onDisconnectDelegate( reason );
 		}
 
-        // Every drop not caused by DisconnectServer reconnects at once, including server-side
-        // kicks and failed handshakes.
-        if (!bForceDisconnect)
+        // A drop not caused by DisconnectServer reconnects after reconnectInterval if the handshake
+        // had succeeded; a failed handshake clears ChatServer so ConnectServer can start again.
+        if (!bForceDisconnect && bWasConnected)
         {
-            ReconnectServer();
+            StartCoroutine(CoReconnectAfterInterval());
         }
+        else if (!bForceDisconnect)
+        {
+            ChatServer = null;
+        }
+        bWasConnected = false;
 	}
 
 
@@ -223,8 +233,6 @@ DBG.Log("ChatServer : " + ChatServer );
 
     public void ReconnectServer()
     {
-        // Blocks the calling thread for 100 ms; this runs inside the disconnect callback.
-        Thread.Sleep(100);            // 0.1초 쉬었다가 즉시 재접속 요청
         string devToken = SystemInfo.deviceUniqueIdentifier;
         if (!Application.isEditor)
         {
@@ -232,6 +240,15 @@ DBG.Log("ChatServer : " + ChatServer );
         }
         ChatServer = client.ConnectToServer(this, devToken, ChatServerIp, ChatServerPort, "hi there. I wanna chat");
 
+    }
+
+    private IEnumerator CoReconnectAfterInterval()
+    {
+        yield return new WaitForSeconds(reconnectInterval);
+        if (!bForceDisconnect)
+        {
+            ReconnectServer();
+        }
     }
 
 	public void DisconnectServer()
