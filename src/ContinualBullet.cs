@@ -167,15 +167,16 @@ public class ContinualBullet : BulletBase
 
 
 
-            // Forcing the index to 1 makes the next check destroy the bullet as soon as the first
-            // tick has fired.
+            // A loopCount of -1 counts as 1, so the next check destroys the bullet as soon as the
+            // first tick has fired.
+            int effectiveLoopCount = loopCount;
             if(loopCount == -1) {
-                currentLoopIndex = 1;
+                effectiveLoopCount = 1;
             }
 
             // The tick that reaches loopCount destroys the bullet instead of hitting. So loopCount
             // N gives ticks with index 0 to N-1, and 0 or less gives none.
-            if(loopCount <= currentLoopIndex) {
+            if(effectiveLoopCount <= currentLoopIndex) {
                 DestroyBullet();
                 return true;
             }
