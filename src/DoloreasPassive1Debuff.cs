@@ -17,8 +17,8 @@ class DoloreasPassive1Debuff : VFXBuffAttribute, iDebuff {
         vfxLifeTime = 5;
         isPermanent = true;
         loseMaxHp = _skill.skillinfo.val[0];
-        // Max HP is reduced in the constructor, before CheckDispel runs, so a denied debuff still
-        // keeps the reduction.
+        // Max HP is reduced in the constructor, before CheckDispel runs, so CastBuffTo gives it
+        // back when the debuff is denied.
         effectedTarget.MaxHp = effectedTarget.MaxHp - loseMaxHp;
         if( effectedTarget.Hp > effectedTarget.MaxHp ) {
             effectedTarget.Hp = effectedTarget.MaxHp;
@@ -37,6 +37,7 @@ class DoloreasPassive1Debuff : VFXBuffAttribute, iDebuff {
             return null;
         }
 
+        var prevHp = effectedTarget.Hp;
         DoloreasPassive1Debuff auto1Debuff = new DoloreasPassive1Debuff( skill, buffCaster, effectedTarget );
 
         if( auto1Debuff.CheckDispel() ) {
@@ -45,6 +46,8 @@ class DoloreasPassive1Debuff : VFXBuffAttribute, iDebuff {
             return auto1Debuff;
         }
 
+        effectedTarget.MaxHp += auto1Debuff.loseMaxHp;
+        effectedTarget.Hp = prevHp;
         return null;
     }
 
