@@ -71,7 +71,7 @@ class DoloreasPassive2Buff : VFXBuffAttribute, iAttackCalculate, iBuff {
 
     public void SoulCountInc()
     { 
-        if( soulCount == 5 )
+        if( soulCount >= soulVfxs.Length - 1 )
             return;
 
         soulCount++;
