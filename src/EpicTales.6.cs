@@ -476,17 +476,17 @@ public partial class EpicTales : MonoBehaviour
         }
         else if (retCode == (sbyte)ZX.ePacketRetCode.PRC_BGGI_NOT_MY_GUILD)
         {
-            s_Instance.warningPopup.gameObject.SetActive(true);
+            UIManager.s_Instance.ShowPopup(POPUPNAME_E.NoticePopup);
             UIManager.s_Instance.m_NoticePopup.Setting(Translation.GetStr(2272));   //길드에 가입되어 있지 않습니다.
         }
         else if (retCode == (sbyte)ZX.ePacketRetCode.PRC_BGGI_ALREADY_GUILD_WEEKLY_REWARD)
         {
-            s_Instance.warningPopup.gameObject.SetActive(true);
+            UIManager.s_Instance.ShowPopup(POPUPNAME_E.NoticePopup);
             UIManager.s_Instance.m_NoticePopup.Setting(Translation.GetStr(2273));   //이미 길드 주간보상을 수령하였습니다.
         }
         else if (retCode == (sbyte)ZX.ePacketRetCode.PRC_BGGI_CAN_NOT_GUILD_WEEKLY_REWARD)
         {
-            s_Instance.warningPopup.gameObject.SetActive(true);
+            UIManager.s_Instance.ShowPopup(POPUPNAME_E.NoticePopup);
             UIManager.s_Instance.m_NoticePopup.Setting(Translation.GetStr(2274));   //길드 주간보상을 받을 수 없습니다.
         }
         else if (retCode == (sbyte)ZX.ePacketRetCode.PRC_DB_ERR)
@@ -668,12 +668,12 @@ public partial class EpicTales : MonoBehaviour
         }
         else if (retCode == (sbyte)ZX.ePacketRetCode.PRC_BGHI_BOSS_INVALID_IDX_FOR_BOSSRAID)
         {
-            s_Instance.warningPopup.gameObject.SetActive(true);
+            UIManager.s_Instance.ShowPopup(POPUPNAME_E.NoticePopup);
             UIManager.s_Instance.m_NoticePopup.Setting(Translation.GetStr(2300));    //존재하지 않는 보스레이드 입니다.
         }
         else if (retCode == (sbyte)ZX.ePacketRetCode.PRC_BGHI_HISTROY_NOT_FOUND_FOR_BOSSRAID)
         {
-            s_Instance.warningPopup.gameObject.SetActive(true);
+            UIManager.s_Instance.ShowPopup(POPUPNAME_E.NoticePopup);
             UIManager.s_Instance.m_NoticePopup.Setting(Translation.GetStr(2306));    //존재하지 않는 유저의 기록입니다.
         }
         else if (retCode == (sbyte)ZX.ePacketRetCode.PRC_ERROR)
