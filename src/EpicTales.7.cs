@@ -410,12 +410,12 @@ public partial class EpicTales : MonoBehaviour
 		
 		while(true)
 		{
-			// At the cap, stored experience is dropped to 0 and MaxLevel is returned, even if
-			// levels were gained earlier in this call.
+			// At the cap, stored experience is dropped to 0. LevelUp is returned if levels were
+			// gained earlier in this call, otherwise MaxLevel.
 			if(m_iLordLevel == Const.c_iMaxLordLevel)
 			{
 				m_iLordExp = 0;
-				return eExpType.MaxLevel;
+				return (iResult == eExpType.LevelUp) ? eExpType.LevelUp : eExpType.MaxLevel;
 			}
 			
 			iLimitExp = lstLordExpData[m_iLordLevel+1];	//경험치 테이블터 읽어서 현재 레벨별 경험치양을 가져옴. +1은 인덱스가 0부터 시작하기 때문에 현재 레벨과 인덱스가 맞지않아서 +1을 함.
@@ -649,7 +649,12 @@ public partial class EpicTales : MonoBehaviour
 			return (a.Value.m_iGrade.CompareTo(b.Value.m_iGrade));	
 		});
 		
-		return data;
+		Dictionary<int,BaseObj> sorted = new Dictionary<int,BaseObj>();
+		foreach(KeyValuePair<int,BaseObj> item in myList)
+		{
+			sorted.Add(item.Key,item.Value);
+		}
+		return sorted;
 	}
 
 	/// <summary>
