@@ -31,6 +31,13 @@ public class FadeInOutAnimation : MonoBehaviour
             Play();
     }
 
+    private void OnDisable()
+    {
+        // Deactivating the object stops the coroutine, so return to idle to let Play run again.
+        if (!gameObject.activeInHierarchy)
+            animState = FadeInOutState_E.End;
+    }
+
     public void Play()
     {
         // Ignored unless idle, so a second Play cannot start a second coroutine while one is
@@ -54,8 +61,7 @@ public class FadeInOutAnimation : MonoBehaviour
         // Stops one step early, so the last frame snaps to toPos rather than overshooting.
         while (animTime + inFps < 1f)
         {
-            // Leaves animState at its current value when the object is deactivated, so Play stays
-            // blocked until animState is set to End again.
+            // Stops the move when the object is deactivated; OnDisable returns animState to End.
             if (!gameObject.activeInHierarchy)
                 yield break;
 
