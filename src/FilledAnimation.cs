@@ -147,7 +147,7 @@ public class FilledAnimation : MonoBehaviour
             if (initLv + lvUpVal == obj.GetRealMaxLevel())
                 isMax = true;
 
-            if (isMax && filledImg != null)
+            if (isMax)
             {
                 if (filledImg != null)
                     filledImg.fillAmount = 0f;
