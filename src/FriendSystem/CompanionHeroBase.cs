@@ -287,9 +287,8 @@ namespace FriendSystem
 			if (obj == null)
 				return false;
 
-			// Only a CompanionHero is ever equal to this. A plain CompanionHeroBase with the same
-			// Id is not equal, even to itself.
-			CompanionHero item = obj as CompanionHero;
+			// Any CompanionHeroBase, derived records included, with the same Id is equal to this.
+			CompanionHeroBase item = obj as CompanionHeroBase;
 
 			if (item == null)
 				return false;
