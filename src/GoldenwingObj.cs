@@ -300,13 +300,13 @@ public class GoldenWingLegendBuff : VFXBuffAttribute
 		}
 		else
 		{
-			// On activation durTime holds at least tickTime and is not reset to the value from
-			// buff data, so later active phases last tickTime minus... only as long as that
-			// leftover allows before counting down again.
+			// durTime counts up while waiting; on activation it is reset to the duration from
+			// buff data before counting down again.
 			this.durTime += timeDelta;
 			if(this.durTime >= this.tickTime)
 			{
 				this.isEffect = true;
+				this.durTime = this.buffData.mf_Value3;
 
 				List<CharObj> allyList = this.effectedTarget.GetAllyCharList();
 
