@@ -55,9 +55,8 @@ public class GraylordObj : CharObj
 				}
 				SetAttackHit(targetObjectList, skill);
 			}
-			// Reached for ATTACK too, so an attack also goes through SetSkillHit after
-			// SetAttackHit.
-			if (skill.m_eSkillType == eSkillType.FINAL)
+			// Other skills go through SetSkillHit; the final starts the crouch.
+			else if (skill.m_eSkillType == eSkillType.FINAL)
 			{
 				GraylordCrouch();
 			}
@@ -141,7 +140,7 @@ public class GraylordObj : CharObj
 
 		crouchBuff.onDeleteDelegate = OnCrouchBuffDeleted;
 		// Waits until the buff ends; on death it exits without clearing guardUpBuff or crouchBuff.
-		while (true == crouchBuff.IsEffected)
+		while (null != crouchBuff && true == crouchBuff.IsEffected)
 		{
 			if (true == BattleMgr.s_Instance.IsPlaying())
 				time -= Time.deltaTime;
