@@ -106,7 +106,7 @@ public class GuildBoardMenu : MonoBehaviour
             
             {
                 // Only posts written by the guild master get the highlighted style.
-                if (UIManager.s_Instance.m_AllianceMenu.myGuildRecv.MasterId == boardListRecv[i].id)
+                if (UIManager.s_Instance.m_AllianceMenu.myGuildRecv != null && UIManager.s_Instance.m_AllianceMenu.myGuildRecv.MasterId == boardListRecv[i].id)
                 {
                     info.bRecommand = true;
                 }
@@ -185,9 +185,9 @@ public class GuildBoardMenu : MonoBehaviour
             DBG.Log("[getBoardListOPR] BoardResult Total Count : " + boardList.Count);
         }
 
-        // boardList is assigned even when the request fails or returns null, and RefreshBoardList
-        // then reads .Count, so a null list throws there.
-        boardListRecv = boardList;
+        // boardList is assigned even when the request fails; a null list is replaced by an empty
+        // one so RefreshBoardList adds nothing.
+        boardListRecv = boardList ?? new List<Board>();
         RefreshBoardList();
     }
 
@@ -215,12 +215,12 @@ public class GuildBoardMenu : MonoBehaviour
         if (EpicTales.s_Instance.GuildErrorCheck(returnCode))
         {
             DBG.Log("[getMyGuildOPR] Success! ");
-            ShowBoardList();
             // myGuild may be null or have a GId of 0; in that case the cached guild id, name and
             // master are left unchanged.
             UIManager.s_Instance.m_AllianceMenu.myGuildRecv = myGuild;
             if (myGuild != null)
             {
+                ShowBoardList();
                 if (myGuild.GId > 0)
                 {
                     EpicTales.s_Instance.myGuildId = myGuild.GId;
