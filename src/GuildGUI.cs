@@ -373,7 +373,8 @@ public class GuildGUI : MonoBehaviour
 
             // The cached guild takes the meeting end time from the reply, keeping it in line with
             // the server after each meeting call.
-            myGuildRecv.MeetingTime = endMeetingTime;
+            if (myGuildRecv != null)
+                myGuildRecv.MeetingTime = endMeetingTime;
         }
         else
         {
@@ -386,7 +387,8 @@ public class GuildGUI : MonoBehaviour
         if (returnCode == 0)
         {
             DBG.Log("[openGuildMeetingOPR] Success! endMeetingTime:" + endMeetingTime + " resultGPoint:" + resultGPoint);
-            myGuildRecv.MeetingTime = endMeetingTime;
+            if (myGuildRecv != null)
+                myGuildRecv.MeetingTime = endMeetingTime;
         }
         else
         {
@@ -407,7 +409,8 @@ public class GuildGUI : MonoBehaviour
                 num++;
             }
 
-            myGuildRecv.MeetingTime = endMeetingTime;
+            if (myGuildRecv != null)
+                myGuildRecv.MeetingTime = endMeetingTime;
         }
         else
         {
@@ -428,7 +431,8 @@ public class GuildGUI : MonoBehaviour
                 num++;
             }
 
-            myGuildRecv.MeetingTime = endMeetingTime;
+            if (myGuildRecv != null)
+                myGuildRecv.MeetingTime = endMeetingTime;
         }
         else
         {
