@@ -255,6 +255,11 @@ public class GuildMgr : MonoBehaviour
             // A successful response with a null guild is stored as null; the player having no
             // guild is not reported as a failure. On failure the cached guild and the
             // request-member count are both reset.
+            if (myGuild == null || response.Result1 == null || myGuild.GId != response.Result1.GId)
+            {
+                myGuildMemberSerial = 0;
+                reqGuildMemberSerial = 0;
+            }
             myGuild = response.Result1;
 
             // 여기다가 이렇게 넣자니 문제가 있긴한데.. 길드의 요청 멤버 수 보여주는 UI와 direct response가 UI모듈에 들어갈 수 있으면 그리로 이동
@@ -374,7 +379,7 @@ public class GuildMgr : MonoBehaviour
             resultList = response.Result1;
 
             // 이 로직은 곳곳에 있을 수 있다... 다른 핸들러로 넣어도 될 같은데?
-            if (myGuild != null && myGuild.GId == gId)
+            if (myGuild != null && myGuild.GId == gId && resultList != null)
             {
                 myGuild.MemberDic = resultList.ToDictionary(x => x.Id);
                 myGuildMemberSerial = response.Result3;
@@ -391,8 +396,8 @@ public class GuildMgr : MonoBehaviour
     // 해당 길드의 가입 신청 멤버 리스트를 얻어온다
     public IEnumerator getReqGuildMemberOPR(long gId, Action<sbyte, List<GuildUserInfo>> delegateAction)
     {
-        // The same serial rule applies as for the member list. Note that reqGuildMemberSerial is
-        // stored below even when the request was for another guild.
+        // The same serial rule applies as for the member list. reqGuildMemberSerial is stored
+        // below only when the request was for my own guild.
         int serial = reqGuildMemberSerial;
         if (myGuild == null || myGuild.GId != gId)
         {
@@ -409,7 +414,10 @@ public class GuildMgr : MonoBehaviour
             this.SyncServerTime(response.Result2);
 
             resultList = response.Result1;
-            reqGuildMemberSerial = response.Result3;
+            if (myGuild != null && myGuild.GId == gId)
+            {
+                reqGuildMemberSerial = response.Result3;
+            }
         }
 
         // 델리게이트로 결과를 넘겨준다.
@@ -432,6 +440,8 @@ public class GuildMgr : MonoBehaviour
             // The created guild becomes my guild only on success. The third value, Result3, is
             // meaningful only in that case, and failures report 0 with the previous myGuild.
             myGuild = response.Result1;
+            myGuildMemberSerial = 0;
+            reqGuildMemberSerial = 0;
 
             // 델리게이트로 결과를 넘겨준다.
             if (delegateAction != null)
