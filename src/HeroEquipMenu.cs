@@ -83,9 +83,9 @@ public class HeroEquipMenu : UIMenu
 			this.mi_SelectEquipSlotIndex = SelectSlot;
 		}
 		
-		// A slot below 3 uses the normal panel. The default -1 also lands here, so a call without
-		// a slot keeps the previous index but always shows the normal panel.
-		if ( SelectSlot < 3 )
+		// A slot below 3 uses the normal panel. A call without a slot keeps the previous index
+		// and the panel that matches it.
+		if ( bo == null || this.mi_SelectEquipSlotIndex < 3 )
 		{
 			this.mg_NormalEquip.SetActive( true );
 		}
@@ -450,6 +450,7 @@ public class HeroEquipMenu : UIMenu
 	public void SelectEquip( int Slot )
 	{
 		this.mi_SelectEquipSlotIndex = Slot;
+		this.m_SelectProtoEquip = this.m_BaseObj.equipSlot[Slot];
 		this.SetReinforceEff();
 
 		EpicTales.s_Instance.m_SaveMenuInfo.mi_SelectEquipSlot = Slot;
