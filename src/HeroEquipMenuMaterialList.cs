@@ -181,7 +181,7 @@ public class HeroEquipMenuMaterialList : MonoBehaviour {
 
                 if (mi_SelectMaterialIndex > 1)
                 {
-                    for (int i = 2; i < mi_SelectMaterialIndex; i++)
+                    for (int i = 2; i <= mi_SelectMaterialIndex; i++)
                     {
                         for (int j = 0; j < m_ItemElement[i - 1].itemMakeInfoList.Count; j++)
                         {
