@@ -143,7 +143,7 @@ public class HeroPlaceFoodHero : MonoBehaviour
 			{
 				int oldExp = m_BaseObj.mi_UIHeroExp;
 				eExpType newexptype = m_BaseObj.UIAddHeroExp(info.mi_AddExp);
-				nextLevel = EpicTales.s_Instance.m_protoDataMgr.levelElementDic[(int)m_BaseObj.m_eHeroRank + 2].level[m_BaseObj.mi_UIHeroLevel + 1];
+				nextLevel = list[Mathf.Min(m_BaseObj.mi_UIHeroLevel + 1, list.Count - 1)];
 
 				this.mt_HeroLevel.SetText(m_BaseObj.mi_UIHeroLevel.ToString());
 				switch (newexptype)
