@@ -99,8 +99,8 @@ public class HeroPlaceFoodPopup : UIPopup
         List<int> itemList = null;
         itemList = new List<int>(EpicTales.s_Instance.m_protoDataMgr.itemElementDic.Keys);
 
-        // Cell slots are indexed by position among all item entries, not among material items
-        // only, so the cell array must be at least as long as the whole item table.
+        // Cell slots are indexed by position among material items only.
+        int cellIndex = 0;
         for (int i = 0; i < itemList.Count; ++i)
         {
             if (EpicTales.s_Instance.m_protoDataMgr.itemElementDic[itemList[i]].ItemType != eItemType.ExpMaterial)
@@ -122,13 +122,14 @@ public class HeroPlaceFoodPopup : UIPopup
 
             m.m_ItemElement = EpicTales.s_Instance.m_protoDataMgr.itemElementDic[itemList[i]];
 
-            m.mi_Index = i;
+            m.mi_Index = cellIndex;
             m.mb_Select = false;
             m.m_HeroPlaceFoodPopup = this;
 
-            m_HeroPlaceFoodItemCell[i].gameObject.SetActive(true);
+            m_HeroPlaceFoodItemCell[cellIndex].gameObject.SetActive(true);
 
-            m_HeroPlaceFoodItemCell[i].SettingCell(m);
+            m_HeroPlaceFoodItemCell[cellIndex].SettingCell(m);
+            ++cellIndex;
         }
     }
 
