@@ -162,6 +162,7 @@ public class HeroPlaceMenuManager : UIMenu
 		// This must run before any mlst_BaseObj lookup below, because it clears and refills the
 		// list.
 		SettingHaveHeroDic();
+		if (mlst_BaseObj.Count <= 0) return;
 
 		if (!refresh)
 		{
