@@ -81,7 +81,7 @@ public class HeroPlaceSkill : MonoBehaviour {
     }
 
     /// <summary>
-    /// Same as SettingSkill but without the grade 0 lock, then re-evaluates the skill notify badge.
+    /// Same as SettingSkill, then re-evaluates the skill notify badge.
     /// </summary>
     public void RefreshSettingSkill() {     // 갱신까지 필요해질때
         for (int i = 0; i < m_HeroPlaceSkillCell.Length; i++) {
@@ -110,9 +110,8 @@ public class HeroPlaceSkill : MonoBehaviour {
                 }
             }
             
-            // Unlike SettingSkill, grade is not checked here, so a grade 0 hero's slots unlock by
-            // level alone.
-            if (EpicTales.s_Instance.m_protoDataMgr.skillOpenLevel[i] <= m_BaseObj.m_iHeroLevel) {
+            // As in SettingSkill, a grade 0 hero has every slot locked whatever its level.
+            if (m_BaseObj.m_iGrade > 0 && EpicTales.s_Instance.m_protoDataMgr.skillOpenLevel[i] <= m_BaseObj.m_iHeroLevel) {
                 m_HeroPlaceSkillCell[i].LockCheck(false);
             } else {
                 m_HeroPlaceSkillCell[i].LockCheck(true);
@@ -158,7 +157,7 @@ public class HeroPlaceSkill : MonoBehaviour {
     }
 
     /// <summary>
-    /// Ignored while the popup is already open; ypos and SkillSlot are not used here.
+    /// Ignored while the popup is already open; ypos is not used here.
     /// </summary>
     public void ShowSkillInfo(BaseObj obj, ProtoSkill ps, float ypos, int SkillSlot) {
         if (mg_SkillInfoPopup.activeSelf)
@@ -183,8 +182,8 @@ public class HeroPlaceSkill : MonoBehaviour {
         string SkillFakeInfo = string.Empty;               // 색 제거한 버전
 
         if (obj.m_iGrade > 0) {
-            // skillOpenLevel is indexed by the skill's vnum here, not by slot as in the cells.
-            if (EpicTales.s_Instance.m_protoDataMgr.skillOpenLevel[ps.m_iVnum] <= obj.m_iHeroLevel) {
+            // skillOpenLevel is indexed by slot, as in the cells.
+            if (EpicTales.s_Instance.m_protoDataMgr.skillOpenLevel[SkillSlot] <= obj.m_iHeroLevel) {
 
                 // At the last level, or when the next level needs more than the grade allows, text
                 // 270 is shown instead of a required level.
