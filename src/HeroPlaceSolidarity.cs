@@ -472,7 +472,7 @@ public class HeroPlaceSolidarity : MonoBehaviour
         // matching stone; if none is shown nothing changes.
         for (int i = 0; i < mt_SetInCount.Length; i++)
         {
-            if (mt_SetInCount[i].gameObject.activeSelf == true)
+            if (mt_SetInCount[i].transform.parent.gameObject.activeSelf == true)
             {
                 ClickSetBtn(i);
                 return;
