@@ -30,9 +30,10 @@ public class HeroPlaceSubMenuInfoBase : MonoBehaviour
         m_HeroElement = he;
         m_BaseObj = EpicTales.s_Instance.baseObjDic[m_HeroElement.heroID];
         // The bar shows exp against the threshold at index level + 1, for example level 4 with 500
-        // exp and ls[5] = 1000 gives 0.5. It throws when level + 1 is past the table's end.
-        m_UIProgressBar.Value = (float)m_BaseObj.m_iHeroExp / (float)ls[m_BaseObj.m_iHeroLevel + 1];
-        mt_Exp.text = string.Format("{0} / {1}", m_BaseObj.m_iHeroExp, ls[m_BaseObj.m_iHeroLevel + 1]);
+        // exp and ls[5] = 1000 gives 0.5. When level + 1 is past the table's end, the last entry is used.
+        int next = Mathf.Min(m_BaseObj.m_iHeroLevel + 1, ls.Count - 1);
+        m_UIProgressBar.Value = (float)m_BaseObj.m_iHeroExp / (float)ls[next];
+        mt_Exp.text = string.Format("{0} / {1}", m_BaseObj.m_iHeroExp, ls[next]);
 
         mi_RaceIcon.sprite = EpicTales.s_Instance.getHeroRaceSingleIcon(m_HeroElement.heroRace);
         mt_Race.text = EpicTales.s_Instance.getRaceText(m_HeroElement.heroRace);
