@@ -125,15 +125,17 @@ public class InventoryHeroCell : MonoBehaviour {
 			m_ExpBar.Value = (float)m_BaseObj.m_iHeroExp/(float)iMaxExp;
 
 			if (m_ExpType == eExpType.MaxLevel) {
-				// The popup flag is set here whether or not this cell is the selected hero.
-				m_InventoryUseFoodHeroPopup.mb_SelectHeroMaxLevel = true;
+				// The popup flag is set here only when this cell is the selected hero.
+				if (m_InventoryUseFoodHeroPopup.mi_SelectHeroIndex == mi_Index)
+					m_InventoryUseFoodHeroPopup.mb_SelectHeroMaxLevel = true;
 				m_Button.interactable = false;
 				m_ExpBar.Value = 0;
 				mt_Exp.text = string.Format ("<color=red>{0}</color>","MAX");
 				return;
 				
 			} else {
-				m_InventoryUseFoodHeroPopup.mb_SelectHeroMaxLevel = false;
+				if (m_InventoryUseFoodHeroPopup.mi_SelectHeroIndex == mi_Index)
+					m_InventoryUseFoodHeroPopup.mb_SelectHeroMaxLevel = false;
 				m_Button.interactable = true;
 
 				// With no selected hero there is no preview, so the cell keeps the current values.
@@ -147,9 +149,9 @@ public class InventoryHeroCell : MonoBehaviour {
 					int iHp = m_BaseObj.mi_UIHeroExp;
 					eExpType eType = m_BaseObj.UIAddHeroExp(info.mi_AddExp);
 
-					// The threshold is re-read for the previewed level, and this lookup has no
-					// bound check, unlike the one above.
-					iMaxExp = EpicTales.s_Instance.m_protoDataMgr.levelElementDic [(int)m_BaseObj.m_eHeroRank + 2].level [m_BaseObj.mi_UIHeroLevel + 1];
+					// The threshold is re-read for the previewed level, and the index is clamped
+					// to the last entry of the table.
+					iMaxExp = LevelList [Mathf.Min (m_BaseObj.mi_UIHeroLevel + 1, LevelList.Count - 1)];
 					mt_HeroLevel.SetText (m_BaseObj.mi_UIHeroLevel.ToString ());
 
 					switch (eType) {
