@@ -127,6 +127,16 @@ public class InventoryUseFoodHeroPopup : UIPopup
         m_ItemReuseableScroller.RefreshAll();
     }
     
+    private int getSelectHeroScrollerPos()
+    {
+        for( int i = 0; i < m_HeroReuseableScroller.Count; i++ )
+        {
+            if( ((InventoryHeroCellInfo)m_HeroReuseableScroller[i]).mi_Index == mi_SelectHeroIndex )
+                return i;
+        }
+        return -1;
+    }
+
     public bool getSelectHeroNow()
     {
         if( m_SelectHeroBaseObj == null )
@@ -157,9 +167,10 @@ public class InventoryUseFoodHeroPopup : UIPopup
             return;
 
         
-        // mi_SelectHeroIndex is used as the scroller position here; this only finds the selected
-        // cell while no hero before it was skipped.
-        InventoryHeroCellInfo Info      = (InventoryHeroCellInfo)m_HeroReuseableScroller[mi_SelectHeroIndex];
+        // mi_SelectHeroIndex is the full-list index, so the scroller position of the selected
+        // cell is looked up by its stored mi_Index.
+        int HeroPos                     = getSelectHeroScrollerPos();
+        InventoryHeroCellInfo Info      = (InventoryHeroCellInfo)m_HeroReuseableScroller[HeroPos];
         int AddExp                      = (m_SelectProtoItem.Count - mi_EatCount) * m_SelectProtoItem.itemElement.Exp;
         Info.mi_AddExp                  = AddExp;
 
@@ -168,7 +179,7 @@ public class InventoryUseFoodHeroPopup : UIPopup
         else
             Info.mi_UseItemCount        = 0;
 
-        m_HeroReuseableScroller.RefreshIndex( mi_SelectHeroIndex );
+        m_HeroReuseableScroller.RefreshIndex( HeroPos );
     }
     
     public void SendExpUp( int UseCount )
@@ -210,13 +221,14 @@ public class InventoryUseFoodHeroPopup : UIPopup
             else
                 EpicTales.s_Instance.itemInven[m_SelectProtoItem.Vnum].Count   = m_SelectProtoItem.Count;
             
-            InventoryHeroCellInfo CellInfo      = (InventoryHeroCellInfo)m_HeroReuseableScroller[mi_SelectHeroIndex];
+            int HeroPos                         = getSelectHeroScrollerPos();
+            InventoryHeroCellInfo CellInfo      = (InventoryHeroCellInfo)m_HeroReuseableScroller[HeroPos];
             // The preview is cleared because the exp has now been applied.
             CellInfo.mi_AddExp                  = 0;
             CellInfo.mi_UseItemCount            = 0;
             CellInfo.mb_LevelUp                 = isLevelUp;
             
-            m_HeroReuseableScroller.RefreshIndex( mi_SelectHeroIndex );
+            m_HeroReuseableScroller.RefreshIndex( HeroPos );
             
             // m_NowExpType is never set in this class, so this branch depends on other code
             // setting it.
