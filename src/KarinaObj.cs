@@ -57,9 +57,9 @@ public class KarinaObj : CharObj {
             vfxLifeTime = 0f;
             isPermanent = true;
             isNeedRotation = false;
-            // Reads BuffEffGroup0[0] outside the length check above, so an empty effect group
-            // throws here.
-            liveVfxBone = _skill.effectPlayer.BuffEffGroup0[0].bone;
+            // Reads BuffEffGroup0[0] only when the effect group is not empty.
+            if (_skill.effectPlayer.BuffEffGroup0.Length != 0)
+                liveVfxBone = _skill.effectPlayer.BuffEffGroup0[0].bone;
 
             Caster = _Caster;
             effectedTarget = _effectedTarget;
@@ -363,7 +363,7 @@ public class KarinaObj : CharObj {
             if (lifeTime <= 0f)
                 lifeTime = 7f;
 
-            SetDotDamageInfo(_skill, buffData.mf_Value2, buffData.mf_Value3, buffData.mf_Value1);
+            SetDotDamageInfo(_skill, buffData.mf_Value2, lifeTime, buffData.mf_Value1);
 
             cycleTime = lifeTime;
             iGroupNo = 10;
