@@ -362,9 +362,13 @@ public class KleinObj : CharObj
 
     public void PartyBuffCast()
     {
-        // Unlike PassiveCast, the party skill is not checked for null or learned before it is cast
+        // Like PassiveCast, the party skill is checked for null or learned before it is cast
         // on every ally.
         ProtoSkill skill = baseObj.GetSkill(eSkillType.PARTY);
+
+        if (skill == null || !skill.learnSkill)
+            return;
+
         List<CharObj> clist = GetAllyCharList();
 
         for (int i = 0; i < clist.Count; ++i)
