@@ -61,6 +61,7 @@ public class LegendEquipInvenPopup : UIPopup
 
         mi_HeroVnum     = HeroVnum;
         m_BaseObj       = EpicTales.s_Instance.baseObjDic[mi_HeroVnum];
+        m_SelectItemElement = null;
         
         CreateCell();
     }
@@ -148,6 +149,9 @@ public class LegendEquipInvenPopup : UIPopup
             UIManager.s_Instance.m_NoticePopup.Setting( Translation.GetStr(99) );
             return;
         }
+
+        if( m_SelectItemElement == null )
+            return;
 
         if( !mb_isKeepMenu )
         {
