@@ -194,12 +194,12 @@ public class MailMenu : UIMenu
         if (updateCnt < 0)
             DBG.Log(string.Format("(SyncFail:{0})", (PostSystem.PostErrorCode)returnCode));
         else
-            DBG.Log(string.Format("(UpdateCnt:{0} / {1})", updateCnt, postList.Count));
+            DBG.Log(string.Format("(UpdateCnt:{0} / {1})", updateCnt, postList != null ? postList.Count : 0));
 
         if (deleteCnt < 0)
             DBG.Log(string.Format("(DeleteSyncFail:{0})", (PostSystem.PostErrorCode)returnCode));
         else
-            DBG.Log(string.Format("(DeleteCnt:{0} / {1})", deleteCnt, postList.Count));
+            DBG.Log(string.Format("(DeleteCnt:{0} / {1})", deleteCnt, postList != null ? postList.Count : 0));
 
         if (postList == null)
         {
