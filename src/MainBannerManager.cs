@@ -42,6 +42,7 @@ public class MainBannerManager : MonoBehaviour
     /// they have been requested once.
     /// </summary>
     private bool firstStart = true;
+    private bool bSetting;          // true while SetBannerInfo activates the object
 
     private void Awake()
     {
@@ -52,7 +53,7 @@ public class MainBannerManager : MonoBehaviour
 
     private void OnEnable()
     {
-        if (firstStart)
+        if (firstStart || bSetting)
         {
             return;
         }
@@ -108,19 +109,24 @@ public class MainBannerManager : MonoBehaviour
             bannerKindList.Add((eRollingBannerType)sRollingInfo.rollingType);
         }
 
-        // With no banners the object stays inactive, and currentIdx and maxIdx keep their earlier
+        // With no banners the object is hidden, and currentIdx and maxIdx keep their earlier
         // values.
         if (bannerSpriteList.Count == 0)
         {
+            gameObject.SetActive(false);
             return;
         }
 
         // One step is one cell plus the gap, e.g. cell 600 and spacing 20 give 620 units per
         // slide.
         moveDist = grid.cellSize.x + grid.spacing.x;
-        // currentIdx is not reset here; if the new list is shorter than before, SetCurrentBanner
-        // can index past its end.
+        // currentIdx is kept unless the new list is shorter than it, in which case it restarts
+        // at 0.
         maxIdx = bannerSpriteList.Count;
+        if (currentIdx >= maxIdx)
+        {
+            currentIdx = 0;
+        }
 
         SetCurrentBanner();
         grid.transform.localPosition = Vector3.zero;
@@ -129,7 +135,9 @@ public class MainBannerManager : MonoBehaviour
         bClick = false;
         currentTime = 0;
 
+        bSetting = true;
         gameObject.SetActive(true);
+        bSetting = false;
 
         // Arrows are hidden whenever there is a single banner, even when the main menu canvas is
         // inactive.
