@@ -31,14 +31,14 @@ public class MateriaObj : CharObj
         if (BattleMgr.s_Instance != null)
         {
             BulletShooter shooter = null;
-            // When no shooter is registered, processed becomes false, but the switch below still
-            // calls methods on the null shooter.
+            // When no shooter is registered, processed becomes false and the switch below is
+            // skipped.
             if (shooterDic.TryGetValue(GetShooterTypeBySkill(skill), out shooter) == false)
                 processed = false;
 
             List<CharObj> enemyCharList = new List<CharObj>(skill.objList);
 
-            switch (skill.m_eSkillType)
+            if (processed) switch (skill.m_eSkillType)
             {
                 case eSkillType.ATTACK:
                     shooter.ShootBullet(this, skill.targetPos, enemyCharList, skill, SetAttackHit);
@@ -72,7 +72,7 @@ public class MateriaObj : CharObj
             if (shooterDic.TryGetValue(GetShooterTypeBySkill(skill), out shooter) == false)
                 processed = false;
 
-            switch (skill.m_eSkillType)
+            if (processed) switch (skill.m_eSkillType)
             {
                 case eSkillType.ATTACK:
                     shooter.ShootBulletInViewer(this, null);
@@ -133,8 +133,11 @@ public class MateriaObj : CharObj
     {
         ProtoSkill skill = baseObj.GetSkill(eSkillType.PARTY);
 
+        if (skill == null || skill.learnSkill == false)
+            return;
+
         // The list is filled from GetAllyCharList despite its name, so the party buff goes to
-        // allies; skill is not checked for null here.
+        // allies.
         List<CharObj> enemyCharList = GetAllyCharList();
 
         for (int i = 0; i < enemyCharList.Count; i++)
