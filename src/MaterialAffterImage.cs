@@ -31,6 +31,7 @@ public class MaterialAffterImage : MonoBehaviour {
         Image m_Image;
         bool Loop = true;
         float Frame = 0;
+        float Start = Time.time;
 
         while (Loop)
         {
@@ -54,9 +55,9 @@ public class MaterialAffterImage : MonoBehaviour {
                 }
             }
 
-            // Time is counted only per full pass over the pool, so the waits inside the pass do
-            // not add to Frame.
-            Frame += Time.deltaTime;
+            // Frame is the time elapsed since the trail began, including the waits inside the pass.
+            yield return null;
+            Frame = Time.time - Start;
             if (mf_Time <= Frame) Loop = false;
         }
     }
