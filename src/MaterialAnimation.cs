@@ -47,6 +47,7 @@ public class MaterialAnimation : MonoBehaviour
                         Play();
                     }
                     mb_AlwaysPlay = false;
+                    mf_TargetValue = mf_FromValue;
                 }
                 break;
         }
@@ -93,15 +94,15 @@ public class MaterialAnimation : MonoBehaviour
                 break;
             case UIAnimationState_E.PingPong:
                 {
-                    // PingPong relies on exact equality with the endpoints, which holds because
-                    // the final frame writes base plus the full delta.
-                    if (m_Target.GetFloat("_Intensity") == mf_ToValue)
+                    // PingPong picks its next direction from the base of the leg that just ended,
+                    // which is always assigned exactly one of the endpoints.
+                    if (mf_TargetValue == mf_FromValue)
                     {
                         
                         mf_DirValue = mf_FromValue - mf_ToValue;
                         mf_TargetValue = mf_ToValue;
                     }
-                    else if (m_Target.GetFloat("_Intensity") == mf_FromValue)
+                    else if (mf_TargetValue == mf_ToValue)
                     {
                         mf_DirValue = mf_ToValue - mf_FromValue;
                         mf_TargetValue = mf_FromValue;
