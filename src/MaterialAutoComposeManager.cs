@@ -150,7 +150,7 @@ public class MaterialAutoComposeManager : MonoBehaviour
                                             countMiss = makeMaterial.itemMakeInfoList[j].quantity * (upgradeInfo.EquipUpgradeMaterialList[i].quantity - EpicTales.s_Instance.itemInven[MaterialVnum].Count);
                                             cm = new ComposeMaterials();
                                             cm.mi_Vnum = makeMaterial.itemMakeInfoList[j].materialID;
-                                            cm.mi_ComposeCount = countMiss - EpicTales.s_Instance.itemInven[makeMaterial.itemMakeInfoList[j].materialID].Count / (upgradeInfo.EquipUpgradeMaterialList[i].quantity - EpicTales.s_Instance.itemInven[MaterialVnum].Count);
+                                            cm.mi_ComposeCount = countMiss - EpicTales.s_Instance.itemInven[makeMaterial.itemMakeInfoList[j].materialID].Count;
                                             mlst_ComposeMaterial.Add(cm);
                                         }
                                         // Reached only when owned plus makeable covers the
@@ -211,7 +211,7 @@ public class MaterialAutoComposeManager : MonoBehaviour
                                                     countMiss = childMaterial.itemMakeInfoList[k].quantity * (makeMaterial.itemMakeInfoList[j].quantity * (upgradeInfo.EquipUpgradeMaterialList[i].quantity - EpicTales.s_Instance.itemInven[MaterialVnum].Count));
                                                     cm = new ComposeMaterials();
                                                     cm.mi_Vnum = childMaterial.itemMakeInfoList[k].materialID;
-                                                    cm.mi_ComposeCount = countMiss - EpicTales.s_Instance.itemInven[childMaterial.itemMakeInfoList[k].materialID].Count / (makeMaterial.itemMakeInfoList[j].quantity * (upgradeInfo.EquipUpgradeMaterialList[i].quantity - EpicTales.s_Instance.itemInven[MaterialVnum].Count));
+                                                    cm.mi_ComposeCount = countMiss - EpicTales.s_Instance.itemInven[childMaterial.itemMakeInfoList[k].materialID].Count;
                                                     mlst_ComposeMaterial.Add(cm);
                                                 }
                                                 m_CanReinforce[i] = true;
@@ -269,7 +269,7 @@ public class MaterialAutoComposeManager : MonoBehaviour
                                                             countMiss = grandChildMaterial.itemMakeInfoList[l].quantity * (childMaterial.itemMakeInfoList[k].quantity * (makeMaterial.itemMakeInfoList[j].quantity * (upgradeInfo.EquipUpgradeMaterialList[i].quantity - EpicTales.s_Instance.itemInven[MaterialVnum].Count)));
                                                             cm = new ComposeMaterials();
                                                             cm.mi_Vnum = grandChildMaterial.itemMakeInfoList[l].materialID;
-                                                            cm.mi_ComposeCount = countMiss - EpicTales.s_Instance.itemInven[grandChildMaterial.itemMakeInfoList[l].materialID].Count / (childMaterial.itemMakeInfoList[k].quantity * (makeMaterial.itemMakeInfoList[j].quantity * (upgradeInfo.EquipUpgradeMaterialList[i].quantity - EpicTales.s_Instance.itemInven[MaterialVnum].Count)));
+                                                            cm.mi_ComposeCount = countMiss - EpicTales.s_Instance.itemInven[grandChildMaterial.itemMakeInfoList[l].materialID].Count;
                                                             mlst_ComposeMaterial.Add(cm);
                                                         }
                                                         m_CanReinforce[i] = true;
@@ -374,7 +374,7 @@ public class MaterialAutoComposeManager : MonoBehaviour
                                         countMiss = makeMaterial.itemMakeInfoList[j].quantity * upgradeInfo.EquipUpgradeMaterialList[i].quantity;
                                         cm = new ComposeMaterials();
                                         cm.mi_Vnum = makeMaterial.itemMakeInfoList[j].materialID;
-                                        cm.mi_ComposeCount = countMiss - EpicTales.s_Instance.itemInven[makeMaterial.itemMakeInfoList[j].materialID].Count / upgradeInfo.EquipUpgradeMaterialList[i].quantity;
+                                        cm.mi_ComposeCount = countMiss - EpicTales.s_Instance.itemInven[makeMaterial.itemMakeInfoList[j].materialID].Count;
                                         mlst_ComposeMaterial.Add(cm);
                                     }
                                     m_CanReinforce[i] = true;
@@ -427,7 +427,7 @@ public class MaterialAutoComposeManager : MonoBehaviour
                                                 countMiss = childMaterial.itemMakeInfoList[k].quantity * (makeMaterial.itemMakeInfoList[j].quantity * upgradeInfo.EquipUpgradeMaterialList[i].quantity);
                                                 cm = new ComposeMaterials();
                                                 cm.mi_Vnum = childMaterial.itemMakeInfoList[k].materialID;
-                                                cm.mi_ComposeCount = countMiss - EpicTales.s_Instance.itemInven[childMaterial.itemMakeInfoList[k].materialID].Count / (makeMaterial.itemMakeInfoList[j].quantity * upgradeInfo.EquipUpgradeMaterialList[i].quantity);
+                                                cm.mi_ComposeCount = countMiss - EpicTales.s_Instance.itemInven[childMaterial.itemMakeInfoList[k].materialID].Count;
                                                 mlst_ComposeMaterial.Add(cm);
                                             }
                                             m_CanReinforce[i] = true;
@@ -481,7 +481,7 @@ public class MaterialAutoComposeManager : MonoBehaviour
                                                         countMiss = grandChildMaterial.itemMakeInfoList[l].quantity * (childMaterial.itemMakeInfoList[k].quantity * (makeMaterial.itemMakeInfoList[j].quantity * upgradeInfo.EquipUpgradeMaterialList[i].quantity));
                                                         cm = new ComposeMaterials();
                                                         cm.mi_Vnum = grandChildMaterial.itemMakeInfoList[l].materialID;
-                                                        cm.mi_ComposeCount = countMiss - EpicTales.s_Instance.itemInven[grandChildMaterial.itemMakeInfoList[l].materialID].Count / (childMaterial.itemMakeInfoList[k].quantity * (makeMaterial.itemMakeInfoList[j].quantity * upgradeInfo.EquipUpgradeMaterialList[i].quantity));
+                                                        cm.mi_ComposeCount = countMiss - EpicTales.s_Instance.itemInven[grandChildMaterial.itemMakeInfoList[l].materialID].Count;
                                                         mlst_ComposeMaterial.Add(cm);
                                                     }
                                                     m_CanReinforce[i] = true;
