@@ -76,7 +76,7 @@ public class MaterialGetStageCell : MonoBehaviour
                     int dungeonCnt = EpicTales.s_Instance.GetDungeonCnt(this.m_DungeonElement.MapNum);
                     // The alarm shows only when the lord level meets the stage requirement,
                     // entries remain and the dungeon is open on the current week interval.
-                    if (this.m_StageElement.RequireLv <= EpicTales.s_Instance.m_iLordLevel
+                    if (this.m_StageElement != null && this.m_StageElement.RequireLv <= EpicTales.s_Instance.m_iLordLevel
                     && dungeonCnt > 0
                     && this.m_DungeonElement.OpenDay[(int)EpicTales.s_Instance.m_IntervalWeek])
                     {
@@ -129,7 +129,7 @@ public class MaterialGetStageCell : MonoBehaviour
                 {
                     // The alarm marks an adventure stage that has no stars yet, meaning it has not
                     // been cleared.
-                    if(EpicTales.s_Instance.GetAdventureClear(this.mi_MapNum, this.m_StageElement.StageNum) == eStarCountType.Empty)
+                    if(this.m_StageElement != null && EpicTales.s_Instance.GetAdventureClear(this.mi_MapNum, this.m_StageElement.StageNum) == eStarCountType.Empty)
                     {
                         this.mg_Alram.SetActive(true);
                     }
