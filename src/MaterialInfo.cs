@@ -82,6 +82,18 @@ public class MaterialInfo : MonoBehaviour
 		{
 			mg_AutoComposeComplete.SetActive(false);
 		}
+
+		if (mb_ComPose)
+		{
+			UIManager.s_Instance.HideComposeAndEquipReinforceEff();
+
+			mb_ComPose = false;
+
+			if (GoodsCanvas.s_Instance != null)
+			{
+				GoodsCanvas.s_Instance.bNotClickEscape = false;
+			}
+		}
 	}
 
 	public void RefreshInfo()
@@ -571,6 +583,11 @@ public class MaterialInfo : MonoBehaviour
 
 		for (int i = 0; i < m_ItemElement.itemMakeInfoList.Count; ++i)
 		{
+			if (m_ItemElement.itemMakeInfoList[i].materialID == 0)
+			{
+				continue;
+			}
+
 			/// 가운데정렬시 필요한 연산
 			mi_Eff[i].mv3_FixInitPosition += new Vector3(80 * (3 - mi_ViewMtCount), 0, 0);
 			mi_Eff[i].transform.localPosition = mi_Eff[i].mv3_FixInitPosition;
