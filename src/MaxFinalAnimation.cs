@@ -85,9 +85,9 @@ public class MaxFinalAnimation : MonoBehaviour
             }
             else
             {
-                // Example: with m_Time 3 and m_delayTime 1, when 0.5 is left the alpha is 0.5 / 2
-                // = 0.25.
-                a = Mathf.Lerp(1f, 0f, 1 - (m_fActTime / (m_Time - m_delayTime)));
+                // Example: with m_Time 3 and m_delayTime 1, when 0.5 is left the alpha is 0.5 / 1
+                // = 0.5.
+                a = Mathf.Lerp(1f, 0f, 1 - (m_fActTime / m_delayTime));
                 m_Sprite.color = new Color(m_Sprite.color.r, m_Sprite.color.g, m_Sprite.color.b, a);
 
                 if (m_fActTime <= 0)
