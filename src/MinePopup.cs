@@ -204,7 +204,7 @@ public class MinePopup : UIPopup
         mi_UseOpenCount = 3 - EpicTales.s_Instance.m_ProductionMine.mi_UseMineCount;
 
 
-        if (EpicTales.s_Instance.m_ProductionMine.mi_UseMineCount <= 0)
+        if (mi_UseOpenCount <= 0)
         {
             m_MineSubPopupCanvas.mg_AllOpenBg.SetActive(true);
             m_MineSubPopupCanvas.mg_Time.SetActive(false);
@@ -342,8 +342,7 @@ public class MinePopup : UIPopup
             return;
         }
 
-        // mb_Open blocks further taps and closing until the server reply is handled; on an unknown
-        // error it stays set.
+        // mb_Open blocks further taps and closing until the server reply is handled.
         mb_Open = true;
         StartCoroutine("coSendRockinItem");
     }
@@ -448,6 +447,7 @@ public class MinePopup : UIPopup
         {
             NetworkMgr.Instance.ProcessError(it);
             DBG.Log( it.ReturnCode);
+            mb_Open = false;
             yield break;
         }
 
@@ -517,6 +517,7 @@ public class MinePopup : UIPopup
         {
             NetworkMgr.Instance.ProcessError(it);
             DBG.Log( it.ReturnCode);
+            mb_SendResetMine = false;
             yield break;
         }
 
