@@ -29,6 +29,7 @@ public class MineSubPopupCanvas : MonoBehaviour
                 minePopup.transform.SetParent(transform);
 
                 minePopup.transform.localScale = Vector3.one;
+                minePopup.transform.localPosition = Vector3.zero;
 
                 m_MineAllOpenPopup = minePopup.GetComponent<MineAllOpenPopup>();
             }
