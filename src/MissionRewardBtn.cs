@@ -212,9 +212,9 @@ public class MissionRewardBtn : MonoBehaviour {
 					btn.interactable = true;
 				}
 			}
-			// Applied after the branches above, so any mission past step 0 ends grey and disabled,
-			// overriding a claimable red look.
-			if(mi.iRewardStep > 0)
+			// Applied after the branches above, so a mission past step 0 with no claimable step ends
+			// grey and disabled.
+			if(mi.iRewardStep > 0 && mi.iValue / mi.GiveValue <= mi.iRewardStep)
 			{	// 누를수 없는 버튼 회색
 				BtnBg.sprite = BundleResources.Load<Sprite>("Texture/UI/BtnUI/MissionComplete_Bg");
 				BtnText.text = Translation.GetStr( 6060 );  // "획득 완료"
