@@ -75,10 +75,10 @@ class NasrTornadoDebuff : TornadoAttr, iDOTattr
         float fTotalExtDmg = 0f;
 
         // NASR 특별 증폭
-        if (effectedTarget.raceRelation != null)
+        if (effectedTarget.raceRelation != null && Caster.raceRelation != null)
         {
-            // The race bonus is read from the caster's raceRelation, though the null check is made
-            // on the target's.
+            // The race bonus is read from the caster's raceRelation, and applies only when both the
+            // caster and the target have one.
             fExtraDotDamage = Caster.raceRelation.CalcAbility(effectedTarget, attacker.baseObj.heroStatus.AbilityPower);
             fTotalExtDmg = Caster.raceRelation.CalcMagicDamage(effectedTarget, fTotalDotDamage);
         }
