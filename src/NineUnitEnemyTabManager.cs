@@ -495,6 +495,8 @@ public class NineUnitEnemyTabManager : MonoBehaviour
                 }
                 break;
             case eStageType.Arena:
+                commonGrid.SetActive(true);
+                islandScroll.gameObject.SetActive(false);
                 // Arena and HeroStory read the last round's enemyID list and index it once per
                 // tab. The list must hold at least enemyTabs.Length entries, and an id of 0 marks
                 // an empty slot.
@@ -526,6 +528,8 @@ public class NineUnitEnemyTabManager : MonoBehaviour
                 }
                 break;
             case eStageType.HeroStory:
+                commonGrid.SetActive(true);
+                islandScroll.gameObject.SetActive(false);
                 List<int> characterIds2 = EpicTales.s_Instance.stageInfo.roundInfo[EpicTales.s_Instance.stageInfo.roundInfo.Count - 1].enemyID;
                 for (int i = 0; i < enemyTabs.Length; i++)
                 {
