@@ -95,6 +95,8 @@ public class OtherResultItem : MonoBehaviour
             buyBtn.text = Translation.GetStr(10124);
         if (summonHistoryBtn)
             summonHistoryBtn.SetActive(false);
+        if (addDescObj)
+            addDescObj.SetActive(false);
         if (Icon)
         {
             Icon.gameObject.SetActive(true);
@@ -615,18 +617,22 @@ public class OtherResultItem : MonoBehaviour
                 ProtoPackageList packageData = null;
                 for (int i = 0; i < packageDataList.Count; i++)
                 {
-                    packageData = packageDataList[i];
                     // Package numbers start at 1 while idx starts at 0, so idx 0 selects the entry
                     // whose No is 1.
-                    if (packageData.No == idx + 1)
+                    if (packageDataList[i].No == idx + 1)
+                    {
+                        packageData = packageDataList[i];
                         break;
+                    }
                 }
+                if (packageData == null && summonBG != null)
+                    summonBG.gameObject.SetActive(false);
 
                 // The pack image is read from the package folder under persistantPath by the
                 // entry's ImgName. If that file is absent, summonBG keeps whatever sprite it last
                 // had, because the reset at the top of ItemSetting only toggles visibility and
                 // never clears sprites.
-                if (File.Exists(RootSingleTone.s_Instance.persistantPath + "/package/" + packageData.ImgName))
+                if (packageData != null && File.Exists(RootSingleTone.s_Instance.persistantPath + "/package/" + packageData.ImgName))
                 {
                     byte[] fileData = File.ReadAllBytes(RootSingleTone.s_Instance.persistantPath + "/package/" + packageData.ImgName);
                     // LoadImage replaces the 512x256 placeholder size with the decoded image's own
@@ -638,7 +644,7 @@ public class OtherResultItem : MonoBehaviour
                     if (summonBG != null)
                         summonBG.sprite = Sprite.Create(tex, rec, new Vector2(0, 0), 0.01f);
                 }
-                Title1.text = packageData.Desc;
+                Title1.text = packageData != null ? packageData.Desc : string.Empty;
                 // Prices repeat in blocks of five, so idx 0 and 5 both show 50 and idx 4 and 9
                 // both show 1,000. An idx of 10 or more leaves Title2 unchanged.
                 if (idx == 0 || idx == 5)
