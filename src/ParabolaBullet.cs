@@ -119,9 +119,8 @@ public class ParabolaBullet : NonTargetingBullet
         // far x has moved. When the x gap is zero this division gives infinity, or NaN if the z
         // gap is zero too.
         shotVelocity.z = (aimPosition.z - from.z) / (aimPosition.x - from.x);
-        // Only positive infinity is reset. A negative infinity or a NaN from this division passes
-        // through unchanged.
-        if (shotVelocity.z == float.PositiveInfinity)
+        // Any infinity or NaN from this division is reset.
+        if (float.IsInfinity(shotVelocity.z) || float.IsNaN(shotVelocity.z))
         {
             shotVelocity.z = 0f;
         }
