@@ -394,7 +394,7 @@ namespace PersonalBossSystem
 
         public override int GetHashCode()
         {
-            return (bossNo + "|" + finderId).GetHashCode();
+            return bossNo.GetHashCode();
         }
 
         [LidParam]
