@@ -266,9 +266,10 @@ public class PortExchangePopup : MonoBehaviour
 			}
 			else
 			{
-				// This branch leaves mb_ExchangeState set, so OK stays blocked for this popup.
+				// Other failures go to the shared error handler, and OK becomes usable again.
 				NetworkMgr.Instance.ProcessError (response);
 				DBG.Log(response.ReturnCode);
+				mb_ExchangeState = false;
 				yield break;
 			}
 		}
