@@ -184,9 +184,10 @@ public class PortItemBuyPopup : MonoBehaviour
 			}
 			else
 			{
-				// On this branch mb_BuyState stays true, so later buy clicks are ignored.
+				// Other codes go to the generic network error handler.
 				NetworkMgr.Instance.ProcessError (response);
 				DBG.Log(response.ReturnCode);
+				mb_BuyState = false;
 				yield break;
 			}
         }
