@@ -37,6 +37,7 @@ public class PortItemCell : MonoBehaviour
 		// Open cells from index 3 read port element Index - 2, so index 3 uses element 1.
 		if (Index >= 3)
 		{
+			m_ExchangeProbData = null;
 			for (int i = 0; i < EpicTales.s_Instance.m_protoDataMgr.productionPortElementDic[Index - 2].coinExchangeDataList[0].coinProbDataList.Count; i++)
 			{
 				if (EpicTales.s_Instance.m_protoDataMgr.productionPortElementDic[Index - 2].coinExchangeDataList[0].coinProbDataList[i].ItemID
@@ -47,9 +48,8 @@ public class PortItemCell : MonoBehaviour
 					break;
 				}
 			}
-			// If no entry matches, the ExchangeProbData kept from an earlier call is shown, or
-			// null is read on the first call.
-			mt_NeedPoint.text = m_ExchangeProbData.ItemCoin.ToString("n0");
+			// If no entry matches, no point cost is shown.
+			mt_NeedPoint.text = m_ExchangeProbData != null ? m_ExchangeProbData.ItemCoin.ToString("n0") : string.Empty;
 		}
 		else
 		{
