@@ -158,10 +158,10 @@ public class PortSlotBuyPopup : MonoBehaviour
             }
             else
             {
-                // For unhandled codes, mb_BuyState stays true and further unlock clicks do
-                // nothing.
+                // For unhandled codes, the shared error handling is used and the buy state is cleared.
                 NetworkMgr.Instance.ProcessError (response);
                 DBG.Log(response.ReturnCode);
+                mb_BuyState = false;
                 yield break;
             }
         }
