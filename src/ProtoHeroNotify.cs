@@ -189,8 +189,7 @@ public class ProtoHeroNotify
 													_CompMaterial = new ComposeMaterials();
 													_CompMaterial.mi_Vnum = itm_ele.itemMakeInfoList[k].materialID;
 													_CompMaterial.mi_ComposeCount = _needCompCount 
-														- EpicTales.s_Instance.itemInven[itm_ele.itemMakeInfoList[k].materialID].Count
-														/ upgradeMaterialList.EquipUpgradeMaterialList[j].quantity; 
+														- EpicTales.s_Instance.itemInven[itm_ele.itemMakeInfoList[k].materialID].Count;
 													_ListCompMaterial.Add(_CompMaterial);
 												}
 												bNeedMaterial[j] = true;
@@ -247,8 +246,7 @@ public class ProtoHeroNotify
 															_CompMaterial = new ComposeMaterials();
 															_CompMaterial.mi_Vnum = child_itm_ele.itemMakeInfoList[l].materialID;
 															_CompMaterial.mi_ComposeCount = _needCompCount
-																- EpicTales.s_Instance.itemInven[child_itm_ele.itemMakeInfoList[l].materialID].Count
-																/ itm_ele.itemMakeInfoList[k].quantity; 
+																- EpicTales.s_Instance.itemInven[child_itm_ele.itemMakeInfoList[l].materialID].Count;
 															_ListCompMaterial.Add(_CompMaterial);
 														}
 														bNeedMaterial[j] = true;
@@ -308,12 +306,11 @@ public class ProtoHeroNotify
 																{
 																	_needCompCount = child_itm_ele_ele.itemMakeInfoList[m].quantity 
 																		* (child_itm_ele.itemMakeInfoList[l].quantity * (itm_ele.itemMakeInfoList[k].quantity 
-																			* (upgradeMaterialList.EquipUpgradeMaterialList[j].quantity )));
+																			* (upgradeMaterialList.EquipUpgradeMaterialList[j].quantity - EpicTales.s_Instance.itemInven[iMaterialVnum2].Count)));
 																	_CompMaterial = new ComposeMaterials();
 																	_CompMaterial.mi_Vnum = child_itm_ele_ele.itemMakeInfoList[m].materialID;
 																	_CompMaterial.mi_ComposeCount = _needCompCount
-																		- EpicTales.s_Instance.itemInven[child_itm_ele_ele.itemMakeInfoList[m].materialID].Count
-																		/ child_itm_ele.itemMakeInfoList[l].quantity; 
+																		- EpicTales.s_Instance.itemInven[child_itm_ele_ele.itemMakeInfoList[m].materialID].Count;
 																	_ListCompMaterial.Add(_CompMaterial);
 																}
 																bNeedMaterial[j] = true;
@@ -385,8 +382,7 @@ public class ProtoHeroNotify
 												_CompMaterial = new ComposeMaterials();
 												_CompMaterial.mi_Vnum = itm_ele.itemMakeInfoList[k].materialID;
 												_CompMaterial.mi_ComposeCount = _needCompCount
-													- EpicTales.s_Instance.itemInven[itm_ele.itemMakeInfoList[k].materialID].Count
-													/ upgradeMaterialList.EquipUpgradeMaterialList[j].quantity; ; 
+													- EpicTales.s_Instance.itemInven[itm_ele.itemMakeInfoList[k].materialID].Count;
 												_ListCompMaterial.Add(_CompMaterial);
 											}
 											bNeedMaterial[j] = true;
@@ -437,8 +433,7 @@ public class ProtoHeroNotify
 														_CompMaterial = new ComposeMaterials();
 														_CompMaterial.mi_Vnum = child_itm_ele.itemMakeInfoList[l].materialID;
 														_CompMaterial.mi_ComposeCount = _needCompCount
-															- EpicTales.s_Instance.itemInven[child_itm_ele.itemMakeInfoList[l].materialID].Count
-															/ (itm_ele.itemMakeInfoList [k].quantity * upgradeMaterialList.EquipUpgradeMaterialList[j].quantity); ;
+															- EpicTales.s_Instance.itemInven[child_itm_ele.itemMakeInfoList[l].materialID].Count;
 														_ListCompMaterial.Add(_CompMaterial);
 													}
 													bNeedMaterial[j] = true;
@@ -485,16 +480,15 @@ public class ProtoHeroNotify
 													{
 														if(EpicTales.s_Instance.itemInven[child_itm_ele_ele.itemMakeInfoList[m].materialID].Count 
 															+ EpicTales.s_Instance.m_InfoNotifyData.getMakeMaterialCount(child_itm_ele_ele.itemMakeInfoList[m].materialID) 
-															>= child_itm_ele_ele.itemMakeInfoList [m].quantity * _needCompCount)
+															>= child_itm_ele_ele.itemMakeInfoList [m].quantity * (child_itm_ele.itemMakeInfoList[l].quantity * (itm_ele.itemMakeInfoList[k].quantity * upgradeMaterialList.EquipUpgradeMaterialList[j].quantity)))
 														{
 															if(EpicTales.s_Instance.m_protoDataMgr.itemElementDic[child_itm_ele_ele.itemMakeInfoList[m].materialID].itemMakeInfoList.Count > 0)
 															{
-																_needCompCount = child_itm_ele_ele.itemMakeInfoList [m].quantity * child_itm_ele.itemMakeInfoList[l].quantity;
+																_needCompCount = child_itm_ele_ele.itemMakeInfoList [m].quantity * (child_itm_ele.itemMakeInfoList[l].quantity * (itm_ele.itemMakeInfoList[k].quantity * upgradeMaterialList.EquipUpgradeMaterialList[j].quantity));
 																_CompMaterial = new ComposeMaterials();
 																_CompMaterial.mi_Vnum = child_itm_ele_ele.itemMakeInfoList[m].materialID;
 																_CompMaterial.mi_ComposeCount = _needCompCount
-																	- EpicTales.s_Instance.itemInven[child_itm_ele_ele.itemMakeInfoList[m].materialID].Count
-																	/ (child_itm_ele.itemMakeInfoList[l].quantity * (itm_ele.itemMakeInfoList[k].quantity * upgradeMaterialList.EquipUpgradeMaterialList[j].quantity)); ;
+																	- EpicTales.s_Instance.itemInven[child_itm_ele_ele.itemMakeInfoList[m].materialID].Count;
 																_ListCompMaterial.Add(_CompMaterial);
 															}
 															bNeedMaterial[j] = true;
