@@ -605,7 +605,7 @@ public class ProtoSkill : object
 					// 타겟의 위치정보 저장
 					SetTargetPos(searchRanger);
 				}
-				else {
+				else if(helpList.Count > 0) {
 					// With no Long enemy in range, a random enemy is taken regardless of range or
 					// battle type.
 					searchRanger = helpList [Random.Range(0,helpList.Count)];
@@ -676,7 +676,7 @@ public class ProtoSkill : object
 					int count =(int) skillinfo.val[3];
 					
 					if(count > 0){
-						for (; count > 0; count--) {
+						for (; count > 0 && otherTargetInRange.Count > 0; count--) {
 							int randomNum = Random.Range(0, otherTargetInRange.Count);
 							objList.Add(otherTargetInRange[randomNum]);
 						}
@@ -993,7 +993,7 @@ public class ProtoSkill : object
 			}
 			// 랜덤으로 8번 타격
 			else if(m_iTargetType == 14){
-				if(helpList.Count > 0){
+				if(helpList.Count > 0 && FindFarTargetOne(helpList) != null){
 					CharObj hitTarget = null;
 					int countCount= 0;
 					// Draws with replacement until eight in-range hits are collected, so one enemy
@@ -1186,8 +1186,10 @@ public class ProtoSkill : object
 						// If no candidate is in range, falls back to the nearest enemy in range
 						// overall.
 						searchTarget = FindNearTargetOne(helpList);
-						objList.Add(searchTarget);
-						SetTargetPos(searchTarget);
+						if(searchTarget != null){
+							objList.Add(searchTarget);
+							SetTargetPos(searchTarget);
+						}
 					}
 				}
 				else
@@ -1401,8 +1403,10 @@ public class ProtoSkill : object
 				if(copyHelpList.Count == 0){
 					copyHelpList = new List<CharObj>(helpList);
 				}
-				objList.Add(copyHelpList[Random.Range(0, copyHelpList.Count)]);
-				SetTargetPos(objList [0]);
+				if(copyHelpList.Count > 0){
+					objList.Add(copyHelpList[Random.Range(0, copyHelpList.Count)]);
+					SetTargetPos(objList [0]);
+				}
 			}
 			
 			// Skills whose branch set no target position aim at a point AttackDistance ahead of
