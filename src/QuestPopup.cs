@@ -110,9 +110,9 @@ public class QuestPopup : MonoBehaviour
 	void RefreshBtn()
 	{
 		bool bComplete = false;
-		// Only exact equality counts as complete, so an iValue above MaxValue keeps the direct
-		// button showing here while ClickGetRewardBtn would still accept the claim.
-		if(questElement.iValue == questElement.MaxValue)
+		// Reaching or passing MaxValue counts as complete, matching the check in
+		// ClickGetRewardBtn.
+		if(questElement.iValue >= questElement.MaxValue)
 			bComplete = true;
 
 		if(bComplete)
