@@ -70,8 +70,9 @@ public class ReUseVFX : MonoBehaviour {
                     releaseAction(this);
                 }
 
-                // The death path does not deactivate the object or clear timers, unlike Release.
+                // The death path deactivates the object but does not clear timers, unlike Release.
                 fxParentDummy.Reset();
+                gameObject.SetActive(false);
             }
             else
             {
