@@ -17,12 +17,17 @@ public class RedIslandRewardCell : MonoBehaviour
 		else
 			rank.text = string.Format(Translation.GetStr(2332), element.Step);
 
-		// Only non-equipment items get title and icon; equipment leaves the recycled cell's
+		// Only non-equipment items get title and icon; equipment clears the recycled cell's
 		// previous contents.
 		if (!EpicTales.s_Instance.m_protoDataMgr.equipElementDic.ContainsKey(EpicTales.s_Instance.m_protoDataMgr.itemElementDic[element.itemID].EquipId))
 		{
 			title.text = string.Format("{0} x {1}", Translation.GetStr(EpicTales.s_Instance.m_protoDataMgr.itemElementDic[element.itemID].ItemNameID), element.itemCount);
 			icon.sprite = EpicTales.s_Instance.getItemIcon(EpicTales.s_Instance.m_protoDataMgr.itemElementDic[element.itemID].ItemIcon);
+		}
+		else
+		{
+			title.text = string.Empty;
+			icon.sprite = null;
 		}
 	}
 }
