@@ -37,6 +37,8 @@ public class ShopCell : MonoBehaviour
 
 	public Image HeroStar;
 
+	private string m_strGemPrice;
+
 	private void Update()
 	{
 		// Update does nothing until the game singleton exists. Friend slots and any slot not
@@ -439,6 +441,10 @@ public class ShopCell : MonoBehaviour
 			case 0:
 				this.Title1.text = Translation.GetStr(6032);
 				this.Title2.text = Translation.GetStr(6045);
+				if (this.m_strGemPrice == null)
+				{
+					this.m_strGemPrice = this.PriceText.text;
+				}
 				if (EpicTales.s_Instance.m_iGemBagCount > 0)
 				{
 					this.PriceText.text = Translation.GetStr(6081);
@@ -449,6 +455,8 @@ public class ShopCell : MonoBehaviour
 				else
 				{
 					this.soldOut.SetActive(false);
+					this.Icon.gameObject.SetActive(true);
+					this.PriceText.text = this.m_strGemPrice;
 				}
 				break;
 			case 1:
