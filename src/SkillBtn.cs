@@ -310,6 +310,7 @@ public class SkillBtn : MonoBehaviour
 				BattleMgr.s_Instance.finalTargeting = false;
 				isDown = false;
 				BattleMgr.s_Instance.skillDescInfo.HideInfo ();
+				BattleMgr.s_Instance.beforeSpeedBattle();
 
 				return;
 			}
