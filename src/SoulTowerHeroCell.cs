@@ -79,8 +79,8 @@ public class SoulTowerHeroCell : MonoBehaviour
                 SelectCell(info.mb_isSelect);
                 SettingCell(info);
                 break;
-            // Tab rows are headers only: mb_isHave is cleared so a click opens the summon popup
-            // path, and m_BaseObj keeps whatever an earlier use left.
+            // Tab rows are headers only: mb_isHave is cleared and a click does nothing, and
+            // m_BaseObj keeps whatever an earlier use left.
             case HeroPlaceHeroSelectCell_E.NoHaveTab:
                 mg_NotHaveTab.SetActive(true);
                 mb_isHave = false;
@@ -212,6 +212,9 @@ public class SoulTowerHeroCell : MonoBehaviour
 	/// </summary>
 	public void Click()
 	{
+		if (!mg_BaseInfo.activeSelf)
+			return;
+
 		if (!mb_isHave)
 		{
 			ClickSummon();
