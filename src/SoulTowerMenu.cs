@@ -229,7 +229,7 @@ public class SoulTowerMenu : UIMenu
 
     /// <summary>
     /// Rebuilds the list with only heroes matching the class; scrollindex numbers visible cells
-    /// 0..n-1 while selectindex is the index in mlst_BaseObj. isRevival keeps the current selection
+    /// 0..n-1 and selectindex is the selected hero's cell among them. isRevival keeps the current selection
     /// focused instead of auto-selecting the first cell.
     /// </summary>
     public void FilterBtn(eHeroClass hs, bool isRevival = false)
@@ -268,7 +268,7 @@ public class SoulTowerMenu : UIMenu
                     {
                         if (m_SelectHeroElement.heroID == EpicTales.s_Instance.mlst_BaseObj[i].m_iVnum)
                         {
-                            selectindex = i;
+                            selectindex = scrollindex;
                         }
                     }
                     m_reuseableScroller.Add(tempinfo);
@@ -296,7 +296,7 @@ public class SoulTowerMenu : UIMenu
                     {
                         if (m_SelectHeroElement.heroID == EpicTales.s_Instance.mlst_BaseObj[i].m_iVnum)
                         {
-                            selectindex = i;
+                            selectindex = scrollindex;
                         }
                     }
                     m_reuseableScroller.Add(tempinfo);
@@ -309,8 +309,7 @@ public class SoulTowerMenu : UIMenu
             m_reuseableScroller.FocusIndex(0);
         else
         {
-            // selectindex is a full-list index, so with a class filter active the focused cell can
-            // differ from the selected hero.
+            // selectindex is the selected hero's index among the filtered cells.
             m_reuseableScroller.FocusIndex(selectindex);
         }
         m_ScrollRectArrow.SetCellAllCount(scrollindex);
