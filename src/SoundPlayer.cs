@@ -96,8 +96,8 @@ public class SoundPlayer : MonoBehaviour
 			}
 		}
 
-		// Dereferences EpicTales.s_Instance even on the branch above where it was null.
-		if(EpicTales.s_Instance.m_protoDataMgr.soundListDic.ContainsKey(charObj.m_iVnum) == true)
+		// Without the game instance, or without a sound entry for this vnum, default clips are used.
+		if(EpicTales.s_Instance != null && EpicTales.s_Instance.m_protoDataMgr.soundListDic.ContainsKey(charObj.m_iVnum) == true)
 		{
 			SoundElement	soundElement = EpicTales.s_Instance.m_protoDataMgr.soundListDic[charObj.m_iVnum];
 
