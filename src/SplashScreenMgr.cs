@@ -47,7 +47,8 @@ public class SplashScreenMgr : MonoBehaviour
         if (EpicTales.s_Instance != null)
             EpicTales.s_Instance.StartCoroutine(EpicTales.s_Instance.CleanUp());
 
-        EpicTales.s_Instance.bAchievementNotice = true;
+        if (EpicTales.s_Instance != null)
+            EpicTales.s_Instance.bAchievementNotice = true;
         gameObject.SetActive(false);
     }
 
@@ -63,7 +64,7 @@ public class SplashScreenMgr : MonoBehaviour
 
         progressBar.Value = 0;
 
-        if (img)
+        if (img && EpicTales.s_Instance != null)
         {
             // Integer Random.Range excludes the upper bound, so the +1 makes 1 to iTipsCount
             // inclusive; with 5 tips this picks Tips_1 to Tips_5.
@@ -102,7 +103,7 @@ public class SplashScreenMgr : MonoBehaviour
         Time.timeScale = 1;
         progressBar.Value = 0;
         mi_Text.text = Translation.GetStr(6142); //리소스 받는 중...
-        if (img)
+        if (img && EpicTales.s_Instance != null)
         {
             int iRandom = Random.Range(1, EpicTales.s_Instance.m_contentOpenMgr.iTipsCount + 1);
             img.sprite = BundleResources.Load<Sprite>("Texture/TipBg/Tips_" + iRandom);
