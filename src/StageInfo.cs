@@ -263,8 +263,8 @@ public class StageInfo
 
 
         ri.iRoundNum = ge.stageElement.roundElement[0].RoundNum;
-        // The background number takes the BGM index from the stage element.
-        ri.iBgNum = ge.stageElement.BgmIdx;
+        // The background number comes from the first round element.
+        ri.iBgNum = ge.stageElement.roundElement[0].BgNum;
         ri.sBgName = ge.stageElement.roundElement[0].BgName;
         ri.sFrontName = string.Empty;
         ri.fRoundTime = ge.stageElement.roundElement[0].RoundTime;
