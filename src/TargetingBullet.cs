@@ -49,6 +49,10 @@ public abstract class TargetingBullet : BulletBase
             {
                 for (int i = 0; i < hitTargetList.Count; ++i)
                 {
+                    if (hitTargetList[i] == null)
+                    {
+                        continue;
+                    }
                     OnExplosiveTrigger(hitTargetList[i]); // Hit Vfx False
                 }
             }
