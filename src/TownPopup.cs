@@ -255,8 +255,8 @@ public class TownPopup : UIPopup {
 		}else{
 			NetworkMgr.Instance.ProcessError(response);
 			DBG.Log(response.ReturnCode);
-			// Leaving here keeps mb_Production true, so no further production request starts from
-			// this popup.
+			// The busy flag is cleared before leaving, so a later production request can start.
+			mb_Production = false;
 			yield break;
 		}
 		
@@ -375,8 +375,8 @@ public class TownPopup : UIPopup {
 		{
 			NetworkMgr.Instance.ProcessError(response);
 			DBG.Log(response.ReturnCode);
-			// As with production, leaving here keeps mb_GetItem set and further collect clicks are
-			// ignored.
+			// As with production, mb_GetItem is cleared before leaving so later collect clicks work.
+			mb_GetItem = false;
 			yield break;
 		}
 		
