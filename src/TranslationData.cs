@@ -66,15 +66,15 @@ public class TranslationData : MonoBehaviour
 			if(m_dicStrData.ContainsKey(_iStrID))
 			{
 				if(eLocalizationType.KOREAN_0 == localizationType)
-					return m_dicStrData[_iStrID].strValKr.Substring(0, m_dicStrData[_iStrID].strValKr.Length - 1);
+					return m_dicStrData[_iStrID].strValKr.Substring(0, Math.Max(0, m_dicStrData[_iStrID].strValKr.Length - 1));
 				else if(eLocalizationType.ENGLISH_1 == localizationType)
-					return m_dicStrData[_iStrID].strValEn.Substring(0, m_dicStrData[_iStrID].strValEn.Length - 1);
+					return m_dicStrData[_iStrID].strValEn.Substring(0, Math.Max(0, m_dicStrData[_iStrID].strValEn.Length - 1));
 				else if(eLocalizationType.JAPANESE_JP_2 == localizationType)
-					return m_dicStrData[_iStrID].strValJp.Substring(0, m_dicStrData[_iStrID].strValJp.Length - 1);
+					return m_dicStrData[_iStrID].strValJp.Substring(0, Math.Max(0, m_dicStrData[_iStrID].strValJp.Length - 1));
 				else if(eLocalizationType.CHINESE_GAN_3 == localizationType)
-					return m_dicStrData[_iStrID].strValCn.Substring(0, m_dicStrData[_iStrID].strValCn.Length - 1);
+					return m_dicStrData[_iStrID].strValCn.Substring(0, Math.Max(0, m_dicStrData[_iStrID].strValCn.Length - 1));
 				else if(eLocalizationType.CHINESE_BUN_4 == localizationType)
-					return m_dicStrData[_iStrID].strValTw.Substring(0, m_dicStrData[_iStrID].strValTw.Length - 1);
+					return m_dicStrData[_iStrID].strValTw.Substring(0, Math.Max(0, m_dicStrData[_iStrID].strValTw.Length - 1));
 			}
 			
 		}
