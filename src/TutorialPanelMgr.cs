@@ -324,9 +324,16 @@ public class TutorialPanelMgr : MonoBehaviour
 					myRenderer[i].gameObject.layer = layer;
 				}
 
-                // npcFace may be null if the prefab has no NpcObj. In that case a null is added to
-                // the list.
-                arrObjList.Add(npcFace);
+                // npcFace may be null if the prefab has no NpcObj. In that case the spawned object
+                // is destroyed and nothing is added to the list.
+                if(npcFace != null)
+                {
+                    arrObjList.Add(npcFace);
+                }
+                else
+                {
+                    Destroy(obj);
+                }
             }
         }
         else
