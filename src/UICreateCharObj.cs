@@ -147,6 +147,7 @@ public class UICreateCharObj : MonoBehaviour {
             {
                 foreach(KeyValuePair<int,GameObject> obj in m_HeroObjectDic)
                 {
+                    if (obj.Key == 1207) continue;
                     Object.DestroyObject(obj.Value);
                     m_HeroObjectDic.Remove(obj.Key);
                     break;
@@ -200,7 +201,11 @@ public class UICreateCharObj : MonoBehaviour {
 
                 m_EmilyCharObj.animNameList = m_runAnimEmilyObj.AddClipsFromResources();
                 m_EmilyCharObj.InitSkillEffectPlayer();
-                m_HeroObjectDic.Add(m_EmilyCharObj.m_iVnum, mg_EmilyObj);
+                if (m_HeroObjectDic.ContainsKey(m_EmilyCharObj.m_iVnum))
+                {
+                    Object.DestroyObject(m_HeroObjectDic[m_EmilyCharObj.m_iVnum]);
+                }
+                m_HeroObjectDic[m_EmilyCharObj.m_iVnum] = mg_EmilyObj;
 
                 m_EmilyCharObj.shadowTransHide();
             }
