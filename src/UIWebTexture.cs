@@ -16,6 +16,19 @@ public class UIWebTexture : MonoBehaviour
 
     private bool nowLoading = false;
 
+    private Sprite webSprite;
+
+    private void ReleaseWebSprite()
+    {
+        if (webSprite != null)
+        {
+            Texture2D tex = webSprite.texture;
+            Destroy(webSprite);
+            Destroy(tex);
+            webSprite = null;
+        }
+    }
+
     void Start()
     {
         Init();
@@ -29,6 +42,8 @@ public class UIWebTexture : MonoBehaviour
     {
         //로딩중 이미지 셋팅을 합시다.
         kakaoIcon.sprite = loadingTexture;
+
+        ReleaseWebSprite();
 
         nowLoading = false;
     }
@@ -52,11 +67,14 @@ public class UIWebTexture : MonoBehaviour
 
         if (string.IsNullOrEmpty(www.error))
         {
-            Rect rec = new Rect(0, 0, www.texture.width, www.texture.height);
+            Texture2D tex = www.texture;
+            Rect rec = new Rect(0, 0, tex.width, tex.height);
 
             // The pivot sits at the bottom-left, with 0.01 pixels per unit. The WWW is disposed
             // after the sprite is created from its texture.
-            kakaoIcon.sprite = Sprite.Create(www.texture, rec, new Vector2(0, 0), 0.01f);
+            ReleaseWebSprite();
+            webSprite = Sprite.Create(tex, rec, new Vector2(0, 0), 0.01f);
+            kakaoIcon.sprite = webSprite;
 
             www.Dispose();
         }
