@@ -42,13 +42,6 @@ public class VeronicaFinalBuff : VFXBuffAttribute
             //범위 내의 동작속도 획득
             incAttackSpeed =
                 effectedTarget.baseObj.m_fAttackSpeed * maxAttribute;
-
-            //최대치를 뺀 동작속도 적용
-            effectedTarget.fAddAttackSpeed -=
-                incAttackSpeed;
-
-            // Clears the pending attack delay so the new speed applies immediately.
-            effectedTarget.ClearAttackDelay();
         }
         else
         {
@@ -63,11 +56,6 @@ public class VeronicaFinalBuff : VFXBuffAttribute
         {
             // Critical rate is a percentage; for example value1 50 and rate 20 give 60.
             attackAmount = buffData.mf_Value1 * (1 + _criticalRate / 100);
-        }
-        //기존 버프들 제거
-        for (int i = 0; i < effectedTarget.buffAttrList.Count; i++)
-        {
-            effectedTarget.buffAttrList[i].ReleaseBuff();
         }
     }
 
@@ -87,6 +75,21 @@ public class VeronicaFinalBuff : VFXBuffAttribute
         VeronicaFinalBuff newVeronicaFinalBuff = new VeronicaFinalBuff(skill, buffCaster, effectedTarget, criticalRate);
         if (BuffCastChecker.IsDeniedCastBuff(newVeronicaFinalBuff,effectedTarget))
             return null;
+
+        if (newVeronicaFinalBuff.buffData.mf_Value2 >= 0)
+        {
+            //최대치를 뺀 동작속도 적용
+            effectedTarget.fAddAttackSpeed -=
+                newVeronicaFinalBuff.incAttackSpeed;
+
+            // Clears the pending attack delay so the new speed applies immediately.
+            effectedTarget.ClearAttackDelay();
+        }
+        //기존 버프들 제거
+        for (int i = 0; i < effectedTarget.buffAttrList.Count; i++)
+        {
+            effectedTarget.buffAttrList[i].ReleaseBuff();
+        }
 
         // The list is cleared before adding, so this buff is the only entry.
         effectedTarget.buffAttrList.Clear();
