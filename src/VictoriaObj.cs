@@ -153,6 +153,8 @@ public class VictoriaObj : CharObj
             stackCount--;
             if (stackCount < 0)
             {
+                effectedTarget.MaxHp -= beforeAdjustHp;
+                beforeAdjustHp = 0;
                 base.DeleteBuff();
             }
             else
@@ -315,7 +317,11 @@ public class VictoriaObj : CharObj
         {
             if (effectedTarget == null || effectedTarget.IsDead()) return null;
             var buff = new VictoriaAuto2Buff(skill, buffCaster, effectedTarget);
-            if (BuffCastChecker.IsDeniedCastBuff(buff, effectedTarget)) return null;
+            if (BuffCastChecker.IsDeniedCastBuff(buff, effectedTarget))
+            {
+                effectedTarget.fAddAttackSpeed += buff.incAttackSpeed;
+                return null;
+            }
             effectedTarget.AddBuffAttr(buff);
             buff.OnDrawBuff();
 
@@ -484,6 +490,7 @@ public class VictoriaObj : CharObj
     public void VictoriaPartyBuffCast()
     {
         ProtoSkill skill = baseObj.GetSkill(eSkillType.PARTY);
+        if (skill == null || skill.learnSkill == false) return;
         List<CharObj> targetList = GetAllyCharList();
 
         for (int i = 0; i < targetList.Count; i++)
