@@ -346,8 +346,11 @@ public class XiaotianObj : CharObj
     public override void OnNextRoundAwake()
     {
         base.OnNextRoundAwake();
-        // The passive volley fires again at the start of every round after the first.
-        XiaotianPassive();
+        // The passive volley fires again at the start of every round after the first, when the
+        // passive skill is learned.
+        ProtoSkill skill = baseObj.GetSkill(eSkillType.PASSIVE);
+        if (skill != null && skill.learnSkill)
+            XiaotianPassive();
     }
 }
 
@@ -407,7 +410,10 @@ public class XiaotianLegendBuff : VFXBuffAttribute, iAttackCalculate, iAttackSpe
         // The instance is built before the deny check, so the constructor's attack-speed change
         // has already happened if the cast is then denied.
         if (BuffCastChecker.IsDeniedCastBuff(buffInst, effectedTarget))
+        {
+            effectedTarget.fAddAttackSpeed += buffInst.incAttackSpeed;
             return null;
+        }
 
         effectedTarget.AddBuffAttr(buffInst);
         buffInst.OnDrawBuff();
