@@ -59,16 +59,19 @@ public class YuiHideBuff : VFXBuffAttribute, iBuff, iCancelTrigger
     /// </summary>
     public bool CheckCancelState(bool isbNew)
     {
-        // The count compares against the full list, dead or null entries included, while only
-        // living allies add to denyCount.
+        // The count compares against living allies only, and only living allies add to
+        // denyCount.
         var originalCharList = effectedTarget.GetAllyCharList();
         var denyCount = 0;
+        var liveCount = 0;
         for (int i = 0; i < originalCharList.Count; i++)
         {
             var charObj = originalCharList[i];
 
             if (charObj == null || charObj.IsDead())
                 continue;
+
+            ++liveCount;
 
             if (charObj.IsDeportation == true || charObj.isTornado == true || charObj.invincible == true)
                 ++denyCount;
@@ -82,7 +85,7 @@ public class YuiHideBuff : VFXBuffAttribute, iBuff, iCancelTrigger
         if (denyCount <= 0)
             return true;
 
-        if (denyCount + isNew >= originalCharList.Count) // + 1은 신규 버프(Hide)를 받아야 할 사람, 혹은 원래 그 사람
+        if (denyCount + isNew >= liveCount) // + 1은 신규 버프(Hide)를 받아야 할 사람, 혹은 원래 그 사람
             return false;                               // 모두 죽었을 때나 자신만 대표로 은신이라면 false 리턴 아니라면 true 리턴
 
         return true;
