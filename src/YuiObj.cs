@@ -106,7 +106,13 @@ public class YuiObj : BreakIntoCharObj
                         // Copy of the primary targets; YuiAuto1Hit deals val[1] to these and
                         // val[0] to any other enemy hit.
                         auto1TargetList = new List<CharObj>(targetObj);
-                        cMainShooter.ShootBullet(this, skill.targetPos, targetObj, skill, SetSkillHit);
+                        cMainShooter.ShootBullet(this, skill.targetPos, targetObj, skill, (hitList, hitSkill) =>
+                        {
+                            bool anyHit = false;
+                            foreach (CharObj hitEnemy in hitList)
+                                anyHit |= YuiAuto1Hit(hitEnemy, hitSkill);
+                            return anyHit;
+                        });
                         break;
                     case eSkillType.AUTO2:
                         cMainShooter.freeAimPos = true;
