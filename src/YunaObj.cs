@@ -453,9 +453,9 @@ public class YunaObj : CharObj
 
             if (currentTickTime >= tickTime)
             {
-                // At full mana nothing happens and the counter is not reset, so the tick fires
-                // again on the next frame.
-                if (System.Math.Abs(effectedTarget.ManaPoint - effectedTarget.MaxManaPoint) < Mathf.Epsilon)
+                // At full mana and full HP nothing happens and the counter is not reset, so the tick
+                // fires again on the next frame.
+                if (System.Math.Abs(effectedTarget.ManaPoint - effectedTarget.MaxManaPoint) < Mathf.Epsilon && effectedTarget.MaxHp <= effectedTarget.Hp)
                     return;
 
                 // HP comes first; mana is restored only when HP is full. Example: 10 percent of
