@@ -187,6 +187,31 @@ public class BattleBuffTests : GameTest
         Assert.Equal(full - 250f, target.Hp);
     }
 
+    class LaterShield : ShieldAttr
+    {
+        public LaterShield(CharObj caster, CharObj target) : base(null, caster, target) { _index = 1; }
+    }
+
+    [Fact]
+    public void HitLargerThanTheFirstShieldGoesOnToTheNextShield()
+    {
+        GameWorld.StartBattle();
+        CharObj attacker = GameWorld.Spawn(Elin, 20);
+        CharObj target = GameWorld.Spawn(Garrow, 20, false);
+        float full = target.Hp;
+
+        ShieldAttr first = new ShieldAttr(null, attacker, target) { shieldAmount = 10f };
+        Assert.True(first.IsEffected(target));
+        target.AddBuffAttr(first);
+        LaterShield next = new LaterShield(attacker, target) { shieldAmount = 100f };
+        Assert.True(next.IsEffected(target));
+        target.AddBuffAttr(next);
+
+        target.AddHp(attacker, -50f);               // 10 from the first shield, the other 40 from the next
+        Assert.Equal(full, target.Hp);
+        Assert.Equal(60f, next.shieldAmount);
+    }
+
     [Fact]
     public void RacePartyBuffReachesOnlyItsRaceAndKeepsTheStrongest()
     {
