@@ -91,6 +91,24 @@ public class BattleRunTests : GameTest
         }
     }
 
+    [Fact]
+    public void EightRandomHitsWithNoEnemyInRangeEndWithNoTarget()
+    {
+        BattleMgr battle = GameWorld.StartBattle();
+        battle.cameraMainTrans = Make("Camera").transform;
+        CharObj hero = GameWorld.Spawn(Elin, 20);
+        CharObj enemy = GameWorld.Spawn(Valka, 20, false);
+        hero.transform.position = Vector3.zero;
+        enemy.transform.position = new Vector3(5f, 0f, 0f);
+        ProtoSkill skill = hero.baseObj.GetSkill(eSkillType.AUTO1);
+        skill.m_iTargetType = 14;
+        skill.m_fTargetRange = 1f;
+
+        var pick = System.Threading.Tasks.Task.Run(() => skill.GetHitPlayer(enemy, new List<CharObj> { hero }, new List<CharObj> { enemy }).Count);
+        Assert.True(pick.Wait(5000), "target picking never ends");
+        Assert.Equal(0, pick.Result);
+    }
+
     /// <summary>
     /// The test scene's objects that BattleMgr reads: the mode object, the main camera under CameraParent, the
     /// stage map (camera anchors, background planes with renderers), the spawn points and the panels it switches.
