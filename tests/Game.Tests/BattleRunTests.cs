@@ -109,6 +109,54 @@ public class BattleRunTests : GameTest
         Assert.Equal(0, pick.Result);
     }
 
+    /// <summary>In the tutorial, an ultimate held and released too far from its required target is cancelled and the battle runs on.</summary>
+    [Fact]
+    public void TutorialUltimateReleasedOffTargetLetsTheBattleRunOn()
+    {
+        EpicTales tales = GameWorld.Tales;
+        int[] heroes = tales.m_heroVnum, monsters = tales.m_monsterVnum, mercenaries = tales.m_mercernaryHeroVnum;
+        eStageType stageType = tales.stageInfo.stageType;
+        try
+        {
+            tales.stageInfo.stageType = eStageType.None;
+            tales.m_heroVnum = new[] { Elin, 0, 0, 0, 0, 0, 0, 0, 0 };
+            tales.m_monsterVnum = new[] { Wisp, 0, 0, 0, 0, 0, 0, 0, 0 };
+            tales.m_mercernaryHeroVnum = mercenaries ?? new int[0];
+            tales.SetBattleHeroInfo();
+            EngineLoop.RegisterScene(Scene, BuildScene);
+            EngineLoop.LoadScene(Scene);
+            BattleMgr battle = BattleMgr.s_Instance;
+            CharObj elin = battle.arrPlayerList[0];
+            for (int frames = 0; frames < MaxFrames && !(battle.IsPlaying() && !elin.IsOnCC && !elin.IsRun()); frames++)
+                EngineLoop.RunFrame(1f / 30f);
+
+            // The tutorial's ultimate is held: full mana, the preview freezes the battle.
+            tales.stageInfo.stageType = eStageType.tutorial;
+            elin.bTutoSkill = true;
+            elin.ManaPoint = elin.MaxManaPoint;
+            System.Array.Clear(elin.skillCoolTime, 0, elin.skillCoolTime.Length);
+            battle.skillDescInfo = new GameObject("SkillDescInfo").AddComponent<SkillDescInfo>();
+            SkillBtn button = new GameObject("SkillBtn").AddComponent<SkillBtn>();
+            button.iIdx = System.Array.IndexOf(battle.m_HeroCharList, elin);
+            button.Down();
+            Assert.Equal(0f, Time.timeScale);
+
+            // Released far from the required target: cancelled, and the battle runs at its speed again.
+            elin.targetPos = new Vector3(10f, 0f, 0f);
+            button.Up();
+            Assert.Null(battle.finalChar);
+            Assert.Equal(battle.m_iSpeedBattle == 0 ? 1f : 2f, Time.timeScale);
+        }
+        finally
+        {
+            Time.timeScale = 1f;
+            tales.stageInfo.stageType = stageType;
+            tales.m_heroVnum = heroes;
+            tales.m_monsterVnum = monsters;
+            tales.m_mercernaryHeroVnum = mercenaries;
+        }
+    }
+
     /// <summary>
     /// The test scene's objects that BattleMgr reads: the mode object, the main camera under CameraParent, the
     /// stage map (camera anchors, background planes with renderers), the spawn points and the panels it switches.
