@@ -114,16 +114,15 @@ public class CanvasGroupAlphaAnimation : MonoBehaviour
                 break;
             case UIAnimationState_E.PingPong:
                 {
-                    // The exact float compare holds because the final frame writes the endpoint
-                    // exactly. CanvasGroup.alpha is held in 0 to 1, so endpoints outside that
-                    // range never match.
-                    if (m_Target.alpha == mf_ToAlpha)
+                    // PingPong picks its next direction from the base of the leg that just ended,
+                    // which is always assigned exactly one of the endpoints.
+                    if (mf_TargetValue == mf_FromAlpha)
                     {
                         
                         mf_DirValue = mf_FromAlpha - mf_ToAlpha;
                         mf_TargetValue = mf_ToAlpha;
                     }
-                    else if (m_Target.alpha == mf_FromAlpha)
+                    else if (mf_TargetValue == mf_ToAlpha)
                     {
                         mf_DirValue = mf_ToAlpha - mf_FromAlpha;
                         mf_TargetValue = mf_FromAlpha;
