@@ -469,6 +469,19 @@ public class JobsSocialTests
     }
 
     [Fact]
+    public void RollingBannersWaitTheirIdleTimeBetweenSlides()
+    {
+        w.Restart();    // a fresh main screen sets its banners while their object is still hidden
+        MainBannerManager banners = w.Active<MainBannerManager>();
+        UnityEngine.Sprite shown = banners.currentBanner.sprite;
+        w.Until(() => banners.currentBanner.sprite != shown, "a slide of the banners", 60f);
+        shown = banners.currentBanner.sprite;
+        // The next slide starts after rollingStartTime idle seconds and takes moveTime: until then the banner stays.
+        w.Run(banners.rollingStartTime + banners.moveTime - 1f);
+        Assert.Same(shown, banners.currentBanner.sprite);
+    }
+
+    [Fact]
     public void InviteButtonOfTheFriendsMenuSharesATextNamingTheLord()
     {
         w.Call("MainMenuLowBtnManager.ClickCooperativeMenu");
