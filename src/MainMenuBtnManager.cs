@@ -370,8 +370,8 @@ public class MainMenuBtnManager : MonoBehaviour
 
         bool b = false;
         // Reads step + 1, so quest keys are assumed to start at 1; the alarm lights when that
-        // quest's progress equals its maximum.
-        if (EpicTales.s_Instance.m_protoDataMgr.questElementDic[EpicTales.s_Instance.m_iQuestStep + 1].iValue == EpicTales.s_Instance.m_protoDataMgr.questElementDic[EpicTales.s_Instance.m_iQuestStep + 1].MaxValue)
+        // quest's progress reaches its maximum.
+        if (EpicTales.s_Instance.m_protoDataMgr.questElementDic[EpicTales.s_Instance.m_iQuestStep + 1].iValue >= EpicTales.s_Instance.m_protoDataMgr.questElementDic[EpicTales.s_Instance.m_iQuestStep + 1].MaxValue)
         {
             b = true;
         }
