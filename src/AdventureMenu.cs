@@ -286,7 +286,7 @@ public class AdventureMenu : UIMenu
         }
 
         QuestElement quest = EpicTales.s_Instance.m_protoDataMgr.questElementDic[EpicTales.s_Instance.m_iQuestStep + 1];
-        questAlarm.SetActive(quest.iValue == quest.MaxValue);
+        questAlarm.SetActive(quest.iValue >= quest.MaxValue);
     }
 
     public void RefreshQuestIcon()
