@@ -126,6 +126,22 @@ public class JobsShopTests
     }
 
     [Fact]
+    public void MissionPastItsFirstStepOffersItsNextStep()
+    {
+        // Mission 2 pays a step per 5: the lord has 10 of it and took the first step.
+        w.OnServer(a => a.Achievements[2] = new SvrAchievement { Vnum = 2, Count = 10, Step = 1 });
+        w.Relaunch();
+        w.Home();
+        w.Call("GoodsCanvas.ClickMissionPopup");
+        w.Call("AchievementMenu.AchievementInitSetting Mission");   // the mission tab
+        MissionCell cell = UnityEngine.EngineLoop.FindScripts<MissionCell>().FirstOrDefault(c => c.mt_Title1.text == Translation.GetStr(9000020));
+        Assert.True(cell != null, "mission 2 not listed:\n" + w.Execute("show"));
+
+        Assert.Equal(Translation.GetStr(6058), cell.mg_RewardBtn.BtnText.text);   // "complete"
+        Assert.True(cell.mg_RewardBtn.GetComponent<ButtonSound>().interactable);
+    }
+
+    [Fact]
     public void AttendanceCalendarClaimsTodaysReward()
     {
         Assert.False(w.OnServer(a => a.Lord.AttendReward));
