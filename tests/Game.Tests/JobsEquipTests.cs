@@ -194,6 +194,37 @@ public class JobsEquipTests
     }
 
     [Fact]
+    public void AutoComposeMakesOnlyTheMissingIngotsForASteelStep()
+    {
+        OpenGarrow();
+        const int slot = 0;
+        (int Vnum, byte Step) before = w.OnServer(a => (Equip(slot).Vnum, Equip(slot).TotalGrade));
+        Gm(null, null, "GMResetItemInvenData");
+        try
+        {
+            // A grade-3 piece at step 2 asks for 2 steel (60203: 2 ingots and 2 scraps each); 1 ingot is held and
+            // 30 scraps make the other 3 ingots (60202: 3 scraps each).
+            w.OnServer(a => { SvrEquipInven e = a.Lord.equipedInven[(short)Hero].equipInfo[(byte)slot]; e.Vnum = 30103; e.TotalGrade = 2; a.AddItem(60202, 1); a.AddItem(60201, 30); a.Lord.Gold += 100000; return 0; });
+            w.Relaunch();
+            OpenGarrow();
+            OpenEquip(slot);
+            Assert.True(w.Active<HeroEquipMenu>().m_MaterialAutoComposeManager.mg_AutoComposeBtn.activeSelf, "auto-compose is not offered");
+
+            w.Call("HeroEquipMenu.ClickAutoCompose");
+            w.Until(() => !w.Active<HeroEquipMenu>().mb_AutoComposeState, "the auto-compose show", 60f);
+
+            Assert.Equal(3, Equip(slot).TotalGrade);
+            Assert.Equal(0, w.OnServer(a => a.ItemCount(60202)));
+            Assert.Equal(30 - 3 * 3 - 2 * 2, w.OnServer(a => a.ItemCount(60201)));
+        }
+        finally
+        {
+            w.OnServer(a => { SvrEquipInven e = a.Lord.equipedInven[(short)Hero].equipInfo[(byte)slot]; e.Vnum = before.Vnum; e.TotalGrade = before.Step; return 0; });
+            w.Relaunch();
+        }
+    }
+
+    [Fact]
     public void LegendEquipCashMakeBuysALegendPieceForGems()
     {
         w.Call("MainMenuLowBtnManager.ClickForge");
