@@ -212,6 +212,21 @@ public class JobsShopTests
     }
 
     [Fact]
+    public void MineFreshDayLeavesTheRocksUncovered()
+    {
+        InProduction(() =>
+        {
+            w.Call("ProductionMenuManager.ClickMine");
+            w.Call("MinePopup.TestReset");   // no round used today, no rock opened
+            w.Run(1f);
+
+            Assert.Equal("3/3", w.Text("MinePopup(Clone)/mt_Count"));
+            Assert.NotNull(UnityEngine.GameObject.Find("SubPopupCanvas(Clone)"));
+            Assert.Null(UnityEngine.GameObject.Find("SubPopupCanvas(Clone)/mg_AllOpenBg"));   // the all-open cover is shown only when no round is left
+        });
+    }
+
+    [Fact]
     public void MineRoundOpensAllFiveRocksAndShowsWhatItGave()
     {
         InProduction(() =>
