@@ -2,7 +2,7 @@ using System;
 
 /// <summary>
 /// One banner of the banner popup, read from the ads list of the version file's URL
-/// (PatchManager) or made up for the package offers (UIManager.2).
+/// (PatchManager) or made up for the package offers (UIManager.BannersAndEffects).
 /// </summary>
 [Serializable]
 public class ProtoADSList
