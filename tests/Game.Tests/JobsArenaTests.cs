@@ -4,7 +4,7 @@ using Xunit;
 
 [CollectionDefinition(JobWorld.Collection + ".Arena")] public class ArenaJobs : ICollectionFixture<JobWorld> { }
 
-/// <summary>Arena and party jobs (issues 13 and 9): the defence team, an arena battle, the challenge refill, party save.</summary>
+/// <summary>Arena and party jobs: the defence team, an arena battle, the challenge refill, party save.</summary>
 [Collection(JobWorld.Collection + ".Arena")]
 public class JobsArenaTests
 {

@@ -2,7 +2,7 @@ using Xunit;
 
 [CollectionDefinition(JobWorld.Collection + ".BattleGuide")] public class BattleGuideJobs : ICollectionFixture<JobWorld> { }
 
-/// <summary>A new lord's first adventure battle (issue 17): held by its guide until a hero's skill is tapped, then played to its end.</summary>
+/// <summary>A new lord's first adventure battle: held by its guide until a hero's skill is tapped, then played to its end.</summary>
 [Collection(JobWorld.Collection + ".BattleGuide")]
 public class JobsBattleGuideTests
 {

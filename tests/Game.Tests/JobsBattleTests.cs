@@ -2,7 +2,7 @@ using System.Linq;
 using System.Globalization;
 using Xunit;
 
-/// <summary>Battle jobs (issue 13): the flow around a battle, from the menus through the start and end operations to the result screen.</summary>
+/// <summary>Battle jobs: the flow around a battle, from the menus through the start and end operations to the result screen.</summary>
 [Collection(JobWorld.Collection + ".Battle")]
 public class JobsBattleTests
 {

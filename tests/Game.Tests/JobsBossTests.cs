@@ -1,7 +1,7 @@
 using System.Globalization;
 using Xunit;
 
-/// <summary>Boss fight jobs (issue 13): the event boss raid and the blue island's guild boss raid.</summary>
+/// <summary>Boss fight jobs: the event boss raid and the blue island's guild boss raid.</summary>
 [Collection(JobWorld.Collection + ".Boss")]
 public class JobsBossTests
 {

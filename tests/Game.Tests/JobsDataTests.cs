@@ -5,7 +5,7 @@ using Xunit;
 
 [CollectionDefinition(JobWorld.Collection + ".Data")] public class DataJobs : ICollectionFixture<JobWorld> { }
 
-/// <summary>Game-data jobs (issue 18): adventure stages past act 4, the red island's league points, the event banners.</summary>
+/// <summary>Game-data jobs: adventure stages past act 4, the red island's league points, the event banners.</summary>
 [Collection(JobWorld.Collection + ".Data")]
 public class JobsDataTests
 {

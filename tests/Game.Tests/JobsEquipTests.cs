@@ -4,7 +4,7 @@ using Xunit;
 
 [CollectionDefinition(JobWorld.Collection + ".Equip")] public class EquipJobs : ICollectionFixture<JobWorld> { }
 
-/// <summary>Equipment and bag jobs (issue 13): inventory auto-sell, equipment grade-up and auto-compose, legend equipment.</summary>
+/// <summary>Equipment and bag jobs: inventory auto-sell, equipment grade-up and auto-compose, legend equipment.</summary>
 [Collection(JobWorld.Collection + ".Equip")]
 public class JobsEquipTests
 {

@@ -4,7 +4,7 @@ using Xunit;
 
 [CollectionDefinition(JobWorld.Collection + ".EventPopup")] public class EventPopupJobs : ICollectionFixture<JobWorld> { }
 
-/// <summary>Event and island popups (issue 9): each opens from its menu's button and shows its table or the server's standing.</summary>
+/// <summary>Event and island popups: each opens from its menu's button and shows its table or the server's standing.</summary>
 [Collection(JobWorld.Collection + ".EventPopup")]
 public class JobsEventPopupTests
 {

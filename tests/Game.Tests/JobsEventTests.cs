@@ -4,7 +4,7 @@ using System.Globalization;
 using System.Linq;
 using Xunit;
 
-/// <summary>Event jobs (issue 13): volcano island, treasure hunt, point exchange, event boss raid, rankings.</summary>
+/// <summary>Event jobs: volcano island, treasure hunt, point exchange, event boss raid, rankings.</summary>
 [Collection(JobWorld.Collection + ".Event")]
 public class JobsEventTests
 {

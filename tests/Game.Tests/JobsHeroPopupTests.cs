@@ -3,7 +3,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
-/// <summary>Hero popups on the way of a job (issue 9): the evolution popup of the hero place menu, the hero compose and the eleven-hero summon.</summary>
+/// <summary>Hero popups on the way of a job: the evolution popup of the hero place menu, the hero compose and the eleven-hero summon.</summary>
 [Collection(JobWorld.Collection + ".HeroPopup")]
 public class JobsHeroPopupTests
 {

@@ -3,7 +3,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
-/// <summary>Hero growth and item jobs (issue 13): inventory, hero level up, skills, equipment, soul stones.</summary>
+/// <summary>Hero growth and item jobs: inventory, hero level up, skills, equipment, soul stones.</summary>
 [Collection(JobWorld.Collection + ".Hero")]
 public class JobsHeroTests
 {

@@ -3,7 +3,7 @@ using Xunit;
 
 [CollectionDefinition(JobWorld.Collection + ".Option")] public class OptionJobs : ICollectionFixture<JobWorld> { }
 
-/// <summary>Options and guild-side popups (issue 9): the option chooser's server change and the beginner calendar, the guild master hand-over.</summary>
+/// <summary>Options and guild-side popups: the option chooser's server change and the beginner calendar, the guild master hand-over.</summary>
 [Collection(JobWorld.Collection + ".Option")]
 public class JobsOptionTests
 {

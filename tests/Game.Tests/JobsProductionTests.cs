@@ -3,7 +3,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
-/// <summary>Production jobs (issue 13): the port, the fusion room and the coin exchange, from their menus to the server and back.</summary>
+/// <summary>Production jobs: the port, the fusion room and the coin exchange, from their menus to the server and back.</summary>
 [Collection(JobWorld.Collection + ".Production")]
 public class JobsProductionTests
 {

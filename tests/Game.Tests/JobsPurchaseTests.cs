@@ -2,7 +2,7 @@ using System.Globalization;
 using System.Text.RegularExpressions;
 using Xunit;
 
-/// <summary>Island tickets bought for gems and the fusion room's crystal upgrade (issue 25), from their screens to the server and back.</summary>
+/// <summary>Island tickets bought for gems and the fusion room's crystal upgrade, from their screens to the server and back.</summary>
 [Collection(JobWorld.Collection + ".Purchase")]
 public class JobsPurchaseTests
 {

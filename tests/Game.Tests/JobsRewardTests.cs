@@ -5,8 +5,8 @@ using Xunit;
 [CollectionDefinition(JobWorld.Collection + ".Reward")] public class RewardJobs : ICollectionFixture<JobWorld> { }
 
 /// <summary>
-/// Adventure-side popups (issue 9): the lord's level-up popup after a sweep, the golden island supporter pick; the
-/// guided quest's progress from a battle, kept over a restart, and the day reward calendar (issue 23).
+/// Adventure-side popups: the lord's level-up popup after a sweep, the golden island supporter pick; the
+/// guided quest's progress from a battle, kept over a restart, and the day reward calendar.
 /// </summary>
 [Collection(JobWorld.Collection + ".Reward")]
 public class JobsRewardTests

@@ -4,7 +4,7 @@ using System.Globalization;
 using System.Linq;
 using Xunit;
 
-/// <summary>Shop, reward and production jobs (issue 13): mail, shop, summon, in-app purchase, achievements, attendance.</summary>
+/// <summary>Shop, reward and production jobs: mail, shop, summon, in-app purchase, achievements, attendance.</summary>
 [Collection(JobWorld.Collection + ".Shop")]
 public class JobsShopTests
 {

@@ -2,7 +2,7 @@ using System.Globalization;
 using System.Linq;
 using Xunit;
 
-/// <summary>Social and account jobs (issue 13): friends, guild, chat, profile, options, account.</summary>
+/// <summary>Social and account jobs: friends, guild, chat, profile, options, account.</summary>
 [Collection(JobWorld.Collection + ".Social")]
 public class JobsSocialTests
 {
@@ -565,7 +565,7 @@ public class JobsSocialTests
 
 [CollectionDefinition(JobWorld.Collection + ".Friends")] public class FriendsJobs : ICollectionFixture<JobWorld> { }
 
-/// <summary>Finding a lord by name and taking a player who is not a friend into battle (issue 20), on a lord of its own.</summary>
+/// <summary>Finding a lord by name and taking a player who is not a friend into battle, on a lord of its own.</summary>
 [Collection(JobWorld.Collection + ".Friends")]
 public class JobsFriendsTests
 {

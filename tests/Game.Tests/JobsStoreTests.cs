@@ -2,7 +2,7 @@ using System.Globalization;
 using System.Linq;
 using Xunit;
 
-/// <summary>Shop and mail jobs (issue 13): trophy shop, gem-priced packages, friendship mail, coupon, lord name.</summary>
+/// <summary>Shop and mail jobs: trophy shop, gem-priced packages, friendship mail, coupon, lord name.</summary>
 [Collection(JobWorld.Collection + ".Store")]
 public class JobsStoreTests
 {

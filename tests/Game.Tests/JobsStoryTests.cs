@@ -3,7 +3,7 @@ using Xunit;
 
 [CollectionDefinition(JobWorld.Collection + ".Story")] public class StoryJobs : ICollectionFixture<JobWorld> { }
 
-/// <summary>Hero story and guided quest jobs (issues 9 and 13): from the lobby's buttons through the server stand-in to what the screen shows.</summary>
+/// <summary>Hero story and guided quest jobs: from the lobby's buttons through the server stand-in to what the screen shows.</summary>
 [Collection(JobWorld.Collection + ".Story")]
 public class JobsStoryTests
 {

@@ -6,7 +6,7 @@ using Xunit;
 
 [CollectionDefinition(JobWorld.Collection + ".Training")] public class TrainingJobs : ICollectionFixture<JobWorld> { }
 
-/// <summary>Hero training (training school) jobs (issues 9, 13, 25); the hero compose is in JobsHeroPopupTests.</summary>
+/// <summary>Hero training (training school) jobs; the hero compose is in JobsHeroPopupTests.</summary>
 [Collection(JobWorld.Collection + ".Training")]
 public class JobsTrainingTests
 {

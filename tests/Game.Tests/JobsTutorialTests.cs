@@ -4,7 +4,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Opening story and tutorial (issue 13, issue 12's new-lord path), and the guides after it (issue 24).</summary>
+/// <summary>Opening story and tutorial of a new lord, and the guides after it.</summary>
 [Collection(JobWorld.Collection + ".Tutorial")]
 public class JobsTutorialTests
 {

@@ -3,7 +3,7 @@ using System.Net;
 using System.Net.Sockets;
 using Xunit;
 
-/// <summary>The start (issue 12): lord creation on a new device, lord loading on a known one, and a refused connection.</summary>
+/// <summary>The start: lord creation on a new device, lord loading on a known one, and a refused connection.</summary>
 [Collection(JobWorld.Collection + ".Start")]
 public class StartupTests
 {
