@@ -81,12 +81,12 @@ public class DragonObj : CharObj
 		propensity = abyssRound.propensity;
 		breathEffectId = abyssRound.breathEff;
 		dragonMastery = abyssRound.mastery;
-		int num = abyssRound.attackEff;
+		int attackEff = abyssRound.attackEff;
 		// attackEff 1 to 7 map to a crowd-control type that lasts 5 seconds. Any code other than 0
 		// to 7 leaves the previous ccType in place.
 		if (onAttackCon != null)
 		{
-			switch (num)
+			switch (attackEff)
 			{
 			case 0:
 				onAttackCon.ccType = BasicCCType.None;
@@ -169,16 +169,16 @@ public class DragonObj : CharObj
 		{
 			return;
 		}
-		bool flag = true;
+		bool hasShooter = true;
 		if (BattleMgr.s_Instance != null)
 		{
-			BulletShooter value = null;
-			if (!shooterDic.TryGetValue(GetShooterTypeBySkill(skill), out value))
+			BulletShooter shooter = null;
+			if (!shooterDic.TryGetValue(GetShooterTypeBySkill(skill), out shooter))
 			{
-				flag = false;
+				hasShooter = false;
 			}
 			List<CharObj> objList = new List<CharObj>(skill.objList);
-			if (flag)
+			if (hasShooter)
 			{
 				switch (skill.m_eSkillType)
 				{
@@ -188,8 +188,8 @@ public class DragonObj : CharObj
 					iAbyssAtkCnt++;
 					if (m_MainTarget != null)
 					{
-						value.freeAimPos = true;
-						value.ShootBullet(this, skill.targetPos, objList, skill, SetAttackHit);
+						shooter.freeAimPos = true;
+						shooter.ShootBullet(this, skill.targetPos, objList, skill, SetAttackHit);
 					}
 					break;
 				}
@@ -244,7 +244,7 @@ public class DragonObj : CharObj
 			}
 			else
 			{
-				flag = false;
+				hasShooter = false;
 			}
 		}
 		if (skill != null)
@@ -344,10 +344,10 @@ public class DragonObj : CharObj
 	{
 		if (IsActiveChar(hitTarget) && hitSkill.m_eSkillType == eSkillType.FINAL)
 		{
-			int num = 0;
-			while (num < breathEffectId.Count)
+			int effectIdx = 0;
+			while (effectIdx < breathEffectId.Count)
 			{
-				switch (breathEffectId[num])
+				switch (breathEffectId[effectIdx])
 				{
 				case 1:
 					DragonDecAttackDebuff.CastBuffTo(hitSkill, this, hitTarget);
@@ -409,7 +409,7 @@ public class DragonObj : CharObj
 						break;
 					}
 				}
-				num++;
+				effectIdx++;
 			}
 		}
 		else if (hitSkill.m_eSkillType == eSkillType.ATTACK)
@@ -452,33 +452,33 @@ public class DragonObj : CharObj
 				manaVal *= 0.1f;
 			}
 		}
-		float num = 0f;
-		num = manaVal;
-		float num2 = manaVal;
-		ManaPoint += num2;
+		float applied = 0f;
+		applied = manaVal;
+		float gain = manaVal;
+		ManaPoint += gain;
 		if (ManaPoint > MaxManaPoint)
 		{
 			// Returns only the amount actually applied. For example, with 90/100 mana a gain of 20
 			// gives back 10.
-			num = MaxManaPoint - (ManaPoint - num2);
+			applied = MaxManaPoint - (ManaPoint - gain);
 			ManaPoint = MaxManaPoint;
 		}
 		if (ManaPoint < 0f)
 		{
-			num -= ManaPoint;
+			applied -= ManaPoint;
 			ManaPoint = 0f;
 		}
 		if (show)
 		{
-			if (num < 0f || num > 0f)
+			if (applied < 0f || applied > 0f)
 			{
 				if ((bool)myHud)
 				{
-					myHud.AddManaText(num, Color.blue);
+					myHud.AddManaText(applied, Color.blue);
 				}
 			}
 		}
-		return num;
+		return applied;
 	}
 
 	/// <summary>
@@ -488,13 +488,13 @@ public class DragonObj : CharObj
 	private CharObj FindNearCharacter(List<CharObj> alignCharList)
 	{
 		CharObj result = null;
-		float num = 999f;
+		float nearestDistance = 999f;
 		for (int i = 0; i < alignCharList.Count; i++)
 		{
-			float num2 = Vector3.Distance(base.transform.position, alignCharList[i].transform.position);
-			if (num2 < num && !alignCharList[i].IsDead() && !alignCharList[i].IsDeportation)
+			float distance = Vector3.Distance(base.transform.position, alignCharList[i].transform.position);
+			if (distance < nearestDistance && !alignCharList[i].IsDead() && !alignCharList[i].IsDeportation)
 			{
-				num = num2;
+				nearestDistance = distance;
 				result = alignCharList[i];
 			}
 		}
@@ -504,13 +504,13 @@ public class DragonObj : CharObj
 	private CharObj FindFarCharacter(List<CharObj> alignCharList)
 	{
 		CharObj result = null;
-		float num = 0f;
+		float farthestDistance = 0f;
 		for (int i = 0; i < alignCharList.Count; i++)
 		{
-			float num2 = Vector3.Distance(base.transform.position, alignCharList[i].transform.position);
-			if (num2 > num)
+			float distance = Vector3.Distance(base.transform.position, alignCharList[i].transform.position);
+			if (distance > farthestDistance)
 			{
-				num = num2;
+				farthestDistance = distance;
 				result = alignCharList[i];
 			}
 		}
@@ -526,28 +526,28 @@ public class DragonObj : CharObj
 		{
 		case 1:
 		{
-			List<List<CharObj>> list = new List<List<CharObj>>();
-			List<CharObj> item = new List<CharObj>();
-			List<CharObj> item2 = new List<CharObj>();
-			List<CharObj> item3 = new List<CharObj>();
-			list.Add(item);
-			list.Add(item2);
-			list.Add(item3);
+			List<List<CharObj>> lanes = new List<List<CharObj>>();
+			List<CharObj> lane0 = new List<CharObj>();
+			List<CharObj> lane1 = new List<CharObj>();
+			List<CharObj> lane2 = new List<CharObj>();
+			lanes.Add(lane0);
+			lanes.Add(lane1);
+			lanes.Add(lane2);
 			for (int i = 0; i < enemies.Count; i++)
 			{
-				list[GetShootLineNumber(i, enemies[i])].Add(enemies[i]);
+				lanes[GetShootLineNumber(i, enemies[i])].Add(enemies[i]);
 			}
 			// Picks a random lane until one holds a living, non-deported target. If no lane has
 			// one, this loop never ends.
 			while (true)
 			{
-				int index = UnityEngine.Random.Range(0, list.Count);
-				if (list[index].Count != 0)
+				int lane = UnityEngine.Random.Range(0, lanes.Count);
+				if (lanes[lane].Count != 0)
 				{
-					attackTarget = FindNearCharacter(list[index]);
+					attackTarget = FindNearCharacter(lanes[lane]);
 					if (!(attackTarget == null) && !attackTarget.IsDead() && !attackTarget.IsDeportation)
 					{
-						result = index;
+						result = lane;
 						break;
 					}
 				}
@@ -556,43 +556,43 @@ public class DragonObj : CharObj
 		}
 		case 2:
 		{
-			List<List<CharObj>> list2 = new List<List<CharObj>>();
-			List<CharObj> list = new List<CharObj>();
-			List<CharObj> item4 = new List<CharObj>();
-			List<CharObj> item5 = new List<CharObj>();
-			list2.Add(list);
-			list2.Add(item4);
-			list2.Add(item5);
+			List<List<CharObj>> lanes = new List<List<CharObj>>();
+			List<CharObj> lane0 = new List<CharObj>();
+			List<CharObj> lane1 = new List<CharObj>();
+			List<CharObj> lane2 = new List<CharObj>();
+			lanes.Add(lane0);
+			lanes.Add(lane1);
+			lanes.Add(lane2);
 			for (int j = 0; j < enemies.Count; j++)
 			{
-				list2[GetShootLineNumber(j, enemies[j])].Add(enemies[j]);
+				lanes[GetShootLineNumber(j, enemies[j])].Add(enemies[j]);
 			}
-			int num = 0;
-			for (int k = 0; k < item4.Count; k++)
+			int aliveInLane1 = 0;
+			for (int k = 0; k < lane1.Count; k++)
 			{
-				if (item4[k] != null && !item4[k].IsDead() && !item4[k].IsDeportation)
+				if (lane1[k] != null && !lane1[k].IsDead() && !lane1[k].IsDeportation)
 				{
-					num++;
+					aliveInLane1++;
 				}
 			}
 			// When lane 1 holds a living target, it is chosen with an 8 in 10 chance, since
 			// Range(0,10) >= 2 covers 2..9.
-			int num2 = UnityEngine.Random.Range(0, 10);
-			if (0 < num && num2 >= 2)
+			int roll = UnityEngine.Random.Range(0, 10);
+			if (0 < aliveInLane1 && roll >= 2)
 			{
-				attackTarget = FindNearCharacter(item4);
+				attackTarget = FindNearCharacter(lane1);
 				result = GetShootLineNumber(0, attackTarget);
 				break;
 			}
 			while (true)
 			{
-				int index2 = UnityEngine.Random.Range(0, list2.Count);
-				if (list2[index2].Count != 0)
+				int lane = UnityEngine.Random.Range(0, lanes.Count);
+				if (lanes[lane].Count != 0)
 				{
-					attackTarget = FindNearCharacter(list2[index2]);
+					attackTarget = FindNearCharacter(lanes[lane]);
 					if (!(attackTarget == null) && !attackTarget.IsDead() && !attackTarget.IsDeportation)
 					{
-						result = index2;
+						result = lane;
 						break;
 					}
 				}
@@ -606,7 +606,7 @@ public class DragonObj : CharObj
 		case 4:
 		{
 			// Targets the lowest-Hp living enemy. Summons are skipped unless bLongTarget is set.
-			float num3 = 999999f;
+			float lowestHp = 999999f;
 			int lineIndex = 0;
 			for (int l = 0; l < enemies.Count; l++)
 			{
@@ -618,9 +618,9 @@ public class DragonObj : CharObj
 				{
 					continue;
 				}
-				if (enemies[l].Hp < num3)
+				if (enemies[l].Hp < lowestHp)
 				{
-					num3 = enemies[l].Hp;
+					lowestHp = enemies[l].Hp;
 					attackTarget = enemies[l];
 					lineIndex = l;
 				}
@@ -630,251 +630,251 @@ public class DragonObj : CharObj
 		}
 		case 5:
 		{
-			float num6 = 999f;
-			int num7 = -1;
+			float nearestDistance = 999f;
+			int nearestIndex = -1;
 			// Range(0,10) <= 8 gives a 9 in 10 chance to prefer the nearest Human. Otherwise, or
 			// when none qualifies, the nearest living enemy is taken.
 			if (UnityEngine.Random.Range(0, 10) <= 8)
 			{
-				for (int num8 = 0; num8 < enemies.Count; num8++)
+				for (int i = 0; i < enemies.Count; i++)
 				{
-					if (enemies[num8].IsDead() || enemies[num8] == null || enemies[num8].IsDeportation)
+					if (enemies[i].IsDead() || enemies[i] == null || enemies[i].IsDeportation)
 					{
 						continue;
 					}
-					if (enemies[num8].baseObj.m_eHeroRace != eHeroRace.Human)
+					if (enemies[i].baseObj.m_eHeroRace != eHeroRace.Human)
 					{
 						continue;
 					}
-					if (enemies[num8].IsSummon() && !enemies[num8].summonData.bLongTarget)
+					if (enemies[i].IsSummon() && !enemies[i].summonData.bLongTarget)
 					{
 						continue;
 					}
-					float num9 = Vector3.Distance(base.transform.position, enemies[num8].transform.position);
-					if (num9 < num6)
+					float distance = Vector3.Distance(base.transform.position, enemies[i].transform.position);
+					if (distance < nearestDistance)
 					{
-						num6 = num9;
-						attackTarget = enemies[num8];
-						num7 = num8;
+						nearestDistance = distance;
+						attackTarget = enemies[i];
+						nearestIndex = i;
 					}
 				}
 			}
-			if (num7 == -1)
+			if (nearestIndex == -1)
 			{
-				for (int num4 = 0; num4 < enemies.Count; num4++)
+				for (int i = 0; i < enemies.Count; i++)
 				{
-					if (enemies[num4].IsDead() || enemies[num4] == null || enemies[num4].IsDeportation)
+					if (enemies[i].IsDead() || enemies[i] == null || enemies[i].IsDeportation)
 					{
 						continue;
 					}
-					float num5 = Vector3.Distance(base.transform.position, enemies[num4].transform.position);
-					if (num5 < num6)
+					float distance = Vector3.Distance(base.transform.position, enemies[i].transform.position);
+					if (distance < nearestDistance)
 					{
-						num6 = num5;
-						attackTarget = enemies[num4];
-						num7 = num4;
+						nearestDistance = distance;
+						attackTarget = enemies[i];
+						nearestIndex = i;
 					}
 				}
 			}
-			result = GetShootLineNumber(num7, attackTarget);
+			result = GetShootLineNumber(nearestIndex, attackTarget);
 			break;
 		}
 		case 6:
 		{
-			float num10 = 999f;
-			int num11 = -1;
+			float nearestDistance = 999f;
+			int nearestIndex = -1;
 			if (UnityEngine.Random.Range(0, 10) <= 8)
 			{
-				for (int num12 = 0; num12 < enemies.Count; num12++)
+				for (int i = 0; i < enemies.Count; i++)
 				{
-					if (enemies[num12].IsDead() || enemies[num12] == null || enemies[num12].IsDeportation)
+					if (enemies[i].IsDead() || enemies[i] == null || enemies[i].IsDeportation)
 					{
 						continue;
 					}
-					if (enemies[num12].baseObj.m_eHeroRace != eHeroRace.Spirit)
+					if (enemies[i].baseObj.m_eHeroRace != eHeroRace.Spirit)
 					{
 						continue;
 					}
-					if (enemies[num12].IsSummon() && !enemies[num12].summonData.bLongTarget)
+					if (enemies[i].IsSummon() && !enemies[i].summonData.bLongTarget)
 					{
 						continue;
 					}
-					float num13 = Vector3.Distance(base.transform.position, enemies[num12].transform.position);
-					if (num13 < num10)
+					float distance = Vector3.Distance(base.transform.position, enemies[i].transform.position);
+					if (distance < nearestDistance)
 					{
-						num10 = num13;
-						attackTarget = enemies[num12];
-						num11 = num12;
+						nearestDistance = distance;
+						attackTarget = enemies[i];
+						nearestIndex = i;
 					}
 				}
 			}
-			if (num11 == -1)
+			if (nearestIndex == -1)
 			{
-				for (int num28 = 0; num28 < enemies.Count; num28++)
+				for (int i = 0; i < enemies.Count; i++)
 				{
-					if (enemies[num28].IsDead() || enemies[num28] == null || enemies[num28].IsDeportation)
+					if (enemies[i].IsDead() || enemies[i] == null || enemies[i].IsDeportation)
 					{
 						continue;
 					}
-					float num29 = Vector3.Distance(base.transform.position, enemies[num28].transform.position);
-					if (num29 < num10)
+					float distance = Vector3.Distance(base.transform.position, enemies[i].transform.position);
+					if (distance < nearestDistance)
 					{
-						num10 = num29;
-						attackTarget = enemies[num28];
-						num11 = num28;
+						nearestDistance = distance;
+						attackTarget = enemies[i];
+						nearestIndex = i;
 					}
 				}
 			}
-			result = GetShootLineNumber(num11, attackTarget);
+			result = GetShootLineNumber(nearestIndex, attackTarget);
 			break;
 		}
 		case 7:
 		{
-			float num14 = 999f;
-			int num15 = -1;
+			float nearestDistance = 999f;
+			int nearestIndex = -1;
 			if (UnityEngine.Random.Range(0, 10) <= 8)
 			{
-				for (int num16 = 0; num16 < enemies.Count; num16++)
+				for (int i = 0; i < enemies.Count; i++)
 				{
-					if (enemies[num16].IsDead() || enemies[num16] == null || enemies[num16].IsDeportation)
+					if (enemies[i].IsDead() || enemies[i] == null || enemies[i].IsDeportation)
 					{
 						continue;
 					}
-					if (enemies[num16].baseObj.m_eHeroRace != eHeroRace.Beast)
+					if (enemies[i].baseObj.m_eHeroRace != eHeroRace.Beast)
 					{
 						continue;
 					}
-					if (enemies[num16].IsSummon() && !enemies[num16].summonData.bLongTarget)
+					if (enemies[i].IsSummon() && !enemies[i].summonData.bLongTarget)
 					{
 						continue;
 					}
-					float num17 = Vector3.Distance(base.transform.position, enemies[num16].transform.position);
-					if (num17 < num14)
+					float distance = Vector3.Distance(base.transform.position, enemies[i].transform.position);
+					if (distance < nearestDistance)
 					{
-						num14 = num17;
-						attackTarget = enemies[num16];
-						num15 = num16;
+						nearestDistance = distance;
+						attackTarget = enemies[i];
+						nearestIndex = i;
 					}
 				}
 			}
-			if (num15 == -1)
+			if (nearestIndex == -1)
 			{
-				for (int num30 = 0; num30 < enemies.Count; num30++)
+				for (int i = 0; i < enemies.Count; i++)
 				{
-					if (enemies[num30].IsDead() || enemies[num30] == null || enemies[num30].IsDeportation)
+					if (enemies[i].IsDead() || enemies[i] == null || enemies[i].IsDeportation)
 					{
 						continue;
 					}
-					float num31 = Vector3.Distance(base.transform.position, enemies[num30].transform.position);
-					if (num31 < num14)
+					float distance = Vector3.Distance(base.transform.position, enemies[i].transform.position);
+					if (distance < nearestDistance)
 					{
-						num14 = num31;
-						attackTarget = enemies[num30];
-						num15 = num30;
+						nearestDistance = distance;
+						attackTarget = enemies[i];
+						nearestIndex = i;
 					}
 				}
 			}
-			result = GetShootLineNumber(num15, attackTarget);
+			result = GetShootLineNumber(nearestIndex, attackTarget);
 			break;
 		}
 		case 8:
 		{
-			float num18 = 999f;
-			int num19 = -1;
+			float nearestDistance = 999f;
+			int nearestIndex = -1;
 			if (UnityEngine.Random.Range(0, 10) <= 8)
 			{
-				for (int num20 = 0; num20 < enemies.Count; num20++)
+				for (int i = 0; i < enemies.Count; i++)
 				{
-					if (enemies[num20].IsDead() || enemies[num20] == null || enemies[num20].IsDeportation)
+					if (enemies[i].IsDead() || enemies[i] == null || enemies[i].IsDeportation)
 					{
 						continue;
 					}
-					if (enemies[num20].baseObj.m_eHeroRace != eHeroRace.Devil)
+					if (enemies[i].baseObj.m_eHeroRace != eHeroRace.Devil)
 					{
 						continue;
 					}
-					if (enemies[num20].IsSummon() && !enemies[num20].summonData.bLongTarget)
+					if (enemies[i].IsSummon() && !enemies[i].summonData.bLongTarget)
 					{
 						continue;
 					}
-					float num21 = Vector3.Distance(base.transform.position, enemies[num20].transform.position);
-					if (num21 < num18)
+					float distance = Vector3.Distance(base.transform.position, enemies[i].transform.position);
+					if (distance < nearestDistance)
 					{
-						num18 = num21;
-						attackTarget = enemies[num20];
-						num19 = num20;
+						nearestDistance = distance;
+						attackTarget = enemies[i];
+						nearestIndex = i;
 					}
 				}
 			}
-			if (num19 == -1)
+			if (nearestIndex == -1)
 			{
-				for (int num32 = 0; num32 < enemies.Count; num32++)
+				for (int i = 0; i < enemies.Count; i++)
 				{
 					// This fallback pass does not skip deported enemies, unlike the race-based
 					// passes.
-					if (enemies[num32].IsDead() || enemies[num32] == null)
+					if (enemies[i].IsDead() || enemies[i] == null)
 					{
 						continue;
 					}
-					float num33 = Vector3.Distance(base.transform.position, enemies[num32].transform.position);
-					if (num33 < num18)
+					float distance = Vector3.Distance(base.transform.position, enemies[i].transform.position);
+					if (distance < nearestDistance)
 					{
-						num18 = num33;
-						attackTarget = enemies[num32];
-						num19 = num32;
+						nearestDistance = distance;
+						attackTarget = enemies[i];
+						nearestIndex = i;
 					}
 				}
 			}
-			result = GetShootLineNumber(num19, attackTarget);
+			result = GetShootLineNumber(nearestIndex, attackTarget);
 			break;
 		}
 		case 9:
 		{
-			float num22 = 999f;
-			int num23 = -1;
+			float nearestDistance = 999f;
+			int nearestIndex = -1;
 			if (UnityEngine.Random.Range(0, 10) <= 8)
 			{
-				for (int num24 = 0; num24 < enemies.Count; num24++)
+				for (int i = 0; i < enemies.Count; i++)
 				{
-					if (enemies[num24].IsDead() || enemies[num24] == null || enemies[num24].IsDeportation)
+					if (enemies[i].IsDead() || enemies[i] == null || enemies[i].IsDeportation)
 					{
 						continue;
 					}
-					if (enemies[num24].baseObj.m_eHeroClass != eHeroClass.Support)
+					if (enemies[i].baseObj.m_eHeroClass != eHeroClass.Support)
 					{
 						continue;
 					}
-					if (enemies[num24].IsSummon() && !enemies[num24].summonData.bLongTarget)
+					if (enemies[i].IsSummon() && !enemies[i].summonData.bLongTarget)
 					{
 						continue;
 					}
-					float num25 = Vector3.Distance(base.transform.position, enemies[num24].transform.position);
-					if (num25 < num22)
+					float distance = Vector3.Distance(base.transform.position, enemies[i].transform.position);
+					if (distance < nearestDistance)
 					{
-						num22 = num25;
-						attackTarget = enemies[num24];
-						num23 = num24;
+						nearestDistance = distance;
+						attackTarget = enemies[i];
+						nearestIndex = i;
 					}
 				}
 			}
-			if (num23 == -1)
+			if (nearestIndex == -1)
 			{
-				for (int num26 = 0; num26 < enemies.Count; num26++)
+				for (int i = 0; i < enemies.Count; i++)
 				{
-					if (enemies[num26].IsDead() || enemies[num26] == null)
+					if (enemies[i].IsDead() || enemies[i] == null)
 					{
 						continue;
 					}
-					float num27 = Vector3.Distance(base.transform.position, enemies[num26].transform.position);
-					if (num27 < num22)
+					float distance = Vector3.Distance(base.transform.position, enemies[i].transform.position);
+					if (distance < nearestDistance)
 					{
-						num22 = num27;
-						attackTarget = enemies[num26];
-						num23 = num26;
+						nearestDistance = distance;
+						attackTarget = enemies[i];
+						nearestIndex = i;
 					}
 				}
 			}
-			result = GetShootLineNumber(num23, attackTarget);
+			result = GetShootLineNumber(nearestIndex, attackTarget);
 			break;
 		}
 		}
@@ -910,7 +910,7 @@ public class DragonObj : CharObj
 
 	private List<CharObj> GetEnemies()
 	{
-		List<CharObj> list = GetEnemyPlayerList();
+		List<CharObj> enemies = GetEnemyPlayerList();
 		List<CharObj> enemyCharList = GetEnemyCharList();
 		for (int i = 0; i < enemyCharList.Count; i++)
 		{
@@ -918,7 +918,7 @@ public class DragonObj : CharObj
 			{
 				continue;
 			}
-			if (!list.Contains(enemyCharList[i]))
+			if (!enemies.Contains(enemyCharList[i]))
 			{
 				// Adds enemy summons that are not already listed, but only when they can be hit at
 				// both range and short distance.
@@ -926,10 +926,10 @@ public class DragonObj : CharObj
 				{
 					continue;
 				}
-				list.Add(enemyCharList[i]);
+				enemies.Add(enemyCharList[i]);
 			}
 		}
-		return list;
+		return enemies;
 	}
 
 	/// <summary>
@@ -979,21 +979,21 @@ public class DragonObj : CharObj
 		{
 			SetProtectHp(attacker, ref hpVal, ref subHpVal);
 		}
-		float num = 0f;
-		num = hpVal + subHpVal;
-		int num2 = Mathf.RoundToInt(num);
-		bossHp += num2;
-		if (num2 < 0)
+		float applied = 0f;
+		applied = hpVal + subHpVal;
+		int rounded = Mathf.RoundToInt(applied);
+		bossHp += rounded;
+		if (rounded < 0)
 		{
 			// attacker must not be null whenever the rounded damage is negative. Summon damage is
 			// credited to the summon's owner.
 			if (attacker.IsSummon() && attacker.ownerObj != null)
 			{
-				attacker.ownerObj.activityRecord.HitDamage = num2;
+				attacker.ownerObj.activityRecord.HitDamage = rounded;
 			}
 			else
 			{
-				attacker.activityRecord.HitDamage = num2;
+				attacker.activityRecord.HitDamage = rounded;
 			}
 		}
 		if (hpVal > 0f)
@@ -1002,10 +1002,10 @@ public class DragonObj : CharObj
 			{
 				// Returns only the heal that was applied. For example, at 990/1000 a heal of 30
 				// gives back 10.
-				num = bossMaxHp - (bossHp - num);
-				if (num < 0.01f)
+				applied = bossMaxHp - (bossHp - applied);
+				if (applied < 0.01f)
 				{
-					num = 0f;
+					applied = 0f;
 				}
 				bossHp = bossMaxHp;
 			}
@@ -1015,7 +1015,7 @@ public class DragonObj : CharObj
 		{
 			if (bossHp < 0)
 			{
-				num -= Hp;
+				applied -= Hp;
 				bossHp = 0L;
 			}
 			if (hpVal < 0f)
@@ -1034,7 +1034,7 @@ public class DragonObj : CharObj
 				DrawHud(true, 0f, 0f);
 			}
 		}
-		return num;
+		return applied;
 	}
 
 	public override bool IsDead()
