@@ -72,10 +72,10 @@ public partial class BattleMgr : MonoBehaviour
 
 		private void Allock(Stack<ReUseVFX> pool, string pathKey, CharObj owner, bool withDead, float time)
 		{
-			GameObject gameObject = null;
+			GameObject vfxPrefab = null;
 			if (this.resources.ContainsKey(pathKey))
 			{
-				this.resources.TryGetValue(pathKey, out gameObject);
+				this.resources.TryGetValue(pathKey, out vfxPrefab);
 			}
 			else
 			{
@@ -84,102 +84,102 @@ public partial class BattleMgr : MonoBehaviour
 				// "Prefabs/Effect/" put in front, so "Hit" loads "Prefabs/Effect/Hit".
 				if (pathKey.IndexOf("/Effect/") > 0)
 				{
-					gameObject = (Resources.Load("" + pathKey) as GameObject);
+					vfxPrefab = (Resources.Load("" + pathKey) as GameObject);
 				}
 				else
 				{
-					gameObject = (Resources.Load("Prefabs/Effect/" + pathKey) as GameObject);
+					vfxPrefab = (Resources.Load("Prefabs/Effect/" + pathKey) as GameObject);
 				}
-				if (gameObject == null)
+				if (vfxPrefab == null)
 				{
 					DBG.LogError("Not found VFX resource prefab: " + pathKey);
 					return;
 				}
-				this.resources.Add(pathKey, gameObject);
+				this.resources.Add(pathKey, vfxPrefab);
 			}
-			if (gameObject == null)
+			if (vfxPrefab == null)
 			{
 				DBG.Log("Not found resource prefab : " + pathKey);
 				return;
 			}
-			GameObject gameObject2 = null;
+			GameObject vfxObject = null;
 			if (owner != null)
 			{
-				gameObject2 = (UnityEngine.Object.Instantiate(gameObject, owner.transform.position, owner.transform.rotation) as GameObject);
+				vfxObject = (UnityEngine.Object.Instantiate(vfxPrefab, owner.transform.position, owner.transform.rotation) as GameObject);
 			}
 			else
 			{
-				gameObject2 = (UnityEngine.Object.Instantiate(gameObject, Vector3.zero, Quaternion.identity) as GameObject);
+				vfxObject = (UnityEngine.Object.Instantiate(vfxPrefab, Vector3.zero, Quaternion.identity) as GameObject);
 			}
-			gameObject2.transform.localScale = Vector3.one;
+			vfxObject.transform.localScale = Vector3.one;
 			if (owner != null)
 			{
 				// Fx_ParentDummy is only added when there is an owner. The GetComponent check
 				// keeps a prefab that already has one from getting a second.
-				Fx_ParentDummy fx_ParentDummy = gameObject2.GetComponent<Fx_ParentDummy>();
+				Fx_ParentDummy fx_ParentDummy = vfxObject.GetComponent<Fx_ParentDummy>();
 				if (fx_ParentDummy == null)
 				{
-					fx_ParentDummy = gameObject2.AddComponent<Fx_ParentDummy>();
+					fx_ParentDummy = vfxObject.AddComponent<Fx_ParentDummy>();
 				}
 			}
 			// releaseAction sends a finished effect back to ReleaseObject, which returns it to
 			// this stack.
-			ReUseVFX reUseVFX = gameObject2.AddComponent<ReUseVFX>();
+			ReUseVFX reUseVFX = vfxObject.AddComponent<ReUseVFX>();
 			reUseVFX.key = pathKey;
 			reUseVFX.withDead = withDead;
 			reUseVFX.releaseAction = new Action<ReUseVFX>(this.ReleaseObject);
 			// New instances go into the stack inactive. Get switches them on when it hands them
 			// out.
-			gameObject2.SetActive(false);
+			vfxObject.SetActive(false);
 			pool.Push(reUseVFX);
 		}
 
 		private void Allock(Stack<ReUseVFX> pool, string pathKey, CharObj owner, Transform bone, bool withDead, float time)
 		{
-			GameObject gameObject = null;
+			GameObject vfxPrefab = null;
 			if (this.resources.ContainsKey(pathKey))
 			{
-				this.resources.TryGetValue(pathKey, out gameObject);
+				this.resources.TryGetValue(pathKey, out vfxPrefab);
 			}
 			else
 			{
 				if (pathKey.IndexOf("/Effect/") > 0)
 				{
-					gameObject = (Resources.Load("" + pathKey) as GameObject);
+					vfxPrefab = (Resources.Load("" + pathKey) as GameObject);
 				}
 				else
 				{
-					gameObject = (Resources.Load("Prefabs/Effect/" + pathKey) as GameObject);
+					vfxPrefab = (Resources.Load("Prefabs/Effect/" + pathKey) as GameObject);
 				}
-				if (gameObject == null)
+				if (vfxPrefab == null)
 				{
 					DBG.LogError("Not found VFX resource prefab");
 					return;
 				}
-				this.resources.Add(pathKey, gameObject);
+				this.resources.Add(pathKey, vfxPrefab);
 			}
-			if (gameObject == null)
+			if (vfxPrefab == null)
 			{
 				DBG.Log("Not found resource prefab : " + pathKey);
 				return;
 			}
 			// Bone effects spawn at the bone's position with identity rotation, not the owner's
 			// rotation.
-			GameObject gameObject2 = UnityEngine.Object.Instantiate(gameObject, bone.position, Quaternion.identity) as GameObject;
-			gameObject2.transform.localScale = Vector3.one;
+			GameObject vfxObject = UnityEngine.Object.Instantiate(vfxPrefab, bone.position, Quaternion.identity) as GameObject;
+			vfxObject.transform.localScale = Vector3.one;
 			if (owner != null)
 			{
-				Fx_ParentDummy fx_ParentDummy = gameObject2.GetComponent<Fx_ParentDummy>();
+				Fx_ParentDummy fx_ParentDummy = vfxObject.GetComponent<Fx_ParentDummy>();
 				if (fx_ParentDummy == null)
 				{
-					fx_ParentDummy = gameObject2.AddComponent<Fx_ParentDummy>();
+					fx_ParentDummy = vfxObject.AddComponent<Fx_ParentDummy>();
 				}
 			}
-			ReUseVFX reUseVFX = gameObject2.AddComponent<ReUseVFX>();
+			ReUseVFX reUseVFX = vfxObject.AddComponent<ReUseVFX>();
 			reUseVFX.key = pathKey;
 			reUseVFX.withDead = withDead;
 			reUseVFX.releaseAction = new Action<ReUseVFX>(this.ReleaseObject);
-			gameObject2.SetActive(false);
+			vfxObject.SetActive(false);
 			pool.Push(reUseVFX);
 		}
 
