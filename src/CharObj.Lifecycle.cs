@@ -12,17 +12,17 @@ public partial class CharObj : MonoBehaviour
 		this.GetMySkinRender();
 		// The visual child is expected to have the prefab's name, that is the object name without
 		// "(Clone)".
-		Transform transform = this.myTransform.FindChild(base.gameObject.name.Replace("(Clone)", string.Empty));
-		if (transform)
+		Transform model = this.myTransform.FindChild(base.gameObject.name.Replace("(Clone)", string.Empty));
+		if (model)
 		{
-			Transform transform2 = transform.FindChild("Run_Smoke");
-			if (transform2)
+			Transform runSmoke = model.FindChild("Run_Smoke");
+			if (runSmoke)
 			{
-				this.runParticleSystem = transform2.GetComponent<ParticleSystem>();
+				this.runParticleSystem = runSmoke.GetComponent<ParticleSystem>();
 				this.runParticleSystem.gameObject.SetActive(false);
 			}
-			this.shadowTrans = transform.FindChild("shadow_Plane");
-			this.shadowTrans2 = transform.FindChild("shadow_Plane2");
+			this.shadowTrans = model.FindChild("shadow_Plane");
+			this.shadowTrans2 = model.FindChild("shadow_Plane2");
 		}
 		this.anim = base.GetComponent<RuntimeAnimAdder>();
 		this.anim.billboardEff = this.billboardEff;
@@ -73,19 +73,19 @@ public partial class CharObj : MonoBehaviour
 		{
 			this.AiStartForMonster();
 		}
-		string text = string.Empty;
+		string aiTypeName = string.Empty;
 		// Builds the AI type name from the object name without "(Clone)". The first '_' segment is
 		// dropped and "AI" is added, so "Hero_Knight(Clone)" gives "Knight_AI".
-		string[] array = base.gameObject.name.Replace("(Clone)", string.Empty).Split(new char[]
+		string[] nameParts = base.gameObject.name.Replace("(Clone)", string.Empty).Split(new char[]
 		{
 			'_'
 		});
-		for (int k = 1; k < array.Length; k++)
+		for (int k = 1; k < nameParts.Length; k++)
 		{
-			text = text + array[k] + "_";
+			aiTypeName = aiTypeName + nameParts[k] + "_";
 		}
-		text += "AI";
-		Type type = Type.GetType(text);
+		aiTypeName += "AI";
+		Type type = Type.GetType(aiTypeName);
 		// If no type has that name, the fighter falls back to the plain Base_AI behaviour.
 		if (type == null)
 		{
@@ -260,82 +260,82 @@ public partial class CharObj : MonoBehaviour
 		if (this.deadNotifyAction != null)
 		{
 			DBG.Log("Player: " + base.name + " Deletage order start --------------");
-			CharObj.ActionNotifyEventBasic actionNotifyEventBasic = null;
-			CharObj.ActionNotifyEventBasic actionNotifyEventBasic2 = null;
+			CharObj.ActionNotifyEventBasic reordered = null;
+			CharObj.ActionNotifyEventBasic ownHandlers = null;
 			Delegate[] invocationList = this.deadNotifyAction.GetInvocationList();
-			List<CharObj.ActionNotifyEventBasic> list = new List<CharObj.ActionNotifyEventBasic>();
+			List<CharObj.ActionNotifyEventBasic> ordered = new List<CharObj.ActionNotifyEventBasic>();
 			for (int i = 0; i < invocationList.Length; i++)
 			{
-				CharObj.ActionNotifyEventBasic actionNotifyEventBasic3 = invocationList[i] as CharObj.ActionNotifyEventBasic;
-				CharObj charObj = null;
-				if (actionNotifyEventBasic3.Target is CharObj)
+				CharObj.ActionNotifyEventBasic handler = invocationList[i] as CharObj.ActionNotifyEventBasic;
+				CharObj owner = null;
+				if (handler.Target is CharObj)
 				{
-					charObj = (actionNotifyEventBasic3.Target as CharObj);
+					owner = (handler.Target as CharObj);
 				}
-				else if (actionNotifyEventBasic3.Target is iBuffAttribute)
+				else if (handler.Target is iBuffAttribute)
 				{
-					iBuffAttribute iBuffAttribute = actionNotifyEventBasic3.Target as iBuffAttribute;
-					charObj = iBuffAttribute.Caster;
+					iBuffAttribute buff = handler.Target as iBuffAttribute;
+					owner = buff.Caster;
 				}
 				// Handlers owned by this fighter are gathered into one combined delegate. It is
 				// put at index 0 after sorting, so it always runs before everyone else's.
-				if (charObj == this)
+				if (owner == this)
 				{
-					actionNotifyEventBasic2 = (CharObj.ActionNotifyEventBasic)Delegate.Combine(actionNotifyEventBasic2, actionNotifyEventBasic3);
+					ownHandlers = (CharObj.ActionNotifyEventBasic)Delegate.Combine(ownHandlers, handler);
 				}
-				else if (list.Count == 0)
+				else if (ordered.Count == 0)
 				{
-					list.Add(actionNotifyEventBasic3);
+					ordered.Add(handler);
 				}
 				else
 				{
-					DBG.Log("Iter is: " + charObj.name);
-					for (int j = 0; j < list.Count; j++)
+					DBG.Log("Iter is: " + owner.name);
+					for (int j = 0; j < ordered.Count; j++)
 					{
-						CharObj.ActionNotifyEventBasic actionNotifyEventBasic4 = list[j];
-						int num = 0;
-						if (actionNotifyEventBasic4.Target is CharObj)
+						CharObj.ActionNotifyEventBasic queued = ordered[j];
+						int queuedIdx = 0;
+						if (queued.Target is CharObj)
 						{
-							num = ((CharObj)actionNotifyEventBasic4.Target).deadEventIdx;
+							queuedIdx = ((CharObj)queued.Target).deadEventIdx;
 						}
-						else if (actionNotifyEventBasic4.Target is iBuffAttribute)
+						else if (queued.Target is iBuffAttribute)
 						{
-							num = ((iBuffAttribute)actionNotifyEventBasic4.Target).Caster.deadEventIdx;
+							queuedIdx = ((iBuffAttribute)queued.Target).Caster.deadEventIdx;
 						}
 						// The scan stops at the first queued handler whose owner has a larger
 						// deadEventIdx. If none has one, the handler goes to the end of the list.
-						if (num > charObj.deadEventIdx)
+						if (queuedIdx > owner.deadEventIdx)
 						{
-							list.Insert(j, actionNotifyEventBasic3);
+							ordered.Insert(j, handler);
 							break;
 						}
-						if (j == list.Count - 1)
+						if (j == ordered.Count - 1)
 						{
-							list.Add(actionNotifyEventBasic3);
+							ordered.Add(handler);
 							break;
 						}
 					}
 				}
 			}
-			if (actionNotifyEventBasic2 != null)
+			if (ownHandlers != null)
 			{
-				list.Insert(0, actionNotifyEventBasic2);
+				ordered.Insert(0, ownHandlers);
 			}
-			for (int k = 0; k < list.Count; k++)
+			for (int k = 0; k < ordered.Count; k++)
 			{
-				actionNotifyEventBasic = (CharObj.ActionNotifyEventBasic)Delegate.Combine(actionNotifyEventBasic, list[k]);
-				if (list[k].Target is CharObj)
+				reordered = (CharObj.ActionNotifyEventBasic)Delegate.Combine(reordered, ordered[k]);
+				if (ordered[k].Target is CharObj)
 				{
-					DBG.Log("ordering delegate: " + (list[k].Target as CharObj).name);
+					DBG.Log("ordering delegate: " + (ordered[k].Target as CharObj).name);
 				}
-				else if (list[k].Target is iBuffAttribute)
+				else if (ordered[k].Target is iBuffAttribute)
 				{
-					DBG.Log("ordering delegate: " + (list[k].Target as iBuffAttribute).Caster.name);
+					DBG.Log("ordering delegate: " + (ordered[k].Target as iBuffAttribute).Caster.name);
 				}
 			}
 			// The rebuilt chain replaces the old one. The same handlers are kept; only their call
 			// order changes.
-			this.deadNotifyAction = actionNotifyEventBasic;
+			this.deadNotifyAction = reordered;
 			DBG.Log("Player: " + base.name + " order end --------------");
 		}
 	}
@@ -512,35 +512,35 @@ public partial class CharObj : MonoBehaviour
 
 	private GameObject CreateRing(bool bBoss = false)
 	{
-		GameObject gameObject = null;
+		GameObject ringPrefab = null;
 		if (bBoss)
 		{
-			gameObject = (BundleResources.Load("Prefabs/Battle/Boss_Ring") as GameObject);
+			ringPrefab = (BundleResources.Load("Prefabs/Battle/Boss_Ring") as GameObject);
 		}
 		else
 		{
-			gameObject = (BundleResources.Load("Prefabs/Battle/Char_Ring") as GameObject);
+			ringPrefab = (BundleResources.Load("Prefabs/Battle/Char_Ring") as GameObject);
 		}
-		if (gameObject == null)
+		if (ringPrefab == null)
 		{
 			return null;
 		}
 		// The ring is placed at y 0.001, just above the ground plane under the fighter. It is then
 		// parented to the fighter so it follows it.
 		Vector3 position = new Vector3(this.myTransform.position.x, 0.001f, this.myTransform.position.z);
-		GameObject gameObject2 = UnityEngine.Object.Instantiate(gameObject, position, this.myTransform.rotation) as GameObject;
-		Renderer componentInChildren = gameObject2.GetComponentInChildren<Renderer>();
+		GameObject ring = UnityEngine.Object.Instantiate(ringPrefab, position, this.myTransform.rotation) as GameObject;
+		Renderer ringRenderer = ring.GetComponentInChildren<Renderer>();
 		// Ally rings are tinted green and enemy rings red.
 		if (this.IsPlayer())
 		{
-			componentInChildren.materials[0].SetColor("_TintColor", new Color(0f, 1f, 0f));
+			ringRenderer.materials[0].SetColor("_TintColor", new Color(0f, 1f, 0f));
 		}
 		else
 		{
-			componentInChildren.materials[0].SetColor("_TintColor", new Color(1f, 0f, 0f));
+			ringRenderer.materials[0].SetColor("_TintColor", new Color(1f, 0f, 0f));
 		}
-		gameObject2.transform.SetParent(this.myTransform);
-		return gameObject2;
+		ring.transform.SetParent(this.myTransform);
+		return ring;
 	}
 
 	private void InitPathFinding()
@@ -970,14 +970,14 @@ public partial class CharObj : MonoBehaviour
 				arrOppObjList = BattleMgr.s_Instance.arrPlayerList;
 			}
 			protoSkill.GetHitPlayer(this.m_MainTarget, arrMyObjList, arrOppObjList);
-			bool flag = false;
+			bool bFinalTarget = false;
 			if (protoSkill.m_eSkillType == eSkillType.FINAL)
 			{
 				if (protoSkill.m_eTargetKind == eTargetKind.POSITION || protoSkill.m_eTargetKind == eTargetKind.RECT || protoSkill.m_eTargetKind == eTargetKind.ANGLE)
 				{
 					if (this.targetPos != Vector3.zero)
 					{
-						flag = true;
+						bFinalTarget = true;
 						protoSkill.objList.Clear();
 					}
 				}
@@ -985,7 +985,7 @@ public partial class CharObj : MonoBehaviour
 				// after use, so they apply to one cast only.
 				if (this.finalTargetList.Count > 0)
 				{
-					flag = true;
+					bFinalTarget = true;
 					protoSkill.objList.Clear();
 					if (this.finalTargetList.Count > 1)
 					{
@@ -1000,7 +1000,7 @@ public partial class CharObj : MonoBehaviour
 					}
 					this.finalTargetList.Clear();
 				}
-				this.SetFinalAnimationTargets(flag, protoSkill);
+				this.SetFinalAnimationTargets(bFinalTarget, protoSkill);
 			}
 			// Position-type skills with a chosen point face that point and skip the facing based
 			// on the hit list.
