@@ -35,17 +35,17 @@ internal class DragonDecAttackDebuff : VFXBuffAttribute, iAttackCalculate, iDebu
 				return dragonDecAttackDebuff;
 			}
 		}
-		DragonDecAttackDebuff dragonDecAttackDebuff2;
-		if ((dragonDecAttackDebuff2 = new DragonDecAttackDebuff(SkillBtn, Caster, effectedChar)) != null)
+		DragonDecAttackDebuff newDebuff;
+		if ((newDebuff = new DragonDecAttackDebuff(SkillBtn, Caster, effectedChar)) != null)
 		{
-			dragonDecAttackDebuff2.OnDrawBuff();
-			effectedChar.AddBuffAttr(dragonDecAttackDebuff2);
+			newDebuff.OnDrawBuff();
+			effectedChar.AddBuffAttr(newDebuff);
 			BuffMgr myBuff = effectedChar.myBuff;
 			if (myBuff != null)
 			{
-				myBuff.InjectNewBuff(dragonDecAttackDebuff2, dragonDecAttackDebuff2.isDebuff);
+				myBuff.InjectNewBuff(newDebuff, newDebuff.isDebuff);
 			}
-			return dragonDecAttackDebuff2;
+			return newDebuff;
 		}
 		return null;
 	}
@@ -56,14 +56,14 @@ internal class DragonDecAttackDebuff : VFXBuffAttribute, iAttackCalculate, iDebu
 	/// </summary>
 	public float CalcAttack(CharObj hitTarget, float attack)
 	{
-		float num = attack;
+		float reduced = attack;
 		for (int i = 0; i < count; i++)
 		{
-			num *= 0.7f;
+			reduced *= 0.7f;
 		}
-		num = (0f - Mathf.Abs(num));
-		DBG.Log(num);
-		return num;
+		reduced = (0f - Mathf.Abs(reduced));
+		DBG.Log(reduced);
+		return reduced;
 	}
 
 	public bool CheckDispel()
@@ -114,16 +114,16 @@ internal class DragonDecAbilityDebuff : VFXBuffAttribute, iAbilityCalculate, iDe
 				return dragonDecAbilityDebuff;
 			}
 		}
-		DragonDecAbilityDebuff dragonDecAbilityDebuff2;
-		if ((dragonDecAbilityDebuff2 = new DragonDecAbilityDebuff(SkillBtn, Caster, effectedChar)) != null)
+		DragonDecAbilityDebuff newDebuff;
+		if ((newDebuff = new DragonDecAbilityDebuff(SkillBtn, Caster, effectedChar)) != null)
 		{
-			effectedChar.AddBuffAttr(dragonDecAbilityDebuff2);
-			dragonDecAbilityDebuff2.OnDrawBuff();
+			effectedChar.AddBuffAttr(newDebuff);
+			newDebuff.OnDrawBuff();
 			if (myBuff != null)
 			{
-				myBuff.InjectNewBuff(dragonDecAbilityDebuff2, dragonDecAbilityDebuff2.isDebuff);
+				myBuff.InjectNewBuff(newDebuff, newDebuff.isDebuff);
 			}
-			return dragonDecAbilityDebuff2;
+			return newDebuff;
 		}
 		return null;
 	}
@@ -134,13 +134,13 @@ internal class DragonDecAbilityDebuff : VFXBuffAttribute, iAbilityCalculate, iDe
 	/// </summary>
 	public float CalcAbility(CharObj hitTarget, float attack)
 	{
-		float num = attack;
+		float reduced = attack;
 		for (int i = 0; i < count; i++)
 		{
-			num *= 0.7f;
+			reduced *= 0.7f;
 		}
-		num = (0f - Mathf.Abs(num));
-		return num;
+		reduced = (0f - Mathf.Abs(reduced));
+		return reduced;
 	}
 
 	public bool CheckDispel()
