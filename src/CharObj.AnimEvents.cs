@@ -483,10 +483,10 @@ transformCharObj.ChangeCancel();
 }
 else if (m_iVnum == 12018 || m_iVnum == 13032 || m_iVnum == 15022)
 {
-TransformCharObj transformCharObj2 = this as TransformCharObj;
-if (transformCharObj2 != null)
+TransformCharObj transformCharObj = this as TransformCharObj;
+if (transformCharObj != null)
 {
-transformCharObj2.ChangeCancel();
+transformCharObj.ChangeCancel();
 }
 }
 

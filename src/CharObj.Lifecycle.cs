@@ -720,8 +720,8 @@ public partial class CharObj : MonoBehaviour
 					this.bRootBone = false;
 					for (int j = 0; j < this.mySkinnedMeshRenderer.Length; j++)
 					{
-						SkinnedMeshRenderer skinnedMeshRenderer2 = this.mySkinnedMeshRenderer[j];
-						skinnedMeshRenderer2.rootBone = this.myTransform;
+						SkinnedMeshRenderer skinRenderer = this.mySkinnedMeshRenderer[j];
+						skinRenderer.rootBone = this.myTransform;
 					}
 				}
 			}
