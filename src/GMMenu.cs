@@ -1207,7 +1207,7 @@ public class GMMenu : MonoBehaviour
         {
             // Only the abyss entry keyed 6001 gets the new clear step. Other abyss entries keep
             // their values.
-            EpicTales.s_Instance.m_protoDataMgr.abyssElementDic[6001].ClearStep = diff.Result;
+            EpicTales.s_Instance.m_protoDataMgr.abyssElementDic[AbyssMenu.c_iAbyssMap].ClearStep = diff.Result;
 
             UIManager.s_Instance.ShowPopup(POPUPNAME_E.NoticePopup, false);
             switch (Translation.s_Instance.m_LocalizationType)

@@ -183,7 +183,7 @@ namespace GameServer
         static void GmAbyssStep(Call c)
         {
             short step = c.Arg<short>(0);
-            foreach (int map in c.Tables.Keys("abyssElementDic").DefaultIfEmpty(6001))
+            foreach (int map in c.Tables.Keys("abyssElementDic").DefaultIfEmpty(AbyssMenu.c_iAbyssMap))
             {
                 SvrAbyss abyss;
                 if (!c.Account.Abyss.TryGetValue(map, out abyss))
