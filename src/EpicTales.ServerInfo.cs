@@ -486,7 +486,7 @@ public partial class EpicTales : MonoBehaviour
                 partyDic = lordInfo.partyInven;
                 if (lordInfo.partyInven.ContainsKey((byte)eStageType.None) && lordInfo.partyInven[(byte)eStageType.None].partyInfo.Count > 0)
                 {
-                    for (int i = 0; i < lordInfo.partyInven[(byte)eStageType.None].partyInfo[(byte)0].HeroId.Count; i++)
+                    for (int i = 0; i < lordInfo.partyInven[(byte)eStageType.None].partyInfo[0].HeroId.Count; i++)
                     {
                         // Only the first six heroes of the main party fill m_mainCharVnum.
                         if (i >= 6)
@@ -494,7 +494,7 @@ public partial class EpicTales : MonoBehaviour
                             continue;
                         }
 
-                        m_mainCharVnum[i] = lordInfo.partyInven[(byte)eStageType.None].partyInfo[(byte)0].HeroId[i];
+                        m_mainCharVnum[i] = lordInfo.partyInven[(byte)eStageType.None].partyInfo[0].HeroId[i];
                     }
                 }
             }

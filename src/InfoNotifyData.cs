@@ -87,7 +87,7 @@ public class InfoNotifyData {
 			for( int i = 0 ; i < partyList.partyInfo[j].HeroId.Count ; ++i )
 			{
 				int heroVnum = partyList.partyInfo[j].HeroId[i];
-				if( heroVnum == (int)0 )
+				if( heroVnum == 0 )
 					continue;
 				ProtoHeroNotify protoHeroNotify = m_ProtoHeroNotify[heroVnum];
 				for(int k = 0 ; k < protoHeroNotify.getState(NotifyType_e.EquipUpgrade).Count ; ++k )
@@ -111,7 +111,7 @@ public class InfoNotifyData {
 			for( int i = 0 ; i < partyList.partyInfo[j].HeroId.Count ; ++i )
 			{
 				int heroVnum = partyList.partyInfo[j].HeroId[i];
-				if( heroVnum == (int)0 )
+				if( heroVnum == 0 )
 					continue;
 				
 				if( EpicTales.s_Instance.m_iSkillPoint <= 0 )
@@ -144,7 +144,7 @@ public class InfoNotifyData {
 		List<byte> keys = new List<byte>(EpicTales.s_Instance.partyDic.Keys);
 		for (int i = 0; i < keys.Count; ++i)
 		{
-			if(keys[i] == (byte)0)
+			if(keys[i] == 0)
 				continue;
 			if (keys[i] == (byte)eStageType.RaidDelta ||
 				keys[i] == (byte)eStageType.WeeklyDungeon || 
@@ -162,7 +162,7 @@ public class InfoNotifyData {
 				{
 					if(HeroVnum != partyList.partyInfo[j].HeroId[k])
 						continue;
-					if( HeroVnum == (int)0 )
+					if( HeroVnum == 0 )
 						continue;
 					ProtoHeroNotify protoHeroNotify = m_ProtoHeroNotify[HeroVnum];
 					for(int l = 0 ; l < protoHeroNotify.getState(NotifyType_e.EquipGradeUp).Count ; ++l )
@@ -181,7 +181,7 @@ public class InfoNotifyData {
 		List<byte> keys = new List<byte>(EpicTales.s_Instance.partyDic.Keys);
 		for (int i = 0; i < keys.Count; ++i)
 		{
-			if(keys[i] == (byte)0)
+			if(keys[i] == 0)
 				continue;
 			if (keys[i] == (byte)eStageType.RaidDelta ||
 				keys[i] == (byte)eStageType.WeeklyDungeon || 
@@ -199,7 +199,7 @@ public class InfoNotifyData {
 				{
 					if(HeroVnum != partyList.partyInfo[j].HeroId[k])
 						continue;
-					if( HeroVnum == (int)0 )
+					if( HeroVnum == 0 )
 						continue;
 					return true;
 				}
@@ -221,7 +221,7 @@ public class InfoNotifyData {
 				for( int i = 0 ; i < partyList.partyInfo[j].HeroId.Count ; ++i )
 				{
 					vnum = partyList.partyInfo[j].HeroId[i];
-					if( vnum == (int)0 )
+					if( vnum == 0 )
 						continue;
 					ProtoHeroNotify protoHeroNotify = m_ProtoHeroNotify[vnum];
 					for(int k = 0 ; k < protoHeroNotify.getState(NotifyType_e.EquipUpgrade).Count ; ++k )
@@ -241,7 +241,7 @@ public class InfoNotifyData {
 				for( int i = 0 ; i < partyList.partyInfo[j].HeroId.Count ; ++i )
 				{
 					vnum = partyList.partyInfo[j].HeroId[i];
-					if( vnum == (int)0 )
+					if( vnum == 0 )
 						continue;
 					
 					if( EpicTales.s_Instance.m_iSkillPoint <= 0 )
@@ -264,7 +264,7 @@ public class InfoNotifyData {
 		List<byte> keys = new List<byte>(EpicTales.s_Instance.partyDic.Keys);
 		for (int i = 0; i < keys.Count; ++i)
 		{
-			if(keys[i] == (byte)0)
+			if(keys[i] == 0)
 				continue;
 			if (keys[i] == (byte)eStageType.RaidDelta ||
 				keys[i] == (byte)eStageType.WeeklyDungeon || 
@@ -282,7 +282,7 @@ public class InfoNotifyData {
 				{
 					if(HeroVnum != partyList.partyInfo[j].HeroId[k])
 						continue;
-					if( HeroVnum == (int)0 )
+					if( HeroVnum == 0 )
 						continue;
 					BaseObj baseObj = EpicTales.s_Instance.baseObjDic[HeroVnum];
 					if( baseObj.m_iHeroLevel < EpicTales.s_Instance.m_iLordLevel)
@@ -298,7 +298,7 @@ public class InfoNotifyData {
 		List<byte> keys = new List<byte>(EpicTales.s_Instance.partyDic.Keys);
 		for (int i = 0; i < keys.Count; ++i)
 		{
-			if(keys[i] == (byte)0)
+			if(keys[i] == 0)
 				continue;
 			if (keys[i] == (byte)eStageType.RaidDelta ||
 				keys[i] == (byte)eStageType.WeeklyDungeon || 
@@ -316,7 +316,7 @@ public class InfoNotifyData {
 				{
 					if(HeroVnum != partyList.partyInfo[j].HeroId[k])
 						continue;
-					if( HeroVnum == (int)0 )
+					if( HeroVnum == 0 )
 						continue;
 					BaseObj baseObj = EpicTales.s_Instance.baseObjDic[HeroVnum];
 					
@@ -337,7 +337,7 @@ public class InfoNotifyData {
 		List<byte> keys = new List<byte>(EpicTales.s_Instance.partyDic.Keys);
 		for (int i = 0; i < keys.Count; ++i)
 		{
-			if(keys[i] == (byte)0)
+			if(keys[i] == 0)
 				continue;
 			if (keys[i] == (byte)eStageType.RaidDelta ||
 			    keys[i] == (byte)eStageType.WeeklyDungeon || 
@@ -355,7 +355,7 @@ public class InfoNotifyData {
 				{
 					if(HeroVnum != partyList.partyInfo[j].HeroId[k])
 						continue;
-					if( HeroVnum == (int)0 )
+					if( HeroVnum == 0 )
 						continue;
 					BaseObj baseObj = EpicTales.s_Instance.baseObjDic[HeroVnum];
 					if( baseObj.m_iTraining < baseObj.m_iHeroLevel)
@@ -371,7 +371,7 @@ public class InfoNotifyData {
 		List<byte> keys = new List<byte>(EpicTales.s_Instance.partyDic.Keys);
 		for (int i = 0; i < keys.Count; ++i)
 		{
-			if(keys[i] == (byte)0)
+			if(keys[i] == 0)
 				continue;
 			if (keys[i] == (byte)eStageType.RaidDelta ||
 				keys[i] == (byte)eStageType.WeeklyDungeon || 
@@ -389,7 +389,7 @@ public class InfoNotifyData {
 				{
 					if(HeroVnum != partyList.partyInfo[j].HeroId[k])
 						continue;
-					if( HeroVnum == (int)0 )
+					if( HeroVnum == 0 )
 						continue;
 					
 					
@@ -410,7 +410,7 @@ public class InfoNotifyData {
 	public bool getHeroPartyNotify(){
 		List<byte> keys = new List<byte>(EpicTales.s_Instance.partyDic.Keys);
 		for (int i = 0; i < keys.Count; ++i) {
-			if(keys[i] == (byte)0)
+			if(keys[i] == 0)
 				continue;
 			if (keys[i] == (byte)eStageType.RaidDelta ||
 				keys[i] == (byte)eStageType.WeeklyDungeon || 
@@ -427,7 +427,7 @@ public class InfoNotifyData {
 				for( int k = 0 ; k < partyList.partyInfo[j].HeroId.Count ; ++k )
 				{
 					int heroVnum = partyList.partyInfo[j].HeroId[k];
-					if( heroVnum == (int)0 )
+					if( heroVnum == 0 )
 						continue;
 					if( getHeroAllNotify(heroVnum) ) 
 						return true;

@@ -288,7 +288,7 @@ public class NineUnitSelectPopup : UIPopup
                 break;
             case eStageType.HeroStory:
                 // Hero story and arena always use slot 0; there are no slot buttons for them.
-                EpicTales.s_Instance.SetStageParty((byte)EpicTales.s_Instance.stageInfo.stageType, (byte)0);
+                EpicTales.s_Instance.SetStageParty((byte)EpicTales.s_Instance.stageInfo.stageType, 0);
                 CheckExceptHero();
                 tempHeroVNumList = new List<int>(EpicTales.s_Instance.m_heroVnum);
                 settingMinCharNum = 1;
@@ -298,7 +298,7 @@ public class NineUnitSelectPopup : UIPopup
                 SetHSJoinInfoText();
                 break;
             case eStageType.Arena:
-                EpicTales.s_Instance.SetStageParty((byte)EpicTales.s_Instance.stageInfo.stageType, (byte)0);
+                EpicTales.s_Instance.SetStageParty((byte)EpicTales.s_Instance.stageInfo.stageType, 0);
                 CheckExceptHero();
                 tempHeroVNumList = new List<int>(EpicTales.s_Instance.m_heroVnum);
                 // Arena attack also requires a full six heroes.
@@ -312,7 +312,7 @@ public class NineUnitSelectPopup : UIPopup
             case eStageType.GoldenIslands:
                 // Golden Islands hides the slot buttons and always uses slot 0.
                 SwitchPartySlotBtn(false);
-                EpicTales.s_Instance.SetStageParty((byte)EpicTales.s_Instance.stageInfo.stageType, (byte)0);
+                EpicTales.s_Instance.SetStageParty((byte)EpicTales.s_Instance.stageInfo.stageType, 0);
                 CheckExceptHero();
                 tempHeroVNumList = new List<int>(EpicTales.s_Instance.m_heroVnum);
                 // Golden Islands needs at least three heroes.
@@ -324,7 +324,7 @@ public class NineUnitSelectPopup : UIPopup
                 break;
             case eStageType.Abyss:
             case eStageType.EventBossRaid:
-                EpicTales.s_Instance.SetStageParty((byte)EpicTales.s_Instance.stageInfo.stageType, (byte)0);
+                EpicTales.s_Instance.SetStageParty((byte)EpicTales.s_Instance.stageInfo.stageType, 0);
                 CheckExceptHero();
                 tempHeroVNumList = new List<int>(EpicTales.s_Instance.m_heroVnum);
                 settingMinCharNum = 1;

@@ -46,15 +46,15 @@ public class SvrParty : BaseDBInfo
     /// <summary>
     /// HeroId0..8 flatten up to nine party members into columns. An unset position reads as 0.
     /// </summary>
-    public virtual short HeroId0 { get { return GetData((int)0); } set { SetData(0, value); } }
-    public virtual short HeroId1 { get { return GetData((int)1); } set { SetData(1, value); } }
-    public virtual short HeroId2 { get { return GetData((int)2); } set { SetData(2, value); } }
-    public virtual short HeroId3 { get { return GetData((int)3); } set { SetData(3, value); } }
-    public virtual short HeroId4 { get { return GetData((int)4); } set { SetData(4, value); } }
-    public virtual short HeroId5 { get { return GetData((int)5); } set { SetData(5, value); } }
-    public virtual short HeroId6 { get { return GetData((int)6); } set { SetData(6, value); } }
-    public virtual short HeroId7 { get { return GetData((int)7); } set { SetData(7, value); } }
-    public virtual short HeroId8 { get { return GetData((int)8); } set { SetData(8, value); } }
+    public virtual short HeroId0 { get { return GetData(0); } set { SetData(0, value); } }
+    public virtual short HeroId1 { get { return GetData(1); } set { SetData(1, value); } }
+    public virtual short HeroId2 { get { return GetData(2); } set { SetData(2, value); } }
+    public virtual short HeroId3 { get { return GetData(3); } set { SetData(3, value); } }
+    public virtual short HeroId4 { get { return GetData(4); } set { SetData(4, value); } }
+    public virtual short HeroId5 { get { return GetData(5); } set { SetData(5, value); } }
+    public virtual short HeroId6 { get { return GetData(6); } set { SetData(6, value); } }
+    public virtual short HeroId7 { get { return GetData(7); } set { SetData(7, value); } }
+    public virtual short HeroId8 { get { return GetData(8); } set { SetData(8, value); } }
 
     [LidParam]
     public virtual short Leader { get; set; }
@@ -77,7 +77,7 @@ public class SvrParty : BaseDBInfo
         if (HeroId.Count <= idx)
         {
             for (int i = HeroId.Count; i <= idx - 1; ++i)
-                HeroId.Add((short)0);
+                HeroId.Add(0);
             HeroId.Add(val);
         }
         else

@@ -18,7 +18,7 @@ public class SvrPointExchange : BaseDBInfo
     {
         Stage = 0;
         TotalCount = 0;
-        Star = (byte)0;
+        Star = 0;
         ClearCount = 0;
         Reward = false;
     }

@@ -59,7 +59,7 @@ public class SvrProductionFusion : BaseDBInfo
         if (Point.Count <= idx)
         {
             for (int i = Point.Count; i <= idx - 1; ++i)
-                Point.Add((int)0);
+                Point.Add(0);
             Point.Add(val);
         }
         else

@@ -112,7 +112,7 @@ public class SvrProductionMine : BaseDBInfo
         if (ItemVnum.Count <= idx)
         {
             for (int i = ItemVnum.Count; i <= idx - 1; ++i)
-                ItemVnum.Add((int)0);
+                ItemVnum.Add(0);
             ItemVnum.Add(val);
         }
         else
@@ -137,7 +137,7 @@ public class SvrProductionMine : BaseDBInfo
         if (ItemCount.Count <= idx)
         {
             for (int i = ItemCount.Count; i <= idx - 1; ++i)
-                ItemCount.Add((int)0);
+                ItemCount.Add(0);
             ItemCount.Add(val);
         }
         else
@@ -162,7 +162,7 @@ public class SvrProductionMine : BaseDBInfo
         if (SlotOpen.Count <= idx)
         {
             for (int i = SlotOpen.Count; i <= idx - 1; ++i)
-                SlotOpen.Add((int)0);
+                SlotOpen.Add(0);
             SlotOpen.Add(val);
         }
         else

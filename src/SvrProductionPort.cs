@@ -113,7 +113,7 @@ public class SvrProductionPort : BaseDBInfo
         if (ItemVnum.Count <= idx)
         {
             for (int i = ItemVnum.Count; i <= idx - 1; ++i)
-                ItemVnum.Add((int)0);
+                ItemVnum.Add(0);
             ItemVnum.Add(val);
         }
         else
@@ -139,7 +139,7 @@ public class SvrProductionPort : BaseDBInfo
         if (ItemCount.Count <= idx)
         {
             for (int i = ItemCount.Count; i <= idx - 1; ++i)
-                ItemCount.Add((int)1);
+                ItemCount.Add(1);
             ItemCount.Add(val);
         }
         else
