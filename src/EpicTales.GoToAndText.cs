@@ -10,11 +10,11 @@ public partial class EpicTales : MonoBehaviour {
     /// </summary>
     public Sprite getHeroBG(int HeroIcon)
     {
-        if(!m_HeroBGDic.ContainsKey((int)HeroIcon))
+        if(!m_HeroBGDic.ContainsKey(HeroIcon))
         {
-            m_HeroBGDic.Add((int)HeroIcon, BundleResources.Load<Sprite>("Texture/HeroBackBg/" + HeroIcon));
+            m_HeroBGDic.Add(HeroIcon, BundleResources.Load<Sprite>("Texture/HeroBackBg/" + HeroIcon));
         }
-		return m_HeroBGDic[(int)HeroIcon];
+		return m_HeroBGDic[HeroIcon];
     }
     
     public Sprite getMonsterFrameBG(int Grade)
