@@ -452,15 +452,13 @@ public class DragonObj : CharObj
 				manaVal *= 0.1f;
 			}
 		}
-		float applied = 0f;
-		applied = manaVal;
-		float gain = manaVal;
-		ManaPoint += gain;
+		float applied = manaVal;
+		ManaPoint += manaVal;
 		if (ManaPoint > MaxManaPoint)
 		{
 			// Returns only the amount actually applied. For example, with 90/100 mana a gain of 20
 			// gives back 10.
-			applied = MaxManaPoint - (ManaPoint - gain);
+			applied = MaxManaPoint - (ManaPoint - manaVal);
 			ManaPoint = MaxManaPoint;
 		}
 		if (ManaPoint < 0f)
@@ -979,8 +977,7 @@ public class DragonObj : CharObj
 		{
 			SetProtectHp(attacker, ref hpVal, ref subHpVal);
 		}
-		float applied = 0f;
-		applied = hpVal + subHpVal;
+		float applied = hpVal + subHpVal;
 		int rounded = Mathf.RoundToInt(applied);
 		bossHp += rounded;
 		if (rounded < 0)
