@@ -218,27 +218,27 @@ public class DragonObj : CharObj
 		}
 		else
 		{
-			eShooterType eShooterType = eShooterType.None;
+			eShooterType shooterType = eShooterType.None;
 			switch (skill.m_eSkillType)
 			{
 			case eSkillType.FINAL:
-				eShooterType = eShooterType.Final;
+				shooterType = eShooterType.Final;
 				break;
 			case eSkillType.AUTO1:
-				eShooterType = eShooterType.Auto1;
+				shooterType = eShooterType.Auto1;
 				break;
 			case eSkillType.AUTO2:
-				eShooterType = eShooterType.Auto2;
+				shooterType = eShooterType.Auto2;
 				break;
 			case eSkillType.AUTO3:
-				eShooterType = eShooterType.Auto3;
+				shooterType = eShooterType.Auto3;
 				break;
 			case eSkillType.ATTACK:
-				eShooterType = eShooterType.Attack;
+				shooterType = eShooterType.Attack;
 				break;
 			}
 			BulletShooter bulletShooter = null;
-			if (shooterDic.TryGetValue(eShooterType, out bulletShooter))
+			if (shooterDic.TryGetValue(shooterType, out bulletShooter))
 			{
 				bulletShooter.ShootBulletInViewer(this);
 			}
@@ -387,8 +387,8 @@ public class DragonObj : CharObj
 						{
 							continue;
 						}
-						iRemoveAbleBuff iRemoveAbleBuff = hitTarget.buffAttrList[i] as iRemoveAbleBuff;
-						iRemoveAbleBuff.RemoveBuff();
+						iRemoveAbleBuff removable = hitTarget.buffAttrList[i] as iRemoveAbleBuff;
+						removable.RemoveBuff();
 					}
 					break;
 				case 11:
