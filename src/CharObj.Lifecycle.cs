@@ -26,10 +26,10 @@ public partial class CharObj : MonoBehaviour
 		}
 		this.anim = base.GetComponent<RuntimeAnimAdder>();
 		this.anim.billboardEff = this.billboardEff;
-		SoundPlayer component = base.gameObject.GetComponent<SoundPlayer>();
-		if (component != null)
+		SoundPlayer soundPlayer = base.gameObject.GetComponent<SoundPlayer>();
+		if (soundPlayer != null)
 		{
-			this.m_SoundPlayer = component;
+			this.m_SoundPlayer = soundPlayer;
 		}
 		if (this.normalObj != null)
 		{
@@ -1015,8 +1015,8 @@ public partial class CharObj : MonoBehaviour
 			}
 			if (protoSkill.objList.Count > 0)
 			{
-				Vector3 dir2 = protoSkill.targetPos - this.myTransform.position;
-				this.RotateToDir(dir2, 0f);
+				Vector3 skillDir = protoSkill.targetPos - this.myTransform.position;
+				this.RotateToDir(skillDir, 0f);
 				if (this.m_iVnum == 1019)
 				{
 					this.m_MainTarget = protoSkill.objList[0];
