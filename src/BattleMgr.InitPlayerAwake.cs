@@ -54,7 +54,7 @@ public partial class BattleMgr : MonoBehaviour
             // Scene fallbacks apply only while no stage has been chosen (INVALID).
             if (SceneDefine.IsScene("AbyssScene") && EpicTales.s_Instance.stageInfo.stageType == eStageType.INVALID)
             {
-                EpicTales.s_Instance.stageInfo.SetStageInfo(6001, 60010001);
+                EpicTales.s_Instance.stageInfo.SetStageInfo(AbyssMenu.c_iAbyssMap, 60010001);
             }
 
             if (SceneDefine.IsScene("TestScene_infinite") && EpicTales.s_Instance.stageInfo.stageType == eStageType.INVALID)
