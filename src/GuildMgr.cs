@@ -180,7 +180,7 @@ public class GuildMgr : MonoBehaviour
         {
             if (delegateAction != null)
             {
-                delegateAction((sbyte)0, recommandGuildList);
+                delegateAction(0, recommandGuildList);
             }
 
             yield break;    // 유지시간이 아직 남아 있으면 그냥 표시만 해주면 된다.
@@ -469,7 +469,7 @@ public class GuildMgr : MonoBehaviour
             // 이미 길드 삭제 되어 있어서 넘겨줄 길드가 없다
             if (delegateAction != null)
             {
-                delegateAction((sbyte)6, null);
+                delegateAction(6, null);
             }
             yield break;
         }
@@ -501,7 +501,7 @@ public class GuildMgr : MonoBehaviour
             // 이미 길드 삭제 되어 있어서 넘겨줄 길드가 없다
             if (delegateAction != null)
             {
-                delegateAction((sbyte)6, null);
+                delegateAction(6, null);
             }
             yield break;
         }
@@ -531,7 +531,7 @@ public class GuildMgr : MonoBehaviour
             // 이미 길드 삭제 되어 있어서 넘겨줄 길드가 없다
             if (delegateAction != null)
             {
-                delegateAction((sbyte)6, null);
+                delegateAction(6, null);
             }
             yield break;
         }
