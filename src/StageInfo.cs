@@ -61,49 +61,49 @@ public class StageInfo
 
         if (iMapIdx == 0)
         {
-            se = EpicTales.s_Instance.m_protoDataMgr.tutorialElementDic[iMapIdx].GetStageElement ((int)iStageIdx);
+            se = EpicTales.s_Instance.m_protoDataMgr.tutorialElementDic[iMapIdx].GetStageElement (iStageIdx);
         }
         else if (1000 < iMapIdx && iMapIdx < 2000)
         {
-            se = EpicTales.s_Instance.m_protoDataMgr.adventureElementDic[iMapIdx].GetStageElement ((int)iStageIdx);
+            se = EpicTales.s_Instance.m_protoDataMgr.adventureElementDic[iMapIdx].GetStageElement (iStageIdx);
         }
         else if (2000 < iMapIdx && iMapIdx < 3000)
         {
-            se = EpicTales.s_Instance.m_protoDataMgr.dungeonElementDic[iMapIdx].GetStageElement ((int)iStageIdx);
+            se = EpicTales.s_Instance.m_protoDataMgr.dungeonElementDic[iMapIdx].GetStageElement (iStageIdx);
         }
         else if (4000 < iMapIdx && iMapIdx < 5000)
         {
-            se = EpicTales.s_Instance.m_protoDataMgr.heroStoryElementDic[iMapIdx].GetStageElement ((int)iStageIdx);
+            se = EpicTales.s_Instance.m_protoDataMgr.heroStoryElementDic[iMapIdx].GetStageElement (iStageIdx);
         }
         else if(6000 < iMapIdx && iMapIdx < 7000)
         {
-            se = EpicTales.s_Instance.m_protoDataMgr.abyssElementDic[iMapIdx].GetStageElement((int)iStageIdx);
+            se = EpicTales.s_Instance.m_protoDataMgr.abyssElementDic[iMapIdx].GetStageElement(iStageIdx);
         }
         else if (7000 < iMapIdx && iMapIdx < 8000)
         {
-            se = EpicTales.s_Instance.m_protoDataMgr.huntingIslandElementDic[iMapIdx].GetStageElement((int)iStageIdx);
+            se = EpicTales.s_Instance.m_protoDataMgr.huntingIslandElementDic[iMapIdx].GetStageElement(iStageIdx);
         }
         else if (8000 < iMapIdx && iMapIdx < 9000)
         {
-            se = EpicTales.s_Instance.m_protoDataMgr.BossRaidElementDic[iMapIdx].GetStageElement((int)iStageIdx);
+            se = EpicTales.s_Instance.m_protoDataMgr.BossRaidElementDic[iMapIdx].GetStageElement(iStageIdx);
         }
         else if (9000 < iMapIdx && iMapIdx < 10000)
         {
-            se = EpicTales.s_Instance.m_protoDataMgr.rankEventElementDic[iMapIdx].GetStageElement((int)iStageIdx);
+            se = EpicTales.s_Instance.m_protoDataMgr.rankEventElementDic[iMapIdx].GetStageElement(iStageIdx);
         }
         else if (10000 < iMapIdx && iMapIdx < 11000)
         {
-            se = EpicTales.s_Instance.m_protoDataMgr.treasureElementDic[iMapIdx].GetStageElement((int)iStageIdx);
+            se = EpicTales.s_Instance.m_protoDataMgr.treasureElementDic[iMapIdx].GetStageElement(iStageIdx);
         }
         else if (11000 < iMapIdx && iMapIdx < 12000)
         {
-            se = EpicTales.s_Instance.m_protoDataMgr.pointExchangeElementDic[iMapIdx].GetStageElement((int)iStageIdx);
+            se = EpicTales.s_Instance.m_protoDataMgr.pointExchangeElementDic[iMapIdx].GetStageElement(iStageIdx);
         }
         else if (12000 < iMapIdx && iMapIdx < 13000)
         {
             // Event boss raid stages always read the first entry of eventBossRaidList, whatever
             // iMapIdx is inside the band.
-            se = EpicTales.s_Instance.m_protoDataMgr.eventBossRaidList[0].GetStageElement((int)iStageIdx);
+            se = EpicTales.s_Instance.m_protoDataMgr.eventBossRaidList[0].GetStageElement(iStageIdx);
         }
 
 
@@ -293,7 +293,7 @@ public class StageInfo
         // Only 4001-4999 loads a stage; any other iMapIdx leaves se null and the next reads throw.
         if (4000 < iMapIdx && iMapIdx < 5000)
         {
-            se = EpicTales.s_Instance.m_protoDataMgr.heroStoryElementDic[iMapIdx].GetStageElement((int)iStageIdx);
+            se = EpicTales.s_Instance.m_protoDataMgr.heroStoryElementDic[iMapIdx].GetStageElement(iStageIdx);
         }
 
         arenaPartnerID = partnerInfo.Id;
