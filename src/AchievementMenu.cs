@@ -229,10 +229,10 @@ public class AchievementMenu : UIMenu
 			{
 				for (int j = 0; j < m_ReuseableScroller.Count; j++)
 				{
-					AchievementElement achievementElement2 = (AchievementElement)m_ReuseableScroller[j];
-					if (achievementElement2.Vnum == iAchievementVnum)
+					AchievementElement listedElement = (AchievementElement)m_ReuseableScroller[j];
+					if (listedElement.Vnum == iAchievementVnum)
 					{
-						m_ReuseableScroller.Remove(achievementElement2);
+						m_ReuseableScroller.Remove(listedElement);
 					}
 				}
 			}
