@@ -254,30 +254,12 @@ public class JobsEquipTests
             w.Call("LegendEquipKeepMenu.ClickNext");
 
         w.Call("LegendEquipKeepMenu.ClickKeep");
-        w.Call("LegendEquipInvenCell.Click");
-        w.Call("LegendEquipInvenPopup.ClickEquip");
-
-        Assert.Equal("Dawn Saber", w.Text("LegendEquipKeepMenu(Clone)/mt_KeepEquip"));
-        Assert.Equal(31001, Equip(4, Elin).Vnum);
-        Assert.Equal(9, w.OnServer(a => a.ItemCount(61001)));
-    }
-
-    [Fact]
-    public void LegendEquipTapBeforeChoosingAPieceDoesNothing()
-    {
-        OnlyItem(61001);
-        w.Call("UIManager.AllMenuHide");
-        w.Call("MainMenuLowBtnManager.ClickForge");
-        w.Call("ForgeMenu.ClickKeep");
-        for (int i = 0; i < 10 && w.Text("LegendEquipKeepMenu(Clone)/mt_HeroName") != "Elin"; i++)
-            w.Call("LegendEquipKeepMenu.ClickNext");
-
-        w.Call("LegendEquipKeepMenu.ClickKeep");
         w.Call("LegendEquipInvenPopup.ClickEquip");           // no piece chosen yet: nothing is sent
         Assert.Equal(10, w.OnServer(a => a.ItemCount(61001)));
         w.Call("LegendEquipInvenCell.Click");
         w.Call("LegendEquipInvenPopup.ClickEquip");           // and the next tap still works
 
+        Assert.Equal("Dawn Saber", w.Text("LegendEquipKeepMenu(Clone)/mt_KeepEquip"));
         Assert.Equal(31001, Equip(4, Elin).Vnum);
         Assert.Equal(9, w.OnServer(a => a.ItemCount(61001)));
     }
