@@ -22,67 +22,54 @@ public class BattleRunTests : GameTest
     public void TwoPartiesFightToAResultWithSkillsControlAndBleeding()
     {
         EpicTales tales = GameWorld.Tales;
-        int[] heroes = tales.m_heroVnum, monsters = tales.m_monsterVnum, mercenaries = tales.m_mercernaryHeroVnum;
-        eStageType stageType = tales.stageInfo.stageType;
         Dictionary<int, (int level, int grade)> saved = new[] { Elin, Valka }.ToDictionary(v => v, v => (tales.baseObjDic[v].m_iHeroLevel, tales.baseObjDic[v].m_iGrade));
         try
         {
-            // The lineup as the formation screen leaves it (nine slots), the heroes as the server hands them.
-            tales.stageInfo.stageType = eStageType.None;
-            tales.m_heroVnum = new[] { Elin, 0, Valka, 0, 0, 0, 0, 0, 0 };
-            tales.m_monsterVnum = new[] { Goblin, 0, Imp, Bandit, Wisp, 0, 0, 0, 0 };
-            tales.m_mercernaryHeroVnum = mercenaries ?? new int[0];   // no supporters (a serialized array of the prefab)
+            // The heroes as the server hands them.
             foreach (int v in new[] { Elin, Valka })
             {
                 tales.baseObjDic[v].m_iHeroLevel = 1;
                 tales.baseObjDic[v].m_iGrade = 1;
             }
-            tales.SetBattleHeroInfo();
-            EngineLoop.RegisterScene(Scene, BuildScene);
-            EngineLoop.LoadScene(Scene);
-
-            BattleMgr battle = BattleMgr.s_Instance;
-            Assert.NotNull(battle);
-            Assert.True(battle.bTest);
-            Assert.Equal(2, battle.arrPlayerList.Count);
-            Assert.Equal(4, battle.arrMonsterList.Count);
-            // The basic-hit riders of the prefabs (Elin stuns, Valka and the goblin make bleed) always fire here;
-            // the stun is kept short so that the stunned still get to swing.
-            foreach (OnAttackController rider in battle.arrPlayerList.Concat(battle.arrMonsterList).Select(c => c.GetComponent<OnAttackController>()).Where(r => r != null))
+            InTestScene(new[] { Elin, 0, Valka, 0, 0, 0, 0, 0, 0 }, new[] { Goblin, 0, Imp, Bandit, Wisp, 0, 0, 0, 0 }, battle =>
             {
-                rider.percent = 100f;
-                if (rider.ccType != BasicCCType.Bleeding)
-                    rider.durationTime = 0.5f;
-            }
-            List<CharObj> fighters = battle.arrPlayerList.Concat(battle.arrMonsterList).ToList();
-
-            bool skill = false, control = false, bleeding = false;
-            int frames = 0;
-            while (!battle.IsFinish() && frames < MaxFrames)
-            {
-                EngineLoop.RunFrame(1f / 30f);
-                frames++;
-                foreach (CharObj fighter in fighters.Where(f => f != null))
+                Assert.NotNull(battle);
+                Assert.True(battle.bTest);
+                Assert.Equal(2, battle.arrPlayerList.Count);
+                Assert.Equal(4, battle.arrMonsterList.Count);
+                // The basic-hit riders of the prefabs (Elin stuns, Valka and the goblin make bleed) always fire here;
+                // the stun is kept short so that the stunned still get to swing.
+                foreach (OnAttackController rider in battle.arrPlayerList.Concat(battle.arrMonsterList).Select(c => c.GetComponent<OnAttackController>()).Where(r => r != null))
                 {
-                    skill |= fighter.IsPlayer() && fighter.GetComponent<RuntimeAnimAdder>().currentAnimation.StartsWith("skill_");
-                    control |= fighter.buffAttrList.Any(b => b is CrowdControlAttr && b.IsEffected);
-                    bleeding |= fighter.buffAttrList.Any(b => b is DoTAttr && b.IsEffected);
+                    rider.percent = 100f;
+                    if (rider.ccType != BasicCCType.Bleeding)
+                        rider.durationTime = 0.5f;
                 }
-            }
+                List<CharObj> fighters = battle.arrPlayerList.Concat(battle.arrMonsterList).ToList();
 
-            Assert.True(battle.IsFinish(), "no result after " + frames + " frames");
-            Assert.True(battle.IsClear() || battle.IsAllHeroDead());
-            Assert.True(skill, "no hero used a skill");
-            Assert.True(control, "no crowd control landed");
-            Assert.True(bleeding, "no damage over time landed");
+                bool skill = false, control = false, bleeding = false;
+                int frames = 0;
+                while (!battle.IsFinish() && frames < MaxFrames)
+                {
+                    EngineLoop.RunFrame(1f / 30f);
+                    frames++;
+                    foreach (CharObj fighter in fighters.Where(f => f != null))
+                    {
+                        skill |= fighter.IsPlayer() && fighter.GetComponent<RuntimeAnimAdder>().currentAnimation.StartsWith("skill_");
+                        control |= fighter.buffAttrList.Any(b => b is CrowdControlAttr && b.IsEffected);
+                        bleeding |= fighter.buffAttrList.Any(b => b is DoTAttr && b.IsEffected);
+                    }
+                }
+
+                Assert.True(battle.IsFinish(), "no result after " + frames + " frames");
+                Assert.True(battle.IsClear() || battle.IsAllHeroDead());
+                Assert.True(skill, "no hero used a skill");
+                Assert.True(control, "no crowd control landed");
+                Assert.True(bleeding, "no damage over time landed");
+            });
         }
         finally
         {
-            Time.timeScale = 1f;
-            tales.stageInfo.stageType = stageType;
-            tales.m_heroVnum = heroes;
-            tales.m_monsterVnum = monsters;
-            tales.m_mercernaryHeroVnum = mercenaries;
             foreach (KeyValuePair<int, (int level, int grade)> kv in saved)
             {
                 tales.baseObjDic[kv.Key].m_iHeroLevel = kv.Value.level;
@@ -114,18 +101,8 @@ public class BattleRunTests : GameTest
     public void TutorialUltimateReleasedOffTargetLetsTheBattleRunOn()
     {
         EpicTales tales = GameWorld.Tales;
-        int[] heroes = tales.m_heroVnum, monsters = tales.m_monsterVnum, mercenaries = tales.m_mercernaryHeroVnum;
-        eStageType stageType = tales.stageInfo.stageType;
-        try
+        InTestScene(new[] { Elin, 0, 0, 0, 0, 0, 0, 0, 0 }, new[] { Wisp, 0, 0, 0, 0, 0, 0, 0, 0 }, battle =>
         {
-            tales.stageInfo.stageType = eStageType.None;
-            tales.m_heroVnum = new[] { Elin, 0, 0, 0, 0, 0, 0, 0, 0 };
-            tales.m_monsterVnum = new[] { Wisp, 0, 0, 0, 0, 0, 0, 0, 0 };
-            tales.m_mercernaryHeroVnum = mercenaries ?? new int[0];
-            tales.SetBattleHeroInfo();
-            EngineLoop.RegisterScene(Scene, BuildScene);
-            EngineLoop.LoadScene(Scene);
-            BattleMgr battle = BattleMgr.s_Instance;
             CharObj elin = battle.arrPlayerList[0];
             for (int frames = 0; frames < MaxFrames && !(battle.IsPlaying() && !elin.IsOnCC && !elin.IsRun()); frames++)
                 EngineLoop.RunFrame(1f / 30f);
@@ -146,13 +123,35 @@ public class BattleRunTests : GameTest
             button.Up();
             Assert.Null(battle.finalChar);
             Assert.Equal(battle.m_iSpeedBattle == 0 ? 1f : 2f, Time.timeScale);
+        });
+    }
+
+    /// <summary>
+    /// Loads the test scene with this lineup (nine slots each, as the formation screen leaves it; no supporters)
+    /// and runs the job on its BattleMgr; the lineup, the stage type and the time scale are put back after.
+    /// </summary>
+    static void InTestScene(int[] heroes, int[] monsters, System.Action<BattleMgr> job)
+    {
+        EpicTales tales = GameWorld.Tales;
+        int[] savedHeroes = tales.m_heroVnum, savedMonsters = tales.m_monsterVnum, mercenaries = tales.m_mercernaryHeroVnum;
+        eStageType stageType = tales.stageInfo.stageType;
+        try
+        {
+            tales.stageInfo.stageType = eStageType.None;
+            tales.m_heroVnum = heroes;
+            tales.m_monsterVnum = monsters;
+            tales.m_mercernaryHeroVnum = mercenaries ?? new int[0];   // no supporters (a serialized array of the prefab)
+            tales.SetBattleHeroInfo();
+            EngineLoop.RegisterScene(Scene, BuildScene);
+            EngineLoop.LoadScene(Scene);
+            job(BattleMgr.s_Instance);
         }
         finally
         {
             Time.timeScale = 1f;
             tales.stageInfo.stageType = stageType;
-            tales.m_heroVnum = heroes;
-            tales.m_monsterVnum = monsters;
+            tales.m_heroVnum = savedHeroes;
+            tales.m_monsterVnum = savedMonsters;
             tales.m_mercernaryHeroVnum = mercenaries;
         }
     }
