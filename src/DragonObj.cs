@@ -535,9 +535,9 @@ public class DragonObj : CharObj
 			{
 				lanes[GetShootLineNumber(i, enemies[i])].Add(enemies[i]);
 			}
-			// Picks a random lane until one holds a living, non-deported target. If no lane has
-			// one, this loop never ends.
-			while (true)
+			// Picks a random lane until one holds a living, non-deported target; with none in any
+			// lane there is no target and lane 0 is kept.
+			while (FindNearCharacter(enemies) != null)
 			{
 				int lane = UnityEngine.Random.Range(0, lanes.Count);
 				if (lanes[lane].Count != 0)
@@ -582,7 +582,7 @@ public class DragonObj : CharObj
 				result = GetShootLineNumber(0, attackTarget);
 				break;
 			}
-			while (true)
+			while (FindNearCharacter(enemies) != null)
 			{
 				int lane = UnityEngine.Random.Range(0, lanes.Count);
 				if (lanes[lane].Count != 0)

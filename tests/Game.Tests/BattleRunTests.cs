@@ -96,6 +96,47 @@ public class BattleRunTests : GameTest
         Assert.Equal(0, pick.Result);
     }
 
+    /// <summary>
+    /// The abyss dragon's basic attack picks its target by its stage's propensity; with its only enemy deported
+    /// (the dragon's own attack effect) there is none, and the attack goes on without one.
+    /// </summary>
+    [Fact]
+    public void AbyssDragonAttacksWithItsOnlyEnemyDeported()
+    {
+        EpicTales tales = GameWorld.Tales;
+        StageInfo stage = tales.stageInfo;
+        AbyssAttrElement row = GameWorld.Data.abyssElementDic[6001].abyssAttrElement[60010002];
+        (eStageType type, int map, int idx, int num, int propensity) saved = (stage.stageType, stage.iMapIdx, stage.iStageIdx, stage.iStageNum, row.propensity);
+        try
+        {
+            BattleMgr battle = GameWorld.StartBattle();
+            CharObj hero = GameWorld.Spawn(Elin, 20);
+            battle.m_HeroCharList = new CharObj[] { hero };
+            stage.stageType = eStageType.Abyss;
+            stage.iMapIdx = 6001;
+            stage.iStageIdx = stage.iStageNum = 60010002;
+            foreach (int propensity in new[] { 1, 2 })
+            {
+                row.propensity = propensity;
+                DragonObj dragon = (DragonObj)GameWorld.Spawn(4001, 20, false);
+                OnAttackController rider = dragon.GetComponent<OnAttackController>();
+                rider.ccType = BasicCCType.Deportation;
+                rider.percent = 100f;
+                rider.SetEffect(dragon, hero);
+                Assert.True(hero.IsDeportation);
+
+                var attack = System.Threading.Tasks.Task.Run(() => dragon.AttackOrder(false));
+                Assert.True(attack.Wait(5000), "the dragon's target picking never ends (propensity " + propensity + ")");
+                Assert.Null(dragon.GetAbyssAttackTarget());
+                Assert.Equal(AnimState.attack1, dragon.Heroinfo.state);
+            }
+        }
+        finally
+        {
+            (stage.stageType, stage.iMapIdx, stage.iStageIdx, stage.iStageNum, row.propensity) = saved;
+        }
+    }
+
     /// <summary>In the tutorial, an ultimate held and released too far from its required target is cancelled and the battle runs on.</summary>
     [Fact]
     public void TutorialUltimateReleasedOffTargetLetsTheBattleRunOn()
