@@ -886,12 +886,12 @@ public class DragonObj : CharObj
 
 	/// <summary>
 	/// Lanes come from the world z position: z &gt; 1 is lane 0, z &lt; -3 is lane 2, everything
-	/// else is lane 1. targetIndex is not used.
+	/// else is lane 1; no target (none living and not deported) is lane 0. targetIndex is not used.
 	/// </summary>
 	private int GetShootLineNumber(int targetIndex, CharObj target)
 	{
 		int result = 0;
-		if (target.transform.position.z > 1f)
+		if (target == null || target.transform.position.z > 1f)
 		{
 			result = 0;
 		}

@@ -115,7 +115,7 @@ public class BattleRunTests : GameTest
             stage.stageType = eStageType.Abyss;
             stage.iMapIdx = 6001;
             stage.iStageIdx = stage.iStageNum = 60010002;
-            foreach (int propensity in new[] { 1, 2 })
+            foreach (int propensity in new[] { 1, 2, 3, 4 })
             {
                 row.propensity = propensity;
                 DragonObj dragon = (DragonObj)GameWorld.Spawn(4001, 20, false);
