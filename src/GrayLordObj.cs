@@ -393,7 +393,8 @@ public class GraylordObj : CharObj
 			{
 				this.VFXPath = "Skill/Fx_205_Bayantemur_Skill_Passive";
 			}
-			// Each shock adds 0.5 s to the target's attack delay, and nothing shown takes it back.
+			// Each shock adds 0.5 s to the target's attack delay; a shock that does not land and
+			// DeleteBuff take it back.
 			_attachedChar.AttackDelay += 0.5f;
 		}
 
@@ -413,6 +414,7 @@ public class GraylordObj : CharObj
 				return buff;
 			}
 
+			effectedTarget.AttackDelay -= 0.5f;
 			return null;
 		}
 
@@ -423,6 +425,12 @@ public class GraylordObj : CharObj
 			OnDrawBuff();
 
 			return damage;
+		}
+
+		public override void DeleteBuff()
+		{
+			effectedTarget.AttackDelay -= 0.5f;
+			base.DeleteBuff();
 		}
 	}
 

@@ -155,6 +155,30 @@ public class BattleBuffTests : GameTest
     }
 
     [Fact]
+    public void GraylordShockSlowsAttacksOnlyWhileItLasts()
+    {
+        GameWorld.StartBattle();
+        CharObj caster = GameWorld.Spawn(Elin, 20);
+        CharObj target = GameWorld.Spawn(Garrow, 10, false);
+        ProtoSkill skill = caster.baseObj.GetSkill(eSkillType.AUTO1);
+        float delay = target.AttackDelay;
+
+        // Two hits in a row: each shock slows by 0.5 s, and each gives it back when it ends.
+        Assert.NotNull(GraylordObj.GraylordShock.CastBuffTo(skill, caster, target));
+        Assert.NotNull(GraylordObj.GraylordShock.CastBuffTo(skill, caster, target));
+        Assert.Equal(delay + 1f, target.AttackDelay, 3);
+        for (int i = 0; i < 60 && target.buffAttrList.Any(b => b is GraylordObj.GraylordShock); i++)
+            GameWorld.TickBuffs(target, 0.5f);
+        Assert.Equal(0, Count<GraylordObj.GraylordShock>(target));
+        Assert.Equal(delay, target.AttackDelay, 3);
+
+        // A shock that does not land does not slow.
+        target.IsReviveTarget = true;
+        Assert.Null(GraylordObj.GraylordShock.CastBuffTo(skill, caster, target));
+        Assert.Equal(delay, target.AttackDelay, 3);
+    }
+
+    [Fact]
     public void ShieldAbsorbsItsShareOfEachHitUntilUsedUp()
     {
         GameWorld.StartBattle();
