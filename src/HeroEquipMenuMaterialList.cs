@@ -140,8 +140,7 @@ public class HeroEquipMenuMaterialList : MonoBehaviour {
     /// <summary>
     /// Works out how many of the clicked material are needed for one root by multiplying quantities
     /// down the chain. Example without the equip menu: root needs 3 of slot 1, which needs 4 of
-    /// slot 2, so clicking slot 3 gives 3 * 4 = 12, and the factor for slot 3 itself is not
-    /// included.
+    /// slot 2, so clicking slot 2 gives 3 * 4 = 12.
     /// </summary>
     public void ClickMaterial(int Index)
     {
@@ -199,7 +198,7 @@ public class HeroEquipMenuMaterialList : MonoBehaviour {
                 MaterialNum = 1;
                 if (mi_SelectMaterialIndex > 0)
                 {
-                    for (int i = 1; i < mi_SelectMaterialIndex; i++)
+                    for (int i = 1; i <= mi_SelectMaterialIndex; i++)
                     {
                         for (int j = 0; j < m_ItemElement[i - 1].itemMakeInfoList.Count; j++)
                         {
