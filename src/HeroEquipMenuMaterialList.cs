@@ -172,7 +172,7 @@ public class HeroEquipMenuMaterialList : MonoBehaviour {
         }
         else
         {
-            if (UIManager.s_Instance.m_HeroEquipMenu != null)
+            if (UIManager.s_Instance.m_HeroEquipMenu != null && UIManager.s_Instance.m_HeroEquipMenu.gameObject.activeSelf)
             {
                 // With the equip menu, the count starts from the equip's need for slot 1, so
                 // multiplying begins at pair (1, 2).

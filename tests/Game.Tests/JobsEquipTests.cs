@@ -163,6 +163,24 @@ public class JobsEquipTests
     }
 
     [Fact]
+    public void BagMaterialChainAfterTheEquipMenuOnAMaxedPiece()
+    {
+        OpenGarrow();
+        MaxedPiece();                                          // the equipment menu, now hidden, stays on a piece with no step left
+        OnlyItem(60202);                                       // iron ingots, made from 3 iron scraps
+        w.Home();
+        w.Call("GoodsCanvas.ClickInventoryMenu");
+        w.Call("InventoryMenu.ClickKindBtn 1");
+        Assert.Equal("Iron Ingot", w.Text("Left/Material/Name"));
+
+        w.Call("MaterialInfo.ClickMaterial 0");                // the recipe's scraps: the chain's second slot
+        w.Call("HeroEquipMenuMaterialList.ClickMaterial 0");   // back to the ingot, then the scraps again by their slot
+        w.Call("HeroEquipMenuMaterialList.ClickMaterial 1");
+
+        Assert.StartsWith("Iron Scrap", w.Text("MaterialInfo/Name"));
+    }
+
+    [Fact]
     public void AutoComposeMakesTheMissingMaterialAndReinforces()
     {
         OpenGarrow();
