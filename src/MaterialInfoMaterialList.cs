@@ -39,9 +39,9 @@ public class MaterialInfoMaterialList : MonoBehaviour
 		//1선행 재료를 태이블에서 찾자
 		m_ItemElement = new ItemElement();
 
-		for (int i = 0; i < mi_MaterialIcon.Length; i++)
+		for (int i = 0; i < Info.EquipUpgradeMaterialList.Count; i++)
 		{
-			ItemMakeInfo imi = m_ItemElement.itemMakeInfoList[i];
+			ItemMakeInfo imi = Info.EquipUpgradeMaterialList[i];
 
 			ItemElement ie = EpicTales.s_Instance.m_protoDataMgr.itemElementDic[imi.materialID];
 
