@@ -170,9 +170,9 @@ public class MaterialGetStageCell : MonoBehaviour
         }
         else
         {
-            // Every type other than Dungeon goes through the stage call, including HeroStory and
-            // Arena cells.
-            if(!UIManager.s_Instance.CallStageByNumber(this.mi_MapNum, this.m_StageElement.StageNum, false))
+            // Only Adventure cells set a map and stage for the stage call; HeroStory and Arena
+            // cells get the notice instead.
+            if(this.m_StageType != eStageType.Adventure || !UIManager.s_Instance.CallStageByNumber(this.mi_MapNum, this.m_StageElement.StageNum, false))
             {
                 UIManager.s_Instance.ShowPopup(POPUPNAME_E.NoticePopup, false);
                 UIManager.s_Instance.m_NoticePopup.Setting(Translation.GetStr(183));
