@@ -1865,10 +1865,10 @@ public class ShopMenu : UIMenu
                     {
                         EpicTales.s_Instance.m_iBlackStone = sr.Result5;
                         EpicTales.s_Instance.m_iTrophyShoesBagCount = sr.Result4;
-                        GoodsCanvas.s_Instance.RefreshMain();
 						EpicTales.s_Instance.bPost = true;
 						if (GoodsCanvas.s_Instance != null)
 						{
+							GoodsCanvas.s_Instance.RefreshMain();
 							GoodsCanvas.s_Instance.mg_MailNotifyIcon.SetActive(true);
 						}
 						MainUserInfo.sInstance.SetShoesBag();
