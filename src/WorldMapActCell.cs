@@ -32,20 +32,21 @@ public class WorldMapActCell : MonoBehaviour
     public void SettingCell(int idx, bool bIng)
     {
         this.myIdx = idx;
-        // Keys are sorted so idx maps to acts in ascending key order; idx past the key count
-        // throws.
+        // Keys are sorted so idx plus the page offset maps to acts in ascending key order; past
+        // the key count it throws.
         List<int> adventureKey = new List<int>(EpicTales.s_Instance.m_protoDataMgr.adventureElementDic.Keys);
         adventureKey.Sort();
+        int actIdx = myIdx + UIManager.s_Instance.m_WorldMapMenu.btnManager.actLevel;
 
-        StageElement currentStage = EpicTales.s_Instance.m_protoDataMgr.adventureElementDic[adventureKey[idx]].stageElement[0];
+        StageElement currentStage = EpicTales.s_Instance.m_protoDataMgr.adventureElementDic[adventureKey[actIdx]].stageElement[0];
 
-        actText.text = Translation.GetStr(EpicTales.s_Instance.m_protoDataMgr.adventureElementDic[adventureKey[idx]].ActNameID);
+        actText.text = Translation.GetStr(EpicTales.s_Instance.m_protoDataMgr.adventureElementDic[adventureKey[actIdx]].ActNameID);
 
         actText.color = bIng ? ingColor : defColor;
 
         // Locked when the act's first stage is not cleared or the act lies beyond the number of
         // opened adventures, e.g. idx 3 with iOpenAdventure 3 is locked.
-        if (EpicTales.s_Instance.GetAdventureClear(adventureKey[myIdx], currentStage.StageNum) != eAdventureClear.None || (myIdx + 1) > EpicTales.s_Instance.m_contentOpenMgr.iOpenAdventure)
+        if (EpicTales.s_Instance.GetAdventureClear(adventureKey[actIdx], currentStage.StageNum) != eAdventureClear.None || (myIdx + 1) > EpicTales.s_Instance.m_contentOpenMgr.iOpenAdventure)
         {
             lockImage.gameObject.SetActive(true);
         }
@@ -63,6 +64,7 @@ public class WorldMapActCell : MonoBehaviour
         //현재 진입 할 수 없을때
         List<int> adventureKey = new List<int>(EpicTales.s_Instance.m_protoDataMgr.adventureElementDic.Keys);
         adventureKey.Sort();
+        int actIdx = myIdx + UIManager.s_Instance.m_WorldMapMenu.btnManager.actLevel;
 
 
         // Checked before stage state so unopened acts show the generic notice, not a clear-state
@@ -74,20 +76,20 @@ public class WorldMapActCell : MonoBehaviour
             return;
         }
 
-        StageElement currentStage = EpicTales.s_Instance.m_protoDataMgr.adventureElementDic[adventureKey[myIdx]].stageElement[0];
+        StageElement currentStage = EpicTales.s_Instance.m_protoDataMgr.adventureElementDic[adventureKey[actIdx]].stageElement[0];
         // The same stage query is repeated per check; any other state but Clear falls through to
         // the menu.
-        if (EpicTales.s_Instance.GetAdventureClear(adventureKey[myIdx], currentStage.StageNum) == eAdventureClear.NotClear || EpicTales.s_Instance.GetAdventureClear(adventureKey[myIdx], currentStage.StageNum) == eAdventureClear.NotOpen)
+        if (EpicTales.s_Instance.GetAdventureClear(adventureKey[actIdx], currentStage.StageNum) == eAdventureClear.NotClear || EpicTales.s_Instance.GetAdventureClear(adventureKey[actIdx], currentStage.StageNum) == eAdventureClear.NotOpen)
         {
             UIManager.s_Instance.ShowPopup(POPUPNAME_E.NoticePopup);
             UIManager.s_Instance.m_NoticePopup.Setting(Translation.GetStr(411));
             return;
         }
 
-        if (EpicTales.s_Instance.GetAdventureClear(adventureKey[myIdx], currentStage.StageNum) == eAdventureClear.NotReqLv)
+        if (EpicTales.s_Instance.GetAdventureClear(adventureKey[actIdx], currentStage.StageNum) == eAdventureClear.NotReqLv)
         {
             UIManager.s_Instance.ShowPopup(POPUPNAME_E.NoticePopup);
-            UIManager.s_Instance.m_NoticePopup.Setting(string.Format(Translation.GetStr(396), EpicTales.s_Instance.m_protoDataMgr.adventureElementDic[adventureKey[myIdx]].RequireLv));
+            UIManager.s_Instance.m_NoticePopup.Setting(string.Format(Translation.GetStr(396), EpicTales.s_Instance.m_protoDataMgr.adventureElementDic[adventureKey[actIdx]].RequireLv));
             return;
         }
 
