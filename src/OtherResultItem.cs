@@ -714,7 +714,8 @@ public class OtherResultItem : MonoBehaviour
         else if (shopType == ShopType.Trophy)
         {
             // With bConfirm set, the regular item layout is swapped for trophyObj. Without it,
-            // only Title1 is set, and for cases 0 and 1 the icon is set as well.
+            // only Title1 is set, and for cases 0 and 1 the icon is set as well; cases 2 to 4
+            // have no icon of their own and hide it.
             switch (idx)
             {
                 case 0:
@@ -803,6 +804,8 @@ public class OtherResultItem : MonoBehaviour
                     else
                     {
                         Title1.text = Translation.GetStr(4268);
+                        if (Icon)
+                            Icon.gameObject.SetActive(false);
                     }
                     break;
                 case 3:
@@ -828,6 +831,8 @@ public class OtherResultItem : MonoBehaviour
                     else
                     {
                         Title1.text = Translation.GetStr(4269);
+                        if (Icon)
+                            Icon.gameObject.SetActive(false);
                     }
                     break;
                 case 4:
@@ -853,6 +858,8 @@ public class OtherResultItem : MonoBehaviour
                     else
                     {
                         Title1.text = Translation.GetStr(4270);
+                        if (Icon)
+                            Icon.gameObject.SetActive(false);
                     }
                     break;
             }
