@@ -362,13 +362,13 @@ public class GameStory : MonoBehaviour
     {
         if (mi_StoryStep + 1 >= mi_StoryMaxStep)
         {
+            // Cleared whether or not the last line's clip is still playing, so that the first
+            // after-story line starts its own narration.
+            bNarration = false;
             if (EpicTales.s_Instance.m_audioBoxMgr.AHPF.cutoffFrequency > EpicTales.s_Instance.m_audioBoxMgr.minHighCutoffFrequency)
             {
                 if (m_Narration.isPlaying)
-                {
-                    bNarration = false;
                     m_Narration.Stop();
-                }
                 EpicTales.s_Instance.m_audioBoxMgr.AHPF.cutoffFrequency = EpicTales.s_Instance.m_audioBoxMgr.minHighCutoffFrequency;
             }
 

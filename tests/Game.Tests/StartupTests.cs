@@ -1,6 +1,8 @@
 using System.Globalization;
 using System.Net;
 using System.Net.Sockets;
+using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 /// <summary>The start: lord creation on a new device, lord loading on a known one, and a refused connection.</summary>
@@ -20,6 +22,31 @@ public class StartupTests
         // JobWorld's start played it: terms, Start, lord creation with the typed name, then the story and the tutorial.
         Assert.Equal(JobWorld.LordName, w.OnServer(a => a.Lord.PlayerName));
         Assert.Equal("TutorialScene", w.NewLordScene);
+    }
+
+    [Fact]
+    public void OpeningStoryNarratesTheAfterStoryOnceTheStoryNarrationHasEnded()
+    {
+        // The opening story as lord creation shows it; the listener waits on its last line until the narration
+        // (one second of real time) has ended, as it does at the game's real speed.
+        GameObject story = Object.Instantiate(Resources.Load<GameObject>("Prefabs/GameStory/GameStory"));
+        try
+        {
+            story.GetComponent<GameStory>().SettingStart();
+            w.Until(() => story.transform.Find("Story/Text").GetComponent<Text>().color.a > 0.5f, "the story's line");
+            System.Threading.Thread.Sleep(1200);
+            Text after = story.transform.Find("OtherStory/Text").GetComponent<Text>();
+            w.Until(() => after.gameObject.activeInHierarchy && after.color.a > 0f && after.color.a < 1f, "the after-story's first line fading in");
+
+            AudioSource narration = story.GetComponent<AudioSource>();
+            Assert.True(narration.isPlaying);
+            Assert.Contains("AfterNarration_1", narration.clip.name);
+        }
+        finally
+        {
+            Object.Destroy(story);
+            w.Relaunch();
+        }
     }
 
     [Fact]
