@@ -874,12 +874,24 @@ public class BundleResources : MonoBehaviour
 
     private IEnumerator PingPatchServer(string url, float timeOut, PatchProgress progress)
     {
+        // Ping takes an IPv4 address, not a URL, so the patch URL's host is resolved first. A host
+        // that does not resolve to one fails like attempts that all time out.
+        System.Net.IPAddress[] addresses;
+        try
+        {
+            addresses = Array.FindAll(System.Net.Dns.GetHostAddresses(new Uri(url).Host), a => a.AddressFamily == System.Net.Sockets.AddressFamily.InterNetwork);
+        }
+        catch (Exception)
+        {
+            addresses = new System.Net.IPAddress[0];
+        }
+
         // Each attempt gets a fresh Ping and its own timeout window. The progress is marked
         // aborted only after all globalRetryCount attempts have timed out.
-        for (int globalRetryIndex = 0; globalRetryIndex < globalRetryCount; globalRetryIndex++)
+        for (int globalRetryIndex = 0; addresses.Length > 0 && globalRetryIndex < globalRetryCount; globalRetryIndex++)
         {
             bool timeoutFailed = false;
-            var ping = new Ping(url);
+            var ping = new Ping(addresses[0].ToString());
 
             var endTime = Time.realtimeSinceStartup + timeOut;
             // wait for download or time out
