@@ -18,8 +18,9 @@ public class ContinueBtn : MonoBehaviour {
         if (BattleMgr.s_Instance.bLockBtn)
         {
             BattleMgr.s_Instance.beforeSpeedBattle();
-			// When the button lock is active, the current time scale is multiplied by 1.5 after
-			// beforeSpeedBattle runs, so repeated clicks compound: 1.0 becomes 1.5, then 2.25.
+			// While the button lock is active the battle runs 1.5 times faster: beforeSpeedBattle
+			// first sets the chosen speed's time scale (1 or 2), so closing the panel again gives
+			// the same 1.5 or 3 each time.
 			Time.timeScale *= 1.5f;
         }
         else
