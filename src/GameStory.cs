@@ -376,6 +376,9 @@ public class GameStory : MonoBehaviour
                 EpicTales.s_Instance.m_audioBoxMgr.ALPF.cutoffFrequency = EpicTales.s_Instance.m_audioBoxMgr.maxLowCutoffFrequency;
 
             mb_Update = false;
+            // The opening black cover goes too: a skip tapped while it is still up would otherwise
+            // have its fade start the story's lines again over the later steps.
+            mi_BlackBG.gameObject.SetActive(false);
             // Leaving step 1 shows step 2 directly and plays the movie without starting its
             // coroutines; from any other step ShowNowStoryStep starts them and the sun-shine
             // object is destroyed.

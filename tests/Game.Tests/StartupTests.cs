@@ -50,6 +50,35 @@ public class StartupTests
     }
 
     [Fact]
+    public void OpeningStorySkippedAtOnceKeepsTheAfterStoryOnScreenToItsEnd()
+    {
+        // The opening story as lord creation shows it, and the skip tapped while its black cover is still up.
+        GameObject story = Object.Instantiate(Resources.Load<GameObject>("Prefabs/GameStory/GameStory"));
+        try
+        {
+            story.GetComponent<GameStory>().SettingStart();
+            w.Execute("call GameStory.ClickAllSkip");
+            GameObject after = story.transform.Find("OtherStory").gameObject;
+            bool shown = false, hidden = false;
+            w.Until(() =>
+            {
+                if (story == null)
+                    return true;    // the story has ended: the scene changed
+                shown |= after.activeInHierarchy;
+                hidden |= shown && !after.activeInHierarchy;
+                return false;
+            }, "the story's end");
+            Assert.True(shown && !hidden);
+        }
+        finally
+        {
+            if (story != null)
+                Object.Destroy(story);
+            w.Relaunch();
+        }
+    }
+
+    [Fact]
     public void KnownDeviceLoadsTheLordIntoTheMainScreen()
     {
         w.Home();
