@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The start: lord creation on a new device, lord loading on a known one, and a refused connection.</summary>
+/// <summary>The start: lord creation on a new device and its opening story, lord loading on a known one, and a refused connection.</summary>
 [Collection(JobWorld.Collection + ".Start")]
 public class StartupTests
 {
