@@ -95,8 +95,8 @@ public class WorldMapActCell : MonoBehaviour
 
         UIManager.s_Instance.ShowMenu(MENUNAME_E.AdventureMenu);
         UIManager.s_Instance.m_AdventureMenu.currentKind = AdventureShowKind_E.Adventure;
-        // Adds the page offset so the adventure menu gets the global act number.
-        UIManager.s_Instance.m_AdventureMenu.currentActNum = myIdx + UIManager.s_Instance.m_WorldMapMenu.btnManager.actLevel;
+        // The act number with the page offset, so the adventure menu gets the global act number.
+        UIManager.s_Instance.m_AdventureMenu.currentActNum = actIdx;
         UIManager.s_Instance.m_AdventureMenu.SettingMenu();
     }
 }
